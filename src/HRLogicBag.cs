@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZalveFen;
-using someting;
 using UnityEngine;
 
 /// <summary>

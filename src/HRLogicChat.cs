@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Text;
 using System.Collections.Generic;
-using PBMessage;
 
 public class HRLogicChat : GTLogic {
     protected static HRLogicChat mInstance = null;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZalveFen;
-using PMessageSerializer;
 
 /// <summary>
 /// Daily task state: XML task definitions merged with server progress, box claim states and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utility;
 
 public class HRLogicDestiny : GTLogic
 {

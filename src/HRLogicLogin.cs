@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using ZalveFen;
-using TpNetProtocol;
 using PublicClass;
 
 public class HRLogicLogin : GTLogic	

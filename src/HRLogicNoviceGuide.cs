@@ -1,10 +1,8 @@
 using ZalveFen;
 using LitJson;
-using NDuckPB;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using GameClient;
 
 /// <summary>
 /// Decides which guide event to show and owns the single guide scene; each event id is shown at

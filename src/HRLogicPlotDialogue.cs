@@ -3,7 +3,6 @@ using ZalveFen;
 using UnityEngine;
 using LitJson;
 using PublicClass;
-using ProtoMessage;
 using ProtoBuf;
 
 /// <summary>

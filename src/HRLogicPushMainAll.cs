@@ -1,5 +1,4 @@
 using UnityEngine;
-using PBMessage;
 //pushmianuiall推送数据
 public class HRLogicPushMainAll : GTLogic
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using PublicClass;
-using Protocol;
 
 /// <summary>
 /// Singleton logic for the furnace screen. It keeps the breakdown lists (m*Data) and reset lists

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZalveFen;
 using PublicClass;
-using Att;
 
 public class HRLogicRole : GTLogic
 {

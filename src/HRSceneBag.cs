@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using PublicClass;
 using ZalveFen;
-using PCEnum;
 
 //背包界面（无分页）
 public class HRSceneBag : GTScene

@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalveFen;
-using Pathfinding;
-using PathfindingAsyn;
-using WorldZalvefenSide;
 
 #endregion
 

@@ -3,9 +3,6 @@
 using System;
 using UnityEngine;
 using ZalveFen;
-using Pathfinding;
-using PathfindingAsyn;
-using WorldZalvefenSide;
 
 #endregion
 

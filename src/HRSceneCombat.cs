@@ -2,7 +2,6 @@ using UnityEngine;
 using ZalveFen;
 using System.Collections;
 using System.Collections.Generic;
-using PCustomDataType;
 using System.Linq;
 using System;
 

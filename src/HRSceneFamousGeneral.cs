@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalveFen;
-using Renvoro;
-using Galreno.Packet;
-using Renvoro.SuperSocket.ClientEngine;
 
 /// <summary>
 /// Screen where the player gives bag gifts (bag goods type 2) to a famous general to raise

@@ -2,11 +2,6 @@ using System;
 using UnityEngine;
 
 using ZalveFen;
-using GTTimer;
-using GTStateController;
-using GTXml;
-using GTSocket;
-using GTSocket.Command;
 
 /// <summary>
 /// Screen that shows the worn costume: its stat bonuses, the main character card and the costume's

@@ -4,11 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ZalveFen;
-using GTTimer;
-using GTStateController;
-using GTXml;
-using GTSocket;
-using GTSocket.Command;
 
 /// <summary>
 /// Screen that upgrades the costume chosen in tips. It shows the stats at the current level, the

@@ -1,4 +1,3 @@
-using GCGame.Table;
 using ZalveFen;
 using System;
 using UnityEngine;

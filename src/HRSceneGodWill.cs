@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalveFen;
-using ZalveFen.Log;
 
 public class HRSceneGodWill : GTScene
 {

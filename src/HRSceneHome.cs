@@ -1,7 +1,5 @@
  using System;
 using ZalveFen;
-using proto.common;
-using proto.game;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using PMessage;
 using PublicClass;
 using ZalveFen;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GCGame;
 using PublicClass;
 using ZalveFen;
 

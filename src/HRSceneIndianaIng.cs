@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GCGame;
 using PublicClass;
 using ZalveFen;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using UnityEngine;
-using PBMsg;
 
 /// <summary>
 /// Screen listing system mails. The mail list is requested with type 12 in OnInitMsgData; unread

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using ZalveFen;
-using PMessageSerializer;
-using Messenger_All;
 using PublicClass;
 
 //公告消息界面场景

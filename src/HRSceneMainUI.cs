@@ -1,6 +1,5 @@
 using UnityEngine;
 using PublicClass;
-using PublicProtocol.msg;
 
 public class HRSceneMainUI : GTScene
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PublicClass;
-using PD;
-using PDSDK;
 using ZalveFen;
 
 public class HRSceneMilitaryGeneral : GTScene

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using PD.SDK;
 using ZalveFen;
 
 // 神秘商店中的成长基金

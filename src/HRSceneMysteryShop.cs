@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Text;
 using System.Collections.Generic;
-using PD.SDK;
 using ZalveFen;
 
 //神秘商店

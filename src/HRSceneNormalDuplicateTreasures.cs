@@ -2,8 +2,6 @@ using System;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using UnityEngine;
-using proto;
-using PBMessageSerializer;
 using ZalveFen;
 
 //普通副本宝箱内容

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using UnityEngine;
-using proto;
-using PBMessageSerializer;
 using ZalveFen;
 
 /// <summary>

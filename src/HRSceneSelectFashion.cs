@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PublicClass;
-using proto;
 
 public class HRSceneSelectFashion : GTScene
 {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
-using PMessageSerializer;
 using ZalveFen;
 
 public class HRSceneSequencePlayers : GTScene

@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using ZalveFen;
-using GTData;
 
 public class HRSceneSoulClifford:GTScene
 {

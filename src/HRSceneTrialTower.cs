@@ -1,6 +1,4 @@
 using ZalveFen;
-using Mail;
-using Net;
 using ProtoBuf;
 using System;
 using System.Runtime.InteropServices;

@@ -4,8 +4,6 @@ using System.Collections;
 using UnityEngine;
 using ZalveFen;
 using PublicClass;
-using Framework;
-using PCalc;
 
 /**
  * @Desc    ：军团副本组队界面的逻辑控制类，收发数据消息

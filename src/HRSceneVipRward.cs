@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Torbedex.Util;
 using ZalveFen;
 using PublicClass;
 

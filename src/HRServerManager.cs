@@ -3,13 +3,9 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GTSDKTest;
-using com.renberix.contact;
 using Ionic.Zip;
 using PublicClass;
-using PBMessageSerializer;
 using ZalveFen;
-using Protocol;
 using TpMsgDisp;
 using TpNetSpace;
 

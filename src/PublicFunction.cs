@@ -4,13 +4,9 @@ using System;
 using System.IO.Compression;
 using System.Text;
 using System.Xml.Serialization;
-using JalnoRel.Framework;
-using JalnoRel.Logic;
-using JalnoRel.Net;
 using LitJson;
 using Ionic.Zip;
 using System.Text.RegularExpressions;
-using Common;
 
 /// <summary>
 /// 通用公共方法库

@@ -1,8 +1,6 @@
 using UnityEngine;
-using BriraRen.Data;
 using System.Collections.Generic;
 using System;
-using BriraRen;
 using PublicClass;
 
 

@@ -388,7 +388,7 @@ public class HRLogicContest : GTLogic
     /// A num of 0 starts a fresh list. Any other num keeps the current entries, and the reply's
     /// enemies are appended, so repeated calls accumulate.
     /// </summary>
-    public void SendContestEnemies(string returnFunction, long num)
+    public void SendContestEnemies(string returnFunction, long num = 0)
     {
         if (num == 0)
         {

@@ -25,6 +25,13 @@ public class HRLogicDuplicate : GTLogic
         	SLIVERBOX,
         	GOLDBOX,
     	}
+    	//箱子的领取状态（GetBoxStateByDuplicateId的返回值）
+    	public enum DUPLICATEBOXSTATE
+    	{
+        	CANTGET = 0,
+        	CANGET,
+        	GOT,
+    	}
     	protected static HRLogicDuplicate mInstance;
 	private int mCombatDuplicateId; // 进入战斗的副本Id
 	private int mCombatPassId; //进入战斗的过关Id

@@ -141,7 +141,7 @@ public class HRLogicMail : GTLogic
     /// <summary>
     /// 发送获取邮件初始化数据消息
     /// </summary>
-    public void SendGetMailInitData(string returnFunction, int menuType , int lastMailAmount)
+    public void SendGetMailInitData(string returnFunction, int menuType , int lastMailAmount = 0)
     {
         HRSceneManager.GetInstance().ShowWaitingScene(true);
         mReturnMailInitDataFunction = returnFunction;

@@ -352,7 +352,7 @@ public class HRLogicMainUI : GTLogic
     /// <summary>
     /// Single-scene form; wraps the type and panel in one-element lists.
     /// </summary>
-    public GTScene MainShowScene(System.Type sceneType, PANELTYPE panelType, bool destroyAll, GTScene destroy, bool loadMainUI)
+    public GTScene MainShowScene(System.Type sceneType, PANELTYPE panelType = PANELTYPE.PanelBoxNoEffect, bool destroyAll = true, GTScene destroy = null, bool loadMainUI = true)
     {
         // Returning home marks the bottom BtnHome as pressed so the tab state matches the shown
         // scene.
@@ -380,7 +380,7 @@ public class HRLogicMainUI : GTLogic
     /// Opens the given scenes and closes others in one ShowScene call. sceneType and panelType must
     /// have equal length, since they are appended pairwise.
     /// </summary>
-    public GTScene MainShowScene(List<System.Type> sceneType, List<PANELTYPE> panelType, bool destroyAll, GTScene destroy, bool loadMainUI)
+    public GTScene MainShowScene(List<System.Type> sceneType, List<PANELTYPE> panelType, bool destroyAll, GTScene destroy = null, bool loadMainUI = true)
     {
         List<System.Type> listIn = new List<System.Type>();
         List<PANELTYPE> listPanelType = new List<PANELTYPE>();
@@ -857,7 +857,7 @@ public class HRLogicMainUI : GTLogic
     {
         mUIScrollBar = bar;
     }
-    public void SetScrollBarState(UIScrollView scrollView)
+    public void SetScrollBarState(UIScrollView scrollView = null)
     {
         if (mUIScrollBar != null)
         {
@@ -908,7 +908,7 @@ public class HRLogicMainUI : GTLogic
     {
         mLabelTopTitle = label;
     }
-    public void SetTopTitleState(string name)
+    public void SetTopTitleState(string name = null)
     {
         if (mLabelTopTitle != null)
         {
@@ -968,7 +968,7 @@ public class HRLogicMainUI : GTLogic
     /// needed. Clones are kept for later calls; surplus ones are only hidden. Null or empty list
     /// hides all.
     /// </summary>
-    public void SetTopButtonState(List<PublicClass.LabButtonData> listBtns)
+    public void SetTopButtonState(List<PublicClass.LabButtonData> listBtns = null)
     {
         if (mTopButton != null)
         {
@@ -1074,7 +1074,7 @@ public class HRLogicMainUI : GTLogic
     {
         mLabelBottomText = label;
     }
-    public void SetBottomTextState(string text)
+    public void SetBottomTextState(string text = null)
     {
         if (mLabelBottomText != null)
         {
@@ -1100,7 +1100,7 @@ public class HRLogicMainUI : GTLogic
         SetAnchorByType(mBottomBtnLeft.transform.parent.gameObject, UIAnchor.Side.Bottom);
         mBottomBtnLeft.transform.parent.localPosition = new Vector3(0f, mBottomBtnLeft.transform.parent.localPosition.y, mBottomBtnLeft.transform.parent.localPosition.z);
     }
-    public void SetBottomBtnLeftState(bool enable, bool isImage, string name, UIEventListener.VoidDelegate clickCallback)
+    public void SetBottomBtnLeftState(bool enable, bool isImage, string name, UIEventListener.VoidDelegate clickCallback = null)
     {
         if (mBottomBtnLeft != null)
         {
@@ -1112,7 +1112,7 @@ public class HRLogicMainUI : GTLogic
     {
         mBottomBtnRight = imageBtn;
     }
-    public void SetBottomBtnRightState(bool enable, bool isImage, string name, UIEventListener.VoidDelegate clickCallback)
+    public void SetBottomBtnRightState(bool enable, bool isImage, string name, UIEventListener.VoidDelegate clickCallback = null)
     {
         if (mBottomBtnRight != null)
         {
@@ -1124,7 +1124,7 @@ public class HRLogicMainUI : GTLogic
     {
         mBottomBtnCenter = imageBtn;
     }
-    public void SetBottomBtnCenterState(bool enable, string name, UIEventListener.VoidDelegate clickCallback)
+    public void SetBottomBtnCenterState(bool enable = false, string name = "", UIEventListener.VoidDelegate clickCallback = null)
     {
         if (mBottomBtnCenter != null)
         {

@@ -10,6 +10,11 @@ using System.Collections;
 /// </summary>
 public class HRLogicNoviceGuide : GTLogic
 {
+	//引导事件id
+	public enum NOVICEGUIDETYPE
+	{
+		AN_ZHUANG_BAO_WU = 1062,
+	}
 	protected static HRLogicNoviceGuide mInstance;
 	private HRSceneNoviceGuide mSceneNoviceGuide;
 	private int mCurrentEventId = 0;

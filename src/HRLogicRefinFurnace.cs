@@ -953,8 +953,8 @@ public class HRLogicRefinFurnace : GTLogic
 		Dictionary<string, string> tempDic = new Dictionary<string, string>();
 		tempDic.Add("a", type.ToString());
 		tempDic.Add("b", mConsumeID.ToString());
-		string data = PublicFunction.TransToJson(tempDic);
-		MessageData messageData = new MessageData(SERVERMESSAGE.G_REFINFURNACE_REBIRTH,"ProcessRebirthMessage", data, false);
+		string sendData = PublicFunction.TransToJson(tempDic);
+		MessageData messageData = new MessageData(SERVERMESSAGE.G_REFINFURNACE_REBIRTH,"ProcessRebirthMessage", sendData, false);
 		NotificationCenter.DefaultCenter().PostNotification(this, "SendPhpMessage", messageData);
 	}
 	

@@ -6,6 +6,7 @@ public class HRLogicTips : GTLogic
 {
     #region Instance pointer
     protected static HRLogicTips mInstance;
+    private const string MESSAGE_DISPOSE = "MESSAGE_DISPOSE";
     protected int mPropsNum;
     private bool OnlyMessage;
     protected PropsData mPropsData = new PropsData();

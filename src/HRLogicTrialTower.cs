@@ -8,6 +8,13 @@ using System.Collections.Generic;
 /// </summary>
 public class HRLogicTrialTower : GTLogic
 {
+	//进入炼塔的方式（mEnterTrialTowerType的值）
+	public enum TrialTowerType
+	{
+		TTT_Current = 0,
+		TTT_Next,
+		TTT_Challenge,
+	}
 	private static HRLogicTrialTower mInstance;
 	private bool mBoolSweepTimeFlag=false;
 	private int m30STimes=0;		

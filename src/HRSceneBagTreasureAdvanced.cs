@@ -445,7 +445,7 @@ public class HRSceneBagTreasureAdvanced : GTScene
             SpriteStar.SetDimensions(18, 17 * data.GoodsStar);
             LabelLevel.text = PLocalization.Localize("UIPublicStringLevelText").Replace("{0}", data.GoodsLv.ToString());
             //设置头像
-            int imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(data.GoodsId);
+            int imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(data.GoodsId, 1);
             HRSceneManager.GetInstance().SetPublicCardImage(CardTexture, imageid);
             // The frame colour is stars minus one, clamped to at least 1. For example, 1 or 2
             // stars give 1, and 5 stars give 4. The same number picks the "label_190_" sprite.

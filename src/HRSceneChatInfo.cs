@@ -59,7 +59,7 @@ public class HRSceneChatInfo : GTScene
 		// until CheckIsOK sees the card textures loaded.
 		HRSceneManager.GetInstance().ShowWaitingScene(true, false);
 		base.SetAllowOverFlag(false);
-		if (GTScene.DebugLogSwitch)
+		if (base.DebugLogSwitch)
 		{
 		}
 	}
@@ -461,7 +461,7 @@ public class HRSceneChatInfo : GTScene
 		// Only unlocked cards with a nonzero DaimonID of at most 99990 open a tip.
 		if (!self.IsLock && self.DaimonID <= 99990 && self.DaimonID != 0)
 		{
-			HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.Home, self.DaimonID);
+			HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.Home, self.DaimonID, 0);
 		}
 	}
 

@@ -182,8 +182,8 @@ public class HRSceneCombat : GTScene
                 }
             }
 
-            mScreenX = ZalveFen.HRSceneManager.GetCurrentScreenSize().x;
-            mScreenY = ZalveFen.HRSceneManager.GetCurrentScreenSize().y;
+            mScreenX = HRSceneManager.GetCurrentScreenSize().x;
+            mScreenY = HRSceneManager.GetCurrentScreenSize().y;
             // Screens wider than 770 are halved in both directions, which keeps the aspect ratio.
             // For example, 1536x2048 becomes 768x1024.
             if (mScreenX > 770f)
@@ -194,7 +194,7 @@ public class HRSceneCombat : GTScene
             // mMoveZ scales 512 by how far the screen's height-to-width ratio differs from
             // 1024/768. For example, a 768x1024 screen gives 512 * 1.333 / 1.333 = 512, and
             // 720x1280 gives 512 * 1.778 / 1.333 ≈ 683.
-            float Y1 = ZalveFen.HRSceneManager.GetCurrentScreenSize().y / ZalveFen.HRSceneManager.GetCurrentScreenSize().x;
+            float Y1 = HRSceneManager.GetCurrentScreenSize().y / HRSceneManager.GetCurrentScreenSize().x;
             float Y2 = 1024 / 768f;
             mMoveZ = 512 * Y1 / Y2;
             NGUITools.SetActive(mPrefab, false);
@@ -249,11 +249,11 @@ public class HRSceneCombat : GTScene
         // is reset to 0.
         if (mCameraPos.y - mTop_mY <= mMoveZ)
         {
-            ZalveFen.HRSceneManager.GetInstance().ModifyCameraPosition(0, mMoveZ + mTop_mY);
+            HRSceneManager.GetInstance().ModifyCameraPosition(0, mMoveZ + mTop_mY);
         }
         else
         {
-            ZalveFen.HRSceneManager.GetInstance().ModifyCameraPosition(0, 0);
+            HRSceneManager.GetInstance().ModifyCameraPosition(0, 0);
         }
         mPause = false;
         SetAllowOverFlag(true);
@@ -577,7 +577,7 @@ public class HRSceneCombat : GTScene
         total = total.Replace("{0}", (mReviveCout * 200).ToString());
         // Confirming the prompt calls ReturnSendCardRevive by name through the notification
         // registration.
-        ZalveFen.HRSceneManager.GetInstance().ShowScenePromptText(total, "ReturnSendCardRevive");
+        HRSceneManager.GetInstance().ShowScenePromptText(total, "ReturnSendCardRevive");
     }
 
     /// <summary>
@@ -1711,7 +1711,7 @@ public class HRSceneCombat : GTScene
                 if (HRLogicCombat.GetInstance().GetmIsFirst() && HRLogicCombat.GetInstance().GetmType() == PublicClass.COMBATTYPE.NomerMonster)
                 {
                     string total = PLocalization.Localize("UICombatIsFirst");
-                    ZalveFen.HRSceneManager.GetInstance().AddDisplayWarmingText(total);
+                    HRSceneManager.GetInstance().AddDisplayWarmingText(total);
                     return;
                 }
             }
@@ -1719,7 +1719,7 @@ public class HRSceneCombat : GTScene
             if (HRLogicCombat.GetInstance().GetmIsPlaying() == false)
             {
                 string total = PLocalization.Localize("UICombatIsNoPlaying");
-                ZalveFen.HRSceneManager.GetInstance().AddDisplayWarmingText(total);
+                HRSceneManager.GetInstance().AddDisplayWarmingText(total);
                 return;
             }
             else
@@ -2429,7 +2429,7 @@ public class HRSceneCombat : GTScene
                 mCameraPos = HRSceneManager.GetInstance().GetMainCamera().transform.localPosition;
                 if (mCameraPos.y - mTop_mY <= mMoveZ)
                 {
-                    ZalveFen.HRSceneManager.GetInstance().ModifyCameraPosition(0, mMoveZ + mTop_mY);
+                    HRSceneManager.GetInstance().ModifyCameraPosition(0, mMoveZ + mTop_mY);
                 }
             }
         }
@@ -2965,7 +2965,7 @@ public class HRSceneCombat : GTScene
         tp.from = olPos;
         // The foreground moves down by one tenth of the screen height, over the same time as the
         // row tween.
-        tp.to = new Vector3(olPos.x, olPos.y - ZalveFen.HRSceneManager.GetCurrentScreenSize().y / 10, olPos.z);
+        tp.to = new Vector3(olPos.x, olPos.y - HRSceneManager.GetCurrentScreenSize().y / 10, olPos.z);
         tp.ResetToBeginning();
         tp.enabled = true;
         tp.duration = 3 * HRLogicCombat.GetInstance().GetmFast();
@@ -3016,7 +3016,7 @@ public class HRSceneCombat : GTScene
                 // degrees, and each sits mMoveZ higher than the one before.
                 int newi = i % 2;
                 obj.GetComponent<UITexture>().MakePixelPerfect();
-                mTexture0.transform.localPosition = new Vector3(384 - 768 * newi, -ZalveFen.HRSceneManager.GetCurrentScreenSize().y / 2 + mMoveZ * i, 0);
+                mTexture0.transform.localPosition = new Vector3(384 - 768 * newi, -HRSceneManager.GetCurrentScreenSize().y / 2 + mMoveZ * i, 0);
                 mTexture0.transform.localEulerAngles = new Vector3(0, 180 * newi, 0);
             }
         }

@@ -87,7 +87,7 @@ public class HRSceneCombatSettlementPVP : GTScene
     {
         base.OnStart();
         
-        this.LogDebugInfo("!! HRSceneCombatSettlement.Start()");
+        LogManager.Log(this, "!! HRSceneCombatSettlement.Start()");
     }
 
     protected override void OnOnDestroy()

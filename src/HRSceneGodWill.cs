@@ -645,7 +645,7 @@ public class HRSceneGodWill : GTScene
         SelfGeneralsGodWill _comp = click.GetComponent<SelfGeneralsGodWill>();
         if (_comp != null)
         {
-            HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.Activity, _comp.GeneralID);
+            HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.Activity, _comp.GeneralID, 0);
         }
     }
 

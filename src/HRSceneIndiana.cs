@@ -165,7 +165,7 @@ public class HRSceneIndiana : GTScene
             mMaxMaya.SetActive(false);
 
             mNewComMont = PublicFunction.GetComponentByLocalPath<Transform>(gameObject, "PanelIndiana/AnchorList/NewComMont").gameObject;
-            if (HRLogicNoviceGuide.GetInstance().ShowNoviceGuide(HRLogicNoviceGuide.NOVICEGUIDETYPE.AN_ZHUANG_BAO_WU,
+            if (HRLogicNoviceGuide.GetInstance().ShowNoviceGuide((int)HRLogicNoviceGuide.NOVICEGUIDETYPE.AN_ZHUANG_BAO_WU,
                 mNewComMont.transform, (Vector2)mNewComMont.GetComponentInChildren<BoxCollider>().size, false, true))
             {
                 mPanelMove.GetComponent<UIScrollView>().enabled = false;

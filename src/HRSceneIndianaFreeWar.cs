@@ -66,7 +66,7 @@ public class HRSceneIndianaFreeWar : GTScene {
     /// "0".
     /// </summary>
     private void InitPropsList(){
-        mFreeWarNum = PublicClass.HRLogicIndiana.GetHRLogicIndiana().GetLessNum();
+        mFreeWarNum = HRLogicIndiana.GetHRLogicIndiana().GetLessNum();
         if (mFreeWarNum <= 0){
             mFreeWar.SetActive(false);
         } else {
@@ -83,7 +83,7 @@ public class HRSceneIndianaFreeWar : GTScene {
         if (clickBtn.name.Equals("BtnGet1")){
             if(mFreeWarNum>0){
                 GTSceneManager.GetInstance().DestoryScene(this);
-                PublicClass.HRLogicIndiana.GetHRLogicIndiana().SendFreeWarOpenData((int)Indiana_Table_Pb.Indiana_Operate.FreeTime_Operate,string.Empty);
+                HRLogicIndiana.GetHRLogicIndiana().SendFreeWarOpenData((int)Indiana_Table_Pb.Indiana_Operate.FreeTime_Operate,string.Empty);
             } else {
                 HRSceneManager.GetInstance().AddDisplayWarmingText(PLocalization.Localize("UIPropsLabelTextError7"));
             }
@@ -95,7 +95,7 @@ public class HRSceneIndianaFreeWar : GTScene {
                 // When gold is short nothing happens here; any warning comes from the gold check
                 // itself.
                 GTSceneManager.GetInstance().DestoryScene(this);
-                PublicClass.HRLogicIndiana.GetHRLogicIndiana().SendFreeWarOpenData((int)Indiana_Table_Pb.Indiana_Operate.COIN_Operate,string.Empty);
+                HRLogicIndiana.GetHRLogicIndiana().SendFreeWarOpenData((int)Indiana_Table_Pb.Indiana_Operate.COIN_Operate,string.Empty);
             }
 			
         }else if (clickBtn.name.Equals("BtnBack")){

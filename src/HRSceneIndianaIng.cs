@@ -74,7 +74,7 @@ public class HRSceneIndianaIng : GTScene
 		base.OnRefreshData();
 		// Refresh asks the server for the list; the reply arrives as
 		// ReturnIndianaIngBtnRefreshData and rebuilds the items.
-		PublicClass.HRLogicIndiana.GetHRLogicIndiana().SendGetIndianaRpgListData("ReturnIndianaIngBtnRefreshData");
+		HRLogicIndiana.GetHRLogicIndiana().SendGetIndianaRpgListData("ReturnIndianaIngBtnRefreshData");
 	}
 	
 	//	 ---路径
@@ -162,7 +162,7 @@ public class HRSceneIndianaIng : GTScene
 		NotificationCenter.DefaultCenter().PostNotification(this, "ReturnRefreshHomeScene");
 	}
 	private void OnClickBtn5(GameObject go){
-		PublicClass.HRLogicIndiana.GetHRLogicIndiana().SendGetIndianaRpgListData("ReturnIndianaIngBtnRefreshData");
+		HRLogicIndiana.GetHRLogicIndiana().SendGetIndianaRpgListData("ReturnIndianaIngBtnRefreshData");
 
 	}
 
@@ -452,7 +452,7 @@ public class HRSceneIndianaIng : GTScene
 			HRLogicMainUI.GetInstance().MainShowScene(typeof(HRSceneIndiana), PANELTYPE.PanelBoxNoEffect,true,null,true);
 
 		}else if(clickBtn.name.Equals("BtnRefresh")){
-			PublicClass.HRLogicIndiana.GetHRLogicIndiana().SendGetIndianaRpgListData("ReturnIndianaIngBtnRefreshData");
+			HRLogicIndiana.GetHRLogicIndiana().SendGetIndianaRpgListData("ReturnIndianaIngBtnRefreshData");
 		}else if(clickBtn.name.Equals("BtnBattleTen")){
 			// A full bag stops the hunt before anything is sent or the guide is closed.
 			if(HRSceneManager.GetInstance().JudgeBagIfFullByData()) return;

@@ -126,7 +126,7 @@ public class HRSceneMailMailSystem : GTScene
     private void ReturnMailType(Notification ev)
     {
         ResultData data = ((ResultData)ev.data);
-        if (data.Result == PBMsg.MsgResult.SUCCESS)
+        if (data.Result == (int)PublicClass.RESULTTYPE.SUCCESS)
         {
             if (HRLogicMail.GetInstance().GetSystemsMail() == 0)
             {
@@ -156,7 +156,7 @@ public class HRSceneMailMailSystem : GTScene
     {
         ResultData data = ((ResultData)ev.data);
 
-        if (data.Result == PBMsg.MsgResult.SUCCESS)
+        if (data.Result == (int)PublicClass.RESULTTYPE.SUCCESS)
         {
 
         }
@@ -454,7 +454,7 @@ public class HRSceneMailMailSystem : GTScene
     private void ReturnMailAllGet(Notification ev)
     {
         ResultData data = (ResultData)ev.data;
-        if (data.Result == PBMsg.MsgResult.SUCCESS)
+        if (data.Result == (int)PublicClass.RESULTTYPE.SUCCESS)
         {
             List<PublicClass.GoodsMailData> goodsmailList = HRLogicMail.GetInstance().GetMailGiftList();
             List<PublicClass.PublicRewardData> gameAwardList = new List<PublicClass.PublicRewardData>();

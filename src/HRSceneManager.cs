@@ -262,7 +262,7 @@ public class HRSceneManager : MonoBehaviour
 
         GTResourceManager.GameObjectHolder holder = new GTResourceManager.GameObjectHolder();
         // 读取一个场景
-        yield return StartCoroutine(GTResourceManager.CreateUIGameObjectAsync(holder, mScenePath, true, mUIParent.parent));
+        yield return StartCoroutine(GTResourceManager.CreateUIGameObjectAsync(holder, mScenePath, true, mUIParent.parent, true));
 
         if (holder != null && holder.obj != null)
         {
@@ -318,7 +318,7 @@ public class HRSceneManager : MonoBehaviour
     {
         // Pending local pushes are cleared before the configured ones are added again, so repeated
         // calls do not duplicate them.
-        GTSdkInformation.GetInstance().ClearLocalPushMessage();
+        GTSdkInformation.GetInstance().ClearLocalPushMessage(0);
         Dictionary<int, PublicClass.LocalPushData> dic = HRXmlVip.GetInstance().GetDicLocalPushData();
         foreach (PublicClass.LocalPushData data in dic.Values)
         {
@@ -916,7 +916,7 @@ public class HRSceneManager : MonoBehaviour
 
     #region 道具列表相关
     // 设置道具icon
-    public void SetPublicIconImage(int propId, UISprite spriteIcon, int imageId, UISprite spriteQuality, int qualityLevel, bool enable)
+    public void SetPublicIconImage(int propId, UISprite spriteIcon, int imageId, UISprite spriteQuality = null, int qualityLevel = 1, bool enable = true)
     {
         SetPublicIconImage(propId, spriteIcon, imageId, spriteQuality, qualityLevel, enable, false);
     }
@@ -1385,7 +1385,7 @@ public class HRSceneManager : MonoBehaviour
     }
 
     // 设置公用的卡牌图片
-    public void SetPublicCardImage(UITexture tex, int imageId, float scale)
+    public void SetPublicCardImage(UITexture tex, int imageId, float scale = 1f)
     {
         if (imageId == 0)
         {
@@ -1884,7 +1884,7 @@ public class HRSceneManager : MonoBehaviour
     /// <summary>
     /// 根据道具id判断属于那种类型的道具
     /// </summary>
-    public int JudgtPropIdType(int propId, bool equipmentDetail)
+    public int JudgtPropIdType(int propId, bool equipmentDetail = false)
     {
         // The range is exclusive at both ends, so it covers 60001 to 60229.
         if (propId > 60000 && propId < 60230)//60000-60229为元宝类型
@@ -1953,7 +1953,7 @@ public class HRSceneManager : MonoBehaviour
                 Debug.Log("HR1-4:");
                 // Any other non-empty result is sent to the server. Its reply comes back through
                 // the ReturnAPPRechargeByOnlyBack notification.
-                HRLogicVip.GetInstance().SendPaymentLogin(string.Empty, result, "ReturnAPPRechargeByOnlyBack");
+                HRLogicVip.GetInstance().SendPaymentLogin(string.Empty, result, "ReturnAPPRechargeByOnlyBack", true);
                 Debug.Log(string.Format("HR1-5:={0}", result));
             }
         }

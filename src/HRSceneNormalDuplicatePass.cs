@@ -38,7 +38,7 @@ public class HRSceneNormalDuplicatePass : GTScene
     protected override void OnStart()
     {
         base.OnStart();
-        HRSceneManager.GetInstance().ShowWaitingScene();
+        HRSceneManager.GetInstance().ShowWaitingScene(true);
     }
 
     protected override void OnOnDestroy()
@@ -178,7 +178,7 @@ public class HRSceneNormalDuplicatePass : GTScene
         {
             if (HRSceneManager.GetInstance().GetWaitingSceneState() == false)
             {
-                HRSceneManager.GetInstance().ShowWaitingScene();
+                HRSceneManager.GetInstance().ShowWaitingScene(true);
             }
         }
     }

@@ -306,8 +306,8 @@ public class HRScenePeopleReport : GTScene
             mContestRewardDic[index + 1].Quality2 = 2;
         }
         
-        HRSceneManager.GetInstance().SetPublicIconImage(mContestRewardDic[index + 1].CardShowID1, mSprite1, image1ID, mSpritebox1, mContestRewardDic[index + 1].Quality1 - 1, isName: true,isplayer : true);
-        HRSceneManager.GetInstance().SetPublicIconImage(mContestRewardDic[index + 1].CardShowID2, mSprite2, image2ID, mSpritebox2, mContestRewardDic[index + 1].Quality2 - 1, isName: true,isplayer : true);
+        HRSceneManager.GetInstance().SetPublicIconImage(mContestRewardDic[index + 1].CardShowID1, mSprite1, image1ID, mSpritebox1, mContestRewardDic[index + 1].Quality1 - 1, true);
+        HRSceneManager.GetInstance().SetPublicIconImage(mContestRewardDic[index + 1].CardShowID2, mSprite2, image2ID, mSpritebox2, mContestRewardDic[index + 1].Quality2 - 1, true);
 
          
         // Renaming the row to the CombatID is what DealClickUIButton parses when its report button

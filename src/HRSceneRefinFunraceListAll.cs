@@ -961,17 +961,17 @@ public class HRSceneRefinFunraceListAll : GTScene
     {
         if (mListType == 1)
         {
-            UnityEngine.GameObject Select = GetState(obj);
+            UnityEngine.GameObject SelectState = GetState(obj);
             // Rows are reused as the list scrolls, so the tick state is set again from
             // mSelectedDic every time; without the else branch a reused row would keep the tick of
             // the item it showed before.
             if (mSelectedDic.ContainsKey(index))
             {
-                Select.SetActive(true);
+                SelectState.SetActive(true);
             }
             else
             {
-                Select.SetActive(false);
+                SelectState.SetActive(false);
             }
             
         }

@@ -411,7 +411,7 @@ public class HRSceneTeamEquip : GTScene
     {
         HRLogicRole.GetInstance().RefreshMainRoleFight();
         Dictionary<int, MilitaryGeneralData> battleDictionary = new Dictionary<int, MilitaryGeneralData>();
-        List<MilitaryGeneralData> generalList = HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().GetGeneralsAreBattle();
+        List<MilitaryGeneralData> generalList = HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().GetGeneralsAreBattle(true);
         foreach (MilitaryGeneralData data in generalList)
         {
             if (data.GeneralBattle > 0)

@@ -100,7 +100,7 @@ public static class PublicFunction
     /// <param name="splitStr"></param>
     /// <param name="c"></param>
     /// <returns></returns>
-    public static List<int> GetListIntBySplitString(string splitStr, char c)
+    public static List<int> GetListIntBySplitString(string splitStr, char c = '_')
     {
         // Segments that fail int.TryParse are logged and skipped, so the result can be shorter
         // than the number of segments. For example, "1#x#3" split on '#' gives [1, 3].
@@ -170,7 +170,7 @@ public static class PublicFunction
     /// <param name="go"></param>
     /// <param name="localPath"></param>
     /// <returns></returns>
-    public static T GetComponentByLocalPath<T>(GameObject go, string localPath) where T : Component
+    public static T GetComponentByLocalPath<T>(this GameObject go, string localPath) where T : Component
     {
         return GetComponentByLocalPath<T>(go, localPath, true);
     }
@@ -1148,7 +1148,7 @@ public static class PublicFunction
     /// <param name="key1"></param>
     /// <param name="key2"></param>
     /// <returns></returns>
-    public static string GetStringFromDic(Dictionary<string, Dictionary<string, Dictionary<string, string>>> dic, string key1, string key2)
+    public static string GetStringFromDic(Dictionary<string, Dictionary<string, Dictionary<string, string>>> dic, string key1, string key2 = null)
     {
         if (dic != null && dic.ContainsKey(key1))
         {
@@ -1185,7 +1185,7 @@ public static class PublicFunction
     /// <param name="key1"></param>
     /// <param name="key2"></param>
     /// <returns></returns>
-    public static int GetIntFromDic(Dictionary<string, Dictionary<string, Dictionary<string, string>>> dic, string key1, string key2)
+    public static int GetIntFromDic(Dictionary<string, Dictionary<string, Dictionary<string, string>>> dic, string key1, string key2 = null)
     {
         if (dic != null && dic.ContainsKey(key1))
         {

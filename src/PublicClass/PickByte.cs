@@ -465,6 +465,14 @@ namespace PublicClass
 	    public int CanShow;
 	    public int Iconid;
 	    public List<GiftPackData> GiftList = new List<GiftPackData>();
+
+	    // GetGift的状态（同GIFTTYPE）
+	    public enum GetGifts
+	    {
+	        Without = 0, 
+	        Picked = 1, 
+	        OnlyPickup = 2, 
+	    }
 	}
 
 	public class GiftPackData

@@ -709,7 +709,7 @@ namespace ZalveFen
         /// </summary>
         /// <param name="name">资源</param>
         /// <param name="isAll">是否强制释放.True/false（卸载包相关资源）</param>
-        public static void UnloadAssetBundle(string name, bool isAll)
+        public static void UnloadAssetBundle(string name, bool isAll = false)
         {
             if (string.IsNullOrEmpty(name))
             {

@@ -145,7 +145,7 @@ namespace ZalveFen
         /// Network scenes are left out of this list, so GotoScene and DestoryAllOpenScene never
         /// close them. The currentScene argument is not read.
         /// </summary>
-        public List<GTScene> GetOpenSceneList(GTScene currentScene)
+        public List<GTScene> GetOpenSceneList(GTScene currentScene = null)
         {
             List<GTScene> ret = new List<GTScene>();
             if (mGroupPanelSceneData.ListOpenScene.Count > 0)
@@ -248,7 +248,7 @@ namespace ZalveFen
             return null;
         }
 
-        public List<GTScene> ShowScene(System.Collections.Generic.List<System.Type> listType, System.Collections.Generic.List<PANELTYPE> listPanelType, List<GTScene> destoryListScene, bool allowRepeat)
+        public List<GTScene> ShowScene(System.Collections.Generic.List<System.Type> listType, System.Collections.Generic.List<PANELTYPE> listPanelType, List<GTScene> destoryListScene = null, bool allowRepeat = false)
         {
             List<GTScene> ret = new List<GTScene>();
 

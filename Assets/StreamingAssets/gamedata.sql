@@ -1,0 +1,608 @@
+-- The game's tables, read by the HRXml* readers through GTXml (SQLite, loaded into memory by GTXml.OpenDB).
+-- Columns are those each reader reads, in reading order: GetInteger INTEGER, GetString TEXT, GetDouble REAL.
+CREATE TABLE base_Activity_tb (ID INTEGER, ModuleID INTEGER, ActivityLevel INTEGER, ActivityName TEXT, ImagePath TEXT, Description TEXT);
+INSERT INTO base_Activity_tb VALUES
+(1,1,10,'武将试炼','Texture/Activity/act_1','挑战试炼获得经验。'),
+(2,2,15,'铜币副本','Texture/Activity/act_2','挑战获得大量铜币。'),
+(3,3,20,'宝物副本','Texture/Activity/act_3','挑战获得宝物碎片。');
+CREATE TABLE b_arena_exchange_tb (ID INTEGER, Num INTEGER, DailyExchange INTEGER, TotalExchange INTEGER, Prestige INTEGER);
+INSERT INTO b_arena_exchange_tb VALUES
+(20001,5,2,0,100),
+(20002,1,1,0,200),
+(22001,5,1,10,500),
+(24001,10000,5,0,50);
+CREATE TABLE b_arena_rank_reward_tb (Rank INTEGER, Prestige INTEGER, Silver INTEGER);
+INSERT INTO b_arena_rank_reward_tb VALUES
+(1,500,50000),
+(2,400,40000),
+(3,300,30000),
+(4,200,20000),
+(5,100,10000);
+CREATE TABLE b_army_shop_props_tb (ID INTEGER, Number INTEGER, OpenLevel INTEGER, LossProv INTEGER);
+INSERT INTO b_army_shop_props_tb VALUES
+(20001,5,1,50),
+(20002,1,2,100),
+(22001,5,3,300);
+CREATE TABLE b_army_shop_treasure_tb (ID INTEGER, Number INTEGER, LossProv INTEGER);
+INSERT INTO b_army_shop_treasure_tb VALUES
+(23001,1,200),
+(23004,1,300),
+(14001,1,1000);
+CREATE TABLE b_army_temple_tb (Level INTEGER, award1 INTEGER, award2 INTEGER, award3 INTEGER);
+INSERT INTO b_army_temple_tb VALUES
+(1,50,5000,5),
+(2,100,10000,10),
+(3,150,15000,15),
+(4,200,20000,20),
+(5,250,25000,25);
+CREATE TABLE b_army_upgrade_tb (ID INTEGER, Level INTEGER, LossConstr INTEGER);
+INSERT INTO b_army_upgrade_tb VALUES
+(1,1,1000),(1,2,2000),(1,3,3000),(1,4,4000),(1,5,5000),(2,1,2000),
+(2,2,4000),(2,3,6000),(2,4,8000),(2,5,10000),(3,1,3000),(3,2,6000),
+(3,3,9000),(3,4,12000),(3,5,15000);
+CREATE TABLE b_astrology_prize_tb (id INTEGER, AstrologyCount INTEGER, Prize TEXT, PrizeCount TEXT);
+INSERT INTO b_astrology_prize_tb VALUES
+(1,10,'20001','5'),
+(2,30,'24001','20000'),
+(3,60,'22001','10'),
+(4,100,'60002','1');
+CREATE TABLE base_expression_tb (Id INTEGER, Code INTEGER, ImageId INTEGER, Type INTEGER, Name TEXT);
+INSERT INTO base_expression_tb VALUES
+(1,1,400001,1,'表情'),
+(2,2,400002,1,'表情'),
+(3,3,400003,1,'表情'),
+(4,4,400004,2,'动作');
+CREATE TABLE base_effect_tb (EffectID TEXT, ImageID TEXT, ImageBegin INTEGER, ImageEnd INTEGER, EffectType INTEGER, PlayDeltaTime TEXT, MoveX INTEGER, MoveY INTEGER, MoveZ INTEGER, Size TEXT, Rotation INTEGER, RotationY INTEGER, PlayNum INTEGER, KeepDirection INTEGER, Style INTEGER);
+INSERT INTO base_effect_tb VALUES
+('1001','effect_1001',1,8,1,'0.05',0,0,0,'1',0,0,1,0,0),
+('1002','effect_1002',1,8,1,'0.05',0,0,0,'1',0,0,1,0,0),
+('10081','effect_10081',1,8,2,'0.05',0,0,0,'1',0,0,1,0,0),
+('2001','effect_2001',1,8,2,'0.05',0,0,0,'1',0,0,1,0,0);
+CREATE TABLE b_buff_param_tb (BuffID INTEGER, Type INTEGER, Effect TEXT);
+INSERT INTO b_buff_param_tb VALUES
+(1,1,'1001'),
+(2,2,'1002'),
+(3,6,'10081'),
+(4,3,'2001');
+CREATE TABLE b_monster_attr_tb (id INTEGER, ImageID INTEGER, IconID INTEGER, Quality INTEGER, SkillID INTEGER, HP INTEGER, Camp INTEGER);
+INSERT INTO b_monster_attr_tb VALUES
+(70001,300001,310001,5,30001,1500,1),
+(70002,300002,310002,4,30002,1600,1),
+(70101,300101,310101,1,30005,500,4),
+(70102,300102,310102,3,30005,1200,4),
+(70103,300103,310103,4,30005,2500,4);
+CREATE TABLE base_map_tb (ID INTEGER, Map1 TEXT, Map2 TEXT, Map3 TEXT, EffectID TEXT);
+INSERT INTO base_map_tb VALUES
+(0,'map_00_1','map_00_2','map_00_3','0'),(1,'map_01_1','map_01_2','map_01_3','0'),(2,'map_02_1','map_02_2','map_02_3','0'),(3,'map_03_1','map_03_2','map_03_3','0'),(4,'map_04_1','map_04_2','map_04_3','0'),(5,'map_05_1','map_05_2','map_05_3','0'),
+(6,'map_06_1','map_06_2','map_06_3','0'),(7,'map_07_1','map_07_2','map_07_3','0'),(8,'map_08_1','map_08_2','map_08_3','0'),(9,'map_09_1','map_09_2','map_09_3','0'),(10,'map_10_1','map_10_2','map_10_3','0'),(11,'map_11_1','map_11_2','map_11_3','0'),
+(12,'map_12_1','map_12_2','map_12_3','0'),(13,'map_13_1','map_13_2','map_13_3','0'),(14,'map_14_1','map_14_2','map_14_3','0'),(15,'map_15_1','map_15_2','map_15_3','0'),(16,'map_16_1','map_16_2','map_16_3','0');
+CREATE TABLE base_newhandcombat_tb (ID INTEGER, FbID INTEGER, GkID INTEGER, wave INTEGER, CombatID INTEGER, GetReward INTEGER, OutType INTEGER, Name TEXT, Location1 INTEGER, Location2 INTEGER, Location3 INTEGER, Location4 INTEGER, Location5 INTEGER, Location6 INTEGER, Location7 INTEGER, Location8 INTEGER, Location9 INTEGER, Location10 INTEGER, Location11 INTEGER, Location12 INTEGER, OutOfTheWay1 INTEGER, OutOfTheWay2 INTEGER, OutOfTheWay3 INTEGER, OutOfTheWay4 INTEGER, OutOfTheWay5 INTEGER, OutOfTheWay6 INTEGER, OutOfTheWay7 INTEGER, OutOfTheWay8 INTEGER, OutOfTheWay9 INTEGER, OutOfTheWay10 INTEGER, OutOfTheWay11 INTEGER, OutOfTheWay12 INTEGER, IsBigL1 INTEGER, IsBigL2 INTEGER, IsBigL3 INTEGER, IsBigL4 INTEGER, IsBigL5 INTEGER, IsBigL6 INTEGER, IsBigL7 INTEGER, IsBigL8 INTEGER, IsBigL9 INTEGER, IsBigL10 INTEGER, IsBigL11 INTEGER, IsBigL12 INTEGER);
+INSERT INTO base_newhandcombat_tb VALUES
+(1,87000,80000,1,9901,0,2,'黄巾来袭',99999,70001,70002,0,0,0,70101,70101,0,0,0,0,0,0,0,0,0,0,1,1,0,0,0,0,0,0,0,0,0,0,0,0,0,0,0,0),
+(2,87000,80000,2,9902,0,2,'乘胜追击',99999,70001,70002,0,0,0,70101,70101,70101,0,0,0,0,0,0,0,0,0,1,1,1,0,0,0,0,0,0,0,0,0,0,0,0,0,0,0),
+(3,87000,80000,3,9903,1,2,'黄巾头目',99999,70001,70002,0,0,0,70101,70101,70101,0,0,70102,0,0,0,0,0,0,1,1,1,0,0,1,0,0,0,0,0,0,0,0,0,0,0,1);
+CREATE TABLE b_trialtower_monster_location_tb (id INTEGER, Name TEXT, Location1 INTEGER, Location2 INTEGER, Location3 INTEGER, Location4 INTEGER, Location5 INTEGER, Location6 INTEGER);
+INSERT INTO b_trialtower_monster_location_tb VALUES
+(1001,'黄巾兵',70101,0,0,0,0,0),
+(1002,'黄巾兵',70101,70101,0,0,0,0),
+(1003,'黄巾头目',70101,70102,0,0,0,0),
+(1004,'黄巾头目',70102,70101,70101,0,0,0),
+(1005,'张角',70101,70103,70101,0,0,0);
+CREATE TABLE base_ridicule_tb (Type INTEGER, Content TEXT);
+INSERT INTO base_ridicule_tb VALUES
+(1,'就这点本事吗？'),
+(1,'再来！'),
+(2,'看我的厉害！');
+CREATE TABLE base_battle_tb (HeroID INTEGER, AtkSound TEXT, DeathSound TEXT);
+INSERT INTO base_battle_tb VALUES
+(300001,'atk_01,atk_02','death_01'),
+(300002,'atk_01,atk_02','death_01'),
+(300003,'atk_01,atk_02','death_01'),
+(300004,'atk_01,atk_02','death_01'),
+(300101,'atk_01,atk_02','death_01'),
+(300102,'atk_01,atk_02','death_01'),
+(300103,'atk_01,atk_02','death_01');
+CREATE TABLE b_contest_prize_tb (ID INTEGER, Ranking TEXT, Prize TEXT);
+INSERT INTO b_contest_prize_tb VALUES
+(1,'第1名','24002_500-24001_100000'),
+(2,'第2名','24002_300-24001_50000'),
+(3,'第3-10名','24002_100-24001_20000');
+CREATE TABLE b_sumconsume_prize_tb (Gold INTEGER, Prize1ID INTEGER, Prize1Num INTEGER, Prize2ID INTEGER, Prize2Num INTEGER, Prize3ID INTEGER, Prize3Num INTEGER, Prize4ID INTEGER, Prize4Num INTEGER, Prize5ID INTEGER, Prize5Num INTEGER, Prize6ID INTEGER, Prize6Num INTEGER, Prize7ID INTEGER, Prize7Num INTEGER);
+INSERT INTO b_sumconsume_prize_tb VALUES
+(100,20001,5,24001,10000,0,0,0,0,0,0,0,0,0,0),
+(500,22001,10,11002,1,0,0,0,0,0,0,0,0,0,0),
+(1000,60002,1,21001,2,20062,5,0,0,0,0,0,0,0,0);
+CREATE TABLE b_mysteryshop_tb (Item2ID INTEGER, Numb INTEGER, Jade INTEGER, RoleMoney INTEGER, FullID INTEGER);
+INSERT INTO b_mysteryshop_tb VALUES
+(20001,5,20,0,1),
+(22001,5,50,0,2),
+(11002,1,0,20000,3),
+(60003,1,300,0,4),
+(14001,1,200,0,5);
+CREATE TABLE b_growth_plan_tb (Lev INTEGER, Award INTEGER, PlanID INTEGER);
+INSERT INTO b_growth_plan_tb VALUES
+(10,100,1),
+(20,200,2),
+(30,300,3),
+(40,500,4);
+CREATE TABLE b_topup_prize_tb (TopUpNum INTEGER, ID1 INTEGER, Num1 INTEGER, ID2 INTEGER, Num2 INTEGER, ID3 INTEGER, Num3 INTEGER, ID4 INTEGER, Num4 INTEGER, ID5 INTEGER, Num5 INTEGER, ID6 INTEGER, Num6 INTEGER, ID7 INTEGER, Num7 INTEGER);
+INSERT INTO b_topup_prize_tb VALUES
+(60,20001,10,24001,20000,0,0,0,0,0,0,0,0,0,0),
+(300,22001,10,20002,5,0,0,0,0,0,0,0,0,0,0),
+(1000,60003,1,14001,1,20062,10,0,0,0,0,0,0,0,0);
+CREATE TABLE b_destiny_tb (Num INTEGER, DesID INTEGER, Name TEXT, HP INTEGER, Atk INTEGER, Def INTEGER, MagDef INTEGER, Command INTEGER, Str INTEGER, Int INTEGER, Stars INTEGER, Silver INTEGER);
+INSERT INTO b_destiny_tb VALUES
+(1,1,'天枢',100,20,10,10,2,2,2,1,5000),
+(2,2,'天璇',200,40,20,20,4,4,4,2,10000),
+(3,3,'天玑',300,60,30,30,6,6,6,3,15000),
+(4,4,'天权',400,80,40,40,8,8,8,4,20000),
+(5,5,'玉衡',500,100,50,50,10,10,10,5,25000);
+CREATE TABLE b_equipment_tb (EquipID INTEGER, EquipName TEXT, Depict TEXT, Place INTEGER, Quality INTEGER, StarLevel INTEGER, QuaLevel INTEGER, Suit INTEGER, Atk INTEGER, Def INTEGER, MagDef INTEGER, HP INTEGER, AppAtk1 REAL, AppHP1 REAL, ApHeal REAL, Block REAL, DeBlock REAL, Crit REAL, DeCrit REAL, HIT REAL, Dod REAL, ReDMG REAL, AppHP2 REAL, AppAtk2 REAL, AppAtk INTEGER, AppDef INTEGER, AppMagDef INTEGER, AppHP INTEGER, FinDMG INTEGER, FinReDMG INTEGER, PileLimit INTEGER, Vaule INTEGER, Exp INTEGER, ImageID INTEGER, IconID INTEGER);
+INSERT INTO b_equipment_tb VALUES
+(10001,'铁甲','寻常的铁甲',4,2,2,1,1,0,30,0,100,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0,3,0,10,0,0,1,500,100,320001,330001),
+(11001,'铁剑','寻常的铁剑',3,2,2,1,1,40,0,0,0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,4,0,0,0,0,0,1,500,100,320002,330002),
+(12001,'铁盔','寻常的铁盔',1,2,2,1,1,0,0,25,80,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0,0,2,8,0,0,1,500,100,320003,330003),
+(13001,'铁靴','寻常的铁靴',2,2,2,1,1,0,0,0,150,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0,0,0,15,0,0,1,500,100,320004,330004),
+(11002,'青钢剑','锋利的宝剑',3,3,3,2,0,80,0,0,0,0.0,0.0,0.0,0.0,0.0,0.05,0.0,0.0,0.0,0.0,0.0,0.0,8,0,0,0,0,0,1,1500,300,320005,330005),
+(14001,'孙子兵法','兵家至宝',5,4,4,3,0,50,0,0,0,0.02,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,5,0,0,0,0,0,1,5000,1000,320201,330201),
+(15001,'赤兔马','日行千里',6,5,5,4,0,0,0,0,300,0.0,0.02,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0,0,0,30,0,0,1,8000,2000,320202,330202);
+CREATE TABLE b_equipment_strengthen_tb (EquLevel INTEGER, Place INTEGER, Pay INTEGER, Pay1 INTEGER, Pay2 INTEGER, Pay3 INTEGER);
+INSERT INTO b_equipment_strengthen_tb VALUES
+(1,1,100,150,200,300),(1,2,100,150,200,300),(1,3,100,150,200,300),(1,4,100,150,200,300),(2,1,200,300,400,600),(2,2,200,300,400,600),
+(2,3,200,300,400,600),(2,4,200,300,400,600),(3,1,300,450,600,900),(3,2,300,450,600,900),(3,3,300,450,600,900),(3,4,300,450,600,900),
+(4,1,400,600,800,1200),(4,2,400,600,800,1200),(4,3,400,600,800,1200),(4,4,400,600,800,1200),(5,1,500,750,1000,1500),(5,2,500,750,1000,1500),
+(5,3,500,750,1000,1500),(5,4,500,750,1000,1500),(6,1,600,900,1200,1800),(6,2,600,900,1200,1800),(6,3,600,900,1200,1800),(6,4,600,900,1200,1800),
+(7,1,700,1050,1400,2100),(7,2,700,1050,1400,2100),(7,3,700,1050,1400,2100),(7,4,700,1050,1400,2100),(8,1,800,1200,1600,2400),(8,2,800,1200,1600,2400),
+(8,3,800,1200,1600,2400),(8,4,800,1200,1600,2400),(9,1,900,1350,1800,2700),(9,2,900,1350,1800,2700),(9,3,900,1350,1800,2700),(9,4,900,1350,1800,2700),
+(10,1,1000,1500,2000,3000),(10,2,1000,1500,2000,3000),(10,3,1000,1500,2000,3000),(10,4,1000,1500,2000,3000),(11,1,1100,1650,2200,3300),(11,2,1100,1650,2200,3300),
+(11,3,1100,1650,2200,3300),(11,4,1100,1650,2200,3300),(12,1,1200,1800,2400,3600),(12,2,1200,1800,2400,3600),(12,3,1200,1800,2400,3600),(12,4,1200,1800,2400,3600),
+(13,1,1300,1950,2600,3900),(13,2,1300,1950,2600,3900),(13,3,1300,1950,2600,3900),(13,4,1300,1950,2600,3900),(14,1,1400,2100,2800,4200),(14,2,1400,2100,2800,4200),
+(14,3,1400,2100,2800,4200),(14,4,1400,2100,2800,4200),(15,1,1500,2250,3000,4500),(15,2,1500,2250,3000,4500),(15,3,1500,2250,3000,4500),(15,4,1500,2250,3000,4500),
+(16,1,1600,2400,3200,4800),(16,2,1600,2400,3200,4800),(16,3,1600,2400,3200,4800),(16,4,1600,2400,3200,4800),(17,1,1700,2550,3400,5100),(17,2,1700,2550,3400,5100),
+(17,3,1700,2550,3400,5100),(17,4,1700,2550,3400,5100),(18,1,1800,2700,3600,5400),(18,2,1800,2700,3600,5400),(18,3,1800,2700,3600,5400),(18,4,1800,2700,3600,5400),
+(19,1,1900,2850,3800,5700),(19,2,1900,2850,3800,5700),(19,3,1900,2850,3800,5700),(19,4,1900,2850,3800,5700),(20,1,2000,3000,4000,6000),(20,2,2000,3000,4000,6000),
+(20,3,2000,3000,4000,6000),(20,4,2000,3000,4000,6000);
+CREATE TABLE b_equipment_sophistication_tb (Place INTEGER, StarLevel INTEGER, MinLevel INTEGER, MaxLevel INTEGER, HPLimit INTEGER, AtkLimit INTEGER, DefLimit INTEGER, MagDefLimit INTEGER, FinDMGLimit INTEGER, FinReDMGLimit INTEGER);
+INSERT INTO b_equipment_sophistication_tb VALUES
+(1,1,0,20,50,10,5,5,1,1),(1,1,21,40,100,20,10,10,2,2),(1,1,41,60,150,30,15,15,3,3),(2,1,0,20,50,10,5,5,1,1),(2,1,21,40,100,20,10,10,2,2),(2,1,41,60,150,30,15,15,3,3),
+(3,1,0,20,50,10,5,5,1,1),(3,1,21,40,100,20,10,10,2,2),(3,1,41,60,150,30,15,15,3,3),(4,1,0,20,50,10,5,5,1,1),(4,1,21,40,100,20,10,10,2,2),(4,1,41,60,150,30,15,15,3,3),
+(1,2,0,20,100,20,10,10,2,2),(1,2,21,40,200,40,20,20,4,4),(1,2,41,60,300,60,30,30,6,6),(2,2,0,20,100,20,10,10,2,2),(2,2,21,40,200,40,20,20,4,4),(2,2,41,60,300,60,30,30,6,6),
+(3,2,0,20,100,20,10,10,2,2),(3,2,21,40,200,40,20,20,4,4),(3,2,41,60,300,60,30,30,6,6),(4,2,0,20,100,20,10,10,2,2),(4,2,21,40,200,40,20,20,4,4),(4,2,41,60,300,60,30,30,6,6),
+(1,3,0,20,150,30,15,15,3,3),(1,3,21,40,300,60,30,30,6,6),(1,3,41,60,450,90,45,45,9,9),(2,3,0,20,150,30,15,15,3,3),(2,3,21,40,300,60,30,30,6,6),(2,3,41,60,450,90,45,45,9,9),
+(3,3,0,20,150,30,15,15,3,3),(3,3,21,40,300,60,30,30,6,6),(3,3,41,60,450,90,45,45,9,9),(4,3,0,20,150,30,15,15,3,3),(4,3,21,40,300,60,30,30,6,6),(4,3,41,60,450,90,45,45,9,9),
+(1,4,0,20,200,40,20,20,4,4),(1,4,21,40,400,80,40,40,8,8),(1,4,41,60,600,120,60,60,12,12),(2,4,0,20,200,40,20,20,4,4),(2,4,21,40,400,80,40,40,8,8),(2,4,41,60,600,120,60,60,12,12),
+(3,4,0,20,200,40,20,20,4,4),(3,4,21,40,400,80,40,40,8,8),(3,4,41,60,600,120,60,60,12,12),(4,4,0,20,200,40,20,20,4,4),(4,4,21,40,400,80,40,40,8,8),(4,4,41,60,600,120,60,60,12,12),
+(1,5,0,20,250,50,25,25,5,5),(1,5,21,40,500,100,50,50,10,10),(1,5,41,60,750,150,75,75,15,15),(2,5,0,20,250,50,25,25,5,5),(2,5,21,40,500,100,50,50,10,10),(2,5,41,60,750,150,75,75,15,15),
+(3,5,0,20,250,50,25,25,5,5),(3,5,21,40,500,100,50,50,10,10),(3,5,41,60,750,150,75,75,15,15),(4,5,0,20,250,50,25,25,5,5),(4,5,21,40,500,100,50,50,10,10),(4,5,41,60,750,150,75,75,15,15);
+CREATE TABLE b_equipment_suit_tb (ID INTEGER, Name TEXT, ID1 INTEGER, ID2 INTEGER, ID3 INTEGER, ID4 INTEGER, Def1 INTEGER, MagDef1 INTEGER, Atk1 INTEGER, HP1 INTEGER, Def2 INTEGER, MagDef2 INTEGER, Atk2 INTEGER, HP2 INTEGER, Def3 INTEGER, MagDef3 INTEGER, Atk3 INTEGER, HP3 INTEGER);
+INSERT INTO b_equipment_suit_tb VALUES
+(1,'铁卫套装',10001,11001,12001,13001,10,10,0,50,20,20,10,100,40,40,20,200);
+CREATE TABLE b_1_fashion_attr_tb (FashionID INTEGER, Atk INTEGER, AtkAdd INTEGER, Attr TEXT, AttrDepict TEXT, Command INTEGER, CommandAdd REAL, Def INTEGER, DefAdd INTEGER, EquipQuaLevel INTEGER, Fashion TEXT, HP INTEGER, HPAdd INTEGER, IconID INTEGER, ImageID INTEGER, Ints INTEGER, IntsAdd REAL, MagDef INTEGER, MagDefAdd INTEGER, Stars INTEGER, Str INTEGER, StrAdd REAL);
+INSERT INTO b_1_fashion_attr_tb VALUES
+(25001,20,5,'攻击','每级攻击+5',10,1.5,10,3,3,'金甲战袍',200,30,370001,380001,10,1.5,10,3,4,10,1.5),
+(25002,30,8,'生命','每级生命+50',15,2.0,15,4,4,'银翼战甲',400,50,370002,380002,15,2.0,15,4,5,15,2.0);
+CREATE TABLE b_1_fashion_levelup_tb (Level INTEGER, Item1ID INTEGER, Item2ID INTEGER, Numb1 INTEGER, Numb2 INTEGER);
+INSERT INTO b_1_fashion_levelup_tb VALUES
+(1,20004,24001,5,10000),
+(2,20004,24001,10,20000),
+(3,20004,24001,15,30000),
+(4,20004,24001,20,40000),
+(5,20004,24001,25,50000);
+CREATE TABLE b_illustrations_hero_tb (id INTEGER, Quality INTEGER, Camp TEXT, Aptitude INTEGER);
+INSERT INTO b_illustrations_hero_tb VALUES
+(60001,5,'1',18),
+(60002,4,'1',16),
+(60003,4,'1',16),
+(60004,5,'2',18);
+CREATE TABLE b_illustrations_equip_tb (id INTEGER, Place INTEGER);
+INSERT INTO b_illustrations_equip_tb VALUES
+(10001,4),
+(11001,3),
+(12001,1),
+(13001,2),
+(11002,3);
+CREATE TABLE b_illustrations_treasure_tb (id INTEGER, Place INTEGER);
+INSERT INTO b_illustrations_treasure_tb VALUES
+(14001,5),
+(15001,6);
+CREATE TABLE b_treasure_mix_tb (EquipID INTEGER, ChipID1 INTEGER, Numb1 INTEGER, TotalNumbID2 INTEGER, LocationID3 INTEGER);
+INSERT INTO b_treasure_mix_tb VALUES
+(14001,23001,1,3,1),
+(14001,23002,1,3,2),
+(14001,23003,1,3,3),
+(15001,23004,1,2,1),
+(15001,23005,1,2,2);
+CREATE TABLE b_mail_language_tb (TypeID INTEGER, Name TEXT, Detail TEXT);
+INSERT INTO b_mail_language_tb VALUES
+(1,'系统邮件','{0}'),
+(2,'竞技场奖励','你在竞技场排名第{0}名，获得奖励。'),
+(3,'军团邮件','你已加入军团{0}。'),
+(4,'好友邮件','{0}给你留言：{1}'),
+(5,'补偿邮件','服务器维护补偿，请查收。'),
+(20,'充值奖励','你充值了{0}元宝，获得额外奖励。');
+CREATE TABLE b_military_general_descript_tb (HeroID INTEGER, Intr TEXT);
+INSERT INTO b_military_general_descript_tb VALUES
+(60001,'字云长，义薄云天。'),
+(60002,'字翼德，勇猛过人。'),
+(60003,'字子龙，一身是胆。'),
+(60004,'字孟德，雄才大略。'),
+(20016,'吞噬后可获得大量经验。'),
+(99999,'初出茅庐的少年将军。'),
+(99998,'初出茅庐的少女将军。');
+CREATE TABLE b_gift_hero_vs_gift_tb (HeroID INTEGER, GiftID1 INTEGER, UnlockLevel1 INTEGER, HeroLevLim1 INTEGER, GiftID2 INTEGER, UnlockLevel2 INTEGER, HeroLevLim2 INTEGER, GiftID3 INTEGER, UnlockLevel3 INTEGER, HeroLevLim3 INTEGER, GiftID4 INTEGER, UnlockLevel4 INTEGER, HeroLevLim4 INTEGER, GiftID5 INTEGER, UnlockLevel5 INTEGER, HeroLevLim5 INTEGER, GiftID6 INTEGER, UnlockLevel6 INTEGER, HeroLevLim6 INTEGER);
+INSERT INTO b_gift_hero_vs_gift_tb VALUES
+(60001,40001,1,10,40002,2,20,40003,3,30,40004,4,40,0,0,0,0,0,0),
+(60002,40002,1,10,40001,2,20,40004,3,30,0,0,0,0,0,0,0,0,0),
+(60003,40001,1,10,40003,2,20,40004,3,30,0,0,0,0,0,0,0,0,0),
+(60004,40003,1,10,40004,2,20,40001,3,30,40002,4,40,0,0,0,0,0,0);
+CREATE TABLE b_skill_param_tb (SkillId INTEGER, Name TEXT, ConsAng INTEGER, SkillEffe TEXT);
+INSERT INTO b_skill_param_tb VALUES
+(30001,'青龙斩',0,'对单体造成150%伤害'),(30002,'怒吼',0,'对前排造成120%伤害'),(30003,'龙胆',0,'对单体造成140%伤害'),(30004,'奸雄',0,'对后排造成110%伤害'),(30005,'乱刀',0,'对单体造成100%伤害'),(30101,'武圣',100,'对全体造成200%伤害'),
+(30102,'长坂怒吼',100,'对前排造成220%伤害'),(30103,'七进七出',100,'对单体造成300%伤害'),(30104,'挟天子',100,'对全体造成180%伤害'),(30261,'破军',0,'对单体造成130%伤害'),(30262,'无双',100,'对全体造成190%伤害'),(30263,'倾城',0,'对单体造成130%伤害'),
+(30264,'绝代',100,'对全体造成190%伤害');
+CREATE TABLE b_military_gift_general_tb (GiftID INTEGER, GiftName TEXT, GiftNameExplain TEXT);
+INSERT INTO b_military_gift_general_tb VALUES
+(40001,'勇武','攻击+5%'),(40002,'坚韧','生命+5%'),(40003,'智谋','法防+5%'),(40004,'统御','防御+5%'),(40011,'初心','生命+3%'),(40069,'锐意','攻击+3%'),
+(40081,'守拙','防御+3%'),(40113,'明悟','法防+3%'),(40124,'破阵','攻击+6%'),(40200,'王者','全属性+5%');
+CREATE TABLE b_military_advanced_tb (HeroID INTEGER, AdvancedLevel INTEGER, ItemID1 INTEGER, Number1 INTEGER, ItemID2 INTEGER, Number2 INTEGER, ItemID3 INTEGER, Number3 INTEGER, AdvLevelCond INTEGER, ConsSilver INTEGER, HPAdd INTEGER, AtkAdd INTEGER, DefAdd INTEGER, MagDefAdd INTEGER);
+INSERT INTO b_military_advanced_tb VALUES
+(60001,1,20002,5,22001,5,0,0,10,10000,150,30,15,12),(60001,2,20002,10,22001,10,0,0,20,20000,300,60,30,24),(60001,3,20002,20,22001,20,0,0,30,40000,450,90,45,36),(60002,1,20002,5,22002,5,0,0,10,10000,160,28,15,10),(60002,2,20002,10,22002,10,0,0,20,20000,320,56,30,20),(60003,1,20002,5,0,0,0,0,10,10000,140,30,14,12),
+(60004,1,20002,5,0,0,0,0,10,10000,130,28,15,16),(99999,1,20002,5,0,0,0,0,10,10000,150,30,15,15),(99998,1,20002,5,0,0,0,0,10,10000,150,30,15,15);
+CREATE TABLE b_military_general_info_tb (HeroID INTEGER, ImageID INTEGER, IconID INTEGER, Name TEXT, Monster INTEGER, Quality INTEGER, Star INTEGER, Camp INTEGER, Level INTEGER, AdvancedLevel INTEGER, Aptitude INTEGER, Command INTEGER, Str INTEGER, Ints INTEGER, HP INTEGER, Atk INTEGER, Def INTEGER, MagDef INTEGER, ApHeal INTEGER, TheraVa INTEGER, IsTheraVa INTEGER, FinHarm INTEGER, FinFreHarm INTEGER, AddHP REAL, AddAtk REAL, AddDef REAL, AddMagDef REAL, SkillID INTEGER, AgSkillID INTEGER, CorID1 INTEGER, CorID2 INTEGER, CorID3 INTEGER, CorID4 INTEGER, CorID5 INTEGER, Value INTEGER);
+INSERT INTO b_military_general_info_tb VALUES
+(60001,300001,310001,'关羽',0,5,5,1,1,0,18,95,97,75,1500,320,150,120,0,0,0,0,0,15.0,3.5,1.6,1.3,30001,30101,50001,50002,50003,50004,0,8000),
+(60002,300002,310002,'张飞',0,4,4,1,1,0,16,85,98,40,1600,300,140,100,0,0,0,0,0,16.0,3.2,1.5,1.0,30002,30102,50001,0,0,0,0,5000),
+(60003,300003,310003,'赵云',0,4,4,1,1,0,16,90,94,70,1400,310,130,110,0,0,0,0,0,14.0,3.3,1.4,1.2,30003,30103,50001,50002,0,0,0,5000),
+(60004,300004,310004,'曹操',0,5,5,2,1,0,18,98,72,95,1300,280,140,150,0,0,0,0,0,13.0,3.0,1.5,1.6,30004,30104,0,0,0,0,0,8000),
+(20016,300005,310005,'经验宝宝',0,2,2,4,1,0,0,0,0,0,1,1,1,1,0,0,0,0,0,0.0,0.0,0.0,0.0,0,0,0,0,0,0,0,5000),
+(99999,300099,310099,'主角',0,5,5,4,1,0,15,80,80,80,1500,300,150,150,0,0,0,0,0,15.0,3.0,1.5,1.5,30261,30262,0,0,0,0,0,0),
+(99998,300098,310098,'主角',0,5,5,4,1,0,15,80,80,80,1500,300,150,150,0,0,0,0,0,15.0,3.0,1.5,1.5,30263,30264,0,0,0,0,0,0);
+CREATE TABLE b_military_strengthen_exp_tb (Quality INTEGER, Level INTEGER, LevelExp INTEGER);
+INSERT INTO b_military_strengthen_exp_tb VALUES
+(1,1,100),(1,2,200),(1,3,300),(1,4,400),(1,5,500),(1,6,600),
+(1,7,700),(1,8,800),(1,9,900),(1,10,1000),(1,11,1100),(1,12,1200),
+(1,13,1300),(1,14,1400),(1,15,1500),(1,16,1600),(1,17,1700),(1,18,1800),
+(1,19,1900),(1,20,2000),(2,1,200),(2,2,400),(2,3,600),(2,4,800),
+(2,5,1000),(2,6,1200),(2,7,1400),(2,8,1600),(2,9,1800),(2,10,2000),
+(2,11,2200),(2,12,2400),(2,13,2600),(2,14,2800),(2,15,3000),(2,16,3200),
+(2,17,3400),(2,18,3600),(2,19,3800),(2,20,4000),(3,1,300),(3,2,600),
+(3,3,900),(3,4,1200),(3,5,1500),(3,6,1800),(3,7,2100),(3,8,2400),
+(3,9,2700),(3,10,3000),(3,11,3300),(3,12,3600),(3,13,3900),(3,14,4200),
+(3,15,4500),(3,16,4800),(3,17,5100),(3,18,5400),(3,19,5700),(3,20,6000),
+(4,1,400),(4,2,800),(4,3,1200),(4,4,1600),(4,5,2000),(4,6,2400),
+(4,7,2800),(4,8,3200),(4,9,3600),(4,10,4000),(4,11,4400),(4,12,4800),
+(4,13,5200),(4,14,5600),(4,15,6000),(4,16,6400),(4,17,6800),(4,18,7200),
+(4,19,7600),(4,20,8000);
+CREATE TABLE b_military_fetters_tb (CorID INTEGER, CorName TEXT, CorResult TEXT, CorType INTEGER, CorHeroID INTEGER, Type INTEGER, CorVar INTEGER, Collocation TEXT);
+INSERT INTO b_military_fetters_tb VALUES
+(50001,'桃园结义','攻击提升10%',1,60001,1,10,'60001-60002-60003'),
+(50002,'五虎上将','生命提升10%',1,60001,2,10,'60001-60003'),
+(50003,'武圣兵法','攻击提升15%',2,14001,1,15,'14001'),
+(50004,'赤兔宝马','生命提升15%',2,15001,2,15,'15001'),
+(50270,'主角之志','全属性提升5%',1,60001,3,5,'60001-60002');
+CREATE TABLE b_props_tb (ItemID INTEGER, Name TEXT, Type INTEGER, Quality INTEGER, Depict TEXT, Function TEXT, Use INTEGER, value INTEGER, PileLimit INTEGER, ImageID INTEGER, IconID INTEGER, FinishedProductID INTEGER);
+INSERT INTO b_props_tb VALUES
+(20001,'小经验丹',1,2,'使用后武将获得500经验','武将经验+500',1,500,999,340001,350001,0),(20002,'进阶丹',2,3,'武将进阶所需材料','武将进阶',0,1000,999,340002,350002,0),(20004,'时装精华',2,4,'时装升级所需材料','时装升级',0,2000,999,340004,350004,0),(20015,'体力丹',1,3,'使用后恢复20点体力','体力+20',1,0,999,340015,350015,0),(20016,'经验宝宝',3,2,'吞噬后武将获得大量经验','武将强化',0,0,999,300005,310005,20016),(20062,'精炼石',2,3,'宝物精炼所需材料','宝物精炼',0,1000,999,340062,350062,0),
+(21001,'铜宝箱',1,2,'打开后随机获得道具','随机道具',1,0,999,341001,351001,0),(22001,'关羽碎片',5,5,'集齐50个可招募关羽','招募关羽',0,0,999,300001,310001,60001),(22002,'张飞碎片',5,4,'集齐30个可招募张飞','招募张飞',0,0,999,300002,310002,60002),(23001,'兵法残页上',5,4,'孙子兵法碎片','合成孙子兵法',0,0,999,320201,330201,14001),(23002,'兵法残页中',5,4,'孙子兵法碎片','合成孙子兵法',0,0,999,320201,330201,14001),(23003,'兵法残页下',5,4,'孙子兵法碎片','合成孙子兵法',0,0,999,320201,330201,14001),
+(23004,'赤兔马鞍',5,5,'赤兔马碎片','合成赤兔马',0,0,999,320202,330202,15001),(23005,'赤兔马镫',5,5,'赤兔马碎片','合成赤兔马',0,0,999,320202,330202,15001),(24001,'铜币',6,2,'通用货币','货币',0,0,0,342401,352401,0),(24002,'元宝',6,5,'珍贵货币','货币',0,0,0,342402,352402,0),(24003,'军魂',6,4,'用于法则升级','货币',0,0,0,342403,352403,0),(24004,'体力',6,3,'挑战副本消耗','体力',0,0,0,342404,352404,0),
+(24005,'经验',6,3,'主角经验','经验',0,0,0,342405,352405,0),(24006,'声望',6,4,'竞技场与军团货币','货币',0,0,0,342406,352406,0);
+CREATE TABLE b_treasure_refine_tb (EquipID INTEGER, RefineLevel INTEGER, EquipID1 INTEGER, Numb INTEGER, Gold INTEGER, AppAtk INTEGER, AppHP INTEGER);
+INSERT INTO b_treasure_refine_tb VALUES
+(14001,1,20062,2,5000,10,0),
+(14001,2,20062,4,10000,20,0),
+(14001,3,20062,6,20000,30,0),
+(15001,1,20062,2,5000,0,100),
+(15001,2,20062,4,10000,0,200),
+(15001,3,20062,6,20000,0,300);
+CREATE TABLE b_treasure_streng_tb (TreStarLevel INTEGER, TreLevel INTEGER, TreExp INTEGER, TrePay INTEGER);
+INSERT INTO b_treasure_streng_tb VALUES
+(1,0,100,500),(1,1,200,1000),(1,2,300,1500),(1,3,400,2000),(1,4,500,2500),(1,5,600,3000),
+(1,6,700,3500),(1,7,800,4000),(1,8,900,4500),(1,9,1000,5000),(2,0,200,1000),(2,1,400,2000),
+(2,2,600,3000),(2,3,800,4000),(2,4,1000,5000),(2,5,1200,6000),(2,6,1400,7000),(2,7,1600,8000),
+(2,8,1800,9000),(2,9,2000,10000),(3,0,300,1500),(3,1,600,3000),(3,2,900,4500),(3,3,1200,6000),
+(3,4,1500,7500),(3,5,1800,9000),(3,6,2100,10500),(3,7,2400,12000),(3,8,2700,13500),(3,9,3000,15000),
+(4,0,400,2000),(4,1,800,4000),(4,2,1200,6000),(4,3,1600,8000),(4,4,2000,10000),(4,5,2400,12000),
+(4,6,2800,14000),(4,7,3200,16000),(4,8,3600,18000),(4,9,4000,20000),(5,0,500,2500),(5,1,1000,5000),
+(5,2,1500,7500),(5,3,2000,10000),(5,4,2500,12500),(5,5,3000,15000),(5,6,3500,17500),(5,7,4000,20000),
+(5,8,4500,22500),(5,9,5000,25000);
+CREATE TABLE b_shop_tb (ID INTEGER, Basic INTEGER, VIP0 INTEGER, VIP1 INTEGER, VIP2 INTEGER, VIP3 INTEGER, VIP4 INTEGER, VIP5 INTEGER, VIP6 INTEGER, VIP7 INTEGER, VIP8 INTEGER, VIP9 INTEGER, VIP10 INTEGER, Variable INTEGER);
+INSERT INTO b_shop_tb VALUES
+(20001,10,5,6,7,8,9,10,11,12,13,14,15,0),
+(20002,50,5,6,7,8,9,10,11,12,13,14,15,0),
+(20015,50,5,6,7,8,9,10,11,12,13,14,15,1),
+(20016,50,5,6,7,8,9,10,11,12,13,14,15,1),
+(21001,20,5,6,7,8,9,10,11,12,13,14,15,0);
+CREATE TABLE b_shop_gift_tb (ID INTEGER, Name TEXT, Vip INTEGER, Price INTEGER, Value INTEGER, ID1 INTEGER, Numb1 INTEGER, ID2 INTEGER, Numb2 INTEGER, ID3 INTEGER, Numb3 INTEGER, ID4 INTEGER, Numb4 INTEGER, ID5 INTEGER, Numb5 INTEGER, ID6 INTEGER, Numb6 INTEGER);
+INSERT INTO b_shop_gift_tb VALUES
+(1,'新手礼包',0,10,100,20001,10,24001,50000,0,0,0,0,0,0,0,0),
+(2,'VIP1礼包',1,100,500,22001,10,20002,5,24001,100000,0,0,0,0,0,0),
+(3,'VIP2礼包',2,200,1000,60003,1,14001,1,20062,10,24001,200000,0,0,0,0);
+CREATE TABLE b_shop_pub_preview_tb (HeroID INTEGER, HeroStar INTEGER, HeroType INTEGER);
+INSERT INTO b_shop_pub_preview_tb VALUES
+(60001,5,1),
+(60004,5,1),
+(60002,4,2),
+(60003,4,2),
+(60002,4,3),
+(20016,2,3);
+CREATE TABLE b_soul_realm_1_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_realm_1_tb VALUES
+(1,'破军法则'),
+(2,'坚守法则');
+CREATE TABLE b_soul_realm_2_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_realm_2_tb VALUES
+(1,'玄甲法则'),
+(2,'长生法则');
+CREATE TABLE b_soul_realm_3_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_realm_3_tb VALUES
+(1,'破军法则'),
+(2,'玄甲法则');
+CREATE TABLE b_soul_realm_4_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_realm_4_tb VALUES
+(1,'坚守法则'),
+(2,'长生法则');
+CREATE TABLE b_soul_realm_5_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_realm_5_tb VALUES
+(1,'破军法则'),
+(2,'长生法则');
+CREATE TABLE b_soul_star_ds_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_star_ds_tb VALUES
+(1,'[FFFFFF]'),
+(2,'[00FF00]'),
+(3,'[0090FF]'),
+(4,'[C000FF]'),
+(5,'[FF9000]');
+CREATE TABLE b_soul_type_ds_tb (id INTEGER, Detail TEXT);
+INSERT INTO b_soul_type_ds_tb VALUES
+(1,'攻击类'),
+(2,'防御类'),
+(3,'生命类'),
+(4,'经验类');
+CREATE TABLE b_soul_attribute_ds_tb (Name TEXT, Detail TEXT);
+INSERT INTO b_soul_attribute_ds_tb VALUES
+('Atk','攻击'),
+('PhyAtk','物攻'),
+('MagAtk','法攻'),
+('Def','防御'),
+('MagDef','法防'),
+('HP','生命');
+CREATE TABLE b_soul_attribute_tb (id INTEGER, ImageID INTEGER, Name TEXT, TypeData INTEGER, Star INTEGER, Quality INTEGER, Level INTEGER, Atk INTEGER, PhyAtk INTEGER, MagAtk INTEGER, Def INTEGER, MagDef INTEGER, HP INTEGER, TheraVa INTEGER, IsTheraVa INTEGER, FinHarm INTEGER, FinFreHarm INTEGER, Burn INTEGER, Pois INTEGER, FreeBurn INTEGER, FreeBunr INTEGER);
+INSERT INTO b_soul_attribute_tb VALUES
+(17001,360001,'破军法则',1,3,3,1,50,0,0,0,0,0,0,0,0,0,0,0,0,0),
+(17002,360002,'坚守法则',2,3,3,1,0,0,0,30,0,0,0,0,0,0,0,0,0,0),
+(17003,360003,'玄甲法则',2,4,4,1,0,0,0,0,30,0,0,0,0,0,0,0,0,0),
+(17004,360004,'长生法则',3,4,4,1,0,0,0,0,0,300,0,0,0,0,0,0,0,0),
+(17017,360017,'小经验法则',4,1,1,1,0,0,0,0,0,0,0,0,0,0,0,0,0,0),
+(17018,360018,'中经验法则',4,2,2,1,0,0,0,0,0,0,0,0,0,0,0,0,0,0),
+(17019,360019,'大经验法则',4,3,3,1,0,0,0,0,0,0,0,0,0,0,0,0,0,0);
+CREATE TABLE b_soul_start_exp_tb (id INTEGER, Exp INTEGER);
+INSERT INTO b_soul_start_exp_tb VALUES
+(1,100),
+(2,200),
+(3,400),
+(4,800),
+(5,1600),
+(17017,500),
+(17018,1000),
+(17019,2000);
+CREATE TABLE b_soul_up_exp_tb (Level INTEGER, Type INTEGER, Quality12 INTEGER, Quality3 INTEGER, Quality4 INTEGER, Quality5 INTEGER);
+INSERT INTO b_soul_up_exp_tb VALUES
+(1,1,50,80,120,200),(2,1,100,160,240,400),(3,1,150,240,360,600),(4,1,200,320,480,800),(5,1,250,400,600,1000),(6,1,300,480,720,1200),
+(7,1,350,560,840,1400),(8,1,400,640,960,1600),(9,1,450,720,1080,1800),(10,1,500,800,1200,2000);
+CREATE TABLE base_treasure_tips_tb (SceneID INTEGER, ReplaceBtn INTEGER, UnloadBtn INTEGER, StrengthenBtn INTEGER, RefiningBtn INTEGER, EnterBtn INTEGER, BtnNum INTEGER);
+INSERT INTO base_treasure_tips_tb VALUES
+(0,2,2,1,2,2,1),(1,2,2,1,2,2,1),(2,2,2,1,2,2,1),(3,2,2,1,2,2,1),(4,2,2,1,2,2,1),(5,2,2,1,2,2,1),
+(6,2,2,1,2,2,1),(7,2,2,1,2,2,1),(8,2,2,1,2,2,1),(9,2,2,1,2,2,1),(10,2,2,1,2,2,1),(11,2,2,1,2,2,1),
+(12,2,2,1,2,2,1),(13,2,2,1,2,2,1),(14,2,2,1,2,2,1),(15,2,2,1,2,2,1),(16,2,2,1,2,2,1),(17,2,2,1,2,2,1),
+(18,2,2,1,2,2,1),(19,2,2,1,2,2,1),(20,2,2,1,2,2,1);
+CREATE TABLE b_role_uplevel_tb (Level INTEGER, NeedExp INTEGER, GoldAdd INTEGER, PatiAdd INTEGER, LinGenNum INTEGER);
+INSERT INTO b_role_uplevel_tb VALUES
+(1,100,1000,0,1),(2,400,2000,0,1),(3,900,3000,0,1),(4,1600,4000,0,1),(5,2500,5000,0,1),(6,3600,6000,0,1),
+(7,4900,7000,0,1),(8,6400,8000,0,1),(9,8100,9000,0,1),(10,10000,10000,1,1),(11,12100,11000,1,1),(12,14400,12000,1,1),
+(13,16900,13000,1,1),(14,19600,14000,1,1),(15,22500,15000,1,1),(16,25600,16000,1,1),(17,28900,17000,1,1),(18,32400,18000,1,1),
+(19,36100,19000,1,1),(20,40000,20000,2,2),(21,44100,21000,2,2),(22,48400,22000,2,2),(23,52900,23000,2,2),(24,57600,24000,2,2),
+(25,62500,25000,2,2),(26,67600,26000,2,2),(27,72900,27000,2,2),(28,78400,28000,2,2),(29,84100,29000,2,2),(30,90000,30000,3,2),
+(31,96100,31000,3,2),(32,102400,32000,3,2),(33,108900,33000,3,2),(34,115600,34000,3,2),(35,122500,35000,3,2),(36,129600,36000,3,2),
+(37,136900,37000,3,2),(38,144400,38000,3,2),(39,152100,39000,3,2),(40,160000,40000,4,3),(41,168100,41000,4,3),(42,176400,42000,4,3),
+(43,184900,43000,4,3),(44,193600,44000,4,3),(45,202500,45000,4,3),(46,211600,46000,4,3),(47,220900,47000,4,3),(48,230400,48000,4,3),
+(49,240100,49000,4,3),(50,250000,50000,5,3),(51,260100,51000,5,3),(52,270400,52000,5,3),(53,280900,53000,5,3),(54,291600,54000,5,3),
+(55,302500,55000,5,3),(56,313600,56000,5,3),(57,324900,57000,5,3),(58,336400,58000,5,3),(59,348100,59000,5,3),(60,360000,60000,6,4),
+(61,372100,61000,6,4),(62,384400,62000,6,4),(63,396900,63000,6,4),(64,409600,64000,6,4),(65,422500,65000,6,4),(66,435600,66000,6,4),
+(67,448900,67000,6,4),(68,462400,68000,6,4),(69,476100,69000,6,4),(70,490000,70000,7,4),(71,504100,71000,7,4),(72,518400,72000,7,4),
+(73,532900,73000,7,4),(74,547600,74000,7,4),(75,562500,75000,7,4),(76,577600,76000,7,4),(77,592900,77000,7,4),(78,608400,78000,7,4),
+(79,624100,79000,7,4),(80,640000,80000,8,5);
+CREATE TABLE base_general_tips_tb (SceneID INTEGER, ReplaceBtn INTEGER, AdvancedBtn INTEGER, StrengthenBtn INTEGER, RepFriendBtn INTEGER, UnloadBtn INTEGER, ReturnBtn INTEGER, BtnNum INTEGER);
+INSERT INTO base_general_tips_tb VALUES
+(0,2,2,1,2,2,2,1),(1,2,2,1,2,2,2,1),(2,2,2,1,2,2,2,1),(3,2,2,1,2,2,2,1),(4,2,2,1,2,2,2,1),(5,2,2,1,2,2,2,1),
+(6,2,2,1,2,2,2,1),(7,2,2,1,2,2,2,1),(8,2,2,1,2,2,2,1),(9,2,2,1,2,2,2,1),(10,2,2,1,2,2,2,1),(11,2,2,1,2,2,2,1),
+(12,2,2,1,2,2,2,1),(13,2,2,1,2,2,2,1),(14,2,2,1,2,2,2,1),(15,2,2,1,2,2,2,1),(16,2,2,1,2,2,2,1),(17,2,2,1,2,2,2,1),
+(18,2,2,1,2,2,2,1),(19,2,2,1,2,2,2,1),(20,2,2,1,2,2,2,1);
+CREATE TABLE base_equipment_tips_tb (SceneID INTEGER, ReplaceBtn INTEGER, UnloadBtn INTEGER, StrengthenBtn INTEGER, RefiningBtn INTEGER, EnterBtn INTEGER, BtnNum INTEGER);
+INSERT INTO base_equipment_tips_tb VALUES
+(0,2,2,1,2,2,1),(1,2,2,1,2,2,1),(2,2,2,1,2,2,1),(3,2,2,1,2,2,1),(4,2,2,1,2,2,1),(5,2,2,1,2,2,1),
+(6,2,2,1,2,2,1),(7,2,2,1,2,2,1),(8,2,2,1,2,2,1),(9,2,2,1,2,2,1),(10,2,2,1,2,2,1),(11,2,2,1,2,2,1),
+(12,2,2,1,2,2,1),(13,2,2,1,2,2,1),(14,2,2,1,2,2,1),(15,2,2,1,2,2,1),(16,2,2,1,2,2,1),(17,2,2,1,2,2,1),
+(18,2,2,1,2,2,1),(19,2,2,1,2,2,1),(20,2,2,1,2,2,1);
+CREATE TABLE b_treasure_unlock_tb (EquipID INTEGER, HP INTEGER, Atk INTEGER, ReDMG INTEGER, ReDMG1 INTEGER, Block INTEGER, DeBlock INTEGER, Dod INTEGER, DeCrit INTEGER, Heal INTEGER, Hit INTEGER, Crit INTEGER);
+INSERT INTO b_treasure_unlock_tb VALUES
+(14001,0,50,0,0,0,0,0,0,0,0,5),
+(15001,300,0,5,0,5,0,5,0,0,0,0);
+CREATE TABLE b_role_uplevel_att_tb (Star INTEGER, AdvancedLevel INTEGER, HPGrow INTEGER, AtkGrow INTEGER, DefGrow INTEGER, MagDefGrow INTEGER);
+INSERT INTO b_role_uplevel_att_tb VALUES
+(1,0,50,10,5,5),(1,1,70,15,7,7),(1,2,90,20,9,9),(1,3,110,25,11,11),(2,0,100,20,10,10),(2,1,120,25,12,12),
+(2,2,140,30,14,14),(2,3,160,35,16,16),(3,0,150,30,15,15),(3,1,170,35,17,17),(3,2,190,40,19,19),(3,3,210,45,21,21),
+(4,0,200,40,20,20),(4,1,220,45,22,22),(4,2,240,50,24,24),(4,3,260,55,26,26),(5,0,250,50,25,25),(5,1,270,55,27,27),
+(5,2,290,60,29,29),(5,3,310,65,31,31);
+CREATE TABLE base_treasure_fetters_tb (TreID INTEGER, IconID INTEGER, CorID INTEGER, HeroID INTEGER, CorResult TEXT, ImageID INTEGER);
+INSERT INTO base_treasure_fetters_tb VALUES
+(14001,330201,50003,60001,'攻击提升15%',320201),
+(15001,330202,50004,60001,'生命提升15%',320202);
+CREATE TABLE base_trialtower_chinese_tb (ID INTEGER, ChineseContent TEXT);
+INSERT INTO base_trialtower_chinese_tb VALUES
+(1,'击败所有敌人'),
+(2,'剩余血量不低于'),
+(3,'回合数不超过');
+CREATE TABLE b_trialtower_tb (ID INTEGER, Floor INTEGER, ImageID INTEGER, Name TEXT, PassCond TEXT, SilverRew INTEGER, JadeSoulRew INTEGER, Camp INTEGER, BoxRew INTEGER, Number INTEGER, BoxRew1 INTEGER, Number1 INTEGER, BoxRew2 INTEGER, Quality INTEGER, Number2 INTEGER);
+INSERT INTO b_trialtower_tb VALUES
+(1001,1,300101,'黄巾兵','1',1000,10,4,0,0,0,0,0,1,0),
+(1002,2,300101,'黄巾兵','2_50',1200,12,4,0,0,0,0,0,1,0),
+(1003,3,300102,'黄巾头目','3_10',1500,15,4,0,0,0,0,0,3,0),
+(1004,4,300102,'黄巾头目','2_70',1800,18,4,0,0,0,0,0,3,0),
+(1005,5,300103,'张角','1',2500,30,4,21001,2,24001,5000,22001,4,5);
+CREATE TABLE base_plot_character_tb (CharId INTEGER, ImageId INTEGER, Name TEXT);
+INSERT INTO base_plot_character_tb VALUES
+(1,300099,'主角'),
+(2,300001,'关羽'),
+(3,300102,'黄巾头目');
+CREATE TABLE base_plot_dialogue_tb (Id INTEGER, PlotId INTEGER, IndexId INTEGER, AnchorType INTEGER, CharId INTEGER, Content TEXT);
+INSERT INTO base_plot_dialogue_tb VALUES
+(1,99011,1,0,3,'哪里来的小子，敢挡我的路！'),
+(2,99011,2,1,2,'贼子休得猖狂！'),
+(3,99011,3,0,1,'我们一起上！'),
+(4,199044,1,1,2,'贼首已除，追击残兵！'),
+(5,199044,2,0,1,'好！');
+CREATE TABLE b_activity_fb_tb (ID INTEGER, ImageID INTEGER);
+INSERT INTO b_activity_fb_tb VALUES
+(1,341001),
+(2,341002);
+CREATE TABLE Skill (Skill_ID INTEGER, Skill_Name TEXT);
+INSERT INTO Skill VALUES
+(1001,'青龙斩'),
+(1002,'怒吼');
+CREATE TABLE b_vip_tb (Level INTEGER, Exp INTEGER);
+INSERT INTO b_vip_tb VALUES
+(1,60),(2,300),(3,1000),(4,2000),(5,5000),(6,10000),(7,20000),(8,50000),(9,100000),(10,200000);
+CREATE TABLE b_vip_privilege_tb (Level INTEGER, Content TEXT);
+INSERT INTO b_vip_privilege_tb VALUES
+(0,'商城道具每日限购5次'),(0,'每日可购买体力2次'),
+(1,'商城道具每日限购6次'),(1,'每日可购买体力3次'),(1,'开启副本扫荡'),
+(2,'商城道具每日限购7次'),(2,'每日可购买体力4次'),(2,'可购买VIP2礼包'),
+(3,'商城道具每日限购8次'),(3,'每日可购买体力5次'),(3,'精英副本每日重置1次'),
+(4,'商城道具每日限购9次'),(4,'每日可购买体力6次'),(4,'精英副本每日重置2次'),
+(5,'商城道具每日限购10次'),(5,'每日可购买体力7次'),(5,'开启副本十连扫荡'),
+(6,'商城道具每日限购11次'),(6,'每日可购买体力8次'),(6,'竞技场挑战次数+5'),
+(7,'商城道具每日限购12次'),(7,'每日可购买体力9次'),(7,'神秘商店刷新次数+5'),
+(8,'商城道具每日限购13次'),(8,'每日可购买体力10次'),(8,'军团副本挑战次数+1'),
+(9,'商城道具每日限购14次'),(9,'每日可购买体力11次'),(9,'试炼塔重置次数+1'),
+(10,'商城道具每日限购15次'),(10,'每日可购买体力12次'),(10,'全部特权');
+CREATE TABLE b_vip_firstgift_tb (ID INTEGER, Num INTEGER);
+INSERT INTO b_vip_firstgift_tb VALUES
+(24002,100),(14001,1),(20001,10),(24001,50000);
+CREATE TABLE b_local_push_tb (ID INTEGER, Minutes INTEGER, Hour INTEGER, Day INTEGER, Month INTEGER, Year INTEGER, Content TEXT, State INTEGER);
+INSERT INTO b_local_push_tb VALUES
+(1,0,12,0,0,0,'午间体力已可领取，主公快来吧！',1),
+(2,0,18,0,0,0,'晚间体力已可领取，主公快来吧！',1);
+CREATE TABLE b_vip_giftlook_tb (PropsID INTEGER, Num INTEGER, Name TEXT, IconID INTEGER);
+INSERT INTO b_vip_giftlook_tb VALUES
+(15001,1,'赤兔马',330202),
+(25001,1,'金甲战袍',370001);
+CREATE TABLE b_army_duplicate_tb (ID INTEGER, Name TEXT, Open1 TEXT, Open2 TEXT, IconName TEXT, IconID INTEGER, Silver INTEGER, PeopleNum INTEGER, BossHP INTEGER);
+INSERT INTO b_army_duplicate_tb VALUES
+(1,'黄巾之乱','军团等级达到1级','已开启','张角',310103,5000,3,500000),
+(2,'讨伐董卓','军团等级达到2级','通关黄巾之乱','华雄',310102,8000,3,1200000);
+CREATE TABLE b_army_duplicate_monster_tb (ID INTEGER, MonsterID INTEGER, IconID INTEGER);
+INSERT INTO b_army_duplicate_monster_tb VALUES
+(91001,70103,310103),
+(91002,70102,310102);
+CREATE TABLE b_army_duplicate_reward_tb (CopyID INTEGER, PropsID INTEGER);
+INSERT INTO b_army_duplicate_reward_tb VALUES
+(1,22001),(1,21001),(1,11002),
+(2,22002),(2,14001),(2,60003);
+CREATE TABLE b_gift_level_tb (Level INTEGER, ID1 INTEGER, Numb1 INTEGER, ID2 INTEGER, Numb2 INTEGER, ID3 INTEGER, Numb3 INTEGER);
+INSERT INTO b_gift_level_tb VALUES
+(5,24001,10000,20001,5,0,0),
+(10,24001,20000,20015,2,0,0),
+(15,24002,50,21001,1,0,0),
+(20,24002,100,22001,5,11002,1);
+CREATE TABLE b_gift_login_tb (Day INTEGER, ID1 INTEGER, Numb1 INTEGER, ID2 INTEGER, Numb2 INTEGER, ID3 INTEGER, Numb3 INTEGER);
+INSERT INTO b_gift_login_tb VALUES
+(1,24001,5000,20001,2,0,0),(2,24002,20,0,0,0,0),(3,20015,2,24001,10000,0,0),(4,21001,1,0,0,0,0),
+(5,24002,50,20002,2,0,0),(6,22002,5,0,0,0,0),(7,60003,1,24002,100,0,0);
+CREATE TABLE b_gift_online_tb (Num INTEGER, Time INTEGER);
+INSERT INTO b_gift_online_tb VALUES
+(1,300),(2,600),(3,900),(4,1200),(5,1800),(6,2400),(7,3600);
+CREATE TABLE b_famous_general_tb (GeneralID INTEGER, Level INTEGER, ImageID INTEGER, Quality INTEGER, Exp INTEGER, AtkAdd INTEGER, HPAdd INTEGER, DefAdd INTEGER, MagDefAdd INTEGER, Property TEXT);
+INSERT INTO b_famous_general_tb VALUES
+(60001,1,300001,5,100,10,100,5,5,'[{0}]攻击+10[-]  [{1}]生命+100[-]'),
+(60001,2,300001,5,300,20,200,10,10,'[{0}]攻击+20[-]  [{1}]生命+200[-]'),
+(60001,3,300001,5,600,35,350,18,18,'[{0}]攻击+35[-]  [{1}]生命+350[-]'),
+(60002,1,300002,4,100,8,120,5,4,'[{0}]攻击+8[-]  [{1}]生命+120[-]'),
+(60002,2,300002,4,300,16,240,10,8,'[{0}]攻击+16[-]  [{1}]生命+240[-]');
+CREATE TABLE b_famous_gift_tb (ItemID INTEGER, GoodFeel INTEGER, Text TEXT);
+INSERT INTO b_famous_gift_tb VALUES
+(20002,10,'进阶丹'),(20004,20,'时装精华'),(20062,30,'精炼石');
+CREATE TABLE b_famous_achievement_tb (Name TEXT, Condition INTEGER, Reward INTEGER);
+INSERT INTO b_famous_achievement_tb VALUES
+('初识',100,10),('知己',500,50),('生死之交',2000,200);
+CREATE TABLE b_daily_tasks_tb (ID INTEGER, Title TEXT, Types TEXT, Integration INTEGER, IconID INTEGER);
+INSERT INTO b_daily_tasks_tb VALUES
+(1,'普通副本','挑战普通副本3次',10,350001),
+(2,'精英副本','挑战精英副本2次',10,351001),
+(3,'竞技场','挑战竞技场3次',10,352406),
+(4,'武将强化','强化武将1次',5,350002),
+(5,'购买体力','购买体力1次',5,352404);
+CREATE TABLE b_daily_tasks_reward_tb (Integration INTEGER, ItemID INTEGER, Name TEXT, Num INTEGER);
+INSERT INTO b_daily_tasks_reward_tb VALUES
+(30,24001,'铜币',20000),(30,20001,'小经验丹',2),
+(60,24001,'铜币',40000),(60,20015,'体力丹',1),
+(100,24002,'元宝',50),(100,21001,'铜宝箱',1);
+CREATE TABLE b_novice_guide_tb (EventID INTEGER, OpenLevel INTEGER, LevelIndex INTEGER, GroupType INTEGER, DisplayType INTEGER, Description TEXT, Description1 TEXT, Description2 TEXT, VoiceID INTEGER);
+INSERT INTO b_novice_guide_tb VALUES
+(1001,1,1,0,0,'主公，欢迎来到乱世！','','',1001),
+(1001,1,1,0,1,'点击这里进入副本','','',0),
+(1008,0,0,0,1,'点击黄巾之乱，开始征战','','',0),
+(1019,-2,1,0,3,'现在领取星级宝箱吗？','领取','稍后',0);
+CREATE TABLE b_duplicate_tb (ID INTEGER, Name TEXT, Difficulty INTEGER, SceneID INTEGER, X INTEGER, Y INTEGER);
+INSERT INTO b_duplicate_tb VALUES
+(87000,'黄巾之乱',3,111,-200,100),
+(87001,'汜水关',3,111,150,-50);
+CREATE TABLE b_duplicate_pass_tb (PassID INTEGER, DuplicateID INTEGER, Location INTEGER, Consume INTEGER, Time INTEGER, SweepTime INTEGER, Goods TEXT);
+INSERT INTO b_duplicate_pass_tb VALUES
+(80001,87000,1,6,10,10,'20001'),(80002,87000,2,6,10,10,'20001,21001'),(80003,87000,3,6,5,5,'22001,20002'),
+(80004,87001,1,6,10,10,'20015'),(80005,87001,2,6,10,10,'20015,21001'),(80006,87001,3,6,5,5,'22002,20002');
+CREATE TABLE b_duplicate_location_tb (ID INTEGER, PassID INTEGER, Difficulty INTEGER, WaveNum INTEGER, Name TEXT, IconID INTEGER, OutType INTEGER, Location1 INTEGER, Location2 INTEGER, Location3 INTEGER, Location4 INTEGER, Location5 INTEGER, Location6 INTEGER, IsBigL1 INTEGER, IsBigL2 INTEGER, IsBigL3 INTEGER, IsBigL4 INTEGER, IsBigL5 INTEGER, IsBigL6 INTEGER);
+INSERT INTO b_duplicate_location_tb VALUES
+(8000111,80001,1,1,'黄巾前哨',310101,2,70101,70101,0,0,0,0,0,0,0,0,0,0),
+(8000112,80001,1,2,'黄巾前哨',310101,2,70101,70101,70101,0,0,0,0,0,0,0,0,0),
+(8000121,80001,2,1,'黄巾前哨',310101,2,70101,70101,70101,0,0,0,0,0,0,0,0,0),
+(8000131,80001,3,1,'黄巾前哨',310101,2,70101,70102,70101,0,0,0,0,0,0,0,0,0),
+(8000211,80002,1,1,'黄巾营寨',310101,2,70101,70101,70101,0,0,0,0,0,0,0,0,0),
+(8000221,80002,2,1,'黄巾营寨',310101,2,70101,70102,70101,0,0,0,0,0,0,0,0,0),
+(8000231,80002,3,1,'黄巾营寨',310101,2,70102,70102,70101,0,0,0,0,0,0,0,0,0),
+(8000311,80003,1,1,'黄巾头目',310102,2,70101,70102,70101,0,0,0,0,1,0,0,0,0),
+(8000321,80003,2,1,'黄巾头目',310102,2,70102,70102,70101,0,0,0,0,1,0,0,0,0),
+(8000331,80003,3,1,'黄巾头目',310103,2,70102,70103,70102,0,0,0,0,1,0,0,0,0),
+(8000411,80004,1,1,'汜水关前',310101,2,70101,70101,70101,0,0,0,0,0,0,0,0,0),
+(8000421,80004,2,1,'汜水关前',310101,2,70101,70102,70101,0,0,0,0,0,0,0,0,0),
+(8000431,80004,3,1,'汜水关前',310101,2,70102,70102,70102,0,0,0,0,0,0,0,0,0),
+(8000511,80005,1,1,'汜水关下',310102,2,70102,70101,70102,0,0,0,0,0,0,0,0,0),
+(8000521,80005,2,1,'汜水关下',310102,2,70102,70102,70102,0,0,0,0,0,0,0,0,0),
+(8000531,80005,3,1,'汜水关下',310102,2,70102,70103,70102,0,0,0,0,1,0,0,0,0),
+(8000611,80006,1,1,'华雄',310103,2,70101,70103,70101,0,0,0,0,1,0,0,0,0),
+(8000621,80006,2,1,'华雄',310103,2,70102,70103,70102,0,0,0,0,1,0,0,0,0),
+(8000631,80006,3,1,'华雄',310103,2,70102,70103,70102,70101,0,70101,0,1,0,0,0,0);
+CREATE TABLE b_duplicate_reward_tb (DuplicateID INTEGER, Star INTEGER, Silver INTEGER, Gold INTEGER, ItemID1 INTEGER, Numb1 INTEGER, ItemID2 INTEGER, Numb2 INTEGER);
+INSERT INTO b_duplicate_reward_tb VALUES
+(87000,3,5000,0,20001,5,0,0),(87000,6,10000,10,21001,1,0,0),(87000,9,20000,20,22001,5,20002,2),
+(87001,3,6000,0,20015,2,0,0),(87001,6,12000,10,21001,2,0,0),(87001,9,25000,30,22002,5,20002,3);
+CREATE TABLE b_duplicate_elite_tb (ID INTEGER, Name TEXT, UnlockDuplicateID INTEGER, UnlockEliteID INTEGER, SceneID INTEGER, X INTEGER, Y INTEGER, Silver INTEGER, Soul INTEGER, Goods TEXT);
+INSERT INTO b_duplicate_elite_tb VALUES
+(88000,'黄巾精锐',87000,0,111,-200,100,3000,20,'22001,23001'),
+(88001,'西凉铁骑',87001,88000,111,150,-50,4000,30,'22002,23002');
+CREATE TABLE b_duplicate_elite_location_tb (ID INTEGER, EliteID INTEGER, WaveNum INTEGER, Name TEXT, Location1 INTEGER, Location2 INTEGER, Location3 INTEGER, Location4 INTEGER, Location5 INTEGER, Location6 INTEGER, IsBigL1 INTEGER, IsBigL2 INTEGER, IsBigL3 INTEGER, IsBigL4 INTEGER, IsBigL5 INTEGER, IsBigL6 INTEGER);
+INSERT INTO b_duplicate_elite_location_tb VALUES
+(8800001,88000,1,'黄巾精锐',70101,70102,70101,0,0,0,0,0,0,0,0,0),
+(8800002,88000,2,'黄巾精锐',70102,70103,70102,0,0,0,0,1,0,0,0,0),
+(8800101,88001,1,'西凉铁骑',70001,70002,0,0,0,0,1,0,0,0,0,0);
+CREATE TABLE b_duplicate_activity_tb (ID INTEGER, Name TEXT, ImageID INTEGER, Flag INTEGER);
+INSERT INTO b_duplicate_activity_tb VALUES
+(89000,'摇钱树',341001,0),(89001,'经验宝宝',341002,0),(89002,'熊猫内功',341003,0);
+CREATE TABLE b_duplicate_activity_monster_tb (ID INTEGER, ActivityID INTEGER, WaveNumber INTEGER, Location1 INTEGER, Location2 INTEGER, Location3 INTEGER, Location4 INTEGER, Location5 INTEGER, Location6 INTEGER);
+INSERT INTO b_duplicate_activity_monster_tb VALUES
+(8900001,89000,1,0,70103,0,0,0,0),
+(8900101,89001,1,70101,70101,0,0,0,0),
+(8900102,89001,2,70102,70101,70101,0,0,0),
+(8900201,89002,1,70102,0,70102,0,0,0);
+CREATE TABLE b_duplicate_moneytree_tb (Hurt INTEGER, Gold INTEGER);
+INSERT INTO b_duplicate_moneytree_tb VALUES
+(1000,50),(5000,200),(10000,500),(50000,1500);

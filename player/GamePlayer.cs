@@ -1,0 +1,234 @@
+// The start: does the host's part. It builds what the startup scene holds, runs the Unity
+// stand-in's frames, and carries out typed commands (click, type, dump, wait, quit).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+    public class GamePlayer
+    {
+        const float FrameSeconds = 1f / 30f;
+
+        readonly Stopwatch mClock = Stopwatch.StartNew();
+        double mLastFrame;
+
+        public bool Quit { get; private set; }
+
+        /// <summary>
+        /// Builds the startup scene: a root holding HRServerManager, the HRSceneManager object and
+        /// its siblings UIParent, SceneParent, Camera and PanelFlash. accountUrl, when given, points
+        /// the account server (set by HRServerManager.InitServerType) at this machine.
+        /// </summary>
+        public void Boot(string accountUrl)
+        {
+            EngineLoop.Reset();
+            GameObject root = new GameObject("GameRoot");
+            GameObject server = new GameObject("HRServerManager");
+            server.transform.parent = root.transform;
+            server.AddComponent<HRServerManager>();
+            if (!string.IsNullOrEmpty(accountUrl))
+            {
+                TpNetSpace.TpNetPublic.PHPLinkAccount = accountUrl;
+            }
+            new GameObject("UIParent").transform.parent = root.transform;
+            new GameObject("SceneParent").transform.parent = root.transform;
+            GameObject camera = new GameObject("Camera");
+            camera.transform.parent = root.transform;
+            camera.AddComponent<Camera>();
+            GameObject flash = new GameObject("PanelFlash");
+            flash.transform.parent = root.transform;
+            flash.AddComponent<UIPanel>();
+            GameObject scene = new GameObject("HRSceneManager");
+            scene.transform.parent = root.transform;
+            scene.AddComponent<HRSceneManager>();
+            mLastFrame = mClock.Elapsed.TotalSeconds;
+        }
+
+        /// <summary>Runs frames, paced by the clock, for the given seconds.</summary>
+        public void Wait(float seconds)
+        {
+            double end = mClock.Elapsed.TotalSeconds + seconds;
+            do
+            {
+                Frame();
+            }
+            while (!Quit && mClock.Elapsed.TotalSeconds < end);
+        }
+
+        public void Frame()
+        {
+            double now = mClock.Elapsed.TotalSeconds;
+            double wait = mLastFrame + FrameSeconds - now;
+            if (wait > 0)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(wait));
+                now = mClock.Elapsed.TotalSeconds;
+            }
+            EngineLoop.RunFrame((float)Math.Min(now - mLastFrame, 0.25));
+            mLastFrame = now;
+            if (EngineLoop.QuitRequested)
+            {
+                Quit = true;
+            }
+        }
+
+        /// <summary>Carries out one typed command and returns what it prints.</summary>
+        public string Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                return string.Empty;
+            }
+            string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string arg = parts.Length > 1 ? parts[1] : null;
+            switch (parts[0])
+            {
+                case "click":
+                    {
+                        GameObject go = FindPath(arg);
+                        if (go == null)
+                        {
+                            return "no object " + arg;
+                        }
+                        return UICamera.Click(go) ? "clicked " + arg : "not clickable " + arg;
+                    }
+                case "type":
+                    {
+                        GameObject go = FindPath(arg);
+                        UIInput input = go == null ? null : go.GetComponent<UIInput>();
+                        if (input == null)
+                        {
+                            return "no input " + arg;
+                        }
+                        input.value = parts.Length > 2 ? parts[2] : string.Empty;
+                        input.Submit();
+                        return "typed " + arg;
+                    }
+                case "dump":
+                    return Dump(arg);
+                case "wait":
+                    {
+                        float seconds;
+                        if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                        {
+                            return "usage: wait SECONDS";
+                        }
+                        Wait(seconds);
+                        return string.Empty;
+                    }
+                case "quit":
+                    Quit = true;
+                    Application.Quit();
+                    return string.Empty;
+                default:
+                    return "commands: click PATH | type PATH TEXT | dump [PATH] | wait SECONDS | quit";
+            }
+        }
+
+        static List<GameObject> Roots()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            foreach (Transform t in Object.FindObjectsOfType<Transform>())
+            {
+                if (t.parent == null)
+                {
+                    roots.Add(t.gameObject);
+                }
+            }
+            return roots;
+        }
+
+        /// <summary>The object at a slash path from a root object, e.g. GameRoot/UIParent/X.</summary>
+        public static GameObject FindPath(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            string[] names = path.Trim('/').Split(new[] { '/' }, 2);
+            foreach (GameObject root in Roots())
+            {
+                if (root.name != names[0])
+                {
+                    continue;
+                }
+                if (names.Length == 1)
+                {
+                    return root;
+                }
+                Transform child = root.transform.Find(names[1]);
+                if (child != null)
+                {
+                    return child.gameObject;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The active objects under path (all roots when none) with each label's text,
+        /// sprite name and input value.</summary>
+        public static string Dump(string path)
+        {
+            StringBuilder sb = new StringBuilder();
+            if (string.IsNullOrEmpty(path))
+            {
+                foreach (GameObject root in Roots())
+                {
+                    DumpObject(sb, root.transform, root.name);
+                }
+            }
+            else
+            {
+                GameObject go = FindPath(path);
+                if (go == null)
+                {
+                    return "no object " + path;
+                }
+                DumpObject(sb, go.transform, path.Trim('/'));
+            }
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        // Looks a component up without making one on a placeholder object.
+        static T First<T>(Transform t) where T : Component
+        {
+            T[] found = t.gameObject.GetComponents<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        static void DumpObject(StringBuilder sb, Transform t, string path)
+        {
+            if (!t.gameObject.activeSelf)
+            {
+                return;
+            }
+            sb.Append(path);
+            UILabel label = First<UILabel>(t);
+            if (label != null)
+            {
+                sb.Append(" label=\"").Append(label.text).Append('"');
+            }
+            UISprite sprite = First<UISprite>(t);
+            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+            {
+                sb.Append(" sprite=").Append(sprite.spriteName);
+            }
+            UIInput input = First<UIInput>(t);
+            if (input != null)
+            {
+                sb.Append(" input=\"").Append(input.value).Append('"');
+            }
+            sb.Append('\n');
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                DumpObject(sb, child, path + "/" + child.name);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Reply codes (ResultData.Result).
+/// </summary>
+public enum MESSAGERESULT
+{
+    OK = 0
+}

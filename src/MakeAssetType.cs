@@ -1,0 +1,7 @@
+/// <summary>
+/// Which image HRLogicTips.GetPropsImageIDForID picks (1 would be the large image).
+/// </summary>
+public static class MakeAssetType
+{
+    public const int PropIcon = 2;
+}

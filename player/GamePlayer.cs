@@ -95,6 +95,7 @@ namespace Player
                         {
                             return "no object " + arg;
                         }
+                        WireMissingButton(go);
                         return UICamera.Click(go) ? "clicked " + arg : "not clickable " + arg;
                     }
                 case "type":
@@ -133,7 +134,7 @@ namespace Player
         static List<GameObject> Roots()
         {
             List<GameObject> roots = new List<GameObject>();
-            foreach (Transform t in Object.FindObjectsOfType<Transform>())
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             {
                 if (t.parent == null)
                 {
@@ -141,6 +142,28 @@ namespace Player
                 }
             }
             return roots;
+        }
+
+        /// <summary>
+        /// A button of a screen whose prefab is a blank placeholder did not exist when the screen
+        /// gave each "Btn" collider of its prefab its click handler (GTScene's load), so it is
+        /// given that handler now, as the prefab would have had it.
+        /// </summary>
+        static void WireMissingButton(GameObject go)
+        {
+            if (!go.isPlaceholder || !go.name.StartsWith("Btn") || go.GetComponents<UIEventListener>().Length > 0)
+            {
+                return;
+            }
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                GTScene[] scenes = t.gameObject.GetComponents<GTScene>();
+                if (scenes.Length > 0)
+                {
+                    UIEventListener.Get(go).onClick = scenes[0].ClickUIButton;
+                    return;
+                }
+            }
         }
 
         /// <summary>The object at a slash path from a root object, e.g. GameRoot/UIParent/X.</summary>

@@ -32,7 +32,7 @@ public class PLocalization
 	public static string Localize(string key, string defaultText = null)
 	{
 		string text;
-		if (GetInstance().mDicText.TryGetValue(key, out text))
+		if (key != null && GetInstance().mDicText.TryGetValue(key, out text))
 		{
 			return text;
 		}

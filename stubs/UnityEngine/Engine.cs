@@ -66,7 +66,7 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static string dataPath { get { return Path.Combine(root, "Assets"); } }
@@ -188,6 +188,7 @@ namespace UnityEngine
             else if (!down && sHeld.Remove(k)) sUp.Add(k);
         }
         internal static void EndFrame() { sDown.Clear(); sUp.Clear(); }
+        internal static void ResetState() { EndFrame(); sHeld.Clear(); mousePosition = acceleration = Vector3.zero; }
     }
 
     public static class SystemInfo

@@ -9,6 +9,7 @@ namespace UnityEngine
 {
     public sealed class GameObject : Object
     {
+        // Every object in the scene, in creation order; destroyed ones are dropped at the end of each frame.
         internal static readonly List<GameObject> sLive = new List<GameObject>();
 
         internal readonly List<Component> mComponents = new List<Component>();
@@ -251,7 +252,6 @@ namespace UnityEngine
                 c.mDestroyed = true;
             }
             mDestroyed = true;
-            sLive.Remove(this);
         }
     }
 

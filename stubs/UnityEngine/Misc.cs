@@ -18,7 +18,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class RenderTexture : Texture
@@ -180,11 +179,13 @@ namespace UnityEngine
         readonly string mClassName;
         public AndroidJavaObject(string className, params object[] args) { mClassName = className; }
         public void Call(string methodName, params object[] args) { Debug.Log("AndroidJavaObject " + mClassName + "." + methodName + ": no device"); }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return default(ReturnType); }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return Default<ReturnType>(); }
         public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return default(ReturnType); }
-        public FieldType Get<FieldType>(string fieldName) { Call(fieldName); return default(FieldType); }
-        public FieldType GetStatic<FieldType>(string fieldName) { Call(fieldName); return default(FieldType); }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return Default<ReturnType>(); }
+        public FieldType Get<FieldType>(string fieldName) { Call(fieldName); return Default<FieldType>(); }
+        public FieldType GetStatic<FieldType>(string fieldName) { Call(fieldName); return Default<FieldType>(); }
+        // No device: a Java object asked for (such as the current activity) is another plain object; other values are their defaults.
+        static T Default<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("object") : default(T); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject

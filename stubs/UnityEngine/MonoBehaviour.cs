@@ -227,6 +227,7 @@ namespace UnityEngine
             ResumeCoroutines(true);
             RunDestroys();
             sBehaviours.RemoveAll(mb => mb.mDestroyed);
+            GameObject.sLive.RemoveAll(go => go.mDestroyed);
             Input.EndFrame();
         }
 
@@ -288,7 +289,7 @@ namespace UnityEngine
         public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
         public static void ApplicationFocus(bool focused) { SendToAll("OnApplicationFocus", focused); }
 
-        // Destroys every object and starts Time and PlayerPrefs afresh.
+        // Destroys every object and starts Time, Input and PlayerPrefs afresh.
         public static void Reset()
         {
             foreach (GameObject go in GameObject.sLive.ToArray())
@@ -301,6 +302,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.ResetTime();
             PlayerPrefs.ResetCache();
+            Input.ResetState();
         }
     }
 }

@@ -57,31 +57,20 @@ namespace UnityEngine
         // One scene here, never unloaded: every object lives until destroyed.
         public static void DontDestroyOnLoad(Object target) { }
 
-        static Object FindObjectOfType(Type type)
+        // Active objects and enabled components of the live objects, in creation order.
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
+            List<T> found = new List<T>();
             foreach (GameObject go in GameObject.sLive.ToArray())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) return go;
+                if (go is T g) found.Add(g);
                 foreach (Component c in go.mComponents)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) return c;
-            }
-            return null;
-        }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in GameObject.sLive.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go.mComponents)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
+                    if (c is T t && (!(c is Behaviour b) || b.enabled)) found.Add(t);
             }
             return found.ToArray();
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        public static T FindObjectOfType<T>() where T : Object { T[] all = FindObjectsOfType<T>(); return all.Length > 0 ? all[0] : null; }
     }
 
     public class Component : Object

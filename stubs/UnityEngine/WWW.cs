@@ -92,7 +92,7 @@ namespace UnityEngine
             get
             {
                 Wait();
-                return mTexture ??= new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(url) };
+                return mTexture ??= new Texture2D { name = Path.GetFileNameWithoutExtension(url) };
             }
         }
 

@@ -34,6 +34,8 @@ namespace Player
             {
                 TpNetSpace.TpNetPublic.PHPLinkAccount = accountUrl;
             }
+            // The game's log (LogManager) goes to the console, as a player built with logging would print it.
+            LogManager.flag = true;
             new GameObject("UIParent").transform.parent = root.transform;
             new GameObject("SceneParent").transform.parent = root.transform;
             GameObject camera = new GameObject("Camera");
@@ -226,7 +228,7 @@ namespace Player
 
         static void DumpObject(StringBuilder sb, Transform t, string path)
         {
-            if (!t.gameObject.activeSelf)
+            if (!t.gameObject.activeSelf || t.name == "(placeholder)")
             {
                 return;
             }

@@ -2204,7 +2204,7 @@ public class HRLogicArmyCorp : GTLogic
 
         Dictionary<string, string> json = new Dictionary<string, string>();
         string data = PublicFunction.TransToJson(json);
-        MessageData messageData = new MessageData(SERVERMESSAGE.G_ARMY_APPLY_NUM, "ProcessArmyCorpArmyApply", data);
+        MessageData messageData = new MessageData(SERVERMESSAGE.G_ARMY_APPLY_NUM, "ProcessArmyCorpArmyApply", data, false);
         NotificationCenter.DefaultCenter().PostNotification(this, "SendPhpMessage", messageData);
 
     }

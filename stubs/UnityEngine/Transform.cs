@@ -102,6 +102,8 @@ namespace UnityEngine
             if (named || !create || !gameObject.isPlaceholder) return null;
             GameObject made = GameObject.CreatePlaceholder(parts[index], gameObject.mInScene);
             made.transform.SetParentRaw(this);
+            // Like a placeholder prefab, it has one blank child, since callers test childCount before Find.
+            GameObject.CreatePlaceholder("(placeholder)", gameObject.mInScene).transform.SetParentRaw(made.transform);
             if (made.activeInHierarchy) GameObject.Activate(made);
             return made.transform.FindPath(parts, index + 1, true);
         }

@@ -92,7 +92,7 @@ namespace Player
             {
                 case "click":
                     {
-                        GameObject go = FindPath(arg);
+                        GameObject go = FindClickTarget(arg);
                         if (go == null)
                         {
                             return "no object " + arg;
@@ -168,28 +168,65 @@ namespace Player
             }
         }
 
-        /// <summary>The object at a slash path from a root object, e.g. GameRoot/UIParent/X.</summary>
+        /// <summary>The object at a slash path from a root object, e.g. GameRoot/UIParent/X; null
+        /// when it isn't there (nothing is made on the way).</summary>
         public static GameObject FindPath(string path)
         {
             if (string.IsNullOrEmpty(path))
             {
                 return null;
             }
-            string[] names = path.Trim('/').Split(new[] { '/' }, 2);
+            string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in Roots())
             {
                 if (root.name != names[0])
                 {
                     continue;
                 }
-                if (names.Length == 1)
+                Transform t = root.transform;
+                for (int i = 1; i < names.Length && t != null; i++)
                 {
-                    return root;
+                    Transform next = null;
+                    for (int c = 0; c < t.childCount && next == null; c++)
+                    {
+                        if (t.GetChild(c).name == names[i])
+                        {
+                            next = t.GetChild(c);
+                        }
+                    }
+                    t = next;
                 }
-                Transform child = root.transform.Find(names[1]);
-                if (child != null)
+                if (t != null)
                 {
-                    return child.gameObject;
+                    return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The object to click: below a screen whose prefab is a blank placeholder, a widget the
+        /// screen's code hasn't looked up yet is made on the spot, as the prefab would hold it.
+        /// </summary>
+        static GameObject FindClickTarget(string path)
+        {
+            GameObject go = FindPath(path);
+            if (go != null || string.IsNullOrEmpty(path))
+            {
+                return go;
+            }
+            string[] names = path.Trim('/').Split('/');
+            for (int i = names.Length - 1; i > 0; i--)
+            {
+                GameObject above = FindPath(string.Join("/", names, 0, i));
+                if (above != null)
+                {
+                    if (!above.isPlaceholder)
+                    {
+                        return null;
+                    }
+                    Transform made = above.transform.Find(string.Join("/", names, i, names.Length - i));
+                    return made == null ? null : made.gameObject;
                 }
             }
             return null;

@@ -1,0 +1,80 @@
+using System;
+using GameServer;
+using Player;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>The server stand-in and the game, driven by the start's typed commands.</summary>
+    public sealed class GameSession : IDisposable
+    {
+        public const string SetAccount = "GameRoot/UIParent/HRSceneLoginSetAccount/PanelSetAccount";
+        public const string LoginMain = "GameRoot/UIParent/HRSceneLoginMain/PanelLoginMain/Anchor";
+
+        public readonly GameServerHost Server;
+        public readonly GamePlayer Game = new GamePlayer();
+
+        public GameSession()
+        {
+            // A new player: no saved account or settings.
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+            Server = GameServerHost.Start(0, 0, null);
+            Server.Logger = null;
+            Game.Boot(Server.AccountUrl);
+        }
+
+        public string Run(string command)
+        {
+            return Game.Execute(command);
+        }
+
+        /// <summary>Runs frames until the object at path is there and active, for at most seconds.</summary>
+        public bool WaitFor(string path, float seconds)
+        {
+            for (float waited = 0; waited < seconds; waited += 0.25f)
+            {
+                GameObject go = GamePlayer.FindPath(path);
+                if (go != null && go.activeInHierarchy)
+                {
+                    return true;
+                }
+                Game.Wait(0.25f);
+            }
+            return false;
+        }
+
+        /// <summary>Logs in from the account screen and waits for the server choice.</summary>
+        public bool LogIn(string account, string password)
+        {
+            if (!WaitFor(SetAccount, 10))
+            {
+                return false;
+            }
+            Run("type " + SetAccount + "/InputAccount " + account);
+            Run("type " + SetAccount + "/InputPassword " + password);
+            Run("click " + SetAccount + "/BtnLogin");
+            bool shown = WaitFor(LoginMain + "/BtnAccount/LabelAccount", 10);
+            Game.Wait(1);
+            return shown;
+        }
+
+        /// <summary>Logs in, enters the server and waits for the home screen.</summary>
+        public bool EnterHome(string account, string password)
+        {
+            if (!LogIn(account, password))
+            {
+                return false;
+            }
+            Run("click " + LoginMain + "/BtnEnter");
+            return WaitFor("GameRoot/UIParent/HRSceneMainUI", 20);
+        }
+
+        public void Dispose()
+        {
+            Game.Execute("quit");
+            Game.Wait(0);
+            EngineLoop.Reset();
+            Server.Dispose();
+        }
+    }
+}

@@ -15,7 +15,10 @@ namespace Tests
                 Assert.Contains("LabelAccount label=\"tester01\"", s.Run("dump " + GameSession.LoginMain));
                 s.Run("click " + GameSession.LoginMain + "/BtnEnter");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMainUI", 20));
-                Assert.Equal(12, HRLogicRole.GetInstance().GetMainRoleData().Level);
+                s.Game.Wait(2);
+                string top = s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop");
+                Assert.Contains("LabelName label=\"赵子龙\"", top);
+                Assert.Contains("LabelLevel label=\"12\"", top);
             }
         }
 

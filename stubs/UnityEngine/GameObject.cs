@@ -54,7 +54,46 @@ namespace UnityEngine
         {
             GameObject go = CreatePlaceholder(name, false);
             CreatePlaceholder("(placeholder)", false).transform.SetParentRaw(go.transform);
+            AddLayout(go, name);
             return go;
+        }
+
+        // A prefab's view in its plainest form, where one ships: Assets/Layouts/<prefab name>.txt, one
+        // object a line, indented two spaces a level below the prefab's root, with the components it
+        // holds after a colon ("LabelName: UILabel"). The objects are blank placeholders like the rest.
+        static void AddLayout(GameObject root, string name)
+        {
+            string file = System.IO.Path.Combine(Application.dataPath, "Layouts", name + ".txt");
+            if (!System.IO.File.Exists(file)) return;
+            List<Transform> parents = new List<Transform> { root.transform };
+            foreach (string raw in System.IO.File.ReadAllLines(file))
+            {
+                string line = raw.TrimEnd();
+                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+                int depth = (line.Length - line.TrimStart().Length) / 2;
+                string[] parts = line.Trim().Split(new[] { ':' }, 2);
+                GameObject go = CreatePlaceholder(parts[0].Trim(), false);
+                go.transform.SetParentRaw(parents[Math.Min(depth, parents.Count - 1)]);
+                parents.RemoveRange(Math.Min(depth + 1, parents.Count), parents.Count - Math.Min(depth + 1, parents.Count));
+                parents.Add(go.transform);
+                if (parts.Length < 2) continue;
+                foreach (string typeName in parts[1].Split(','))
+                {
+                    Type type = FindType(typeName.Trim());
+                    if (type != null) go.AddComponent(type);
+                    else Debug.LogWarning("Layout " + name + ": no component " + typeName.Trim());
+                }
+            }
+        }
+
+        static Type FindType(string typeName)
+        {
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(typeName) ?? a.GetType("UnityEngine." + typeName);
+                if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
+            }
+            return null;
         }
 
         public Transform transform { get { return mTransform; } }

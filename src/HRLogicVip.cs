@@ -127,7 +127,7 @@ public class HRLogicVip : GTLogic
         string roleId = HRLogicRole.GetInstance().GetMainRoleData().RoleId.ToString();
         dicInitVip.Add("a", roleId);
         string jInitVip = PublicFunction.TransToJson(dicInitVip);
-        MessageData md = new MessageData(SERVERMESSAGE.G_VIP_INIT, "ProcessmInitVip", jInitVip);
+        MessageData md = new MessageData(SERVERMESSAGE.G_VIP_INIT, "ProcessmInitVip", jInitVip, false);
         NotificationCenter.DefaultCenter().PostNotification(this, "SendPhpMessage", md);
     }
 

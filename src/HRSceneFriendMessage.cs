@@ -135,12 +135,12 @@ public class HRSceneFriendMessage : GTScene
 				{
 					Debug.Log("mFriendData.FriendId" + mFriendData.FriendId);
 				}
-				// The message body is prefixed with the sender's UName and a colon, e.g.
-				// "Name:hello".
+				// The message body is prefixed with the sender's UName and a full-width colon, e.g.
+				// "Name：hello", the separator HRSceneMailMessage splits the message at.
 				HRLogicFriend.GetInstance().SendFriendsSendFriendMessage("RetrunFriendMessage",mRoleID,
 																		 mFriendData.FriendId,
 																		 HRLogicRole.GetInstance().GetMainRoleData().UName
-																		 +":"+mMessageContent.text);
+																		 +"："+mMessageContent.text);
 			}
 			//发表意图
 			else if(mMessageTag == 2)

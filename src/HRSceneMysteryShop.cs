@@ -182,14 +182,14 @@ public class HRSceneMysteryShop : GTScene
           
             // Rebuilds the labels and the goods list from the refreshed data. This also reads
             // mTime again.
-            InitXmlData(gameObject);
+            InitXmlData(mUI);
         }
     }
 
     // 神秘商店网络超时
     private void ReturnMysteryShopInitNetwork(Notification ev)
     {
-        InitXmlData(gameObject);
+        InitXmlData(mUI);
     }
 
     // 碎玉

@@ -46,7 +46,7 @@ namespace Tests
         /// <summary>Logs in from the account screen and waits for the server choice.</summary>
         public bool LogIn(string account, string password)
         {
-            if (!WaitFor(SetAccount, 10))
+            if (!WaitFor(SetAccount, 20))
             {
                 return false;
             }

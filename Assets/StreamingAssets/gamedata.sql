@@ -314,9 +314,9 @@ INSERT INTO b_shop_tb VALUES
 (21001,20,5,6,7,8,9,10,11,12,13,14,15,0);
 CREATE TABLE b_shop_gift_tb (ID INTEGER, Name TEXT, Vip INTEGER, Price INTEGER, Value INTEGER, ID1 INTEGER, Numb1 INTEGER, ID2 INTEGER, Numb2 INTEGER, ID3 INTEGER, Numb3 INTEGER, ID4 INTEGER, Numb4 INTEGER, ID5 INTEGER, Numb5 INTEGER, ID6 INTEGER, Numb6 INTEGER);
 INSERT INTO b_shop_gift_tb VALUES
-(1,'新手礼包',0,10,100,20001,10,24001,50000,0,0,0,0,0,0,0,0),
-(2,'VIP1礼包',1,100,500,22001,10,20002,5,24001,100000,0,0,0,0,0,0),
-(3,'VIP2礼包',2,200,1000,60003,1,14001,1,20062,10,24001,200000,0,0,0,0);
+(20031,'新手礼包',0,10,100,20001,10,24001,50000,0,0,0,0,0,0,0,0),
+(20032,'VIP1礼包',1,100,500,22001,10,20002,5,24001,100000,0,0,0,0,0,0),
+(20033,'VIP2礼包',2,200,1000,60003,1,14001,1,20062,10,24001,200000,0,0,0,0);
 CREATE TABLE b_shop_pub_preview_tb (HeroID INTEGER, HeroStar INTEGER, HeroType INTEGER);
 INSERT INTO b_shop_pub_preview_tb VALUES
 (60001,5,1),
@@ -606,3 +606,16 @@ INSERT INTO b_duplicate_activity_monster_tb VALUES
 CREATE TABLE b_duplicate_moneytree_tb (Hurt INTEGER, Gold INTEGER);
 INSERT INTO b_duplicate_moneytree_tb VALUES
 (1000,50),(5000,200),(10000,500),(50000,1500);
+INSERT INTO b_props_tb VALUES
+(20017,'铜锭',1,2,'可出售换取铜币','出售',0,300,999,340017,350017,0);
+INSERT INTO base_Activity_tb VALUES
+(4,4,27,'世界BOSS','Texture/Activity/act_4','合力讨伐世界BOSS。'),
+(5,5,28,'试炼塔','Texture/Activity/act_5','逐层挑战试炼塔。'),
+(6,6,30,'比武大会','Texture/Activity/act_6','与群雄比武争夺名次。');
+INSERT INTO b_arena_rank_reward_tb VALUES
+(6,90,9000),(7,80,8000),(8,70,7000),(9,60,6000),(10,50,5000),(11,45,4500),(12,40,4000),(13,35,3500),(14,30,3000),(15,25,2500),
+(16,20,2000),(17,18,1800),(18,16,1600),(19,14,1400),(20,12,1200);
+INSERT INTO b_props_tb VALUES
+(20012,'招募令',1,3,'可在酒馆招募一名武将','招募',0,0,999,340012,350012,0);
+INSERT INTO b_props_tb VALUES
+(20031,'新手礼包',1,2,'VIP0及以上可在商城购买的礼包','礼包',0,0,999,340031,350031,0),(20032,'VIP1礼包',1,3,'VIP1及以上可在商城购买的礼包','礼包',0,0,999,340032,350032,0),(20033,'VIP2礼包',1,4,'VIP2及以上可在商城购买的礼包','礼包',0,0,999,340033,350033,0);

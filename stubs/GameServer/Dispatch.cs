@@ -67,6 +67,14 @@ namespace GameServer
         {
             Login.Register(Table);
             Game.Register(Table);
+            Arena.Register(Table); ArmyCorp.Register(Table);
+            Social.Register(Table);
+            Shop.Register(Table);
+            Bag.Register(Table);
+            Vip.Register(Table);
+            Home.Register(Table);
+            Combat.Register(Table);
+            Generals.Register(Table);
         }
 
         /// <summary>Runs the handler (unknown ids: plain success, empty data, a log line) and

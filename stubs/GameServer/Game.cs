@@ -42,7 +42,8 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_BAG_INIT] = R((r, role) => Paged(r, Equipment(r, role), 1, e => EquipmentEntry(r.State, e)));
             t[SERVERMESSAGE.G_EQUIPMENT_SHRED_INIT1] = R((r, role) => Count(role.Objs("chips").Count(), role.I("chipSize", 100)));
             t[SERVERMESSAGE.G_EQUIPMENT_SHRED_INIT] = Page("chips", 1, c => J.O("a", c.I("uid"), "b", c.I("id"), "c", c.I("num", 1)));
-            t[SERVERMESSAGE.G_FASHION_LIST_INIT] = Page("fashions", 1, f => J.O("a", f.I("uid"), "b", f.I("id"), "c", f.I("lv", 1), "d", f.I("on")));
+            // Fashions: all of them ("a" of the request is the role id, not a page start)
+            t[SERVERMESSAGE.G_FASHION_LIST_INIT] = R((r, role) => J.O("a", J.A(role.Objs("fashions").Select(f => (JsonNode)J.O("a", f.I("uid"), "b", f.I("id"), "c", f.I("lv", 1), "d", f.I("on"))))));
             t[SERVERMESSAGE.G_FAMOUS_GENERAL_NUM] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0));
             t[SERVERMESSAGE.G_FAMOUS_GENERAL_INIT] = R((r, role) => J.O("a", new JsonArray()));
             // Line-up: {"a" slot, "b" general id, "c" level}; replacing sets the slots from "p1".."pN"

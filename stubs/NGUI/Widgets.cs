@@ -83,7 +83,8 @@ public class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	// Serialized strings start empty, not null, as in the editor.
+	[SerializeField] string mSpriteName = "";
 	public bool slicedFilled;
 
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }

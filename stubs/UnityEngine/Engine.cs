@@ -39,7 +39,8 @@ namespace UnityEngine
         }
         internal static void ResetTime()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            // realtimeSinceStartup keeps running, as it does for the whole process in Unity.
+            time = deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

@@ -83,6 +83,7 @@ namespace UnityEngine
         Object mMain;
 
         internal AssetBundle(string name, byte[] bytes) { this.name = name; mBytes = bytes; }
+        internal AssetBundle(string name, Object placeholder) { this.name = name; mBytes = new byte[0]; mMain = placeholder; }
 
         public Object mainAsset
         {

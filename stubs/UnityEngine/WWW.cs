@@ -83,10 +83,20 @@ namespace UnityEngine
             get
             {
                 Wait();
-                if (mBundle == null && mError == null) mBundle = new AssetBundle(Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url), mBytes);
+                string name = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url);
+                if (mBundle == null && mError == null) mBundle = new AssetBundle(name, mBytes);
+                // A texture or sound whose art isn't in this repository loads as a blank placeholder.
+                if (mBundle == null && url.StartsWith("file:") && ArtTypes.TryGetValue(Path.GetExtension(name).ToLowerInvariant(), out Type art))
+                    mBundle = new AssetBundle(name, Resources.Placeholder(art, Path.GetFileNameWithoutExtension(name)));
                 return mBundle;
             }
         }
+        static readonly Dictionary<string, Type> ArtTypes = new Dictionary<string, Type>
+        {
+            { ".jpg", typeof(Texture2D) }, { ".png", typeof(Texture2D) }, { ".tga", typeof(Texture2D) },
+            { ".mp3", typeof(AudioClip) }, { ".ogg", typeof(AudioClip) }, { ".wav", typeof(AudioClip) },
+        };
+
         public Texture2D texture
         {
             get

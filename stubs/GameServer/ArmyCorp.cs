@@ -1,0 +1,360 @@
+// Stands in for the game's servers: army corps (list, search, apply, create, the own corps' data).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static class ArmyCorp
+    {
+        const int PageSize = 10;
+        /// <summary>Creating costs 500000 silver ("a" 1) or 500 gold ("a" 2) and needs level 20.</summary>
+        const int SilverCost = 500000, GoldCost = 500, OpenLevel = 20;
+
+        public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            t[SERVERMESSAGE.G_ARMY_INIT] = R(Init);
+            // List page "a" (1-based): "a" the page's corps, "b" the corps the role applied to, "c" how many corps.
+            t[SERVERMESSAGE.G_ARMY_LIST] = R((r, role) => J.O("a", Page(r, Ranked(r.State), r.N("a")),
+                "b", J.A(Ranked(r.State).Where(c => Has(c, "applies", role.L("id"))).Select(c => (JsonNode)Entry(r, c))),
+                "c", Corps(r.State).Count()));
+            // Search "a" part of the name, page "b": "a" the page's matches, "b" how many match.
+            t[SERVERMESSAGE.G_ARMY_SEARCH] = R((r, role) =>
+            {
+                List<JsonObject> found = Ranked(r.State).Where(c => c.S("name").Contains(r.A("a"))).ToList();
+                return J.O("a", Page(r, found, r.N("b")), "b", found.Count);
+            });
+            t[SERVERMESSAGE.G_ARMY_APPLY] = R(Apply);
+            t[SERVERMESSAGE.G_ARMY_CANCEL] = R((r, role) =>
+            {
+                JsonObject corp = ById(r.State, r.N("a"));
+                if (corp == null || !Has(corp, "applies", role.L("id"))) return r.Fail(1, "没有申请该军团");
+                Remove(corp.Arr("applies"), role.L("id"));
+                return null;
+            });
+            t[SERVERMESSAGE.G_ARMY_CREATE] = R(Create);
+            // Construction hall: the corps' last five builds, "a" role id, "b" name, "c" construction.
+            t[SERVERMESSAGE.G_ARMY_HALL_INIT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.A(corp.Objs("builds").Reverse().Take(5).Reverse().Select(b => (JsonNode)J.O("a", b.L("id"), "b", b.S("name"), "c", b.I("c"))));
+            });
+            t[SERVERMESSAGE.G_ARMY_CONSTRUCT] = R(Construct);
+            // Members: "a" [{"a" id, "b" name, "c" level, "d" fight, "e" 0 online / 1 offline, "f" rank,
+            // "g" contribution, "h" post, "i" inscription, "j" 1 when built today, "k" joined, "l" seconds offline, "m" seconds since the last build, "n" sex, "o" star}].
+            t[SERVERMESSAGE.G_ARMY_MEMBER_LIST] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                List<JsonObject> members = Members(r.State, corp).OrderByDescending(m => m.I("corpPost")).ThenByDescending(m => m.I("legionContr")).ToList();
+                return J.O("a", J.A(members.Select((m, i) =>
+                {
+                    bool online = r.Host.Sessions.Keys.Any(x => x.RoleId == m.L("id"));
+                    DateTime.TryParse(m.S("lastLogin"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime last);
+                    return (JsonNode)J.O("a", m.L("id"), "b", m.S("name"), "c", m.I("level", 1), "d", Game.Fight(r.State, m), "e", online ? 0 : 1,
+                        "f", i + 1, "g", m.I("legionContr"), "h", m.I("corpPost"), "i", 0, "j", m.S("corpBuildDay") == DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) ? 1 : 0, "k", m.S("corpJoined", corp.S("created")),
+                        "l", online ? 0 : (long)Math.Max(0, (DateTime.Now - last).TotalSeconds), "m", 0, "n", m.I("sex", 1), "o", Star(m));
+                })));
+            });
+            // Applications to the role's corps: [{"a" id, "b" level, "c" applied, "d" name, "e" fight, "f" rank, "g" sex, "h" star}].
+            t[SERVERMESSAGE.G_ARMY_APPLY_LIST] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.A(corp.Arr("applies").Select(v => long.TryParse(v.ToString(), out long id) ? r.State.RoleById(id) : null).Where(x => x != null)
+                    .Select((m, i) => (JsonNode)J.O("a", m.L("id"), "b", m.I("level", 1), "c", J.Now(), "d", m.S("name"), "e", Game.Fight(r.State, m),
+                        "f", i + 1, "g", m.I("sex", 1), "h", Star(m))));
+            });
+            t[SERVERMESSAGE.G_ARMY_AGREE_APPLY] = R((r, role) => Answer(r, role, true));
+            // Note board, newest first, page "a" (1-based): "a" the page ("a" id, "b" name, "c" level, "d" sex,
+            // "e" star, "f" post, "g" text, "h" time, "i" VIP), "b" how many, "c" notes the role has left today.
+            t[SERVERMESSAGE.G_ARMY_MESSAGE_INIT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                List<JsonObject> notes = corp.Objs("notes").Reverse().ToList();
+                return J.O("a", J.A(notes.Skip(Math.Max(0, r.N("a") - 1) * PageSize).Take(PageSize).Select(n =>
+                {
+                    JsonObject from = r.State.RoleById(n.L("from")) ?? new JsonObject();
+                    return (JsonNode)J.O("a", n.L("from"), "b", from.S("name"), "c", from.I("level", 1), "d", from.I("sex", 1), "e", Star(from),
+                        "f", from.I("corpPost"), "g", n.S("text"), "h", n.S("time"), "i", from.I("vip"));
+                })), "b", notes.Count, "c", NotesLeft(role));
+            });
+            // A note "a" (not empty, at most NotesPerDay a day): replies "a" the notes left today.
+            t[SERVERMESSAGE.G_ARMY_MESSAGE] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                if (r.A("a").Trim().Length == 0) return r.Fail(2, "留言不能为空");
+                if (NotesLeft(role) < 1) return r.Fail(3, "今日留言次数已用完");
+                role["corpNotes"] = role.I("corpNotes") + 1;
+                corp.Arr("notes").Add(J.O("from", role.L("id"), "text", r.A("a"), "time", J.Now()));
+                return J.O("a", NotesLeft(role));
+            });
+            // Corps shop (today's stock for the role): "a" treasures ("a" stock id, "b" "id_count", "c" left),
+            // "b" goods "id-count-left" by '_', "c" seconds to the next refresh (midnight).
+            t[SERVERMESSAGE.G_ARMY_SHOP_INIT] = R((r, role) =>
+            {
+                if (Own(r.State, role) == null) return r.Fail(1, "你还没有加入军团");
+                return J.O("a", J.A(Treasures.Select((x, i) => (JsonNode)J.O("a", i + 1, "b", x.id + "_" + x.num, "c", Left(role, x.id + "_" + x.num, 1)))),
+                    "b", string.Join("_", Goods.Select(x => x.id + "-" + x.num + "-" + Left(role, x.id + "_" + x.num, x.stock))),
+                    "c", (int)(DateTime.Now.Date.AddDays(1) - DateTime.Now).TotalSeconds);
+            });
+            // Treasure "a" stock id / goods "a" "id_count": paid in contribution (pushed), one of the
+            // day's stock used, the item to the bag; replies "a" the item, "b" the count.
+            t[SERVERMESSAGE.G_ARMY_SHOP_BUY_TRE] = R((r, role) =>
+            {
+                int i = r.N("a") - 1;
+                if (i < 0 || i >= Treasures.Length) return r.Fail(2, "商品不存在");
+                return Buy(r, role, Treasures[i].id, Treasures[i].num, Treasures[i].cost, 1, 0);
+            });
+            t[SERVERMESSAGE.G_ARMY_SHOP_BUY_PRO] = R((r, role) =>
+            {
+                var g = Goods.FirstOrDefault(x => x.id + "_" + x.num == r.A("a"));
+                if (g.id == 0) return r.Fail(2, "商品不存在");
+                return Buy(r, role, g.id, g.num, g.cost, g.stock, g.level);
+            });
+            // Leaving: not the head; the role waits 12 hours before joining again.
+            t[SERVERMESSAGE.G_ARMY_LEAVE] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                if (role.I("corpPost") == 2) return r.Fail(2, "团长不能退出军团");
+                Remove(corp.Arr("members"), role.L("id"));
+                role["corp"] = 0;
+                role["corpPost"] = 0;
+                role["corpCdUntil"] = DateTimeOffset.Now.ToUnixTimeSeconds() + 43200;
+                return null;
+            });
+            t[SERVERMESSAGE.G_ARMY_REF_APPLY] = R((r, role) => Answer(r, role, false));
+            // Notice ("a" the text): head and deputies only.
+            t[SERVERMESSAGE.G_ARMY_MODIFY_NOTICE] = R((r, role) => Edit(r, role, "notice"));
+            t[SERVERMESSAGE.G_ARMY_MODIFY_MANIF] = R((r, role) => Edit(r, role, "manifesto"));
+            // Applications waiting for the role's corps (head and deputies see them).
+            t[SERVERMESSAGE.G_ARMY_APPLY_NUM] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                return J.O("a", corp != null && role.I("corpPost") > 0 ? corp.Arr("applies").Count : 0);
+            });
+        }
+
+        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
+        {
+            JsonObject role = r.Role;
+            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
+        };
+
+        static IEnumerable<JsonObject> Corps(ServerState st) => st.Root.Objs("corps");
+
+        static JsonObject ById(ServerState st, long id) => Corps(st).FirstOrDefault(c => c.L("id") == id);
+
+        static JsonObject Own(ServerState st, JsonObject role) => role.L("corp") > 0 ? ById(st, role.L("corp")) : null;
+
+        /// <summary>The name of the role's corps, or "".</summary>
+        public static string CorpName(ServerState st, JsonObject role) => Own(st, role)?.S("name") ?? "";
+
+        /// <summary>Corps by level, then construction, then age.</summary>
+        static List<JsonObject> Ranked(ServerState st) =>
+            Corps(st).OrderByDescending(c => c.I("level", 1)).ThenByDescending(c => c.I("build")).ThenBy(c => c.L("id")).ToList();
+
+        static bool Has(JsonObject o, string key, long id) => o.Arr(key).Any(v => v.ToString() == id.ToString(CultureInfo.InvariantCulture));
+
+        static void Remove(JsonArray a, long id)
+        {
+            foreach (JsonNode v in a.Where(v => v.ToString() == id.ToString(CultureInfo.InvariantCulture)).ToList()) a.Remove(v);
+        }
+
+        static JsonArray Page(Req r, List<JsonObject> corps, int page) =>
+            J.A(corps.Skip(Math.Max(0, page - 1) * PageSize).Take(PageSize).Select(c => (JsonNode)Entry(r, c)));
+
+        static IEnumerable<JsonObject> Members(ServerState st, JsonObject corp) =>
+            corp.Arr("members").Select(v => long.TryParse(v.ToString(), out long id) ? st.RoleById(id) : null).Where(x => x != null);
+
+        static int Online(Req r, JsonObject corp) =>
+            Members(r.State, corp).Count(m => r.Host.Sessions.Keys.Any(s => s.RoleId == m.L("id")));
+
+        /// <summary>A corps in a list: "a" id, "b" name, "c" level, "d" members, "e" online, "f" manifesto,
+        /// "g" construction, "h" founded, "i"/"j"/"k" head's id, name, level, "l" rank, "m" total fight value.</summary>
+        static JsonObject Entry(Req r, JsonObject corp)
+        {
+            JsonObject head = r.State.RoleById(corp.L("head"));
+            return J.O("a", corp.L("id"), "b", corp.S("name"), "c", corp.I("level", 1), "d", corp.Arr("members").Count,
+                "e", Online(r, corp), "f", corp.S("manifesto"), "g", corp.I("build"), "h", corp.S("created"),
+                "i", corp.L("head"), "j", head?.S("name") ?? "", "k", head?.I("level", 1) ?? 1,
+                "l", Ranked(r.State).IndexOf(corp) + 1, "m", Members(r.State, corp).Sum(m => Game.Fight(r.State, m)));
+        }
+
+        /// <summary>The role's corps: "a" id (0: none), "b" name, "c" level, "d" construction, "e" members,
+        /// "f" notice, "g" post (0 member, 1 deputy, 2 head), "h" contribution, "j" online, "k" seconds
+        /// before the role may join again, "l" manifesto, "m" password, "n"/"o"/"q" temple, shop and
+        /// duplicate levels, "p" builds today.</summary>
+        static JsonNode Init(Req r, JsonObject role)
+        {
+            JsonObject corp = Own(r.State, role);
+            long cd = Math.Max(0, role.L("corpCdUntil") - DateTimeOffset.Now.ToUnixTimeSeconds());
+            if (corp == null) return J.O("a", 0, "b", "", "c", 0, "d", 0, "e", 0, "f", "", "g", 0, "h", 0, "j", 0, "k", cd,
+                "l", "", "m", "", "n", 0, "o", 0, "p", 0, "q", 0);
+            return J.O("a", corp.L("id"), "b", corp.S("name"), "c", corp.I("level", 1), "d", corp.I("build"), "e", corp.Arr("members").Count,
+                "f", corp.S("notice"), "g", role.I("corpPost"), "h", role.I("legionContr"), "j", Online(r, corp), "k", cd,
+                "l", corp.S("manifesto"), "m", corp.S("password"), "n", corp.I("templeLevel"), "o", corp.I("shopLevel"),
+                "p", role.S("corpBuildDay") == DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) ? 1 : 0, "q", corp.I("fbLevel"));
+        }
+
+        /// <summary>The construction kinds ("a" 1..3): cost in silver or gold, construction (and contribution) gained.</summary>
+        static readonly (string key, int type, int cost, int gain)[] Builds =
+        {
+            ("silver", 5, 20000, 200), ("gold", 4, 20, 600), ("gold", 4, 200, 1000),
+        };
+
+        /// <summary>Once a day a member builds: pays (pushed), the corps gains construction and the
+        /// role contribution. Replies "a" the corps' construction, "b" the role's contribution.</summary>
+        static JsonNode Construct(Req r, JsonObject role)
+        {
+            JsonObject corp = Own(r.State, role);
+            int kind = r.N("a");
+            if (corp == null) return r.Fail(1, "你还没有加入军团");
+            if (kind < 1 || kind > Builds.Length) return r.Fail(2, "建设类型不存在");
+            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            if (role.S("corpBuildDay") == today) return r.Fail(3, "今日已建设");
+            var b = Builds[kind - 1];
+            if (role.I(b.key) < b.cost) return r.Fail(4, b.key == "gold" ? "元宝不足" : "银币不足");
+            role[b.key] = role.I(b.key) - b.cost;
+            role["corpBuildDay"] = today;
+            role["legionContr"] = role.I("legionContr") + b.gain;
+            corp["build"] = corp.I("build") + b.gain;
+            corp.Arr("builds").Add(J.O("id", role.L("id"), "name", role.S("name"), "c", b.gain));
+            r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", b.type, "b", role.I(b.key), "c", -b.cost),
+                J.O("a", 9, "b", role.I("legionContr"), "c", b.gain))));
+            return J.O("a", corp.I("build"), "b", role.I("legionContr"));
+        }
+
+        /// <summary>The shop's stock: the rows of b_army_shop_treasure_tb and b_army_shop_props_tb
+        /// (gamedata.sql): item, count, contribution; goods also their daily stock and shop level.</summary>
+        static readonly (int id, int num, int cost)[] Treasures = { (23001, 1, 200), (23004, 1, 300), (14001, 1, 1000) };
+        static readonly (int id, int num, int cost, int stock, int level)[] Goods = { (20001, 5, 50, 5, 1), (20002, 1, 100, 5, 2), (22001, 5, 300, 5, 3) };
+
+        static JsonObject ShopBuys(JsonObject role)
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            if (role.S("corpShopDay") != today || !(role["corpShop"] is JsonObject))
+            {
+                role["corpShopDay"] = today;
+                role["corpShop"] = new JsonObject();
+            }
+            return (JsonObject)role["corpShop"];
+        }
+
+        static int Left(JsonObject role, string key, int stock) => Math.Max(0, stock - ShopBuys(role).I(key));
+
+        static JsonNode Buy(Req r, JsonObject role, int id, int num, int cost, int stock, int level)
+        {
+            JsonObject corp = Own(r.State, role);
+            string key = id + "_" + num;
+            if (corp == null) return r.Fail(1, "你还没有加入军团");
+            if (corp.I("shopLevel") < level) return r.Fail(3, "军团商店等级不足");
+            if (Left(role, key, stock) < 1) return r.Fail(4, "今日已售完");
+            if (role.I("legionContr") < cost) return r.Fail(5, "贡献不足");
+            role["legionContr"] = role.I("legionContr") - cost;
+            ShopBuys(role)[key] = ShopBuys(role).I(key) + 1;
+            r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 9, "b", role.I("legionContr"), "c", -cost))));
+            if (id / 1000 == 23)
+            {
+                // Equipment fragments stack in the fragment bag, treasures join the treasure bag.
+                JsonObject chip = role.Objs("chips").FirstOrDefault(c => c.I("id") == id);
+                if (chip == null) role.Arr("chips").Add(chip = new JsonObject { ["uid"] = ServerState.NextUid(role), ["id"] = id, ["num"] = 0 });
+                chip["num"] = chip.I("num") + num;
+            }
+            else if (r.State.Catalog("equipment", id) != null)
+                role.Arr("treasures").Add(new JsonObject { ["uid"] = ServerState.NextUid(role), ["id"] = id, ["lv"] = 1, ["on"] = 0, ["exp"] = 0 });
+            else Vip.Grant(r, role, new[] { (id, num) });
+            return J.O("a", id, "b", num);
+        }
+
+        const int NotesPerDay = 5;
+
+        static int NotesLeft(JsonObject role)
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            if (role.S("corpNoteDay") != today)
+            {
+                role["corpNoteDay"] = today;
+                role["corpNotes"] = 0;
+            }
+            return Math.Max(0, NotesPerDay - role.I("corpNotes"));
+        }
+
+        static int Star(JsonObject role) => role.Objs("generals").FirstOrDefault(g => g.I("id") >= 99990)?.I("star", 1) ?? 1;
+
+        /// <summary>"b" the applicant: head or deputy only; agreeing takes a role without a corps in
+        /// as a member (20 + level / 2 places), either way the application is gone.</summary>
+        static JsonNode Answer(Req r, JsonObject role, bool agree)
+        {
+            JsonObject corp = Own(r.State, role);
+            long id = r.Args.L("b");
+            JsonObject who = r.State.RoleById(id);
+            if (corp == null || role.I("corpPost") < 1) return r.Fail(1, "只有团长和副团长可以处理申请");
+            if (who == null || !Has(corp, "applies", id)) return r.Fail(2, "申请不存在");
+            Remove(corp.Arr("applies"), id);
+            if (!agree) return null;
+            if (Own(r.State, who) != null) return r.Fail(3, "对方已加入其他军团");
+            if (corp.Arr("members").Count >= 20 + corp.I("level", 1) / 2) return r.Fail(4, "军团人数已满");
+            corp.Arr("members").Add(id);
+            who["corp"] = corp.L("id");
+            who["corpPost"] = 0;
+            who["corpJoined"] = J.Now();
+            foreach (JsonObject c in Corps(r.State)) Remove(c.Arr("applies"), id);
+            return null;
+        }
+
+        static JsonNode Edit(Req r, JsonObject role, string key)
+        {
+            JsonObject corp = Own(r.State, role);
+            if (corp == null) return r.Fail(1, "你还没有加入军团");
+            if (role.I("corpPost") < 1) return r.Fail(2, "只有团长和副团长可以修改");
+            corp[key] = r.A("a");
+            return null;
+        }
+
+        /// <summary>"a" corps id: the role has no corps and has not applied there yet.</summary>
+        static JsonNode Apply(Req r, JsonObject role)
+        {
+            JsonObject corp = ById(r.State, r.N("a"));
+            if (corp == null) return r.Fail(1, "军团不存在");
+            if (Own(r.State, role) != null) return r.Fail(2, "你已加入军团");
+            if (Has(corp, "applies", role.L("id"))) return r.Fail(3, "已申请该军团");
+            corp.Arr("applies").Add(role.L("id"));
+            return null;
+        }
+
+        /// <summary>"a" 1 silver / 2 gold, "b" name: a role of level 20 without a corps founds one
+        /// under a name not taken, paying (pushed); it becomes the head. Replies "a" the new id.</summary>
+        static JsonNode Create(Req r, JsonObject role)
+        {
+            string name = r.A("b").Trim();
+            bool gold = r.N("a") == 2;
+            if (name.Length == 0) return r.Fail(1, "军团名称不能为空");
+            if (role.I("level", 1) < OpenLevel) return r.Fail(2, "等级不足");
+            if (Own(r.State, role) != null) return r.Fail(3, "你已加入军团");
+            if (Corps(r.State).Any(c => c.S("name") == name)) return r.Fail(4, "军团名称已存在");
+            string key = gold ? "gold" : "silver";
+            int cost = gold ? GoldCost : SilverCost;
+            if (role.I(key) < cost) return r.Fail(5, gold ? "元宝不足" : "铜币不足");
+            role[key] = role.I(key) - cost;
+            long id = r.State.NextId("corps", 1);
+            JsonArray members = new JsonArray { role.L("id") };
+            r.State.Root.Arr("corps").Add(new JsonObject
+            {
+                ["id"] = id, ["name"] = name, ["level"] = 1, ["build"] = 0, ["head"] = role.L("id"), ["members"] = members,
+                ["applies"] = new JsonArray(), ["notice"] = "", ["manifesto"] = "", ["password"] = "", ["created"] = J.Now(),
+            });
+            role["corp"] = id;
+            role["corpPost"] = 2;
+            foreach (JsonObject c in Corps(r.State)) Remove(c.Arr("applies"), role.L("id"));
+            r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", gold ? 4 : 5, "b", role.I(key), "c", -cost))));
+            return J.O("a", id);
+        }
+    }
+}

@@ -1,0 +1,454 @@
+// Stands in for the game's servers: campaign fights of HRLogicCombat (G_COMBAT_BEGIN, then the fight's
+// actions page by page with G_COMBAT_UPDATE) and the campaign's sweep (G_DUPLICATE_CIMMOND_MANY).
+// Stages, waves, monsters and goods come from the shipped tables (Assets/StreamingAssets/gamedata.sql);
+// the fight is computed here, turn by turn, from the role's line-up and the wave's monsters.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static class Combat
+    {
+        // Result codes; the client shows the "dt" text of any non-zero code.
+        public const int NoStage = 2, NoPhy = 3, NoTimes = 4, NotPassed = 5, Claimed = 6, NoStars = 7, NoGold = 8, CoolingDown = 9;
+
+        const int PageSize = 10, MaxRounds = 20;
+
+        public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            t[SERVERMESSAGE.G_COMBAT_BEGIN] = Begin;
+            t[SERVERMESSAGE.G_COMBAT_UPDATE] = Update;
+            t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_MANY] = Sweep;
+            t[SERVERMESSAGE.G_DUPLICATE_ELITE_CHECK] = EliteCheck;
+            t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_STARBOX] = StarBox;
+            t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_RETURN_FIGHT] = ResetTimes;
+            t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_CLEAR_MANY] = ClearCooldown;
+            // The passes' page ("w": seconds left of the sweep cooldown) as Game.cs gives it, the cooldown filled in.
+            Handler page = t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT];
+            t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT] = r =>
+            {
+                JsonNode da = page(r);
+                if (da is JsonObject o && r.Role != null) o["w"] = Cooldown(r.Role).ToString(CultureInfo.InvariantCulture);
+                return da;
+            };
+        }
+
+        /// <summary>Fights computed so far, by combat id: their action rows.</summary>
+        static readonly Dictionary<int, List<JsonObject>> Fights = new Dictionary<int, List<JsonObject>>();
+        static int sNextFight = 1;
+
+        sealed class Card
+        {
+            public int Pos, Camp, Show, Hp, Full, Atk, Def, Skill, Quality;
+            public long Id;
+            public bool Alive => Hp > 0;
+        }
+
+        /// <summary>"c" the wave (b_duplicate_location_tb id), "e" COMBATTYPE (0 campaign), "f" duplicate,
+        /// "g" pass, "h" difficulty. Reply: "a" the cards, "b" action rows, "c" rows a page, "d" combat id,
+        /// "n" 1 won, "g" exp, "l" silver, "h" goods ({"a" type 0, "b" id, "c" number}). Winning the
+        /// pass's last wave at that difficulty costs the pass's vigor (phy), uses one of its times,
+        /// raises its stars, opens the next pass and gives the goods (pushed before the reply).</summary>
+        static JsonNode Begin(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            if (r.N("e") == 1) return Elite(r, role);
+            string[] wave = Row("b_duplicate_location_tb", r.A("c"));
+            if (r.N("e") != 0 || wave == null) return r.Fail(NoStage, "关卡不存在");
+            string[] pass = Row("b_duplicate_pass_tb", wave[1]);
+            if (pass == null || pass[1] != r.A("f")) return r.Fail(NoStage, "关卡不存在");
+            int passId = Int(pass[0]), dupId = Int(pass[1]), difficulty = Int(wave[2]), consume = Int(pass[3]);
+            JsonObject done = role.Objs("duplicates").FirstOrDefault(d => d.I("pass") == passId);
+            if (done == null && !Opened(role, dupId, passId)) return r.Fail(NotPassed, "关卡未开启");
+            if (done != null && done.I("times", Int(pass[4])) <= 0) return r.Fail(NoTimes, "今日挑战次数已用完");
+            if (role.I("phy") < consume) return r.Fail(NoPhy, "体力不足");
+
+            List<Card> cards = Cards(r.State, role, wave, 7);
+            int id = Run(cards, out bool won);
+
+            int lastWave = Rows("b_duplicate_location_tb").Where(w => w[1] == wave[1] && w[2] == wave[2]).Max(w => Int(w[3]));
+            int exp = 0, silver = 0;
+            JsonArray goods = new JsonArray(), props = new JsonArray(), values = new JsonArray();
+            if (won && Int(wave[3]) == lastWave)
+            {
+                exp = consume * 10;
+                silver = consume * 100;
+                if (done == null)
+                {
+                    done = J.O("dup", dupId, "pass", passId, "stars", 0, "times", Int(pass[4]));
+                    role.Arr("duplicates").Add(done);
+                }
+                done["times"] = done.I("times", Int(pass[4])) - 1;
+                done["stars"] = Math.Max(done.I("stars"), difficulty);
+                values.Add(AddRole(role, "phy", -consume));
+                values.Add(AddRole(role, "exp", exp));
+                values.Add(AddRole(role, "silver", silver));
+                foreach (int g in Goods(pass).Take(1))
+                {
+                    goods.Add(J.O("a", 0, "b", g, "c", 1));
+                    props.Add(AddProp(role, g, 1));
+                }
+                Push(r, props, values);
+            }
+            return Reply(r.State, role, cards, id, won, exp, silver, 0, goods);
+        }
+
+        /// <summary>An elite's wave ("e" 1, "c" b_duplicate_elite_location_tb id, "f" the elite): needs
+        /// elite times left and the elite open. Winning its last wave uses one time, marks the elite
+        /// cleared and gives its silver, soul (generSoul) and first goods.</summary>
+        static JsonNode Elite(Req r, JsonObject role)
+        {
+            string[] wave = Row("b_duplicate_elite_location_tb", r.A("c"));
+            string[] elite = wave == null ? null : Row("b_duplicate_elite_tb", wave[1]);
+            if (elite == null || elite[0] != r.A("f")) return r.Fail(NoStage, "关卡不存在");
+            JsonNode refused = EliteRefusal(r, role, elite);
+            if (refused != null || r.Cd != "0") return refused;
+            List<Card> cards = Cards(r.State, role, wave, 4);
+            int id = Run(cards, out bool won);
+            int lastWave = Rows("b_duplicate_elite_location_tb").Where(w => w[1] == wave[1]).Max(w => Int(w[2]));
+            int silver = 0, soul = 0;
+            JsonArray goods = new JsonArray(), props = new JsonArray(), values = new JsonArray();
+            if (won && Int(wave[2]) == lastWave)
+            {
+                silver = Int(elite[7]);
+                soul = Int(elite[8]);
+                role["eliteTimes"] = role.I("eliteTimes", 3) - 1;
+                if (!role.Arr("elites").Any(e => e.ToString() == elite[0])) role.Arr("elites").Add(Int(elite[0]));
+                values.Add(AddRole(role, "silver", silver));
+                values.Add(AddRole(role, "generSoul", soul));
+                foreach (int g in Goods(elite[9]).Take(1))
+                {
+                    goods.Add(J.O("a", 0, "b", g, "c", 1));
+                    props.Add(AddProp(role, g, 1));
+                }
+                Push(r, props, values);
+            }
+            return Reply(r.State, role, cards, id, won, 0, silver, soul, goods);
+        }
+
+        /// <summary>"a" the elite: refused (code NoTimes) without elite times left, (NotPassed) unless
+        /// it is open: the first elite, or one whose previous elite is cleared and whose duplicate's
+        /// last pass has stars.</summary>
+        static JsonNode EliteCheck(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            string[] elite = Row("b_duplicate_elite_tb", r.A("a"));
+            if (elite == null) return r.Fail(NoStage, "关卡不存在");
+            return EliteRefusal(r, role, elite);
+        }
+
+        static JsonNode EliteRefusal(Req r, JsonObject role, string[] elite)
+        {
+            if (role.I("eliteTimes", 3) <= 0) return r.Fail(NoTimes, "今日精英副本次数已用完");
+            if (elite[3] == "0") return null;
+            int lastPass = Rows("b_duplicate_pass_tb").Where(p => p[1] == elite[2]).Select(p => Int(p[0])).DefaultIfEmpty(0).Max();
+            bool open = role.Arr("elites").Any(e => e.ToString() == elite[3])
+                && role.Objs("duplicates").Any(d => d.I("pass") == lastPass && d.I("stars") > 0);
+            return open ? null : r.Fail(NotPassed, "精英副本未开启");
+        }
+
+        /// <summary>The line-up and the wave's monsters (Location1..6 from column <paramref name="first"/>).</summary>
+        static List<Card> Cards(ServerState st, JsonObject role, string[] wave, int first)
+        {
+            List<Card> cards = Lineup(st, role);
+            for (int i = 0; i < 6; i++)
+            {
+                string[] m = Row("b_monster_attr_tb", wave[first + i]);
+                if (m == null) continue;
+                int hp = Int(m[5]);
+                cards.Add(new Card { Pos = i + 1, Camp = 2, Show = Int(m[0]), Id = Int(m[0]), Hp = hp, Full = hp, Atk = hp / 5, Def = 0, Skill = Int(m[4]), Quality = Int(m[3]) });
+            }
+            return cards;
+        }
+
+        /// <summary>Fights it out and keeps the action rows for G_COMBAT_UPDATE; returns the combat id.</summary>
+        static int Run(List<Card> cards, out bool won)
+        {
+            List<JsonObject> rows = Fight(cards);
+            won = cards.Any(c => c.Camp == 1 && c.Alive) && !cards.Any(c => c.Camp == 2 && c.Alive);
+            int id = sNextFight++;
+            Fights[id] = rows;
+            return id;
+        }
+
+        static JsonObject Reply(ServerState st, JsonObject role, List<Card> cards, int id, bool won, int exp, int silver, int soul, JsonArray goods) =>
+            J.O("a", J.A(cards.Select(c => (JsonNode)J.O("a", c.Pos, "b", c.Camp, "c", c.Full, "d", 0, "e", c.Show,
+                    "g", c.Id, "h", 1, "i", c.Quality, "j", role.I("sex"), "k", 0))),
+                "b", Fights[id].Count, "c", PageSize, "d", id, "e", goods.Count, "f", soul, "g", exp, "i", 0,
+                "j", Game.Fight(st, role), "k", cards.Where(c => c.Camp == 2).Sum(c => c.Full), "l", silver,
+                "n", won ? 1 : 0, "o", 0, "h", goods);
+
+        /// <summary>"a" combat id, "b".."c" the first and last row (0-based, inclusive): those action rows.</summary>
+        static JsonNode Update(Req r)
+        {
+            if (!Fights.TryGetValue(r.N("a"), out List<JsonObject> rows)) return r.Fail(NoStage, "战斗不存在");
+            int from = Math.Max(0, r.N("b")), to = Math.Min(rows.Count - 1, r.N("c"));
+            return J.A(rows.Skip(from).Take(Math.Max(0, to - from + 1)).Select(x => (JsonNode)x.DeepClone()));
+        }
+
+        /// <summary>"a" duplicate, "b" pass, "c" difficulty: fights the pass as many times as it has left
+        /// (at most its SweepTime); needs stars on it, no sweep cooldown and the vigor of them all, and
+        /// starts the hour's cooldown. Reply "d": the goods of
+        /// each fight ({"a" id, "b" number, "c" which fight, from 1}); silver 24001 and exp 24005 included.</summary>
+        static JsonNode Sweep(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            string[] pass = Row("b_duplicate_pass_tb", r.A("b"));
+            JsonObject done = role.Objs("duplicates").FirstOrDefault(d => d.I("pass") == r.N("b"));
+            if (pass == null || pass[1] != r.A("a")) return r.Fail(NoStage, "关卡不存在");
+            if (done == null || done.I("stars") <= 0) return r.Fail(NotPassed, "通关后才能扫荡");
+            int consume = Int(pass[3]), times = Math.Min(done.I("times", Int(pass[4])), Int(pass[5]));
+            if (times <= 0) return r.Fail(NoTimes, "今日挑战次数已用完");
+            if (Cooldown(role) > 0) return r.Fail(CoolingDown, "连战冷却中");
+            if (role.I("phy") < consume * times) return r.Fail(NoPhy, "体力不足");
+            role["sweepUntil"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + SweepCooldown;
+            done["times"] = done.I("times", Int(pass[4])) - times;
+            JsonArray list = new JsonArray(), props = new JsonArray();
+            int n = 0;
+            for (int i = 1; i <= times; i++)
+            {
+                list.Add(J.O("a", 24001, "b", consume * 100, "c", i));
+                list.Add(J.O("a", 24005, "b", consume * 10, "c", i));
+                foreach (int g in Goods(pass).Take(1))
+                {
+                    list.Add(J.O("a", g, "b", 1, "c", i));
+                    props.Add(AddProp(role, g, 1));
+                }
+                n++;
+            }
+            Push(r, props, new JsonArray(AddRole(role, "phy", -consume * n), AddRole(role, "exp", consume * 10 * n), AddRole(role, "silver", consume * 100 * n)));
+            return J.O("d", list);
+        }
+
+        /// <summary>"a" duplicate, "b" the box's stars (b_duplicate_reward_tb Star): needs that many stars
+        /// over the duplicate's passes and the box not yet opened; gives its silver, gold and goods
+        /// (pushed) and records it (G_DUPLICATE_CIMMOND_STARBOX_INIT lists it). Empty reply.</summary>
+        static JsonNode StarBox(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            string[] box = Rows("b_duplicate_reward_tb").FirstOrDefault(b => b[0] == r.A("a") && b[1] == r.A("b"));
+            if (box == null) return r.Fail(NoStage, "宝箱不存在");
+            int dup = Int(box[0]), stars = Int(box[1]);
+            if (role.Objs("starBoxes").Any(b => b.I("dup") == dup && b.I("stars") == stars)) return r.Fail(Claimed, "宝箱已领取");
+            if (role.Objs("duplicates").Where(d => d.I("dup") == dup).Sum(d => d.I("stars")) < stars) return r.Fail(NoStars, "星数不足");
+            role.Arr("starBoxes").Add(J.O("dup", dup, "stars", stars));
+            JsonArray props = new JsonArray(), values = new JsonArray();
+            if (Int(box[2]) > 0) values.Add(AddRole(role, "silver", Int(box[2])));
+            if (Int(box[3]) > 0) values.Add(AddRole(role, "gold", Int(box[3])));
+            for (int i = 4; i + 1 < box.Length; i += 2)
+            {
+                if (Int(box[i]) > 0 && Int(box[i + 1]) > 0) props.Add(AddProp(role, Int(box[i]), Int(box[i + 1])));
+            }
+            Push(r, props, values);
+            return null;
+        }
+
+        /// <summary>"a" duplicate, "b" pass: refills the pass's times to its Time for (resets so far "cd")
+        /// * 10 + 10 gold. Reply "a" 1 (the client counts the reset).</summary>
+        static JsonNode ResetTimes(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            string[] pass = Row("b_duplicate_pass_tb", r.A("b"));
+            JsonObject done = role.Objs("duplicates").FirstOrDefault(d => d.I("pass") == r.N("b"));
+            if (pass == null || pass[1] != r.A("a") || done == null) return r.Fail(NoStage, "关卡不存在");
+            int cost = done.I("cd") * 10 + 10;
+            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
+            done["cd"] = done.I("cd") + 1;
+            done["times"] = Int(pass[4]);
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            return J.O("a", 1);
+        }
+
+        /// <summary>Ends the sweep cooldown for (cooldowns ended so far "challenges" + 1) * 10 gold.</summary>
+        static JsonNode ClearCooldown(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int cost = (role.I("challenges") + 1) * 10;
+            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
+            role["challenges"] = role.I("challenges") + 1;
+            role["sweepUntil"] = 0;
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            return null;
+        }
+
+        const int SweepCooldown = 3600;
+
+        static long Cooldown(JsonObject role) => Math.Max(0, role.L("sweepUntil") - DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+
+        /// <summary>A pass not yet fought is open when it is its duplicate's first, or the pass before it
+        /// (same duplicate) has stars; a duplicate's first pass also needs the previous duplicate cleared.</summary>
+        static bool Opened(JsonObject role, int dupId, int passId)
+        {
+            List<int> passes = Rows("b_duplicate_pass_tb").Where(p => Int(p[1]) == dupId).Select(p => Int(p[0])).OrderBy(x => x).ToList();
+            int index = passes.IndexOf(passId);
+            if (index > 0) return role.Objs("duplicates").Any(d => d.I("pass") == passes[index - 1] && d.I("stars") > 0);
+            List<int> before = Rows("b_duplicate_pass_tb").Where(p => Int(p[1]) == dupId - 1).Select(p => Int(p[0])).ToList();
+            return before.Count == 0 || role.Objs("duplicates").Any(d => d.I("pass") == before.Max() && d.I("stars") > 0);
+        }
+
+        /// <summary>The line-up's generals (slots 1-6), stats from the catalog at their level.</summary>
+        static List<Card> Lineup(ServerState st, JsonObject role)
+        {
+            List<Card> cards = new List<Card>();
+            foreach (JsonObject g in role.Objs("generals").Where(g => g.I("pos") is >= 1 and <= 6).OrderBy(g => g.I("pos")))
+            {
+                JsonNode c = st.Catalog("generals", g.I("id")) ?? new JsonObject();
+                int lv = g.I("lv", 1);
+                int hp = (int)(c.D("hp") + c.D("ghp") * (lv - 1));
+                string[] info = Row("b_military_general_info_tb", g.S("id"));
+                cards.Add(new Card { Pos = g.I("pos"), Camp = 1, Show = g.I("id"), Id = g.I("uid"), Hp = hp, Full = hp,
+                    Atk = (int)(c.D("atk") + c.D("gatk") * (lv - 1)), Def = (int)(c.D("def") + c.D("gdef") * (lv - 1)),
+                    Skill = info != null ? Int(info[27]) : 30005, Quality = g.I("star", 1) });
+            }
+            return cards;
+        }
+
+        /// <summary>Rounds of turns: each living card, in slot order, the attackers' side first, strikes the
+        /// first living card of the other side for its attack less half the defence (at least a tenth
+        /// of its attack). One action is an attacker row ("j" 1) and the struck card's row, both under
+        /// the action id "m": "a" slot, "b" side, "c" blood left, "d" hit kinds, "e" harms, "h" 1 alive /
+        /// 2 dead, "k" round, "l" skill.</summary>
+        static List<JsonObject> Fight(List<Card> cards)
+        {
+            List<JsonObject> rows = new List<JsonObject>();
+            int action = 0;
+            for (int round = 1; round <= MaxRounds; round++)
+            {
+                foreach (Card a in cards.OrderBy(c => c.Camp).ThenBy(c => c.Pos).ToList())
+                {
+                    if (!a.Alive) continue;
+                    Card target = cards.Where(c => c.Camp != a.Camp && c.Alive).OrderBy(c => c.Pos).FirstOrDefault();
+                    if (target == null) return rows;
+                    int harm = Math.Max(a.Atk / 10, a.Atk - target.Def / 2);
+                    target.Hp = Math.Max(0, target.Hp - harm);
+                    action++;
+                    rows.Add(J.O("a", a.Pos, "b", a.Camp, "c", a.Hp, "d", "", "e", "", "f", 0, "g", "", "h", 1, "i", 0,
+                        "j", 1, "k", round, "l", a.Skill, "m", action, "n", "", "o", 0, "p", 0));
+                    rows.Add(J.O("a", target.Pos, "b", target.Camp, "c", target.Hp, "d", "1", "e", harm, "f", 0, "g", "",
+                        "h", target.Alive ? 1 : 2, "i", 0, "j", 0, "k", round, "l", a.Skill, "m", action, "n", "", "o", 0, "p", 0));
+                }
+            }
+            return rows;
+        }
+
+        static IEnumerable<int> Goods(string[] pass) => Goods(pass[6]);
+
+        static IEnumerable<int> Goods(string list) =>
+            list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Int).Where(g => g > 0);
+
+        // Bag.cs's helpers are private to it; these are the same shapes.
+        static readonly Dictionary<string, int> RoleTypes = new Dictionary<string, int> { { "exp", 1 }, { "phy", 2 }, { "gold", 4 }, { "silver", 5 }, { "generSoul", 6 } };
+
+        static JsonObject AddRole(JsonObject role, string key, int delta)
+        {
+            role[key] = role.I(key) + delta;
+            return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
+        }
+
+        static JsonObject AddProp(JsonObject role, int id, int num)
+        {
+            JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
+            if (p == null)
+            {
+                p = J.O("uid", ServerState.NextUid(role), "id", id, "num", 0);
+                role.Arr("props").Add(p);
+            }
+            p["num"] = p.I("num") + num;
+            return J.O("a", p.I("uid"), "b", id, "c", p.I("num"));
+        }
+
+        static void Push(Req r, JsonArray props, JsonArray values)
+        {
+            if (r.Conn == null) return;
+            List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
+            if (props.Count > 0) items.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+            if (values.Count > 0) items.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            if (items.Count > 0) r.Conn.Push(items.ToArray());
+        }
+
+        static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
+
+        // ---- the shipped tables: the rows of gamedata.sql's INSERTs, each field as text ----
+
+        static Dictionary<string, List<string[]>> sTables;
+
+        static string[] Row(string table, string id) => Rows(table).FirstOrDefault(x => x[0] == id);
+
+        static List<string[]> Rows(string table)
+        {
+            lock (typeof(Combat))
+            {
+                sTables ??= ReadTables();
+            }
+            return sTables.TryGetValue(table, out List<string[]> rows) ? rows : new List<string[]>();
+        }
+
+        static Dictionary<string, List<string[]>> ReadTables([CallerFilePath] string source = "")
+        {
+            Dictionary<string, List<string[]>> tables = new Dictionary<string, List<string[]>>();
+            string file = FindTables(source);
+            if (file == null) return tables;
+            string text = File.ReadAllText(file);
+            const string insert = "INSERT INTO ";
+            for (int at = text.IndexOf(insert, StringComparison.Ordinal); at >= 0; at = text.IndexOf(insert, at + 1, StringComparison.Ordinal))
+            {
+                int nameEnd = text.IndexOf(' ', at + insert.Length);
+                string name = text.Substring(at + insert.Length, nameEnd - at - insert.Length);
+                if (!tables.TryGetValue(name, out List<string[]> rows)) tables[name] = rows = new List<string[]>();
+                int i = text.IndexOf("VALUES", nameEnd, StringComparison.Ordinal) + 6;
+                List<string> fields = null;
+                StringBuilder field = new StringBuilder();
+                for (; i < text.Length; i++)
+                {
+                    char ch = text[i];
+                    if (ch == '\'')
+                    {
+                        for (i++; i < text.Length; i++)
+                        {
+                            if (text[i] == '\'' && i + 1 < text.Length && text[i + 1] == '\'') { field.Append('\''); i++; }
+                            else if (text[i] == '\'') break;
+                            else field.Append(text[i]);
+                        }
+                    }
+                    else if (ch == '(' && fields == null) fields = new List<string>();
+                    else if ((ch == ',' || ch == ')') && fields != null)
+                    {
+                        fields.Add(field.ToString().Trim());
+                        field.Clear();
+                        if (ch == ')') { rows.Add(fields.ToArray()); fields = null; }
+                    }
+                    else if (ch == ';' && fields == null) break;
+                    else if (fields != null) field.Append(ch);
+                }
+            }
+            return tables;
+        }
+
+        /// <summary>GAME_ROOT, else the first folder up from the current or the program's folder with
+        /// Assets (as the game finds it), else the repository this file was built from.</summary>
+        static string FindTables(string source)
+        {
+            const string rel = "Assets/StreamingAssets/gamedata.sql";
+            List<string> starts = new List<string> { Directory.GetCurrentDirectory(), AppContext.BaseDirectory };
+            if (!string.IsNullOrEmpty(source)) starts.Add(Path.GetDirectoryName(source));
+            string env = Environment.GetEnvironmentVariable("GAME_ROOT");
+            if (!string.IsNullOrEmpty(env) && File.Exists(Path.Combine(env, rel))) return Path.Combine(env, rel);
+            foreach (string start in starts)
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                    if (File.Exists(Path.Combine(d.FullName, rel))) return Path.Combine(d.FullName, rel);
+            return null;
+        }
+    }
+}

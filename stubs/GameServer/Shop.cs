@@ -1,0 +1,303 @@
+// Stands in for the game's servers: the shop of HRLogicShop (props bought for gold with a daily
+// limit by VIP level, gift packs bought once) and the mystery shop of HRLogicMysteryShop.
+// The goods are the rows of b_shop_tb, b_shop_gift_tb and b_mysteryshop_tb (Assets/StreamingAssets/gamedata.sql).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static class Shop
+    {
+        // Result codes; the client shows the "dt" text.
+        public const int NotSold = 1, NoGold = 2, Limit = 3, NoVip = 4, Bought = 5;
+
+        /// <summary>b_shop_tb: id, base gold price, the daily limit by VIP level 0..10 (0: no limit).</summary>
+        static readonly (int id, int basic, int[] limits)[] Goods =
+        {
+            (20001, 10, new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 }),
+            (20002, 50, new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 }),
+            (20015, 50, new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 }),
+            (20016, 50, new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 }),
+            (21001, 20, new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 }),
+        };
+
+        /// <summary>b_shop_gift_tb: id (a prop id, 20031 + VIP level as HRSceneVipRward reads them), VIP level needed, gold (the "Value" the client charges), contents (id, number).</summary>
+        static readonly (int id, int vip, int gold, (int id, int num)[] items)[] Gifts =
+        {
+            (20031, 0, 100, new[] { (20001, 10), (24001, 50000) }),
+            (20032, 1, 500, new[] { (22001, 10), (20002, 5), (24001, 100000) }),
+            (20033, 2, 1000, new[] { (60003, 1), (14001, 1), (20062, 10), (24001, 200000) }),
+        };
+
+        /// <summary>Currency props: the role key each adds to, and its G_ROLE_DATA_UPDATE type.</summary>
+        static readonly Dictionary<int, (string key, int type)> Currencies = new Dictionary<int, (string, int)>
+        {
+            { 24001, ("silver", 5) }, { 24002, ("gold", 4) }, { 24003, ("generSoul", 6) }, { 24004, ("phy", 2) }, { 24005, ("exp", 1) }, { 24006, ("popular", 8) },
+        };
+
+        public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            // The shop's init (Game.cs) with the goods: "g" "id-bought today", "h" "gift id-status" (1 on sale, 2 bought).
+            Handler init = t[SERVERMESSAGE.G_SHOP_PUB_INIT];
+            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = r =>
+            {
+                JsonNode da = init(r);
+                JsonObject role = r.Role;
+                if (da is JsonObject o && role != null)
+                {
+                    o["g"] = string.Join("_", Goods.Select(g => g.id + "-" + BoughtToday(role, g.id)));
+                    o["h"] = string.Join("_", Gifts.Select(g => g.id + "-" + (Has(role, "giftsBought", g.id) ? 2 : 1)));
+                    // The free-recruit countdowns, and "f" the recruit tokens: prop 20012, the one a token recruit takes
+                    o["a"] = J.V(FreeIn(role, 2));
+                    o["c"] = J.V(FreeIn(role, 3));
+                    o["f"] = J.V(PropNum(role, RecruitToken));
+                }
+                return da;
+            };
+            t[SERVERMESSAGE.G_SHOP_PUB_DRAW] = Recruit;
+            t[SERVERMESSAGE.G_SHOP_PUB_TEN] = R((r, role) =>
+            {
+                if (role.I("gold") < TenGold) return r.Fail(NoGold, "元宝不足");
+                JsonArray values = new JsonArray(AddRole(role, "gold", 4, -TenGold)), props = new JsonArray();
+                List<int> drawn = Enumerable.Range(0, 10).Select(i => Draw(i == 0 ? 1 : 2)).ToList();
+                foreach (int id in drawn) Give(role, id, 1, props, values);
+                role["godTimes"] = role.I("godTimes") + 10;
+                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+                push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+                r.Conn?.Push(push.ToArray());
+                return J.O("a", J.A(drawn.Select(id => (JsonNode)J.O("a", id))), "b", role.I("godTimes"));
+            });
+            t[SERVERMESSAGE.G_SHOP_PROPS_BUY] = BuyProps;
+            t[SERVERMESSAGE.G_SHOP_GITE_BUY] = BuyGift;
+            // The mystery shop (replaces Game.cs's empty init): "a" goods ("a" place 1.., "b" id, "c" bought, "d" 1 jade
+            // or 2 gold, "e" number), "b" jade, "c" seconds to the next restock, "d" refresh tokens (prop 20017)
+            t[SERVERMESSAGE.G_MYSHOP_INIT] = R((r, role) =>
+            {
+                JsonObject shop = MysteryShop(role);
+                return J.O("a", MysteryGoods(shop), "b", role.I("jadeSoul"), "c", MysterySecondsLeft(shop), "d", PropNum(role, RefreshToken));
+            });
+            // "a" 1: a token pays, 2: gold pays. Reply "a" the new goods, "b" tokens left.
+            t[SERVERMESSAGE.G_MYSHOP_REFRESH] = R((r, role) =>
+            {
+                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+                if (r.N("a") == 1)
+                {
+                    JsonObject token = role.Objs("props").FirstOrDefault(p => p.I("id") == RefreshToken);
+                    if (token == null) return r.Fail(1, "刷新令不足");
+                    token["num"] = token.I("num") - 1;
+                    if (token.I("num") <= 0) role.Arr("props").Remove(token);
+                }
+                else
+                {
+                    if (role.I("gold") < RefreshGold) return r.Fail(NoGold, "元宝不足");
+                    push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "gold", 4, -RefreshGold))));
+                }
+                JsonObject shop = Restock(role);
+                if (push.Count > 0) r.Conn?.Push(push.ToArray());
+                return J.O("a", MysteryGoods(shop), "b", PropNum(role, RefreshToken));
+            });
+            // "a" the goods' place: pays its jade or gold once and puts it in the bag; reply "a" jade left.
+            t[SERVERMESSAGE.G_MYSHOP_EXCHANGE] = R((r, role) =>
+            {
+                JsonObject item = MysteryShop(role).Objs("goods").FirstOrDefault(g => g.I("place") == r.N("a"));
+                if (item == null) return r.Fail(NotSold, "商品不存在");
+                if (item.I("bought") > 0) return r.Fail(Bought, "已兑换");
+                bool jade = item.I("typ") == 1;
+                string key = jade ? "jadeSoul" : "gold";
+                if (role.I(key) < item.I("price")) return r.Fail(NoGold, jade ? "碎玉不足" : "元宝不足");
+                item["bought"] = 1;
+                JsonArray values = new JsonArray(AddRole(role, key, jade ? 7 : 4, -item.I("price"))), props = new JsonArray();
+                Give(role, item.I("id"), item.I("num"), props, values);
+                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+                push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+                r.Conn?.Push(push.ToArray());
+                return J.O("a", role.I("jadeSoul"));
+            });
+        }
+
+        /// <summary>b_shop_pub_preview_tb: what each pool (HeroType) may give; a recruit of type t draws from pool 4 - t
+        /// (1 token: pool 3, 2 general: pool 2, 3 god: pool 1); a ten-draw gives one from pool 1 and nine from pool 2.</summary>
+        static readonly (int id, int pool)[] Preview = { (60001, 1), (60004, 1), (60002, 2), (60003, 2), (60002, 3), (20016, 3) };
+
+        /// <summary>The recruit token prop, gold of a paid general/god recruit and of ten, and the free recruits' periods.</summary>
+        const int RecruitToken = 20012, TenGold = 2680;
+        static readonly Dictionary<int, (int gold, int period)> RecruitCost = new Dictionary<int, (int, int)> { { 2, (80, 600) }, { 3, (280, 86400) } };
+
+        static readonly Random Rnd = new Random();
+
+        static int Draw(int pool)
+        {
+            int[] ids = Preview.Where(p => p.pool == pool).Select(p => p.id).ToArray();
+            return ids[Rnd.Next(ids.Length)];
+        }
+
+        /// <summary>Seconds until recruit type 2 or 3 is free again ("freeAt2"/"freeAt3": when it was last free).</summary>
+        static int FreeIn(JsonObject role, int type) =>
+            DateTime.TryParse(role.S("freeAt" + type), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t)
+                ? Math.Max(0, RecruitCost[type].period - (int)(DateTime.Now - t).TotalSeconds) : 0;
+
+        /// <summary>"a" type (1 token, 2 general, 3 god). Type 1 takes a token; 2 and 3 are free when their countdown is
+        /// over, else cost gold. Reply "a" the general, "b"/"c" the countdowns, "d" god recruits so far, "e" 0, "f" general recruits.</summary>
+        static JsonNode Recruit(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int type = r.N("a");
+            if (type < 1 || type > 3) return r.Fail(1, "招募类型错误");
+            JsonArray values = new JsonArray(), props = new JsonArray();
+            if (type == 1)
+            {
+                JsonObject token = role.Objs("props").FirstOrDefault(p => p.I("id") == RecruitToken);
+                if (token == null) return r.Fail(1, "招募令不足");
+                token["num"] = token.I("num") - 1;
+                props.Add(J.O("a", token.I("uid"), "b", RecruitToken, "c", token.I("num")));
+                if (token.I("num") <= 0) role.Arr("props").Remove(token);
+            }
+            else if (FreeIn(role, type) == 0) role["freeAt" + type] = J.Now();
+            else
+            {
+                if (role.I("gold") < RecruitCost[type].gold) return r.Fail(NoGold, "元宝不足");
+                values.Add(AddRole(role, "gold", 4, -RecruitCost[type].gold));
+            }
+            int id = Draw(4 - type);
+            Give(role, id, 1, props, values);
+            string times = type == 3 ? "godTimes" : "generalTimes";
+            role[times] = role.I(times) + 1;
+            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            if (push.Count > 0) r.Conn?.Push(push.ToArray());
+            return J.O("a", id, "b", FreeIn(role, 2), "c", FreeIn(role, 3), "d", role.I("godTimes"), "e", 0, "f", role.I("generalTimes"));
+        }
+
+        /// <summary>b_mysteryshop_tb: item id, number, jade price, gold price (0: not sold for it).</summary>
+        static readonly (int id, int num, int jade, int gold)[] MysteryTable =
+        {
+            (20001, 5, 20, 0), (22001, 5, 50, 0), (11002, 1, 0, 20000), (60003, 1, 300, 0), (14001, 1, 200, 0),
+        };
+
+        /// <summary>The prop a token refresh takes, the gold a paid one costs, and the restock period.</summary>
+        const int RefreshToken = 20017, RefreshGold = 20, RestockSeconds = 3 * 3600;
+
+        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
+        {
+            JsonObject role = r.Role;
+            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
+        };
+
+        static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
+
+        /// <summary>The role's mystery shop ("myShop": "goods", "stocked"), restocked when its period is over.</summary>
+        static JsonObject MysteryShop(JsonObject role)
+        {
+            JsonObject shop = role["myShop"] as JsonObject;
+            return shop == null || MysterySecondsLeft(shop) <= 0 ? Restock(role) : shop;
+        }
+
+        static int MysterySecondsLeft(JsonObject shop) =>
+            DateTime.TryParse(shop.S("stocked"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t)
+                ? Math.Max(0, RestockSeconds - (int)(DateTime.Now - t).TotalSeconds) : 0;
+
+        /// <summary>Every row of the table, in order, each at its place (1..), unbought.</summary>
+        static JsonObject Restock(JsonObject role)
+        {
+            JsonObject shop = J.O("stocked", J.Now(), "goods", J.A(MysteryTable.Select((g, i) => (JsonNode)J.O(
+                "place", i + 1, "id", g.id, "num", g.num, "typ", g.jade > 0 ? 1 : 2, "price", g.jade > 0 ? g.jade : g.gold, "bought", 0))));
+            role["myShop"] = shop;
+            return shop;
+        }
+
+        static JsonArray MysteryGoods(JsonObject shop) => J.A(shop.Objs("goods").Select(g => (JsonNode)J.O(
+            "a", g.I("place"), "b", g.I("id"), "c", g.I("bought"), "d", g.I("typ"), "e", g.I("num"))));
+
+        /// <summary>Puts an item into the role's lists: currencies, generals (and 20016, a general card as the client counts
+        /// it), equipment/treasures by piece, else props.</summary>
+        static void Give(JsonObject role, int id, int num, JsonArray props, JsonArray values)
+        {
+            if (Currencies.TryGetValue(id, out var cur)) values.Add(AddRole(role, cur.key, cur.type, num));
+            else if (id >= 60000 && id < 70000 || id == 20016) for (int i = 0; i < num; i++) role.Arr("generals").Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 1, "star", 1, "pos", 0, "exp", 0));
+            else if (id >= 10000 && id < 20000) for (int i = 0; i < num; i++) role.Arr(id < 14000 ? "equipment" : "treasures").Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 0, "on", 0));
+            else props.Add(AddProp(role, id, num));
+        }
+
+        static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
+
+        static string Today => DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+
+        /// <summary>How many of the goods the role bought today ("shopBought": {"date", id: count}).</summary>
+        static int BoughtToday(JsonObject role, int id) =>
+            role["shopBought"] is JsonObject b && b.S("date") == Today ? b.I(id.ToString(CultureInfo.InvariantCulture)) : 0;
+
+        /// <summary>Gold for the n-th purchase of the day (1-based), as the client prices it.</summary>
+        static int Price(int id, int basic, int n) =>
+            id == 20015 || id == 20016 ? basic * n : id == 20007 || id == 20008 ? basic + (n - 1) * (basic / 2) : basic;
+
+        /// <summary>"a" goods id, "b" how many. Reply "a": bought today after this; gold and the props are pushed.</summary>
+        static JsonNode BuyProps(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            var goods = Goods.FirstOrDefault(g => g.id == r.N("a"));
+            int num = Math.Max(1, r.N("b"));
+            if (goods.id == 0) return r.Fail(NotSold, "商品不存在");
+            int bought = BoughtToday(role, goods.id);
+            int limit = goods.limits[Math.Max(0, Math.Min(10, role.I("vip")))];
+            if (limit > 0 && bought + num > limit) return r.Fail(Limit, "今日购买次数已用完");
+            int cost = Enumerable.Range(bought + 1, num).Sum(n => Price(goods.id, goods.basic, n));
+            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
+            if (!(role["shopBought"] is JsonObject b) || b.S("date") != Today) role["shopBought"] = b = J.O("date", Today);
+            b[goods.id.ToString(CultureInfo.InvariantCulture)] = bought + num;
+            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+            JsonArray values = new JsonArray(AddRole(role, "gold", 4, -cost));
+            push.Add((SERVERMESSAGE.G_PROPS_UPDATE, new JsonArray(AddProp(role, goods.id, num))));
+            push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            r.Conn?.Push(push.ToArray());
+            r.Dt = "购买成功";
+            return J.O("a", bought + num);
+        }
+
+        /// <summary>"a" gift id: once per role, needs its VIP level and gold; its contents go to the bag.</summary>
+        static JsonNode BuyGift(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            var gift = Gifts.FirstOrDefault(g => g.id == r.N("a"));
+            if (gift.id == 0) return r.Fail(NotSold, "礼包不存在");
+            if (Has(role, "giftsBought", gift.id)) return r.Fail(Bought, "礼包已购买");
+            if (role.I("vip") < gift.vip) return r.Fail(NoVip, "VIP等级不足");
+            if (role.I("gold") < gift.gold) return r.Fail(NoGold, "元宝不足");
+            role.Arr("giftsBought").Add(gift.id);
+            JsonArray props = new JsonArray(), values = new JsonArray(AddRole(role, "gold", 4, -gift.gold));
+            foreach ((int id, int num) in gift.items) Give(role, id, num, props, values);
+            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+            push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            r.Conn?.Push(push.ToArray());
+            r.Dt = "购买成功";
+            return null;
+        }
+
+        static JsonObject AddProp(JsonObject role, int id, int num)
+        {
+            JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
+            if (p == null)
+            {
+                p = J.O("uid", ServerState.NextUid(role), "id", id, "num", 0);
+                role.Arr("props").Add(p);
+            }
+            p["num"] = p.I("num") + num;
+            return J.O("a", p.I("uid"), "b", id, "c", p.I("num"));
+        }
+
+        static JsonObject AddRole(JsonObject role, string key, int type, int delta)
+        {
+            role[key] = role.I(key) + delta;
+            return J.O("a", type, "b", role.I(key), "c", delta);
+        }
+    }
+}

@@ -1,0 +1,325 @@
+// Stands in for the game's servers: daily tasks and their activity chests, VIP, gift packs and souls.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static class Vip
+    {
+        /// <summary>The activity chests: the rows of b_daily_tasks_reward_tb (gamedata.sql), tier -> (item, count).</summary>
+        static readonly Dictionary<int, (int id, int num)[]> TaskChests = new Dictionary<int, (int, int)[]>
+        {
+            [30] = new[] { (24001, 20000), (20001, 2) },
+            [60] = new[] { (24001, 40000), (20015, 1) },
+            [100] = new[] { (24002, 50), (21001, 1) },
+        };
+
+        /// <summary>The daily tasks' targets (b_daily_tasks_tb's "Types" text): each is reported, at the
+        /// role's progress (none yet: 0).</summary>
+        static readonly Dictionary<int, int> TaskTargets = new Dictionary<int, int> { [1] = 3, [2] = 2, [3] = 3, [4] = 1, [5] = 1 };
+
+        /// <summary>The level gifts: the rows of b_gift_level_tb, level -> goods.</summary>
+        static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>
+        {
+            [5] = new[] { (24001, 10000), (20001, 5) },
+            [10] = new[] { (24001, 20000), (20015, 2) },
+            [15] = new[] { (24002, 50), (21001, 1) },
+            [20] = new[] { (24002, 100), (22001, 5), (11002, 1) },
+        };
+
+        /// <summary>The open-server gifts: the rows of b_gift_login_tb, day -> goods.</summary>
+        static readonly Dictionary<int, (int id, int num)[]> OpenGifts = new Dictionary<int, (int, int)[]>
+        {
+            [1] = new[] { (24001, 5000), (20001, 2) }, [2] = new[] { (24002, 20) }, [3] = new[] { (20015, 2), (24001, 10000) },
+            [4] = new[] { (21001, 1) }, [5] = new[] { (24002, 50), (20002, 2) }, [6] = new[] { (22002, 5) },
+            [7] = new[] { (60003, 1), (24002, 100) },
+        };
+
+        /// <summary>The souls (b_soul_attribute_tb): id -> (type, star); the experience a soul gives when
+        /// eaten (b_soul_start_exp_tb: by star, the experience souls 17017-17019 by id); the experience
+        /// of each level (b_soul_up_exp_tb, type 1: level -> stars 1-2, 3, 4, 5).</summary>
+        static readonly Dictionary<int, (int type, int star)> Souls = new Dictionary<int, (int, int)>
+        {
+            [17001] = (1, 3), [17002] = (2, 3), [17003] = (2, 4), [17004] = (3, 4), [17017] = (4, 1), [17018] = (4, 2), [17019] = (4, 3),
+        };
+        static readonly Dictionary<int, int> SoulStartExp = new Dictionary<int, int>
+        {
+            [1] = 100, [2] = 200, [3] = 400, [4] = 800, [5] = 1600, [17017] = 500, [17018] = 1000, [17019] = 2000,
+        };
+
+        static int SoulLevelExp(int type, int level, int star)
+        {
+            if (type != 1 || level < 1 || level > 10) return 0;
+            int[] row = { 50, 80, 120, 200 };
+            return row[star <= 2 ? 0 : Math.Min(star, 5) - 2] * level;
+        }
+
+        /// <summary>The destiny levels (b_destiny_tb): hp, atk, def, mdef, command, strength, intelligence
+        /// gained, then the stars (of the campaign) and silver the level needs.</summary>
+        static readonly int[][] Destiny =
+        {
+            new[] { 100, 20, 10, 10, 2, 2, 2, 1, 5000 }, new[] { 200, 40, 20, 20, 4, 4, 4, 2, 10000 },
+            new[] { 300, 60, 30, 30, 6, 6, 6, 3, 15000 }, new[] { 400, 80, 40, 40, 8, 8, 8, 4, 20000 },
+            new[] { 500, 100, 50, 50, 10, 10, 10, 5, 25000 },
+        };
+
+        public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            // Destiny: "a" the next level to activate, "b" the campaign's stars not yet spent, "c".."i" the sums
+            // of the activated levels (hp, atk, def, mdef, command, strength, intelligence).
+            t[SERVERMESSAGE.G_DESTINY_INIT] = R((r, role) =>
+            {
+                int next = role.I("destiny", 1);
+                JsonObject o = J.O("a", next, "b", DestinyStars(role));
+                for (int k = 0; k < 7; k++) o[((char)('c' + k)).ToString()] = Destiny.Take(next - 1).Sum(row => row[k]).ToString(CultureInfo.InvariantCulture);
+                return o;
+            });
+            // Activating the next level: its stars and silver paid.
+            t[SERVERMESSAGE.G_DESTINY_ACTIVATING] = R((r, role) =>
+            {
+                int next = role.I("destiny", 1);
+                if (next > Destiny.Length) return r.Fail(1, "命运之轮已满级");
+                int[] row = Destiny[next - 1];
+                if (DestinyStars(role) < row[7]) return r.Fail(2, "星数不足");
+                if (role.I("silver") < row[8]) return r.Fail(3, "铜币不足");
+                Grant(r, role, new[] { (24001, -row[8]) });
+                role["destinyStarsSpent"] = role.I("destinyStarsSpent") + row[7];
+                role["destiny"] = next + 1;
+                return null;
+            });
+            // Souls: "a" page size, "b" how many, "c" realm; pages from "a" (0-based) of "a" uid, "b" soul
+            // id, "c" general, "d" place, "e" level, "f" all experience, "g" experience in the level.
+            t[SERVERMESSAGE.G_SOUL_NEEDTIME] = R((r, role) => J.O("a", 10, "b", role.Objs("souls").Count(), "c", role.I("realm", 1)));
+            t[SERVERMESSAGE.G_SOUL_INIT_LIST] = R((r, role) => J.A(role.Objs("souls").Skip(Math.Max(0, r.N("a"))).Take(r.N("b") > 0 ? r.N("b") : 10)
+                .Select(x => (JsonNode)J.O("a", x.I("uid"), "b", x.I("id"), "c", x.I("general"), "d", x.I("place"), "e", x.I("lv", 1),
+                    "f", x.I("allExp"), "g", x.I("nowExp"), "h", 0))));
+            t[SERVERMESSAGE.G_SOUL_UPEXP] = R(SoulUpExp);
+            // The reward centre: "a" id, "b" type, "c" text, "d" goods ("id-count" joined by '_'), "e" the
+            // day given (yyyy-MM-dd), "f" seconds left; claiming one ("b" id) or all gives their goods.
+            t[SERVERMESSAGE.G_AWARD_CENTER_INIT] = R((r, role) => J.A(role.Objs("awards").Select(a => (JsonNode)J.O("a", a.I("id"),
+                "b", a.S("type"), "c", a.S("des"), "d", a.S("goods"), "e", a.S("date", "2024-01-01"), "f", a.I("left")))));
+            t[SERVERMESSAGE.G_AWARD_CENTER_RECEIVE] = R((r, role) => ClaimAwards(r, role, role.Objs("awards").Where(a => a.I("id") == r.N("b")).ToList()));
+            t[SERVERMESSAGE.G_AWARD_CENTER_RECEIVE_ALL] = R((r, role) => ClaimAwards(r, role, role.Objs("awards").ToList()));
+            // Level gifts ("level_state" joined by '-') and open-server gifts ("day_state"): state 1
+            // claimed, 2 claimable (level reached / day since the role's creation reached), 0 not yet.
+            t[SERVERMESSAGE.G_GIFTPACK_DJ_INIT] = R((r, role) => J.O("a", string.Join("-", LevelGifts.Keys.Select(lv =>
+                lv + "_" + (Has(role, "levelGifts", lv) ? 1 : role.I("level", 1) >= lv ? 2 : 0)))));
+            t[SERVERMESSAGE.G_GIFTPACK_DJ_RECEIVE] = R((r, role) => Claim(r, role, "levelGifts", r.N("b"), LevelGifts, role.I("level", 1), "等级不足"));
+            t[SERVERMESSAGE.G_GIFTPACK_KF_INIT] = R((r, role) => J.O("a", string.Join("-", OpenGifts.Keys.Select(d =>
+                d + "_" + (Has(role, "openGifts", d) ? 1 : DaysSince(role) >= d ? 2 : 0)))));
+            t[SERVERMESSAGE.G_GIFTPACK_KF_RECEIVE] = R((r, role) => Claim(r, role, "openGifts", r.N("b"), OpenGifts, DaysSince(role), "时间未到"));
+            // Daily tasks: "a" "id-target-progress" joined by '_', "c"/"d"/"e" the 30/60/100 chests
+            // (0 not reached, 1 claimed, 2 claimable), "f" activity points.
+            t[SERVERMESSAGE.G_DAILYTASKS_LIST] = R((r, role) => J.O("a", string.Join("_", TaskTargets.Select(p =>
+            {
+                JsonObject x = role.Objs("tasks").FirstOrDefault(o => o.I("id") == p.Key);
+                return p.Key + "-" + (x?.I("target", p.Value) ?? p.Value) + "-" + (x?.I("progress") ?? 0);
+            })), "c", Chest(role, 30), "d", Chest(role, 60),
+                "e", Chest(role, 100), "f", role.I("activity")));
+            t[SERVERMESSAGE.G_DAILYTASKS_GIFT] = R(TaskChest);
+            // VIP: "a" level, "b" experience, "c" the offers (seed "vipOffers"; the first is the month
+            // card, its "e" minus the days left once bought).
+            t[SERVERMESSAGE.G_VIP_INIT] = R((r, role) => J.O("a", role.I("vip"), "b", role.I("vipExp"), "c", J.A(Offers(r).Select((o, i) =>
+            {
+                JsonObject c = (JsonObject)J.Strings(o);
+                if (i == 0 && CardDays(role) > 0) c["e"] = (-CardDays(role)).ToString(CultureInfo.InvariantCulture);
+                return (JsonNode)c;
+            }))));
+            // An order for an offer ("a" gold, "b" type): kept unpaid; only the payment server's
+            // confirmation would credit it, and none comes.
+            t[SERVERMESSAGE.G_REQUEST_ORDERID] = R((r, role) =>
+            {
+                string id = role.L("id") + "-" + (role.Arr("orders").Count + 1);
+                role.Arr("orders").Add(J.O("id", id, "gold", r.N("a"), "type", r.A("b"), "state", "unpaid"));
+                return J.O("a", id);
+            });
+            // The month card's daily gold (120, as its offer says): "a" 0 no card, 1 taken today, 2 to take.
+            t[SERVERMESSAGE.G_REQUEST_CARD_INIT] = R((r, role) => J.O("a", CardDays(role) <= 0 ? 0 : role.S("cardTaken") == Day() ? 1 : 2));
+            t[SERVERMESSAGE.G_REQUEST_CARD_CLICK] = R((r, role) =>
+            {
+                if (CardDays(role) <= 0) return r.Fail(1, "未购买月卡");
+                if (role.S("cardTaken") == Day()) return r.Fail(2, "今日已领取");
+                role["cardTaken"] = Day();
+                Grant(r, role, new[] { (24002, 120) });
+                return null;
+            });
+            // The VIP daily welfare (G_VIPDAILYWELFARE_INIT reads "vipWelfare"): once a day for a VIP.
+            t[SERVERMESSAGE.G_VIPDAILYWELFARE_CLICK] = R((r, role) =>
+            {
+                if (role.I("vip") <= 0) return r.Fail(1, "VIP才能领取");
+                if (role.S("vipWelfare").StartsWith(Day(), StringComparison.Ordinal)) return r.Fail(2, "今日已领取");
+                role["vipWelfare"] = J.Now();
+                return null;
+            });
+            // The month card bought with gold: VIP 2 and 300 gold, 30 days.
+            t[SERVERMESSAGE.G_RECHARGE_BUY_CARD] = R((r, role) =>
+            {
+                if (CardDays(role) > 0) return r.Fail(1, "月卡未到期");
+                if (role.I("vip") < 2) return r.Fail(2, "VIP2才能使用");
+                if (role.I("gold") < 300) return r.Fail(3, "元宝不足300");
+                Grant(r, role, new[] { (24002, -300) });
+                role["monthCardUntil"] = DateTime.Now.Date.AddDays(30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                return null;
+            });
+        }
+
+        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
+        {
+            JsonObject role = r.Role;
+            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
+        };
+
+        /// <summary>"a" the soul to raise, "b" the souls it eats ('_'-joined uids, not itself, none worn):
+        /// each gives its start experience and all it had; levels follow b_soul_up_exp_tb (cap 50).
+        /// Replies "b" experience in the level, "c" level, "d" all experience.</summary>
+        static JsonNode SoulUpExp(Req r, JsonObject role)
+        {
+            JsonObject soul = role.Objs("souls").FirstOrDefault(x => x.I("uid") == r.N("a"));
+            if (soul == null) return r.Fail(1, "法则不存在");
+            List<JsonObject> eaten = new List<JsonObject>();
+            foreach (string part in r.A("b").Split('_', StringSplitOptions.RemoveEmptyEntries))
+            {
+                JsonObject x = role.Objs("souls").FirstOrDefault(o => o.I("uid").ToString(CultureInfo.InvariantCulture) == part);
+                if (x == null || x == soul || eaten.Contains(x)) return r.Fail(2, "法则不存在");
+                if (x.I("general") > 0) return r.Fail(3, "法则已装备");
+                eaten.Add(x);
+            }
+            if (eaten.Count == 0) return r.Fail(4, "请选择法则");
+            Souls.TryGetValue(soul.I("id"), out (int type, int star) kind);
+            int gain = eaten.Sum(x => (SoulStartExp.TryGetValue(x.I("id") is >= 17017 and <= 17019 ? x.I("id") : Souls.GetValueOrDefault(x.I("id")).star, out int e) ? e : 0) + x.I("allExp"));
+            int lv = soul.I("lv", 1), now = soul.I("nowExp") + gain;
+            for (int need = SoulLevelExp(kind.type, lv + 1, kind.star); need > 0 && now >= need && lv < 50; need = SoulLevelExp(kind.type, lv + 1, kind.star))
+            {
+                now -= need;
+                lv++;
+            }
+            foreach (JsonObject x in eaten) role.Arr("souls").Remove(x);
+            soul["lv"] = lv;
+            soul["nowExp"] = now;
+            soul["allExp"] = soul.I("allExp") + gain;
+            return J.O("b", now, "c", lv, "d", soul.I("allExp"));
+        }
+
+        static string Day() => DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+
+        static int DestinyStars(JsonObject role) => role.Objs("duplicates").Sum(d => d.I("stars")) - role.I("destinyStarsSpent");
+
+        static JsonNode ClaimAwards(Req r, JsonObject role, List<JsonObject> awards)
+        {
+            if (awards.Count == 0) return r.Fail(1, "奖励不存在");
+            foreach (JsonObject a in awards)
+            {
+                role.Arr("awards").Remove(a);
+                Grant(r, role, a.S("goods").Split('_').Select(g => g.Split('-')).Where(g => g.Length == 2)
+                    .Select(g => (int.Parse(g[0], CultureInfo.InvariantCulture), int.Parse(g[1], CultureInfo.InvariantCulture))));
+            }
+            return null;
+        }
+
+        static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
+
+        /// <summary>Days since the role was made, the first day being 1.</summary>
+        static int DaysSince(JsonObject role) =>
+            DateTime.TryParse(role.S("created"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? Math.Max(1, (DateTime.Now.Date - t.Date).Days + 1) : 1;
+
+        /// <summary>A gift of a table (key: level or day) once reached and not yet claimed (kept in role[list]); replies "a" the key.</summary>
+        static JsonNode Claim(Req r, JsonObject role, string list, int key, Dictionary<int, (int id, int num)[]> table, int reached, string notYet)
+        {
+            if (!table.TryGetValue(key, out (int id, int num)[] goods)) return r.Fail(1, "礼包不存在");
+            if (Has(role, list, key)) return r.Fail(2, "礼包已领取");
+            if (reached < key) return r.Fail(3, notYet);
+            role.Arr(list).Add(key);
+            Grant(r, role, goods);
+            return J.O("a", key);
+        }
+
+        static IEnumerable<JsonNode> Offers(Req r) => (r.State.Root["vipOffers"] as JsonArray ?? new JsonArray()).ToList();
+
+        static int CardDays(JsonObject role) =>
+            DateTime.TryParse(role.S("monthCardUntil"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? Math.Max(0, (t - DateTime.Now.Date).Days) : 0;
+
+        /// <summary>Claimed chests are kept per day ("taskChestDay"); a new day starts with none.</summary>
+        static JsonArray Claimed(JsonObject role)
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            if (role.S("taskChestDay") != today)
+            {
+                role["taskChestDay"] = today;
+                role["taskChests"] = new JsonArray();
+            }
+            return role.Arr("taskChests");
+        }
+
+        static int Chest(JsonObject role, int tier) =>
+            Claimed(role).Any(v => v.ToString() == tier.ToString(CultureInfo.InvariantCulture)) ? 1 : role.I("activity") >= tier ? 2 : 0;
+
+        /// <summary>"a" the tier (30, 60, 100): needs that many activity points and an unclaimed chest.</summary>
+        static JsonNode TaskChest(Req r, JsonObject role)
+        {
+            int tier = r.N("a");
+            if (!TaskChests.TryGetValue(tier, out (int id, int num)[] goods)) return r.Fail(1, "宝箱不存在");
+            int state = Chest(role, tier);
+            if (state == 0) return r.Fail(2, "活跃度不足");
+            if (state == 1) return r.Fail(3, "宝箱已领取");
+            Claimed(role).Add(tier);
+            Grant(r, role, goods);
+            return null;
+        }
+
+        /// <summary>Item ids 24001-24006 are the role's values (silver, gold, soul, stamina, exp,
+        /// popularity; pushed as G_ROLE_DATA_UPDATE "a" ROLEDATATYPE, "b" value, "c" delta); other
+        /// ids go to the bag, stacked by id (pushed as G_PROPS_UPDATE "a" uid, "b" id, "c" count).</summary>
+        public static void Grant(Req r, JsonObject role, IEnumerable<(int id, int num)> goods)
+        {
+            JsonArray values = new JsonArray(), props = new JsonArray();
+            List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
+            foreach ((int id, int num) in goods)
+            {
+                (string key, int type) = id switch
+                {
+                    24001 => ("silver", 5), 24002 => ("gold", 4), 24003 => ("generSoul", 6),
+                    24004 => ("phy", 2), 24005 => ("exp", 1), 24006 => ("popular", 8), _ => (null, -1),
+                };
+                if (key != null)
+                {
+                    role[key] = role.I(key) + num;
+                    values.Add(J.O("a", type, "b", role.I(key), "c", num));
+                    continue;
+                }
+                JsonNode equip = r.State.Catalog("equipment", id);
+                if (equip != null || r.State.Catalog("generals", id) != null)
+                {
+                    // Equipment (slots 1-4 pushed one by one as G_EQUIPMENT_UPDATE "a" uid, "b" id,
+                    // "c" slot, "f" suit), treasures and generals: new entries of the role.
+                    int place = equip?.I("place") ?? 0;
+                    for (int i = 0; i < num; i++)
+                    {
+                        int uid = ServerState.NextUid(role);
+                        role.Arr(equip == null ? "generals" : place >= 5 ? "treasures" : "equipment").Add(equip == null
+                            ? new JsonObject { ["uid"] = uid, ["id"] = id, ["lv"] = 1, ["pos"] = 0, ["exp"] = 0 }
+                            : new JsonObject { ["uid"] = uid, ["id"] = id, ["lv"] = 0, ["on"] = 0 });
+                        if (equip != null && place <= 4) items.Add((SERVERMESSAGE.G_EQUIPMENT_UPDATE, J.O("a", uid, "b", id, "c", place, "f", equip.I("suit"))));
+                    }
+                    continue;
+                }
+                JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
+                if (p == null)
+                {
+                    p = new JsonObject { ["uid"] = ServerState.NextUid(role), ["id"] = id, ["num"] = 0 };
+                    role.Arr("props").Add(p);
+                }
+                p["num"] = p.I("num") + num;
+                props.Add(J.O("a", p.I("uid"), "b", id, "c", p.I("num")));
+            }
+            if (r.Conn == null) return;
+            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+            push.AddRange(items);
+            if (push.Count > 0) r.Conn.Push(push.ToArray());
+        }
+    }
+}

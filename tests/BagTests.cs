@@ -1,0 +1,222 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Xunit;
+
+namespace Tests
+{
+    // Issues 14 and 15: the bag (use, sell, tips), equipment (strengthen, sell) and fashion (wear, strengthen).
+    public class BagTests
+    {
+        const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
+        const string Bag = "GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag";
+        const string Silver = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup/LabelSilver";
+
+        static void OpenBag(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester01", "123456"));
+            Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+            s.Run("click " + Home + "/BtnEquipment");
+            // Rows are named after the prop's uid: 4 is the seed's copper box (2 of them).
+            Assert.True(s.WaitFor(Bag + "/PanelView/Items/4/GoodDatas/LabelNum", 5));
+        }
+
+        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
+
+        [Fact]
+        public void OpeningABoxTakesOneAndShowsWhatItGave()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenBag(s);
+                Assert.Contains("LabelNum label=\"数量：2\"", s.Run("dump " + Bag + "/PanelView/Items/4"));
+                s.Run("click " + Bag + "/PanelView/Items/4/GoodDatas/BtnUseing");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBagUseGoods/PanelBagUseGoods/PanelBg/LabelMainNum", 5));
+                s.Run("click GameRoot/UIParent/HRSceneBagUseGoods/PanelBagUseGoods/BtnYes");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelMove/Items/20017", 5));
+
+                string reward = s.Run("dump GameRoot/UIParent/HRSceneGetRewardList");
+                Assert.Contains("20017/LabelName label=\"铜锭\"", reward);
+                Assert.Contains("24001/LabelNum label=\"500\"", reward);
+                Assert.Contains("LabelNum label=\"数量：1\"", s.Run("dump " + Bag + "/PanelView/Items/4"));
+                Assert.Contains("LabelNum label=\"数量：6\"", s.Run("dump " + Bag + "/PanelView/Items/20"));
+                Assert.Contains("label=\"32500\"", s.Run("dump " + Silver));
+                Assert.Equal(1, Role(s).Objs("props").Single(p => p.I("id") == 21001).I("num"));
+            }
+        }
+
+        [Fact]
+        public void SellingAPropStackAddsItsPriceToTheSilver()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Sell = "GameRoot/UIParent/HRSceneBagSell/PanelBagSell/GroupBagSell/PanelView/Items/0";
+                OpenBag(s);
+                s.Run("click " + Bag + "/BtnSell");
+                Assert.True(s.WaitFor(Sell + "/BtnChooseCase", 5));
+                Assert.Contains("LabelName label=\"铜锭\"", s.Run("dump " + Sell));
+                s.Run("click " + Sell + "/BtnChooseCase");
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/BtnYes");
+                s.Game.Wait(2);
+
+                // 4 copper ingots at 300 each.
+                Assert.Contains("label=\"33200\"", s.Run("dump " + Silver));
+                Assert.DoesNotContain(Role(s).Objs("props"), p => p.I("id") == 20017);
+                Assert.DoesNotContain("铜锭", s.Run("dump GameRoot/UIParent/HRSceneBagSell"));
+            }
+        }
+
+        const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene";
+        const string Equipment = "GameRoot/UIParent/HRSceneEquipment/PanelEquipment1/GroupEquipment/PanelView/Items";
+        const string Strengthen = "GameRoot/UIParent/HRSceneEquipmentStrengthen/PanelEquipmentStrengthen/GroupStrengthen";
+
+        // The bag's second top tab lists the equipment; row 4 is the iron helmet (uid 14, level 1, 2 stars).
+        static void OpenHelmetStrengthen(GameSession s)
+        {
+            OpenBag(s);
+            s.Run("click " + Tabs + "/TopButton(Clone)");
+            Assert.True(s.WaitFor(Equipment + "/4/TreasureData/LabelLv", 5));
+            Assert.Contains("LabelName label=\"铁盔\"", s.Run("dump " + Equipment + "/4"));
+            s.Run("click " + Equipment + "/4/TreasureData/BtnStrengthen");
+            Assert.True(s.WaitFor(Strengthen + "/LabelCose", 5));
+            Assert.Contains("LabelCose label=\"100\"", s.Run("dump " + Strengthen));
+        }
+
+        static JsonObject Helmet(GameSession s) => Role(s).Objs("equipment").Single(e => e.I("uid") == 14);
+
+        [Fact]
+        public void StrengtheningEquipmentCostsSilverAndRaisesItsLevel()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenHelmetStrengthen(s);
+                s.Run("click " + Strengthen + "/BtnStrengthen");
+                s.Game.Wait(2);
+
+                string screen = s.Run("dump " + Strengthen);
+                Assert.Contains("LabelLvUp label=\"Lv.2\"", screen);
+                Assert.Contains("LabelCose label=\"200\"", screen);
+                Assert.Contains("label=\"31900\"", s.Run("dump " + Silver));
+                Assert.Equal(2, Helmet(s).I("lv"));
+            }
+        }
+
+        [Fact]
+        public void StrengtheningWithoutEnoughSilverIsRefused()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["silver"] = 50;
+                OpenHelmetStrengthen(s);
+                s.Run("click " + Strengthen + "/BtnStrengthen");
+                s.Game.Wait(2);
+
+                Assert.Contains("铜币不足", s.Run("dump GameRoot/UIParent"));
+                Assert.Contains("LabelLvUp label=\"Lv.1\"", s.Run("dump " + Strengthen));
+                Assert.Equal(1, Helmet(s).I("lv"));
+                Assert.Equal(50, Role(s).I("silver"));
+            }
+        }
+
+        const string Fashion = "GameRoot/UIParent/HRSceneFashion/PanelFashion";
+        const string FashionStrengthen = "GameRoot/UIParent/HRSceneFashionStrengthen/PanelFashionStrengthen/PanelBg";
+
+        // The home screen's fashion button; the seed's fashion (uid 21) is not worn yet.
+        static void WearTheFashion(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester01", "123456"));
+            Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+            s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/BtnFashion");
+            Assert.True(s.WaitFor(Fashion + "/PanelCard/AnchorCenter/BtnCard/LabelName", 5));
+            s.Run("click " + Fashion + "/BtnEquipment");
+            Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSelectFashion/PanelSelectFashion/PanelList/Items/21/LabelName", 5));
+            s.Run("click GameRoot/UIParent/HRSceneSelectFashion/PanelSelectFashion/PanelList/Items/21/BtnToggle");
+            s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+            Assert.True(s.WaitFor(Fashion + "/PanelShow/AnchorButtom/GroupButtom/Fashion/LabelName", 5));
+        }
+
+        [Fact]
+        public void AWornFashionShowsOnTheFashionScreen()
+        {
+            using (GameSession s = new GameSession())
+            {
+                WearTheFashion(s);
+                Assert.Contains("Fashion/LabelName label=\"金甲战袍\"", s.Run("dump " + Fashion));
+                Assert.Equal(1, Role(s).Objs("fashions").Single().I("on"));
+            }
+        }
+
+        [Fact]
+        public void StrengtheningAFashionTakesEssencesAndSilverUntilTheyRunShort()
+        {
+            using (GameSession s = new GameSession())
+            {
+                WearTheFashion(s);
+                s.Run("click " + Fashion + "/BtnEquipment");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneFashionTips/PanelFashionTips/PanelBg/GroupTableButton/C_BtnStrengthen", 5));
+                s.Run("click GameRoot/UIParent/HRSceneFashionTips/PanelFashionTips/PanelBg/GroupTableButton/C_BtnStrengthen");
+                Assert.True(s.WaitFor(FashionStrengthen + "/LabelNextSoul", 5));
+                string before = s.Run("dump " + FashionStrengthen);
+                Assert.Contains("LabelHaveSoul label=\"12\"", before);
+                Assert.Contains("LabelNextSoul label=\"10\"", before);
+                Assert.Contains("LabelNextGold label=\"20000\"", before);
+
+                s.Run("click " + FashionStrengthen + "/BtnCardStrengthen");
+                s.Game.Wait(2);
+                string after = s.Run("dump " + FashionStrengthen);
+                Assert.Contains("Labellevel2 label=\"Lv.2\"", after);
+                Assert.Contains("LabelHaveSoul label=\"2\"", after);
+                Assert.Contains("label=\"12000\"", s.Run("dump " + Silver));
+
+                // Level 3 takes 15 essences: 2 are left.
+                s.Run("click " + FashionStrengthen + "/BtnCardStrengthen");
+                s.Game.Wait(2);
+                Assert.Contains("材料不足", s.Run("dump GameRoot/UIParent"));
+                Assert.Contains("Labellevel2 label=\"Lv.2\"", s.Run("dump " + FashionStrengthen));
+                Assert.Equal(2, Role(s).Objs("fashions").Single().I("lv"));
+            }
+        }
+
+        [Fact]
+        public void APropsTipsShowItsNameCountAndDescription()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenBag(s);
+                s.Run("click " + Bag + "/PanelView/Items/4/GoodDatas/BtnSpriteGoods");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRScenePropsTips/PanelPropsTips/PanelBg/LabelPropsName", 5));
+                string tips = s.Run("dump GameRoot/UIParent/HRScenePropsTips");
+                Assert.Contains("LabelPropsName label=\"铜宝箱\"", tips);
+                Assert.Contains("LabelPropsNum label=\"拥有：2\"", tips);
+                Assert.Contains("LabelPropsSynopsis label=\"打开后随机获得道具\"", tips);
+            }
+        }
+
+        [Fact]
+        public void SellingEquipmentAddsWhatTheListShowedToTheSilver()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Sell = "GameRoot/UIParent/HRSceneEquipmentSell/PanelEquipmentSell/GroupEquipmentSell/PanelView/Items/0";
+                OpenBag(s);
+                s.Run("click " + Tabs + "/TopButton(Clone)");
+                Assert.True(s.WaitFor(Equipment + "/0/LabelName", 5));
+                s.Run("click GameRoot/UIParent/HRSceneEquipment/PanelEquipment1/GroupEquipment/BtnSell");
+                // Worn equipment is not offered: the first row is the green steel sword (uid 16).
+                Assert.True(s.WaitFor(Sell + "/LabelGolds", 5));
+                Assert.Contains("LabelName label=\"青钢剑\"", s.Run("dump " + Sell));
+                Assert.Contains("LabelGolds label=\"3000\"", s.Run("dump " + Sell));
+                s.Run("click " + Sell + "/BtnChooseCase");
+                s.Run("click " + Tabs + "/BottomBtnCenter");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/BtnYes");
+                s.Game.Wait(2);
+
+                Assert.Contains("label=\"35000\"", s.Run("dump " + Silver));
+                Assert.DoesNotContain(Role(s).Objs("equipment"), e => e.I("uid") == 16);
+            }
+        }
+    }
+}

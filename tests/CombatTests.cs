@@ -1,0 +1,287 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Xunit;
+
+namespace Tests
+{
+    // The campaign and its fights (issue 17): the main UI's campaign button opens the chapters, a
+    // chapter its stages with their stars and star boxes; a stage is fought from the line-up to its
+    // settlement (the server stand-in computes the fight, the client plays it), a passed stage is
+    // swept, a stage out of times is reset for gold, and an open elite passes the server's check.
+    public class CombatTests
+    {
+        const string Chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111";
+        const string Pass = "GameRoot/UIParent/HRSceneNormalDuplicatePass/PanelDuplicatePass";
+        const string Settlement = "GameRoot/UIParent/HRSceneCombatSettlementCopy/PanelCombatSettlementCopy";
+        const string Elites = "GameRoot/UIParent/HRSceneEliteDuplicate/PanelEliteDuplicate/PanelList/Items/111";
+        const string Elite = "GameRoot/UIParent/HRSceneEliteDuplicatePass/PanelEliteDuplicatePass";
+        const string Box = "GameRoot/UIParent/HRSceneNormalDuplicateUIReward/PanelDuplicateReward";
+        const string Prompt = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
+        const string Sweep = "GameRoot/UIParent/HRSceneContinuousCombatReward/PanelContinuousCombatReward/Panel";
+
+        static void OpenChapter(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester01", "123456"));
+            s.Game.Wait(3);
+            s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
+            Assert.True(s.WaitFor(Chapters + "/87000", 10));
+            Assert.Contains("LabelName label=\"黄巾之乱\"", s.Run("dump " + Chapters + "/87000"));
+            s.Run("click " + Chapters + "/87000");
+            Assert.True(s.WaitFor(Pass + "/PanelList/Items/80001", 10));
+            s.Game.Wait(1);
+        }
+
+        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
+
+        [Fact]
+        public void SweepingAPassedStageSpendsVigorAndShowsEachFightsRewards()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenChapter(s);
+                Assert.Contains("LabelCurrentNum label=\"5/9\"", s.Run("dump " + Pass + "/PanelReward"));
+                Assert.Contains("LabelNum label=\"剩余次数：5\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
+
+                s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
+                Assert.True(s.WaitFor(Sweep + "/4", 10));
+                string fifth = s.Run("dump " + Sweep + "/4");
+                Assert.Contains("LabelNum label=\"第5场\"", fifth);
+                Assert.Contains("LabelSilver label=\"600\"", fifth);
+                Assert.Contains("LabelExp label=\"60\"", fifth);
+                Assert.Contains("GroupReaw/20001_1", fifth);
+                Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
+                Assert.Contains("LabelEndurance label=\"30/100\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop"));
+
+                JsonObject role = Role(s);
+                Assert.Equal(30, role.I("phy"));
+                Assert.Equal(35000, role.I("silver"));
+                Assert.Equal(0, role.Objs("duplicates").First(d => d.I("pass") == 80001).I("times"));
+                Assert.Equal(10, role.Objs("props").First(p => p.I("id") == 20001).I("num"));
+            }
+        }
+
+        [Fact]
+        public void FightingANewStageRunsTheFightToItsSettlementAndKeepsItsStar()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelList/Items/80003");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Top/TopGroup/2/0", 15));
+                Assert.True(s.WaitFor(Settlement + "/GroupShow/BtnOK", 90));
+                s.Game.Wait(3);
+                string shown = s.Run("dump " + Settlement + "/GroupShow");
+                Assert.Contains("LabelName label=\"黄巾头目\"", shown);
+                Assert.Contains("LabelLevel label=\"一星通关\"", shown);
+                Assert.Contains("LabelExp label=\"60\"", shown);
+                Assert.Contains("LabelGold label=\"600\"", shown);
+
+                JsonObject role = Role(s);
+                Assert.Equal(54, role.I("phy"));
+                Assert.Equal(32600, role.I("silver"));
+                JsonObject passed = role.Objs("duplicates").First(d => d.I("pass") == 80003);
+                Assert.Equal(1, passed.I("stars"));
+                Assert.Equal(4, passed.I("times"));
+                Assert.Equal(13, role.Objs("props").First(p => p.I("id") == 22001).I("num"));
+
+                s.Run("click " + Settlement + "/GroupShow/BtnOK");
+                Assert.True(s.WaitFor(Pass + "/PanelList/Items/80003/BtnCheck", 15));
+                Assert.Contains("LabelNum label=\"剩余次数：4\"", s.Run("dump " + Pass + "/PanelList/Items/80003"));
+            }
+        }
+
+        [Fact]
+        public void AStageOfTwoWavesCostsItsVigorOnceAndKeepsItsBestStars()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelList/Items/80001");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterBottom/SpriteDuplicateType/Group1");
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor(Settlement + "/GroupShow/BtnOK", 120));
+                s.Game.Wait(3);
+                string shown = s.Run("dump " + Settlement + "/GroupShow");
+                Assert.Contains("LabelName label=\"黄巾前哨\"", shown);
+                Assert.Contains("LabelGold label=\"600\"", shown);
+
+                JsonObject role = Role(s);
+                Assert.Equal(54, role.I("phy"));
+                JsonObject passed = role.Objs("duplicates").First(d => d.I("pass") == 80001);
+                Assert.Equal(3, passed.I("stars"));
+                Assert.Equal(4, passed.I("times"));
+            }
+        }
+
+        [Fact]
+        public void AStageWithoutTheVigorItCostsIsNotFought()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["phy"] = 5;
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelList/Items/80003");
+                s.Game.Wait(2);
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneEmbattle"));
+                Assert.NotNull(Player.GamePlayer.FindPath(Pass + "/PanelList/Items/80003"));
+                Assert.Equal(5, Role(s).I("phy"));
+                Assert.DoesNotContain(Role(s).Objs("duplicates"), d => d.I("pass") == 80003);
+            }
+        }
+
+        [Fact]
+        public void AStageWithoutTimesLeftIsResetForGold()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s).Objs("duplicates").First(d => d.I("pass") == 80001)["times"] = 0;
+                OpenChapter(s);
+                Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
+                s.Run("click " + Pass + "/PanelList/Items/80001");
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
+                Assert.Contains("花费10元宝", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(3);
+                Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneEmbattle"));
+
+                JsonObject role = Role(s);
+                Assert.Equal(490, role.I("gold"));
+                JsonObject pass = role.Objs("duplicates").First(d => d.I("pass") == 80001);
+                Assert.Equal(10, pass.I("times"));
+                Assert.Equal(1, pass.I("cd"));
+            }
+        }
+
+        [Fact]
+        public void AStarBoxReachedOpensOnceAndGivesItsRewards()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s).Arr("duplicates").Add(J.O("dup", 87000, "pass", 80003, "stars", 1, "times", 5));
+                OpenChapter(s);
+                Assert.Contains("LabelCurrentNum label=\"6/9\"", s.Run("dump " + Pass + "/PanelReward"));
+                s.Run("click " + Pass + "/PanelReward/Anchor/Item0/StarGroup2/BtnReward2");
+                Assert.True(s.WaitFor(Box + "/BtnReceive", 10));
+                s.Game.Wait(1);
+                Assert.Contains("LabelStarNum label=\"6\"", s.Run("dump " + Box));
+                s.Run("click " + Box + "/BtnReceive");
+                s.Game.Wait(3);
+                Assert.Null(Player.GamePlayer.FindPath(Box));
+
+                JsonObject role = Role(s);
+                Assert.Equal(42000, role.I("silver"));
+                Assert.Equal(510, role.I("gold"));
+                Assert.Equal(3, role.Objs("props").First(p => p.I("id") == 21001).I("num"));
+                Assert.Contains(role.Objs("starBoxes"), b => b.I("dup") == 87000 && b.I("stars") == 6);
+            }
+        }
+
+        [Fact]
+        public void AStarBoxNotReachedIsNotOpened()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelReward/Anchor/Item0/StarGroup2/BtnReward2");
+                Assert.True(s.WaitFor(Box + "/BtnReceive", 10));
+                s.Game.Wait(1);
+                s.Run("click " + Box + "/BtnReceive");
+                s.Game.Wait(2);
+                Assert.NotNull(Player.GamePlayer.FindPath(Box));
+                Assert.Equal(32000, Role(s).I("silver"));
+                Assert.DoesNotContain(Role(s).Objs("starBoxes"), b => b.I("stars") == 6);
+            }
+        }
+
+        [Fact]
+        public void AnOpenEliteShowsItsRewardsAndPassesTheServersCheckToTheLineUp()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["level"] = 15;
+                OpenChapter(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+                Assert.True(s.WaitFor(Elites + "/88000", 10));
+                Assert.Contains("LabelName label=\"黄巾精锐\"", s.Run("dump " + Elites + "/88000"));
+                s.Run("click " + Elites + "/88000");
+                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
+                s.Game.Wait(1);
+                string item = s.Run("dump " + Elite + "/PanelList/Items/88000");
+                Assert.Contains("LabelSliverNum label=\"3000\"", item);
+                Assert.Contains("LabelSoulNum label=\"20\"", item);
+                Assert.Contains("LabelSurplusNum label=\"剩余次数：3\"", item);
+                s.Run("click " + Elite + "/PanelList/Items/88000");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+            }
+        }
+
+        [Fact]
+        public void AnEliteWithoutTimesLeftIsRefusedBeforeTheLineUp()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["level"] = 15;
+                Role(s)["eliteTimes"] = 0;
+                OpenChapter(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+                Assert.True(s.WaitFor(Elites + "/88000", 10));
+                s.Run("click " + Elites + "/88000");
+                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
+                s.Game.Wait(1);
+                Assert.Contains("LabelSurplusNum label=\"剩余次数：0\"", s.Run("dump " + Elite + "/PanelList/Items/88000"));
+                s.Run("click " + Elite + "/PanelList/Items/88000");
+                s.Game.Wait(2);
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneEmbattle"));
+            }
+        }
+
+        [Fact]
+        public void TheSweepCooldownIsClearedForGoldBeforeTheNextSweep()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
+                Assert.True(s.WaitFor(Sweep + "/4", 10));
+                s.Run("click GameRoot/UIParent/HRSceneContinuousCombatReward/PanelContinuousCombatReward/BtnSpriteBlack");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneContinuousCombatReward"));
+
+                s.Run("click " + Pass + "/PanelList/Items/80002/BtnCheck");
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
+                Assert.Contains("190", s.Run("dump " + Prompt));
+                Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(2);
+                Assert.Equal(310, Role(s).I("gold"));
+                Assert.Equal(19, Role(s).I("challenges"));
+
+                s.Run("click " + Pass + "/PanelList/Items/80002/BtnCheck");
+                s.Game.Wait(3);
+                Assert.Equal(0, Role(s).I("phy"));
+                Assert.Equal(0, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
+            }
+        }
+
+        [Fact]
+        public void ASweepWithoutTheVigorOfAllItsFightsIsNotSent()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["phy"] = 20;
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
+                s.Game.Wait(2);
+                Assert.Null(Player.GamePlayer.FindPath(Sweep));
+                Assert.Contains("LabelNum label=\"剩余次数：5\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
+                Assert.Equal(20, Role(s).I("phy"));
+                Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80001).I("times"));
+            }
+        }
+    }
+}

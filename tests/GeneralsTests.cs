@@ -1,0 +1,314 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Xunit;
+
+namespace Tests
+{
+    // Issue 16: the generals (list, tips, strengthen, advance, sell, souls), the line-up and partners (from the
+    // main UI's line-up button), the famous generals (home) and the illustrations (settings).
+    public class GeneralsTests
+    {
+        const string Team = "GameRoot/UIParent/HRSceneTeam/PanelTeam";
+        const string Public = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene";
+        const string Strengthen = "GameRoot/UIParent/HRSceneMilitaryGeneralStrengthen/PanelMilitaryGeneralStrengthen/PanelBg2";
+        const string Choose = "GameRoot/UIParent/HRSceneMilitaryGeneralChoose1/PanelMilitaryGeneraChoose/PanelMove/Items";
+
+        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
+
+        static JsonObject General(GameSession s, int uid) => Role(s).Objs("generals").FirstOrDefault(g => g.I("uid") == uid);
+
+        static void OpenTeam(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester01", "123456"));
+            s.Game.Wait(2);
+            s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
+            Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard3/LabelLvevl", 10));
+            CardArt(s);
+        }
+
+        // The team screen holds its loading (and every screen opened after it) until its cards'
+        // art has loaded. The art is not in the repository and the engine stand-in gives no texture
+        // for a missing bundle, so the cards get a blank one, as a blank placeholder would be.
+        static void CardArt(GameSession s)
+        {
+            s.Game.Wait(1);
+            foreach (UITexture card in Player.GamePlayer.FindPath(Team).GetComponentsInChildren<UITexture>(true))
+            {
+                if (card.mainTexture == null) card.mainTexture = (UnityEngine.Texture)UnityEngine.Resources.LoadAssetAtPath("Assets/Card.jpg", typeof(UnityEngine.Texture));
+            }
+            s.Game.Wait(1);
+        }
+
+        // The strengthen screen with 张飞 (uid 11, level 5, 4 stars, not in the line-up) chosen.
+        static void ChooseZhangFei(GameSession s)
+        {
+            OpenTeam(s);
+            s.Run("click " + Team + "/GroupButton/BtnUpgrade");
+            Assert.True(s.WaitFor(Strengthen + "/BtnTagSwitch1", 10));
+            s.Run("click " + Strengthen + "/BtnTagSwitch1");
+            // Rows: the line-up's 关羽 and 赵云 first, then 张飞.
+            Assert.True(s.WaitFor(Choose + "/2/BtnMilitaryData/LabelName", 10));
+            Assert.Contains("LabelName label=\"张飞\"", s.Run("dump " + Choose + "/2"));
+            s.Run("click " + Choose + "/2/BtnMilitaryData");
+            s.Game.Wait(1);
+            Assert.Contains("LabelLevel label=\"Lv.5\"", s.Run("dump " + Strengthen + "/SpriteCardQulityLast"));
+        }
+
+        [Fact]
+        public void FeedingTwoGeneralsRaisesTheChosenOnesLevel()
+        {
+            using (GameSession s = new GameSession())
+            {
+                ChooseZhangFei(s);
+                // The quick pick takes the two 经验宝宝 (5000 experience each): level 5 becomes 11.
+                s.Run("click " + Strengthen + "/BtnCardAdd");
+                // The level label shows the level now and the level after, in turn.
+                Assert.Equal("Lv.11", Player.GamePlayer.FindPath(Strengthen + "/LabelLv").GetComponent<PTweenColorLabel>().text2);
+                s.Game.Wait(1);
+                s.Run("click " + Strengthen + "/BtnCardStrengthen");
+                s.Game.Wait(3);
+
+                Assert.Contains("LabelLevel label=\"Lv.11\"", s.Run("dump " + Strengthen + "/SpriteCardQulityLast"));
+                Assert.Equal(11, General(s, 11).I("lv"));
+                Assert.Null(General(s, 41));
+                Assert.Null(General(s, 42));
+            }
+        }
+
+        [Fact]
+        public void StrengtheningWithoutFoodNeedsMoreSoulThanTheRoleHas()
+        {
+            using (GameSession s = new GameSession())
+            {
+                ChooseZhangFei(s);
+                // No food: the next level is bought with 将魂, 2200 of them; the role has 200.
+                Assert.Contains("label=\"下一级：2200\"", s.Run("dump " + Strengthen + "/LabelNextSoul"));
+                s.Run("click " + Strengthen + "/BtnCardStrengthen");
+                s.Game.Wait(2);
+
+                Assert.Contains("LabelLevel label=\"Lv.5\"", s.Run("dump " + Strengthen + "/SpriteCardQulityLast"));
+                Assert.Equal(5, General(s, 11).I("lv"));
+                Assert.Equal(200, Role(s).I("generSoul"));
+            }
+        }
+
+        [Fact]
+        public void AGeneralPutInAnEmptySeatStaysInTheLineUp()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenTeam(s);
+                Assert.Contains("LabelLvevl label=\"\"", s.Run("dump " + Team + "/GroupCard/BtnSpriteCard4"));
+                s.Run("click " + Team + "/GroupCard/BtnSpriteCard4");
+                const string Row = "GameRoot/UIParent/HRSceneMembers/PanelMembers/PanelList/Items/11";
+                Assert.True(s.WaitFor(Row + "/BtnToggle", 10));
+                Assert.Contains("LabelName label=\"张飞\"", s.Run("dump " + Row));
+                s.Run("click " + Row + "/BtnToggle");
+                s.Run("click " + Public + "/BottomBtnCenter");
+                s.Game.Wait(3);
+
+                Assert.Equal(4, General(s, 11).I("pos"));
+                Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard4/LabelLvevl", 10));
+                CardArt(s);
+                Assert.Contains("LabelLvevl label=\"Lv.5\"", s.Run("dump " + Team + "/GroupCard/BtnSpriteCard4"));
+            }
+        }
+
+        [Fact]
+        public void TheGeneralsListShowsTheSeedsGeneralsAndSellingOneAddsItsWorth()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string List = "GameRoot/UIParent/HRSceneMilitaryGeneral/PanelMilitaryGeneral";
+                const string Sell = "GameRoot/UIParent/HRSceneMilitaryGeneralSell/PanelMilitaryGeneralSell/PanelMove/Items";
+                OpenTeam(s);
+                s.Run("click " + Team + "/GroupButton/BtnDaimon");
+                Assert.True(s.WaitFor(List + "/PanelMove/Items/5/BtnMilitaryData/LabelName", 10));
+                s.Game.Wait(1);
+                string list = s.Run("dump " + List + "/PanelMove/Items");
+                foreach (string name in new[] { "赵子龙", "关羽", "赵云", "张飞", "经验宝宝" }) Assert.Contains("label=\"" + name + "\"", list);
+                Assert.True(list.Contains("label=\"Lv.10\""), list);
+
+                // A row opens the general's tips: 关羽's skills, talents and bonds from the tables.
+                const string Tips = "GameRoot/UIParent/HRSceneMilitaryGeneraTips/PanelMilitaryGeneralTips";
+                s.Run("click " + List + "/PanelMove/Items/1/BtnMilitaryData");
+                Assert.True(s.WaitFor(Tips + "/Page0/A/LabelGeneralSkillName", 10));
+                string tips = s.Run("dump " + Tips);
+                Assert.Contains("LabelMilitaryGeneralNameA label=\"关羽", tips);
+                Assert.Contains("LabelGeneralSkillName label=\"青龙斩\"", tips);
+                Assert.Contains("LabelFettersName1 label=\"桃园结义\"", tips);
+                s.Run("click " + Tips + "/F_BtnReturn");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath(Tips));
+
+                s.Run("click " + List + "/BtnSell");
+                Assert.True(s.WaitFor(Sell + "/0/LabelName", 10));
+                Assert.Contains("LabelName label=\"张飞\"", s.Run("dump " + Sell + "/0"));
+                s.Run("click " + Sell + "/0/BtnGoodsData");
+                s.Run("click " + Public + "/BottomBtnCenter");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/BtnYes");
+                s.Game.Wait(2);
+
+                // 张飞 is worth 5000 silver (b_military_general_info_tb Value).
+                Assert.Contains("label=\"37000\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup/LabelSilver"));
+                Assert.Null(General(s, 11));
+                Assert.DoesNotContain("张飞", s.Run("dump " + Sell));
+            }
+        }
+
+        [Fact]
+        public void AdvancingTakesTheTablesItemsAndSilverAndRefusesWithoutEnough()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Advanced = "GameRoot/UIParent/HRSceneMilitaryGeneralAdvanced/PanelMilitaryGeneralAdvanced";
+                const string Pick = "GameRoot/UIParent/HRSceneMilitaryGeneralChoose/PanelMilitaryGeneraChoose/PanelMove/Items/1";
+                OpenTeam(s);
+                s.Run("click " + Team + "/GroupButton/BtnReincarnate");
+                Assert.True(s.WaitFor(Advanced + "/BtnTagSwitch1", 10));
+                s.Run("click " + Advanced + "/BtnTagSwitch1");
+                Assert.True(s.WaitFor(Pick + "/BtnMilitaryData/LabelName", 10));
+                Assert.Contains("LabelName label=\"关羽\"", s.Run("dump " + Pick));
+                s.Run("click " + Pick + "/BtnMilitaryData");
+                s.Game.Wait(1);
+                // 关羽 +1 (b_military_advanced_tb): 5 进阶丹 of 10, 5 关羽碎片 of 12, 10000 silver.
+                Assert.Contains("label=\"[00FF00]10/5[-]\"", s.Run("dump " + Advanced + "/BtnSpritePanelIcon1"));
+                s.Run("click " + Advanced + "/BtnAdvanced");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip/PanelMilitaryGeneralAdvancedTip/Label2Hps", 10));
+                Assert.Contains("Label2Hps label=\"1785\"", s.Run("dump GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip"));
+                Assert.Equal(1, General(s, 9).I("adv"));
+                Assert.Equal(22000, Role(s).I("silver"));
+                Assert.Equal(7, Role(s).Objs("props").Single(p => p.I("id") == 22001).I("num"));
+
+                // +2 needs 10 of each: refused, nothing taken.
+                s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip/PanelMilitaryGeneralAdvancedTip/BtnBack");
+                s.Game.Wait(1);
+                Assert.Contains("label=\"[FF0000]5/10[-]\"", s.Run("dump " + Advanced + "/BtnSpritePanelIcon1"));
+                s.Run("click " + Advanced + "/BtnAdvanced");
+                s.Game.Wait(2);
+                Assert.Equal(1, General(s, 9).I("adv"));
+                Assert.Equal(22000, Role(s).I("silver"));
+                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                Assert.Contains("LabelName label=\"关羽[00FF00]+1\"", s.Run("dump " + Advanced + "/SpriteCardQulityFirst"));
+            }
+        }
+
+        [Fact]
+        public void AGiftRaisesAFamousGeneralsGoodwillAndLevel()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Famous = "GameRoot/UIParent/HRSceneFamousGeneral/PanelFamousMain";
+                const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
+                // The famous generals open at level 18.
+                Role(s)["level"] = 18;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnFamousGeneral", 5));
+                s.Game.Wait(1);
+                s.Run("click " + Home + "/BtnFamousGeneral");
+                Assert.True(s.WaitFor(Famous + "/AchorCenterButom/PanelGiftMove/Items/20002", 10));
+                s.Game.Wait(1);
+                string shown = s.Run("dump " + Famous);
+                Assert.True(shown.Contains("Items/60001/LabelName label=\"关羽\""), shown);
+                Assert.Contains("LabelExp label=\"0/100\"", shown);
+                Assert.Contains("Items/20002/LabelNum label=\"x10\"", shown);
+
+                // 进阶丹 gives 10 goodwill (b_famous_gift_tb); level 1 needs 100 (b_famous_general_tb).
+                s.Run("click " + Famous + "/AchorCenterButom/PanelGiftMove/Items/20002");
+                s.Game.Wait(2);
+                shown = s.Run("dump " + Famous);
+                Assert.Contains("LabelExp label=\"10/100\"", shown);
+                Assert.Contains("Items/20002/LabelNum label=\"x9\"", shown);
+                Assert.Equal(10, Role(s).Objs("famous").Single(f => f.I("id") == 60001).I("exp"));
+                Assert.Equal(9, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+
+                // The achievements count all goodwill given (b_famous_achievement_tb: the first needs 100).
+                s.Run("click " + Famous + "/BtnAchievement");
+                const string Row = "GameRoot/UIParent/HRSceneFamousAchievement/PanelFamousAchievement/PanelMove/Items/0";
+                Assert.True(s.WaitFor(Row + "/LabelExp", 5));
+                s.Game.Wait(1);
+                string row = s.Run("dump " + Row);
+                Assert.Contains("LabelName label=\"初识\"", row);
+                Assert.Contains("LabelExp label=\"10/100\"", row);
+            }
+        }
+
+        [Fact]
+        public void AGatheredSoulBecomesAGeneral()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string List = "GameRoot/UIParent/HRSceneMilitaryGeneral/PanelMilitaryGeneral/PanelMove/Items";
+                // The seed's 关羽 soul (uid 19) gathered to the 30 a 5-star general needs.
+                Role(s).Objs("wuhun").Single(w => w.I("uid") == 19)["progress"] = 30;
+                OpenTeam(s);
+                s.Run("click " + Team + "/GroupButton/BtnDaimon");
+                Assert.True(s.WaitFor(List + "/0/BtnMilitaryData/LabelName", 10));
+                s.Game.Wait(1);
+                s.Run("click " + Public + "/TopButton(Clone)");
+                s.Game.Wait(1);
+                Assert.Contains("LabelText label=\"进度：30/30\"", s.Run("dump " + List + "/0"));
+                s.Run("click " + List + "/0/BtnMilitaryData/GoodData/BtnUseing");
+                s.Game.Wait(2);
+
+                Assert.Empty(Role(s).Objs("wuhun"));
+                Assert.Equal(2, Role(s).Objs("generals").Count(g => g.I("id") == 60001));
+                s.Run("click " + Public + "/TopButton");
+                s.Game.Wait(1);
+                string list = s.Run("dump " + List);
+                Assert.True(list.Split("label=\"关羽\"").Length == 3, list);
+            }
+        }
+
+        [Fact]
+        public void APartnerChosenAtLevel25IsKept()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Fatter = "GameRoot/UIParent/HRSceneFatter/PanelFatter/AnchorCenterTop/GroupTop/GroupAvatar";
+                const string Row = "GameRoot/UIParent/HRSceneMembers/PanelMembers/PanelList/Items/11_60002";
+                // One partner seat opens at level 25.
+                Role(s)["level"] = 25;
+                OpenTeam(s);
+                s.Run("click " + Team + "/AnchorCenterTop/BtnPartners");
+                Assert.True(s.WaitFor(Fatter + "/BtnSpriteAvatar1/SpriteAdd", 10));
+                s.Game.Wait(1);
+                s.Run("click " + Fatter + "/BtnSpriteAvatar1");
+                Assert.True(s.WaitFor(Row + "/BtnToggle", 10));
+                s.Game.Wait(1);
+                Assert.Contains("LabelName label=\"张飞\"", s.Run("dump " + Row));
+                s.Run("click " + Row + "/BtnToggle");
+                s.Run("click " + Public + "/BottomBtnCenter");
+                s.Game.Wait(3);
+
+                Assert.Equal(-1, General(s, 11).I("pos"));
+                Assert.True(s.WaitFor(Fatter + "/BtnSpriteAvatar1/SpriteFatter", 10));
+                Assert.False(Player.GamePlayer.FindPath(Fatter + "/BtnSpriteAvatar1/SpriteAdd").activeInHierarchy);
+            }
+        }
+
+        [Fact]
+        public void TheIllustrationsLightTheGeneralsTheRoleHas()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Setting = "GameRoot/UIParent/HRSceneSetting/PanelSetting/PanelMove1/Items/3/BtnIllustrated";
+                const string Ill = "GameRoot/UIParent/HRSceneIllustrations/PanelIllustrations";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                s.Game.Wait(2);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/GroupMail/MoveGroupMail/BtnSetting");
+                Assert.True(s.WaitFor(Setting, 10));
+                s.Game.Wait(1);
+                s.Run("click " + Setting);
+                Assert.True(s.WaitFor(Ill + "/PanelMove/Items/1/GroupIcons/60003/LabelIconName", 10));
+                string shown = s.Run("dump " + Ill);
+                // The 蜀 (camp 1) heroes of b_illustrations_hero_tb: 关羽 (5 stars), 张飞 and 赵云 (4 stars), all held.
+                Assert.Contains("LabelCollect label=\"3/3\"", shown);
+                Assert.Contains("Items/0/GroupIcons/60001/LabelIconName label=\"关羽\"", shown);
+                Assert.Contains("Items/1/LabelItemCollect label=\"2/2\"", shown);
+            }
+        }
+    }
+}

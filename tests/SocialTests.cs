@@ -1,0 +1,247 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // Issue 20: chat, friends and mail.
+    public class SocialTests
+    {
+        const string MainUI = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI";
+        const string Public = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene";
+        const string Chat = "GameRoot/UIParent/HRSceneChat/PanelChat";
+        const string MailList = "GameRoot/UIParent/HRSceneMailMailSystem/PanelMailVit/PanelMove/Items";
+        const string MailRead = "GameRoot/UIParent/HRSceneMailMessageAll/PanelMailMeaagesAll";
+
+        static JsonObject Role(GameSession s, long id = 100001) => s.Server.State.RoleById(id);
+
+        /// <summary>Clicks the top tab with that text (the tabs are clones of one button, all named alike).</summary>
+        static void ClickTab(GameSession s, string text)
+        {
+            Transform bar = GamePlayer.FindPath(Public).transform;
+            for (int i = 0; i < bar.childCount; i++)
+            {
+                GameObject tab = bar.GetChild(i).gameObject;
+                UILabel label = tab.GetComponentInChildren<UILabel>(true);
+                if (tab.activeSelf && tab.name.StartsWith("TopButton") && label != null && label.text == text)
+                {
+                    tab.name = "TopButton" + i;
+                    s.Run("click " + Public + "/" + tab.name);
+                    return;
+                }
+            }
+            Assert.Fail("no tab " + text);
+        }
+
+        [Fact]
+        public void AWorldMessageSentShowsInTheWorldChannel()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Assert.True(s.EnterHome("tester01", "123456"));
+                bool ok = s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10);
+                Assert.True(ok, s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup"));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Message/BtnChatYes", 10));
+                s.Run("type " + Chat + "/AnchorTop0/Message/InputMessage 大家好");
+                s.Run("click " + Chat + "/AnchorTop0/Message/BtnChatYes");
+                Assert.True(s.WaitFor(Chat + "/PanelMove/Grid/S1(Clone)", 5));
+                string line = s.Run("dump " + Chat + "/PanelMove/Grid");
+                Assert.Contains("BtnRole_100001 label=\"Lv.12 赵子龙\"", line);
+                Assert.Contains("LabelContent label=\"大家好\"", line);
+                Assert.Equal("大家好", s.Server.State.Root.Objs("worldChat").Single().S("content"));
+                s.Game.Wait(1);
+            }
+        }
+
+        const string ShopList = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items";
+        const string Gold = MainUI + "/AnchorTop/MoveTopGroup/LabelGold";
+
+        /// <summary>Opens the shop's props tab; the rows are named after the goods id.</summary>
+        static void OpenShopProps(GameSession s)
+        {
+            Assert.True(s.WaitFor(MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop", 10));
+            s.Run("click " + MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop");
+            Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern", 10));
+            ClickTab(s, "商城");
+            Assert.True(s.WaitFor(ShopList + "/20001/BtnBuy", 10), s.Run("dump GameRoot/UIParent/HRSceneShop") + s.Run("dump " + Public));
+        }
+
+        [Fact]
+        public void BuyingAPropTakesGoldAndFillsTheBag()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Assert.True(s.EnterHome("tester01", "123456"));
+                OpenShopProps(s);
+                string row = s.Run("dump " + ShopList + "/20002");
+                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：6\""), row);
+                s.Run("click " + ShopList + "/20002/BtnBuy");
+                const string Buy = "GameRoot/UIParent/HRSceneShopping/PanelBuyProps";
+                Assert.True(s.WaitFor(Buy + "/BtnEnter", 10));
+                s.Run("click " + Buy + "/BtnUp");
+                s.Game.Wait(0.5f);
+                string dialog = s.Run("dump " + Buy);
+                Assert.True(dialog.Contains("LabelPrice label=\"单价：100\"") && dialog.Contains("LabelHave label=\"拥有：10\""), dialog);
+                s.Run("click " + Buy + "/BtnEnter");
+                s.Game.Wait(2);
+                Assert.Null(GamePlayer.FindPath(Buy));
+                Assert.Contains("label=\"400\"", s.Run("dump " + Gold));
+                Assert.Contains("LabelProp label=\"今日可购买：4\"", s.Run("dump " + ShopList + "/20002"));
+                // The bag the dialog reads now holds the two bought.
+                s.Run("click " + ShopList + "/20002/BtnBuy");
+                Assert.True(s.WaitFor(Buy + "/LabelHave", 10));
+                Assert.Contains("LabelHave label=\"拥有：12\"", s.Run("dump " + Buy));
+                s.Run("click " + Buy + "/BtnClose");
+                // A gift pack (VIP0, 100 gold): 10 of prop 20001 and 50000 silver.
+                s.Game.Wait(0.5f);
+                ClickTab(s, "礼包");
+                Assert.True(s.WaitFor(ShopList + "/20031/BtnBuy", 10));
+                s.Run("click " + ShopList + "/20031/BtnBuy");
+                const string Gift = "GameRoot/UIParent/HRSceneBuyGift/PanelVipGift";
+                Assert.True(s.WaitFor(Gift + "/BtnEnter", 10));
+                Assert.Contains("LabelPrice label=\"VIP0可购买，价格100元宝\"", s.Run("dump " + Gift));
+                s.Run("click " + Gift + "/BtnEnter");
+                s.Game.Wait(2);
+                Assert.Contains("label=\"300\"", s.Run("dump " + Gold));
+                Assert.Equal(15, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.Equal(82000, Role(s).I("silver"));
+                Assert.Equal(12, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                Assert.Equal(300, Role(s).I("gold"));
+                s.Game.Wait(1);
+            }
+        }
+
+        [Fact]
+        public void WithTooLittleGoldTheShopAsksForARechargeAndBuysNothing()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["gold"] = 30;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                OpenShopProps(s);
+                s.Run("click " + ShopList + "/20002/BtnBuy");
+                const string Buy = "GameRoot/UIParent/HRSceneShopping/PanelBuyProps";
+                Assert.True(s.WaitFor(Buy + "/BtnEnter", 10));
+                s.Run("click " + Buy + "/BtnEnter");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneVipRward", 5));
+                Assert.NotNull(GamePlayer.FindPath(Buy));
+                Assert.Equal(30, Role(s).I("gold"));
+                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                s.Game.Wait(1);
+            }
+        }
+
+        [Fact]
+        public void TakingAMailAttachmentPutsItInTheBag()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
+                s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
+                ClickTab(s, "系统邮件");
+                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward with 5 of prop 20001).
+                Assert.True(s.WaitFor(MailList + "/1/Read", 10));
+                string rows = s.Run("dump " + MailList);
+                Assert.Contains("0/Read/Label label=\"未读\"", rows);
+                Assert.Contains("1/RoldInfo/Label label=\"竞技场奖励\"", rows);
+                s.Run("click " + MailList + "/1/Read");
+                Assert.True(s.WaitFor(MailRead + "/Bottom/BtnReturn", 10));
+                s.Game.Wait(1);
+                string mail = s.Run("dump " + MailRead);
+                Assert.Contains("Content label=\"  你在竞技场排名第15名，获得奖励。\"", mail);
+                Assert.Contains("20001-5/LabelNums label=\"x5\"", mail);
+                Assert.Contains("BtnReturn/LabelText label=\"领取\"", mail);
+                s.Run("click " + MailRead + "/Bottom/BtnReturn");
+                s.Game.Wait(2);
+                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 2);
+                s.Game.Wait(1);
+            }
+        }
+
+        const string Friends = "GameRoot/UIParent/HRSceneFriend/PanelFriendList";
+
+        static void OpenFriends(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester01", "123456"));
+            Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
+            s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
+            Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
+            ClickTab(s, "好友");
+            Assert.True(s.WaitFor(Friends + "/PanelMenu/AnchorTop/BtnFriend3", 10));
+        }
+
+        [Fact]
+        public void TakingAFriendsEnduranceGiftRaisesTheEndurance()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Gifts = "GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
+                s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
+                Assert.True(s.WaitFor(Gifts + "/0/BtnAll", 10));
+                Assert.Contains("Name label=\"貂蝉\"", s.Run("dump " + Gifts + "/0"));
+                Assert.Contains("LabelBottomText label=\"今日已领取：0/30\"", s.Run("dump " + Public));
+                s.Run("click " + Gifts + "/0/BtnAll");
+                s.Game.Wait(2);
+                Assert.Equal(31, Role(s).I("pati"));
+                Assert.Empty(Role(s).Objs("staminaGifts"));
+                Assert.DoesNotContain("Items/0", s.Run("dump " + Gifts));
+                Assert.Contains("LabelBottomText label=\"今日已领取：1/30\"", s.Run("dump " + Public));
+                s.Game.Wait(1);
+            }
+        }
+
+        [Fact]
+        public void TheFreeGeneralRecruitGivesAGeneralAndStartsItsCountdown()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Tavern = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern/Item";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop", 10));
+                s.Run("click " + MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop");
+                Assert.True(s.WaitFor(Tavern + "/BtnGeneral", 10));
+                Assert.Contains("LabelGeneralTime label=\"[00ff00]本次免费\"", s.Run("dump " + Tavern));
+                int generals = Role(s).Objs("generals").Count();
+                s.Run("click " + Tavern + "/BtnGeneral");
+                s.Game.Wait(3);
+                Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
+                Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60002, 60003 });
+                Assert.Equal(500, Role(s).I("gold"));
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1);
+            }
+        }
+
+        [Fact]
+        public void APrivateMessageToAPlayerWhoIsOfflineIsRefused()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Assert.True(s.EnterHome("tester02", "654321"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button2", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Button2");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Private/InputName", 5));
+                s.Run("type " + Chat + "/AnchorTop0/Private/InputName 赵子龙");
+                s.Run("type " + Chat + "/AnchorTop0/Message/InputMessage 在吗");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Chat + "/AnchorTop0/Message/BtnChatYes");
+                s.Game.Wait(2);
+                string shown = s.Run("dump GameRoot/UIParent");
+                Assert.True(shown.Contains("该玩家不在线"), shown);
+                Assert.Empty(s.Server.State.Root.Objs("privateChat"));
+                s.Game.Wait(1);
+            }
+        }
+    }
+}

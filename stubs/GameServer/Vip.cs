@@ -154,16 +154,8 @@ namespace GameServer
                 role["vipWelfare"] = J.Now();
                 return null;
             });
-            // The month card bought with gold: VIP 2 and 300 gold, 30 days.
-            t[SERVERMESSAGE.G_RECHARGE_BUY_CARD] = R((r, role) =>
-            {
-                if (CardDays(role) > 0) return r.Fail(1, "月卡未到期");
-                if (role.I("vip") < 2) return r.Fail(2, "VIP2才能使用");
-                if (role.I("gold") < 300) return r.Fail(3, "元宝不足300");
-                Grant(r, role, new[] { (24002, -300) });
-                role["monthCardUntil"] = DateTime.Now.Date.AddDays(30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                return null;
-            });
+            // The month card is a purchase: no payment ever reaches this stand-in, so it is refused.
+            t[SERVERMESSAGE.G_RECHARGE_BUY_CARD] = R((r, role) => r.Fail(1, "未付款"));
         }
 
         static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>

@@ -24,7 +24,6 @@ namespace GameServer
             // Role
             t[SERVERMESSAGE.G_GET_FIGHT] = R((r, role) => J.O("a", Fight(r.State, role)));
             t[SERVERMESSAGE.G_ROLE_ICON] = R((r, role) => new JsonArray());
-            t[SERVERMESSAGE.G_VIP_INIT] = R((r, role) => J.O("a", role.I("vip"), "b", role.I("vipExp"), "c", J.Strings(r.State.Root["vipOffers"] ?? new JsonArray())));
             t[SERVERMESSAGE.G_VIPDAILYWELFARE_INIT] = R((r, role) => J.O("a", role.I("vip") > 0 ? (Today(role, "vipWelfare") ? 1 : 2) : 0));
             // Bag: counts ("a" total, "b" page size, "c" capacity), then pages from "a" (1-based), "b" items
             t[SERVERMESSAGE.G_PROPS_INIT1] = R((r, role) => Count(role.Objs("props").Count(), role.I("bagSize", 100)));
@@ -44,14 +43,10 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_SHRED_INIT] = Page("chips", 1, c => J.O("a", c.I("uid"), "b", c.I("id"), "c", c.I("num", 1)));
             // Fashions: all of them ("a" of the request is the role id, not a page start)
             t[SERVERMESSAGE.G_FASHION_LIST_INIT] = R((r, role) => J.O("a", J.A(role.Objs("fashions").Select(f => (JsonNode)J.O("a", f.I("uid"), "b", f.I("id"), "c", f.I("lv", 1), "d", f.I("on"))))));
-            t[SERVERMESSAGE.G_FAMOUS_GENERAL_NUM] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0));
-            t[SERVERMESSAGE.G_FAMOUS_GENERAL_INIT] = R((r, role) => J.O("a", new JsonArray()));
             // Line-up: {"a" slot, "b" general id, "c" level}; replacing sets the slots from "p1".."pN"
             t[SERVERMESSAGE.G_ARRAY_LINEUP_INIT] = R((r, role) => J.A(role.Objs("generals").Where(g => g.I("pos") > 0).OrderBy(g => g.I("pos"))
                 .Select(g => (JsonNode)J.O("a", g.I("pos"), "b", g.I("id"), "c", g.I("lv", 1)))));
             t[SERVERMESSAGE.G_ARRAY_LINEUP_REPLACE_ALL] = LineupReplace;
-            t[SERVERMESSAGE.G_GIFTPACK_DJ_INIT] = R((r, role) => J.O("a", string.Join("-", new[] { 5, 10, 15, 20, 25, 30 }
-                .Select(lv => lv + "_" + (Has(role, "levelGifts", lv) ? 1 : 0)))));
             // Duplicates (campaign): page count, pages of passes, elites, star boxes
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT_TIME] = R((r, role) => J.O("a", (role.Objs("duplicates").Count() + PageSize - 1) / PageSize));
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT] = R((r, role) => J.O("p", role.I("challenges", 20), "w", 0,
@@ -73,30 +68,14 @@ namespace GameServer
             t[SERVERMESSAGE.G_FRIEND_PATI_NUM] = R((r, role) => J.O("a", role.I("friendGifts")));
             t[SERVERMESSAGE.G_FRIEND_INIT] = FriendList;
             // Other init data the client waits for
-            t[SERVERMESSAGE.G_ARMY_INIT] = R((r, role) => J.O("a", 0, "b", "", "c", 0, "d", 0, "e", 0, "f", "", "g", 0, "h", 0,
-                "j", 0, "k", 0, "l", "", "m", "", "n", 0, "o", 0, "p", 0, "q", 0));
             t[SERVERMESSAGE.G_ARMY_TEMPLE_INIT] = R((r, role) => J.O("a", 0, "b", 1));
-            t[SERVERMESSAGE.G_ARMY_APPLY_NUM] = R((r, role) => J.O("a", 0));
             t[SERVERMESSAGE.G_ASTROLOGY_INIT] = R((r, role) => J.O("a", "", "b", "", "c", 0, "d", 0, "e", 1, "f", 0, "g", 0));
             t[SERVERMESSAGE.G_PRIZE_INFO] = R((r, role) => J.O("a", string.Join("_", Enumerable.Range(0, 10)
                 .Select(i => (i % 4 + 1) + "-" + (Has(role, "astrologyPrizes", i % 4 + 1) ? 1 : 0)))));
             t[SERVERMESSAGE.G_GIFTPACK_ZX_INIT] = R((r, role) => J.O("a", role.I("onlineClaimed"), "b", OnlineWait(role)));
-            t[SERVERMESSAGE.G_GIFTPACK_KF_INIT] = R((r, role) => J.O("a", string.Join("-", Enumerable.Range(1, Math.Min(7, DaysSince(role, "created")))
-                .Select(d => d + "_" + (Has(role, "openGifts", d) ? 1 : 0)))));
-            t[SERVERMESSAGE.G_REGISTRATION_INIT] = R((r, role) => J.O("a", string.Join("_", Enumerable.Range(1, 7)
-                .Select(d => d + "-" + (d <= role.I("signDays") ? 1 : 0)))));
             t[SERVERMESSAGE.G_REGISTRATION_CAN] = R((r, role) => Today(role, "signed") ? r.Fail(1, "") : null);
             t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", 0, "b", 1, "c", 0, "d", 1, "e", 0, "f", PropNum(role, 20002),
                 "g", string.Join("_", role.Objs("props").Take(4).Select(p => p.I("id") + "-" + p.I("num"))), "h", ""));
-            t[SERVERMESSAGE.G_SOUL_NEEDTIME] = R((r, role) => J.O("a", PageSize, "b", 0, "c", 1));
-            t[SERVERMESSAGE.G_SOUL_INIT_LIST] = R((r, role) => new JsonArray());
-            t[SERVERMESSAGE.G_TRIALTOWER_INIT] = R((r, role) => J.O("a", role.I("towerLayer"), "b", 3, "c", 1, "d", role.I("towerLayer"),
-                "e", 0, "f", 0, "g", 0, "h", 0, "i", 0));
-            t[SERVERMESSAGE.G_DESTINY_INIT] = R((r, role) => J.O("a", role.I("destiny", 1), "b", role.I("stars"), "c", 0, "d", 0, "e", 0,
-                "f", 0, "g", 0, "h", 0, "i", 0));
-            t[SERVERMESSAGE.G_MYSHOP_INIT] = R((r, role) => J.O("a", new JsonArray(), "b", role.I("jadeSoul"), "c", 3600, "d", 0));
-            t[SERVERMESSAGE.G_DAILYTASKS_LIST] = R((r, role) => J.O("a", string.Join("_", role.Objs("tasks").Select(x =>
-                x.I("id") + "-" + x.I("target", 1) + "-" + x.I("progress"))), "c", 0, "d", 0, "e", 0, "f", role.I("activity")));
             t[SERVERMESSAGE.G_INDIANA_INIT1] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0, "d", 5));
             t[SERVERMESSAGE.G_INDIANA_INIT] = R((r, role) => J.O("a", new JsonArray()));
             t[SERVERMESSAGE.G_EAT_CHICKEN_INIT] = (r) =>
@@ -255,9 +234,6 @@ namespace GameServer
         static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
 
         static bool Today(JsonObject role, string key) => role.S(key).StartsWith(DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-
-        static int DaysSince(JsonObject role, string key) =>
-            DateTime.TryParse(role.S(key), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? Math.Max(1, (DateTime.Now.Date - t.Date).Days + 1) : 1;
 
         static int OnlineWait(JsonObject role) =>
             DateTime.TryParse(role.S("lastLogin"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t)

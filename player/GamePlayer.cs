@@ -168,7 +168,8 @@ namespace Player
             }
         }
 
-        /// <summary>The object at a slash path from a root object, e.g. GameRoot/UIParent/X; null
+        /// <summary>The object at a slash path from a root object, e.g. GameRoot/UIParent/X or
+        /// .../Tabs/TopButton(Clone)[1] for the second of that name; null
         /// when it isn't there (nothing is made on the way).</summary>
         public static GameObject FindPath(string path)
         {
@@ -186,10 +187,18 @@ namespace Player
                 Transform t = root.transform;
                 for (int i = 1; i < names.Length && t != null; i++)
                 {
+                    // "Name[2]" is the third of the children that share the name.
+                    string name = names[i];
+                    int index = 0;
+                    int bracket = name.LastIndexOf('[');
+                    if (bracket > 0 && name.EndsWith("]") && int.TryParse(name.Substring(bracket + 1, name.Length - bracket - 2), out index))
+                    {
+                        name = name.Substring(0, bracket);
+                    }
                     Transform next = null;
                     for (int c = 0; c < t.childCount && next == null; c++)
                     {
-                        if (t.GetChild(c).name == names[i])
+                        if (t.GetChild(c).name == name && index-- == 0)
                         {
                             next = t.GetChild(c);
                         }

@@ -60,7 +60,8 @@ namespace UnityEngine
 
         // A prefab's view in its plainest form, where one ships: Assets/Layouts/<prefab name>.txt, one
         // object a line, indented two spaces a level below the prefab's root, with the components it
-        // holds after a colon ("LabelName: UILabel"). The objects are blank placeholders like the rest.
+        // holds after a colon ("LabelName: UILabel"), each with the values its inspector would give
+        // it in brackets. The objects are blank placeholders like the rest.
         static void AddLayout(GameObject root, string name)
         {
             string file = System.IO.Path.Combine(Application.dataPath, "Layouts", name + ".txt");
@@ -77,13 +78,32 @@ namespace UnityEngine
                 parents.RemoveRange(Math.Min(depth + 1, parents.Count), parents.Count - Math.Min(depth + 1, parents.Count));
                 parents.Add(go.transform);
                 if (parts.Length < 2) continue;
-                foreach (string typeName in parts[1].Split(','))
+                foreach (string entry in parts[1].Split(','))
                 {
-                    Type type = FindType(typeName.Trim());
-                    if (type != null) go.AddComponent(type);
-                    else Debug.LogWarning("Layout " + name + ": no component " + typeName.Trim());
+                    // A component's inspector values follow its name: "SelfEquipment(EquipType=2 Index=1)".
+                    string[] typeAndValues = entry.Split('(');
+                    Type type = FindType(typeAndValues[0].Trim());
+                    if (type == null) { Debug.LogWarning("Layout " + name + ": no component " + entry.Trim()); continue; }
+                    Component c = go.AddComponent(type);
+                    if (typeAndValues.Length > 1)
+                    {
+                        foreach (string pair in typeAndValues[1].TrimEnd(')').Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            SetValue(c, pair.Split('=')[0], pair.Substring(pair.IndexOf('=') + 1));
+                        }
+                    }
                 }
             }
+        }
+
+        static void SetValue(Component c, string member, string text)
+        {
+            System.Reflection.FieldInfo field = c.GetType().GetField(member, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            System.Reflection.PropertyInfo property = field == null ? c.GetType().GetProperty(member) : null;
+            Type type = field != null ? field.FieldType : property != null ? property.PropertyType : null;
+            if (type == null) { Debug.LogWarning("Layout: " + c.GetType().Name + " has no " + member); return; }
+            object value = type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            if (field != null) field.SetValue(c, value); else property.SetValue(c, value);
         }
 
         static Type FindType(string typeName)

@@ -1,5 +1,5 @@
 // The start: does the host's part. It builds what the startup scene holds, runs the Unity
-// stand-in's frames, and carries out typed commands (click, type, dump, wait, quit).
+// stand-in's frames, and carries out typed commands (click, drag, type, dump, wait, quit).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -15,6 +15,7 @@ namespace Player
 
         readonly Stopwatch mClock = Stopwatch.StartNew();
         double mLastFrame;
+        Camera mCamera;
 
         public bool Quit { get; private set; }
 
@@ -40,7 +41,7 @@ namespace Player
             new GameObject("SceneParent").transform.parent = root.transform;
             GameObject camera = new GameObject("Camera");
             camera.transform.parent = root.transform;
-            camera.AddComponent<Camera>();
+            mCamera = camera.AddComponent<Camera>();
             GameObject flash = new GameObject("PanelFlash");
             flash.transform.parent = root.transform;
             flash.AddComponent<UIPanel>();
@@ -100,6 +101,20 @@ namespace Player
                         WireMissingButton(go);
                         return UICamera.Click(go) ? "clicked " + arg : "not clickable " + arg;
                     }
+                case "drag":
+                    {
+                        // A finger down on FROM, moved over the screen to TO and lifted there; the
+                        // screen points are where the camera shows the two objects.
+                        GameObject from = FindClickTarget(arg);
+                        GameObject to = parts.Length > 2 ? FindClickTarget(parts[2]) : null;
+                        if (from == null || to == null)
+                        {
+                            return "no object " + (from == null ? arg : parts.Length > 2 ? parts[2] : "TO");
+                        }
+                        bool dragged = UICamera.Drag(from, mCamera.WorldToScreenPoint(from.transform.position),
+                            mCamera.WorldToScreenPoint(to.transform.position), to, 5, Frame);
+                        return dragged ? "dragged " + arg + " to " + parts[2] : "not draggable " + arg;
+                    }
                 case "type":
                     {
                         GameObject go = FindPath(arg);
@@ -129,7 +144,7 @@ namespace Player
                     Application.Quit();
                     return string.Empty;
                 default:
-                    return "commands: click PATH | type PATH TEXT | dump [PATH] | wait SECONDS | quit";
+                    return "commands: click PATH | drag FROM TO | type PATH TEXT | dump [PATH] | wait SECONDS | quit";
             }
         }
 

@@ -412,7 +412,7 @@ public class GTUpdateManager : MonoBehaviour
             if (pa.Length > 0)
             {
                 yield return StartCoroutine(CheckExistXml());
-                if (pa.Length >= 3)
+                if (pa.Length >= 3 && mExist != null)
                 {
                     int netVer = 0;
                     bool failSwitch = int.TryParse(pa[2], out netVer);

@@ -984,6 +984,7 @@ public class HRLogicArray : GTLogic
     private string mReturnSoulChangeFunction;
     private int mPrivateIDSoul;
     private int mPlaceIDSoul;
+    private int mLocationSoul;
 
     /// <summary>
     /// 点击已穿戴界面的更换按钮所传的值
@@ -1000,6 +1001,7 @@ public class HRLogicArray : GTLogic
         // replaces them.
         mPrivateIDSoul = privateID;
         mPlaceIDSoul = placeID;
+        mLocationSoul = location;
         paraDic.Add("a", privateID.ToString()); //战魂唯一ID
         paraDic.Add("b", placeID.ToString());//武将placID
         paraDic.Add("c", location.ToString());//位置
@@ -1027,7 +1029,7 @@ public class HRLogicArray : GTLogic
             HRLogicSoulSystem.GetInstance().SetUnloadSoulId(0);
             //服务器返回值成功后直接改变当前战魂数据
 
-            HRLogicSoulSystem.GetInstance().UpDateSoul(mPrivateIDSoul, mPlaceIDSoul);
+            HRLogicSoulSystem.GetInstance().SetOneSoulSystemDataWhereSit(mPrivateIDSoul, mPlaceIDSoul, mLocationSoul);
 
         }
         NotificationCenter.DefaultCenter().PostNotification(this, mReturnSoulChangeFunction, rd);

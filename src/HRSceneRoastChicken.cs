@@ -170,7 +170,7 @@ public class HRSceneRoastChicken : GTScene
             if (item.gameObject.name == "BtnRkoastChicenYes")
             {
                 mBtnRkoastChicenYes = item.gameObject;
-                // Hidden first and shown only when mAllowBtn is 1, so a claimed or unknown state
+                // Hidden first and shown only when mAllowBtn is 2 (claimable), so a claimed or unknown state
                 // keeps it off.
                 mBtnRkoastChicenYes.SetActive(false);
             }else if (item.gameObject.name == "Instructions")
@@ -183,7 +183,7 @@ public class HRSceneRoastChicken : GTScene
             mInstructions.text = HRLogicMysteryShop.GetInstance().mStartTime;
         }
 
-        if(mAllowBtn == 1)
+        if(mAllowBtn == 2)
         {
             mBtnRkoastChicenYes.SetActive(true);
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
@@ -27,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ANewAccountChoosesTheSecondServerCreatesItsRoleAndGoesToTheFirstBattle()
+        public void ANewAccountChoosesTheSecondServerCreatesItsRoleAndGoesThroughTheFirstBattleToHome()
         {
             using (GameSession s = new GameSession())
             {
@@ -92,9 +93,32 @@ namespace Tests
                 Assert.Null(s.Server.State.RoleOf(accountId, 1));
                 Assert.Equal("小乔乔", HRLogicRole.GetInstance().GetMainRoleData().UName);
                 Assert.Equal(1, HRLogicRole.GetInstance().GetMainRoleData().Level);
-                // Lets the battle's loads finish: GTResourceManager's static load lock would
-                // otherwise outlive this session and hold up the next one's.
-                s.Game.Wait(3);
+
+                // The first pass (80001) plays from base_newhandcombat_tb: its story dialogue
+                // (CombatStart) goes on by clicks, and its last wave's win is the server's.
+                const string Plot = UI + "HRScenePlotDialogue/PanelPlotDialogue";
+                Assert.True(s.WaitFor(Plot + "/AnchorBottom/LabelText", 15));
+                s.Game.Wait(1);
+                Assert.Contains("label=\"又来一个送死的！\"", s.Run("dump " + Plot));
+                Click(s, Plot + "/BtnNext");
+                Assert.Contains("label=\"黄巾贼子，看招！\"", s.Run("dump " + Plot));
+                Click(s, Plot + "/BtnNext");
+                const string Result = UI + "HRSceneCombatSettlementCopy/PanelCombatSettlementCopy/GroupShow";
+                Assert.True(s.WaitFor(Result + "/BtnOK", 30));
+                s.Game.Wait(1);
+                Assert.Contains("LabelExp label=\"60\"", s.Run("dump " + Result));
+                Assert.Equal(1, role.Objs("duplicates").Single(d => d.I("pass") == 80001).I("stars"));
+                Assert.Equal(94, role.I("phy"));
+
+                // Home, on the campaign's passes, where the novice guide shows its steps by clicks.
+                Click(s, Result + "/BtnOK");
+                const string Guide = UI + "HRSceneNoviceGuide/PanelNoviceGuide";
+                Assert.True(s.WaitFor(Guide + "/GroupText/LabelText", 10));
+                Assert.NotNull(GamePlayer.FindPath(UI + "HRSceneMainUI"));
+                Assert.Contains("label=\"主公首战告捷，黄巾营寨已经开启！\"", s.Run("dump " + Guide));
+                Click(s, Guide + "/GroupText/BtnNext");
+                Assert.Equal(PublicClass.GUIDEDISPLAYTYPE.ClickPrompt, typeof(HRSceneNoviceGuide).GetField("mCurrentDisplayType", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(GamePlayer.FindPath(UI + "HRSceneNoviceGuide").GetComponent<HRSceneNoviceGuide>()));
             }
         }
 
@@ -108,7 +132,7 @@ namespace Tests
                 Assert.True(s.WaitFor(GameSession.SetAccount + "/InputPassword", 5));
                 Click(s, GameSession.SetAccount + "/BtnModifyPassword");
                 Assert.True(s.WaitFor(ModifyPassword + "/InputAccount", 5));
-                Assert.Contains("InputAccount input=\"tester02\"", s.Run("dump " + ModifyPassword));
+                Assert.Contains("input=\"tester02\"", s.Run("dump " + ModifyPassword + "/InputAccount"));
 
                 s.Run("type " + ModifyPassword + "/InputOldPassword 111111");
                 s.Run("type " + ModifyPassword + "/InputNewPassword newpw777");
@@ -124,7 +148,7 @@ namespace Tests
                 s.Game.Wait(1);
                 Assert.Equal("newpw777", s.Server.State.AccountByName("tester02").S("password"));
                 Assert.Null(GamePlayer.FindPath(UI + "HRSceneLoginModifyPassword"));
-                Assert.Contains("InputPassword input=\"\"", s.Run("dump " + GameSession.SetAccount));
+                Assert.Contains("input=\"\"", s.Run("dump " + GameSession.SetAccount + "/InputPassword"));
                 s.Run("type " + GameSession.SetAccount + "/InputPassword 654321");
                 Click(s, GameSession.SetAccount + "/BtnLogin");
                 s.Game.Wait(1);
@@ -179,7 +203,7 @@ namespace Tests
                 game.Wait(3);
                 Assert.Null(GamePlayer.FindPath(UI + "HRSceneMainUI"));
                 Assert.NotNull(GamePlayer.FindPath(UI + "HRSceneLoginBg"));
-                Assert.Contains("InputAccount input=\"tester01\"", game.Execute("dump " + GameSession.SetAccount));
+                Assert.Contains("input=\"tester01\"", game.Execute("dump " + GameSession.SetAccount + "/InputAccount"));
                 Assert.Empty(s.Server.Sessions.Keys);
             }
         }

@@ -53,6 +53,14 @@ namespace Tests
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
                 Assert.True(s.WaitFor(Arena + "/PanelMove/Items/1/BtnArray", 5));
                 Assert.Contains("Items/1/LabelName label=\"吕布\"", s.Run("dump " + Arena));
+                // Its lucky ranks: yesterday's winners and today's ranks with their gold.
+                s.Run("click " + Arena + "/GroupTop/BtnLucky");
+                Assert.True(s.WaitFor(UI + "HRSceneArenaLucky/PanelArenaLucky/Group/0/LabelGold", 5));
+                string lucky = s.Run("dump " + UI + "HRSceneArenaLucky");
+                Assert.Contains("Group/0/LabelName label=\"许褚\"", lucky);
+                Assert.Contains("Group/2/LabelGold label=\"30\"", lucky);
+                s.Game.Wait(0.5f);
+                s.Run("click " + UI + "HRSceneArenaLucky/PanelArenaLucky/BtnClose");
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton");
                 Assert.True(s.WaitFor(Arena + "/PanelMove/Items/19/BtnChallenge", 5));
 

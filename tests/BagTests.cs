@@ -218,5 +218,24 @@ namespace Tests
                 Assert.DoesNotContain(Role(s).Objs("equipment"), e => e.I("uid") == 16);
             }
         }
+        [Fact]
+        public void AFullBagRefusesAUseAndLeadsToTheSellScreen()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Prompt = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
+                // The seed's seven prop stacks fill a bag of seven.
+                Role(s)["bagSize"] = 7;
+                OpenBag(s);
+                s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
+                Assert.True(s.WaitFor(Prompt + "/LabelText", 5));
+                Assert.Contains("道具背包已满", s.Run("dump " + Prompt));
+                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("uid") == 1).I("num"));
+
+                s.Run("click " + Prompt + "/BtnSell");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBagSell/PanelBagSell/GroupBagSell/PanelView/Items/0/LabelName", 5));
+                Assert.DoesNotContain("HRScenePromptBagFull", s.Run("dump GameRoot/UIParent"));
+            }
+        }
     }
 }

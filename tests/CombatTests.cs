@@ -221,6 +221,32 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEliteIsFoughtToItsSettlementAndGivesItsSilverAndSoul()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["level"] = 15;
+                OpenChapter(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+                Assert.True(s.WaitFor(Elites + "/88000", 10));
+                s.Run("click " + Elites + "/88000");
+                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
+                s.Game.Wait(1);
+                s.Run("click " + Elite + "/PanelList/Items/88000");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor(Settlement + "/GroupShow/BtnOK", 120));
+                s.Game.Wait(3);
+                string shown = s.Run("dump " + Settlement + "/GroupShow");
+                Assert.Contains("LabelGold label=\"3000\"", shown);
+
+                JsonObject role = Role(s);
+                Assert.Equal(2, role.I("eliteTimes"));
+                Assert.Equal(35000, role.I("silver"));
+            }
+        }
+
+        [Fact]
         public void AnEliteWithoutTimesLeftIsRefusedBeforeTheLineUp()
         {
             using (GameSession s = new GameSession())
@@ -241,7 +267,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheSweepCooldownIsClearedForGoldBeforeTheNextSweep()
+        public void TheSweepCooldownIsClearedForGoldBeforeTheNextSweepWhoseSurpriseIsShown()
         {
             using (GameSession s = new GameSession())
             {
@@ -265,6 +291,92 @@ namespace Tests
                 s.Game.Wait(3);
                 Assert.Equal(0, Role(s).I("phy"));
                 Assert.Equal(0, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
+
+                // The pass's second goods come as the sweep's surprise, shown once its rewards close.
+                s.Run("click GameRoot/UIParent/HRSceneContinuousCombatReward/PanelContinuousCombatReward/BtnSpriteBlack");
+                const string Surprise = "GameRoot/UIParent/HRSceneNormalDuplicateTreasures/PanelDuplicateTreasures";
+                                Assert.True(s.WaitFor(Surprise + "/PanelList/Items/0/LabelName", 5));
+                string shown = s.Run("dump " + Surprise);
+                Assert.Contains("LabelName label=\"铜宝箱\"", shown);
+                Assert.Contains("LabelNum label=\"x1\"", shown);
+                Assert.Equal(3, Role(s).Objs("props").First(p => p.I("id") == 21001).I("num"));
+                s.Run("click " + Surprise + "/BtnCenter");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath(Surprise));
+            }
+        }
+
+        const string Activities = "GameRoot/UIParent/HRSceneActivityDuplicatePass/PanelActivitiesDuplicatePass/PanelList/Items/";
+        const string Tree = "GameRoot/UIParent/HRSceneActivitiesDuplicateMoneyTreeReward/PanelActivitiesDuplicateMoneyTree";
+
+        static void OpenActivities(GameSession s, int level = 25)
+        {
+            Role(s)["level"] = level;
+            OpenChapter(s);
+            s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
+            Assert.True(s.WaitFor(Activities + "89000", 10));
+            s.Game.Wait(1);
+        }
+
+        [Fact]
+        public void TheMoneyTreeIsStruckForItsRoundsAndPaysSilverByTheHarm()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenActivities(s);
+                Assert.Contains("LabelNum label=\"今日剩余次数：2  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
+                Assert.Contains("LabelNum label=\"今日剩余次数：2\"", s.Run("dump " + Activities + "89001"));
+                s.Run("click " + Activities + "89000");
+                Assert.True(s.WaitFor(Tree + "/5000", 10));
+                Assert.Contains("LabelAdditionalGoldNum label=\"200\"", s.Run("dump " + Tree + "/5000"));
+                s.Run("click " + Tree + "/BtnChallenge");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                const string Result = "GameRoot/UIParent/HRSceneCombatSettlementResult/PanelCombatSettlementResult";
+                Assert.True(s.WaitFor(Result + "/BtnOK", 90));
+                // The tree (2500 blood) falls within its rounds: 2500 / 10 + the 50 of harm 1000.
+                string shown = s.Run("dump " + Result);
+                Assert.Contains("Label1 label=\"2500\"", shown);
+                Assert.Contains("Label2 label=\"300\"", shown);
+                Assert.Equal(32300, Role(s).I("silver"));
+
+                s.Run("click " + Result + "/BtnOK");
+                Assert.True(s.WaitFor(Activities + "89000", 15));
+                s.Game.Wait(1);
+                Assert.Contains("LabelNum label=\"今日剩余次数：1  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
+            }
+        }
+
+        [Fact]
+        public void AnActivityIsFoughtWaveByWaveToItsSettlement()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenActivities(s, 30);
+                s.Run("click " + Activities + "89001");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor(Settlement + "/GroupShow/BtnOK", 120));
+                s.Game.Wait(3);
+                string shown = s.Run("dump " + Settlement + "/GroupShow");
+                Assert.Contains("LabelExp label=\"3000\"", shown);
+                Assert.Contains("LabelGold label=\"3000\"", shown);
+                Assert.Equal(35000, Role(s).I("silver"));
+                Assert.Equal(1, Role(s)["activityTimes"].I("89001"));
+            }
+        }
+
+        [Fact]
+        public void TheMoneyTreeWithoutTimesOrItsGoodsIsNotOpened()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["activityTimes"] = J.O("89000", 0);
+                OpenActivities(s);
+                s.Run("click " + Activities + "89000");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath(Tree));
+                Assert.Contains("摇钱树", s.Run("dump GameRoot/UIParent"));
             }
         }
 

@@ -24,19 +24,6 @@ namespace Tests
             s.Game.Wait(2);
             s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
             Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard3/LabelLvevl", 10));
-            CardArt(s);
-        }
-
-        // The team screen holds its loading (and every screen opened after it) until its cards'
-        // art has loaded. The art is not in the repository and the engine stand-in gives no texture
-        // for a missing bundle, so the cards get a blank one, as a blank placeholder would be.
-        static void CardArt(GameSession s)
-        {
-            s.Game.Wait(1);
-            foreach (UITexture card in Player.GamePlayer.FindPath(Team).GetComponentsInChildren<UITexture>(true))
-            {
-                if (card.mainTexture == null) card.mainTexture = (UnityEngine.Texture)UnityEngine.Resources.LoadAssetAtPath("Assets/Card.jpg", typeof(UnityEngine.Texture));
-            }
             s.Game.Wait(1);
         }
 
@@ -110,7 +97,7 @@ namespace Tests
 
                 Assert.Equal(4, General(s, 11).I("pos"));
                 Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard4/LabelLvevl", 10));
-                CardArt(s);
+                s.Game.Wait(1);
                 Assert.Contains("LabelLvevl label=\"Lv.5\"", s.Run("dump " + Team + "/GroupCard/BtnSpriteCard4"));
             }
         }
@@ -236,6 +223,71 @@ namespace Tests
         }
 
         [Fact]
+        public void TheRostersCampListsItsFamousGeneralsAndOneOpensItsPage()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Famous = "GameRoot/UIParent/HRSceneFamousGeneral/PanelFamousMain";
+                const string Items = "GameRoot/UIParent/HRSceneRoster/PanelFamousGeneral/PanelMove/Items";
+                Role(s)["level"] = 18;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnFamousGeneral", 5));
+                s.Game.Wait(1);
+                s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnFamousGeneral");
+                Assert.True(s.WaitFor(Famous + "/AchorCenterButom/PanelGiftMove/Items/20002", 10));
+                s.Game.Wait(1);
+                s.Run("click " + Famous + "/BtnDirectory");
+                Assert.True(s.WaitFor(Items, 10));
+                s.Game.Wait(1);
+                // 关羽 and 张飞 are of camp 1, the third tab's.
+                s.Run("click " + Public + "/TopButton(Clone)[1]");
+                s.Game.Wait(2);
+                Assert.True(s.WaitFor(Items + "/1_60002/LabelName", 5));
+                string shown = s.Run("dump " + Items);
+                Assert.Contains("0_60001/LabelName label=\"关羽\"", shown);
+                Assert.Contains("1_60002/LabelName label=\"张飞\"", shown);
+
+                s.Run("click " + Items + "/1_60002");
+                Assert.True(s.WaitFor(Famous + "/AchorCenterButom/PanelGiftMove/Items/20002", 10));
+                s.Game.Wait(1);
+                Assert.Equal(1, HRLogicFamousGeneral.GetInstance().LastLocation);
+                Assert.Contains("label=\"张飞\"", s.Run("dump " + Famous));
+            }
+        }
+
+        [Fact]
+        public void AnotherPlayersLineUpOpensFromTheArenaRanking()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Ranking = "GameRoot/UIParent/HRSceneArena/PanelArenaMain/PanelMove/Items/100002";
+                const string Other = "GameRoot/UIParent/HRSceneOtherArray/PanelOtherArray";
+                s.Server.State.RoleById(100002)["arenaRank"] = 3;
+                Role(s)["level"] = 20;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                s.Game.Wait(1);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneActivity/PanelActivity/PanelMove/Items/3/BtnActivity", 5));
+                s.Run("click GameRoot/UIParent/HRSceneActivity/PanelActivity/PanelMove/Items/3/BtnActivity");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneArena/PanelArenaMain/PanelMove/Items/100001", 8));
+                s.Run("click " + Public + "/TopButton(Clone)");
+                Assert.True(s.WaitFor(Ranking + "/BtnArray", 5));
+                s.Run("click " + Ranking + "/BtnArray");
+                Assert.True(s.WaitFor(Other + "/PanelBg/LabelName", 10));
+                s.Game.Wait(1);
+                // tester02's name, level and the general in its second seat.
+                JsonObject other = s.Server.State.RoleById(100002);
+                string shown = s.Run("dump " + Other);
+                Assert.Contains("LabelName label=\"" + other.S("name") + "\"", shown);
+                Assert.Contains("LabelLevel label=\"等级：" + other.I("level") + "\"", shown);
+                Assert.Contains("BtnSpriteCard2/LabelLvevl label=\"Lv." + other.Objs("generals").Single(g => g.I("pos") == 2).I("lv") + "\"", shown);
+                s.Run("click " + Other + "/BtnLeft");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneOtherArray"));
+            }
+        }
+
+        [Fact]
         public void AGatheredSoulBecomesAGeneral()
         {
             using (GameSession s = new GameSession())
@@ -286,6 +338,42 @@ namespace Tests
                 Assert.Equal(-1, General(s, 11).I("pos"));
                 Assert.True(s.WaitFor(Fatter + "/BtnSpriteAvatar1/SpriteFatter", 10));
                 Assert.False(Player.GamePlayer.FindPath(Fatter + "/BtnSpriteAvatar1/SpriteAdd").activeInHierarchy);
+            }
+        }
+
+        [Fact]
+        public void ACardDraggedOntoAnotherSeatSwapsThemAndTheLineUpIsSaved()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Front = "GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                s.Game.Wait(3);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
+                const string Chapter = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000";
+                Assert.True(s.WaitFor(Chapter, 10));
+                s.Run("click " + Chapter);
+                const string Stage = "GameRoot/UIParent/HRSceneNormalDuplicatePass/PanelDuplicatePass/PanelList/Items/80003";
+                Assert.True(s.WaitFor(Stage, 10));
+                s.Game.Wait(1);
+                s.Run("click " + Stage);
+                Assert.True(s.WaitFor(Front + "/BtnLocation3/60003", 10));
+                s.Game.Wait(1);
+
+                // 赵云 (seat 3) dropped on the role's seat 1: the two cards change places.
+                Assert.StartsWith("dragged", s.Run("drag " + Front + "/BtnLocation3 " + Front + "/BtnLocation1"));
+                Assert.NotNull(Player.GamePlayer.FindPath(Front + "/BtnLocation1/60003"));
+                Assert.NotNull(Player.GamePlayer.FindPath(Front + "/BtnLocation3/99999"));
+                // Dropped outside any seat, a card goes back to its own.
+                s.Run("drag " + Front + "/BtnLocation2 GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop");
+                s.Game.Wait(1);
+                Assert.NotNull(Player.GamePlayer.FindPath(Front + "/BtnLocation2/60001"));
+                s.Run("click " + Public + "/BottomBtnLeft");
+                s.Game.Wait(2);
+
+                Assert.Equal(1, General(s, 10).I("pos"));
+                Assert.Equal(3, General(s, 8).I("pos"));
+                Assert.Equal(2, General(s, 9).I("pos"));
             }
         }
 

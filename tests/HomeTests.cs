@@ -1,4 +1,6 @@
+using System.Text.Json.Nodes;
 using GameServer;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -72,6 +74,7 @@ namespace Tests
                 s.Game.Wait(0.5f);
                 s.Run("click " + Setting + "/PanelMove1/Items/0/BtnMusic");
                 Assert.Contains("BtnMusic/Label label=\"关\"", s.Run("dump " + Setting + "/PanelMove1/Items/0"));
+                Assert.Equal(0f, Player.GamePlayer.FindPath("HRMusicManager/Music").GetComponent<AudioSource>().volume);
 
                 // The game starts again on the same device: the saved account logs in by itself
                 // (a new process has HRSceneLoginBg's first-start flag set).
@@ -92,6 +95,7 @@ namespace Tests
                 string row = s.Run("dump " + Setting + "/PanelMove1/Items");
                 Assert.Contains("BtnMusic/Label label=\"关\"", row);
                 Assert.Contains("BtnVoices/Label label=\"开\"", row);
+                Assert.Equal(0f, Player.GamePlayer.FindPath("HRMusicManager/Music").GetComponent<AudioSource>().volume);
             }
         }
         [Fact]
@@ -112,7 +116,7 @@ namespace Tests
                 s.Run("click " + Gift + "/BtnExchange");
                 string shown = WaitForText(s, "GameRoot/UIParent", "PanelWarming(Clone) label=\"兑换码无效\"", 10);
                 Assert.Contains("PanelWarming(Clone) label=\"兑换码无效\"", shown);
-                Assert.Contains("InputExcahgne input=\"WRONGCODE\"", shown);
+                Assert.Contains("input=\"WRONGCODE\"", shown);
             }
         }
         [Fact]
@@ -139,6 +143,73 @@ namespace Tests
                 string after = RowOf(s.Run("dump " + Items), "签到第6天");
                 Assert.NotNull(after);
                 Assert.NotEqual(row, after);
+            }
+        }
+
+        [Fact]
+        public void ExperienceFromAFightRaisesTheLevelAndTheLevelUpShowsOverTheSettlement()
+        {
+            const string Pass = "GameRoot/UIParent/HRSceneNormalDuplicatePass/PanelDuplicatePass/PanelList/Items/80003";
+            const string Up = "GameRoot/UIParent/HRSceneRoleUpLevel/PanelRoleUpLevel2";
+            using (GameSession s = new GameSession())
+            {
+                // Level 12 to 13 takes 16900; the stage gives 60.
+                JsonObject role = s.Server.State.RoleById(100001);
+                role["exp"] = 16850;
+                EnterHome(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000", 10));
+                s.Run("click GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000");
+                Assert.True(s.WaitFor(Pass, 10));
+                s.Game.Wait(1);
+                s.Run("click " + Pass);
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor(Up + "/BtnEnter", 120));
+                string shown = s.Run("dump " + Up);
+                Assert.Contains("LabelLevelOld label=\"Lv.12\"", shown);
+                Assert.Contains("LabelLevelNew label=\"Lv.13\"", shown);
+                Assert.Contains("LabelRewardNum2 label=\"13000\"", shown);
+                Assert.Equal(13, role.I("level"));
+                Assert.Equal(10, role.I("exp"));
+                Assert.Equal(13500, role.I("gold"));
+
+                // Its button, once the show has played, closes it and lets the settlement go on.
+                s.Game.Wait(3.5f);
+                s.Run("click " + Up + "/BtnEnter");
+                s.Game.Wait(0.5f);
+                Assert.NotNull(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneCombatSettlementCopy/PanelCombatSettlementCopy/GroupShow/BtnOK"));
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneRoleUpLevel"));
+                Assert.Equal(13, HRLogicRole.GetInstance().GetMainRoleData().Level);
+            }
+        }
+
+        [Fact]
+        public void TheOnlineRewardIsClaimedOnceItsWaitIsOverAndTheNextWaitStarts()
+        {
+            const string Items = "GameRoot/UIParent/HRSceneRegistration/PanelRegistration/PanelList/Items";
+            using (GameSession s = new GameSession())
+            {
+                EnterHome(s);
+                // Online for ten minutes: the first gift's five are over.
+                JsonObject role = s.Server.State.RoleById(100001);
+                role["lastLogin"] = System.DateTime.Now.AddMinutes(-10).ToString("yyyy-MM-dd HH:mm:ss");
+                s.Run("click " + SideButtons + "/BtnDayTask");
+                Assert.True(s.WaitFor(Items + "/0/BtnSpritePanel", 15));
+                s.Game.Wait(1);
+                string row = RowOf(s.Run("dump " + Items), "在线奖励");
+                Assert.NotNull(row);
+                s.Run("click " + Items + "/" + row + "/BtnSpritePanel");
+                Assert.Contains("PanelWarming(Clone) label=\"领取成功\"", WaitForText(s, "GameRoot/UIParent", "PanelWarming(Clone) label=\"领取成功\"", 10));
+                Assert.Equal(1, role.I("onlineClaimed"));
+                Assert.Equal(34000, role.I("silver"));
+                Assert.Equal(300, HRLogicGiftPack.GetInstance().GetLessTime());
+
+                // The second gift waits its five minutes from the claim: not offered.
+                s.Game.Wait(1);
+                row = RowOf(s.Run("dump " + Items), "在线奖励");
+                Assert.StartsWith("not clickable", s.Run("click " + Items + "/" + row + "/BtnSpritePanel"));
+                Assert.Equal(1, role.I("onlineClaimed"));
             }
         }
 

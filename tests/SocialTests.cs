@@ -161,7 +161,19 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
                 Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 2);
+                // A friend's message (mail 3) read and deleted.
                 s.Game.Wait(1);
+                ClickTab(s, "留言");
+                const string Messages = "GameRoot/UIParent/HRSceneMailMessage/PanelMailVit/PanelMove/Items";
+                Assert.True(s.WaitFor(Messages + "/0/Read", 10), s.Run("dump GameRoot/UIParent"));
+                s.Run("click " + Messages + "/0/Read");
+                Assert.True(s.WaitFor(MailRead + "/Bottom/BtnDelete", 10));
+                s.Game.Wait(1);
+                Assert.Contains("一起去打黄巾吧", s.Run("dump " + MailRead));
+                s.Run("click " + MailRead + "/Bottom/BtnDelete");
+                s.Game.Wait(2);
+                Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 3);
+                Assert.Contains("ErrorSprite/Label label=\"暂无留言\"", s.Run("dump GameRoot/UIParent/HRSceneMailMessage"));
             }
         }
 
@@ -175,6 +187,91 @@ namespace Tests
             Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
             ClickTab(s, "好友");
             Assert.True(s.WaitFor(Friends + "/PanelMenu/AnchorTop/BtnFriend3", 10));
+        }
+
+        [Fact]
+        public void AFriendDeletedCanBeFoundAndInvitedAgain()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenFriends(s);
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend3");
+                Assert.True(s.WaitFor(Friends + "/PanelMove/Items/0/BtnMessage", 5));
+                Assert.Contains("0/RoldInfo/Name label=\"貂蝉\"", s.Run("dump " + Friends + "/PanelMove/Items"));
+                s.Run("click " + Friends + "/PanelMove/Items/0/BtnMessage");
+                const string Info = "GameRoot/UIParent/HRSceneChatInfo/PanelChatInfo";
+                Assert.True(s.WaitFor(Info, 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1);
+                s.Run("click " + Info + "/BtnDelate");
+                s.Game.Wait(2);
+                Assert.Empty(Role(s).Arr("friends"));
+                Assert.Empty(Role(s, 100002).Arr("friends"));
+                Assert.True(s.WaitFor(Friends + "/PanelMenu/AnchorTop/BtnFriend2", 5));
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend2");
+                s.Game.Wait(1);
+                s.Run("type " + Friends + "/PanelMenu/AnchorTop/Search/InputMessage 貂");
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/Search/BtnSearch");
+                s.Game.Wait(1);
+                string found = s.Run("dump " + Friends + "/PanelList/Items");
+                Assert.True(found.Contains("0/RoldInfo/Name label=\"貂蝉\""), found);
+                s.Run("click " + Friends + "/PanelList/Items/0/BtnSmall3");
+                s.Game.Wait(1);
+                Assert.Equal(20, Role(s, 100002).Objs("mails").Single().I("type"));
+                Assert.Equal(JALTENORImageButton.BTNTYPE.Disabled, GamePlayer.FindPath(Friends + "/PanelList/Items/0/BtnSmall3").GetComponent<JALTENORImageButton>().currentType);
+                s.Game.Wait(1);
+            }
+        }
+
+        [Fact]
+        public void AMessageToAFriendArrivesAsAMail()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenFriends(s);
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend3");
+                Assert.True(s.WaitFor(Friends + "/PanelMove/Items/0/BtnMessage", 5));
+                s.Run("click " + Friends + "/PanelMove/Items/0/BtnMessage");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneChatInfo/PanelChatInfo", 5));
+                s.Game.Wait(1);
+                s.Run("click GameRoot/UIParent/HRSceneChatInfo/PanelChatInfo/BtnMessage");
+                const string Write = "GameRoot/UIParent/HRSceneFriendMessage/PanelFriendMessage";
+                Assert.True(s.WaitFor(Write + "/BtnFriendMessageYes", 5), s.Run("dump GameRoot/UIParent"));
+                // Nothing typed: refused on the spot.
+                s.Run("click " + Write + "/BtnFriendMessageYes");
+                s.Game.Wait(1);
+                Assert.Contains("请输入内容", s.Run("dump GameRoot/UIParent"));
+                s.Run("type " + Write + "/InputMessage 明天一起打副本");
+                s.Run("click " + Write + "/BtnFriendMessageYes");
+                s.Game.Wait(1);
+                Assert.Equal("赵子龙：明天一起打副本", Role(s, 100002).Objs("mails").Single().S("detail"));
+                Assert.Null(GamePlayer.FindPath(Write));
+            }
+        }
+
+        [Fact]
+        public void AcceptingAnInvitationMakesFriends()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["friends"] = new JsonArray();
+                Role(s, 100002)["friends"] = new JsonArray();
+                Role(s, 100002)["mails"] = new JsonArray(new JsonObject { ["id"] = 9, ["menu"] = 13, ["type"] = 20, ["detail"] = "赵子龙", ["from"] = 100001 });
+                Assert.True(s.EnterHome("tester02", "654321"));
+                Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
+                s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend", 10));
+                s.Game.Wait(1);
+                ClickTab(s, "好友");
+                Assert.True(s.WaitFor(Friends + "/PanelMove/Items/0/BtnSmall1", 10), s.Run("dump " + Friends));
+                Assert.Contains("0/RoldInfo/Name label=\"[b]赵子龙\"", s.Run("dump " + Friends + "/PanelMove/Items"));
+                s.Run("click " + Friends + "/PanelMove/Items/0/BtnSmall1");
+                s.Game.Wait(1);
+                Assert.Equal(100001, Role(s, 100002).Arr("friends").Single().GetValue<long>());
+                Assert.Equal(21, Role(s, 100002).Objs("mails").Single().I("type"));
+                string row = s.Run("dump " + Friends + "/PanelMove/Items/0");
+                Assert.True(row.Contains("BtnSmall3/Label label=\"已同意\"") && !row.Contains("BtnSmall1"), row);
+                s.Game.Wait(1);
+            }
         }
 
         [Fact]
@@ -218,6 +315,28 @@ namespace Tests
                 Assert.Equal(500, Role(s).I("gold"));
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);
+            }
+        }
+
+        [Fact]
+        public void ACorpsMessageShowsInTheCorpsChannel()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Assert.True(s.EnterHome("tester02", "654321"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button3", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Button3");
+                s.Game.Wait(1);
+                s.Run("type " + Chat + "/AnchorTop0/Message/InputMessage 今晚攻城");
+                s.Run("click " + Chat + "/AnchorTop0/Message/BtnChatYes");
+                s.Game.Wait(2);
+                JsonObject sent = s.Server.State.Root.Objs("legionChat").Single();
+                Assert.True(sent.S("content") == "今晚攻城" && sent.L("legion") == 1);
+                Assert.Empty(s.Server.State.Root.Objs("worldChat"));
+                string line = s.Run("dump " + Chat + "/PanelMove/Grid");
+                Assert.True(line.Contains("BtnRole_100002 label=\"Lv.20 貂蝉\"") && line.Contains("LabelContent label=\"今晚攻城\""), line);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -19,6 +20,47 @@ namespace Tests
                 string top = s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop");
                 Assert.Contains("LabelName label=\"赵子龙\"", top);
                 Assert.Contains("LabelLevel label=\"12\"", top);
+            }
+        }
+
+        // With the startup scene's download flag set, a first start (no GTGamePackage.xml yet) asks the
+        // file server for the pack, offers its download and unzips it (DotNetZip) before the login.
+        [Fact]
+        public void AFirstStartDownloadsTheResourcePackAndUnzipsIt()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Text = "GameRoot/SceneParent/HRSceneLoadResource/PanelLoadResource/GroupText";
+                Player.GamePlayer.FindPath("GameRoot/HRServerManager").GetComponent<HRServerManager>().mDownloadAssetBundleFlag = true;
+                Assert.True(s.WaitFor(Text + "/BtnEnter", 10));
+                Assert.Contains("LabelText label=\"需要下载0.216KB更新资源\"", s.Run("dump " + Text));
+                Assert.Null(Player.GamePlayer.FindPath(GameSession.SetAccount));
+                s.Run("click " + Text + "/BtnEnter");
+                Assert.True(s.WaitFor(GameSession.SetAccount, 10));
+                string dir = (string)typeof(HRServerManager).Assembly.GetType("ABResource").GetMethod("GetExternalAssetPath").Invoke(null, null);
+                Assert.Equal("1", File.ReadAllText(Path.Combine(dir, "Res", "version.txt")));
+                Assert.Contains("downloaded=\"true\"", File.ReadAllText(Path.Combine(dir, "GTGamePackage.xml")));
+            }
+        }
+
+        // A client older than the server's lowest version gets the forced-update prompt, which comes
+        // back after each click: there is no way on to the login.
+        [Fact]
+        public void AnOldVersionIsHeldAtTheForcedUpdatePrompt()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Prompt = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
+                lock (s.Server.State.Sync)
+                {
+                    s.Server.State.Root["version"]["min"] = "1.1.0";
+                }
+                Assert.True(s.WaitFor(Prompt + "/SpritePanelText/LabelText", 15));
+                Assert.Contains("LabelText label=\"发现新版本，请更新后进入游戏\"", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.True(s.WaitFor(Prompt + "/SpritePanelText/LabelText", 2));
+                Assert.Null(Player.GamePlayer.FindPath(GameSession.SetAccount));
             }
         }
 

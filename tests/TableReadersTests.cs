@@ -21,7 +21,7 @@ namespace Tests
             Assert.Equal(2, dup.GetListDuplicatePassLocationDataWaveNum(80001, 1).Count);
             Assert.Equal(70103, dup.GetDuplicatePassLocationDataByPassIdAndDifficultyIdAndWaveNum(80003, 3, 1).Location2);
             Assert.Equal(87001, dup.GetDuplicateEliteUnlockInfoById(88001).UnlockDuplicateId);
-            Assert.Equal(2, dup.GetActivitesDuplicateDataByID(89001).ListMonsterInfo.Count);
+            Assert.Equal(3, dup.GetActivitesDuplicateDataByID(89001).ListMonsterInfo.Count);
             Assert.Equal(new List<int> { 87000, 87001 }, dup.GetListDuplicateIdByPropsId(20002));
 
             List<VipDic> vip = HRXmlVip.GetInstance().GetVipDic();

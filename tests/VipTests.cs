@@ -224,6 +224,133 @@ namespace Tests
         }
 
         [Fact]
+        public void APacksGoodsArePreviewedAndBuyingItWithTooLittleGoldOffersTheNextVipLevel()
+        {
+            const string Items = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items";
+            const string Rward = "GameRoot/UIParent/HRSceneVipRward/PanelRward";
+            using (GameSession s = new GameSession())
+            {
+                JsonObject role = s.Server.State.RoleById(100001);
+                EnterHome(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
+                s.Game.Wait(3);
+                ClickTopButton(s, 2);
+                Assert.True(s.WaitFor(Items + "/20033/Packs/SpriteMain", 5));
+                s.Run("click " + Items + "/20033/Packs/SpriteMain");
+                string preview = "GameRoot/UIParent/HRSceneVIPPreview/PanelVIPPreview";
+                Assert.True(s.WaitFor(preview + "/PanelShow/Items/20062", 5));
+                string shown = s.Run("dump " + preview);
+                Assert.Contains("LabelLv label=\"VIP2礼包\"", shown);
+                Assert.Contains("20062/LabelName label=\"精炼石\"", shown);
+                Assert.Contains("24001/LabelNum label=\"x200000\"", shown);
+                s.Run("click " + preview + "/BtnEnter");
+                s.Game.Wait(1);
+
+                // 1000 gold asked, 500 had: the VIP reward box shows VIP2's gift instead.
+                s.Run("click " + Items + "/20033/BtnBuy");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBuyGift/PanelVipGift/BtnEnter", 5));
+                s.Run("click GameRoot/UIParent/HRSceneBuyGift/PanelVipGift/BtnEnter");
+                Assert.True(s.WaitFor(Rward + "/PanelBack/BtnGetTask", 5));
+                shown = s.Run("dump " + Rward);
+                Assert.Contains("LabelGift label=\"还需200经验升级\"", shown);
+                Assert.Contains("LabelLastLevel label=\"VIP2\"", shown);
+                Assert.Contains("20002-5/LabelGoodsName label=\"进阶丹\"", shown);
+                Assert.Equal(500, role.I("gold"));
+                s.Run("click " + Rward + "/PanelBack/BtnGetTask");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneVip/PanelVip/PanelList/Items/0/LabelName", 5));
+                Assert.Null(GamePlayer.FindPath("GameRoot/UIParent/HRSceneVipRward"));
+            }
+        }
+
+        [Fact]
+        public void ARebateTierReachedIsClaimedOnceAndOneAboveTheTotalIsRefused()
+        {
+            const string Hub = "GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items";
+            using (GameSession s = new GameSession())
+            {
+                JsonObject role = s.Server.State.RoleById(100001);
+                EnterHome(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
+                Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/7/BtnSpritePanel");
+                // Topped up 100: the 60 tier can be claimed, the 300 one not yet.
+                string tiers = "GameRoot/UIParent/HRSceneTopUpFeedback/PanelTopUpFeedback/PanelMove/Items";
+                Assert.True(s.WaitFor(tiers + "/1/BtnBuyTo", 5));
+                string shown = s.Run("dump " + tiers);
+                Assert.Contains("0/ItemTiele label=\"累计充值60元宝（100/60）\"", shown);
+                Assert.Contains("1/ContentData/ItemS/BtnId20015/Name label=\"体力丹\"", shown);
+                s.Run("click " + tiers + "/0/BtnBuyTo");
+                Assert.True(s.WaitFor(RewardList + "/24002", 5));
+                Assert.Contains("BtnBuyTo/Label label=\"已领取\"", s.Run("dump " + tiers + "/0"));
+                Assert.StartsWith("not clickable", s.Run("click " + tiers + "/0/BtnBuyTo"));
+                s.Run("click " + tiers + "/1/BtnBuyTo");
+                s.Game.Wait(1);
+                Assert.Equal(530, role.I("gold"));
+                Assert.Equal(7, PropNum(role, 20001));
+                Assert.Equal(3, PropNum(role, 20015));
+                Assert.Equal(new[] { "93013-60" }, role.Arr("rebates").Select(v => v.ToString()));
+
+                // The spending rebate, back through the hub: spent 150, the 100 tier.
+                s.Run("click " + PublicScene + "/BottomBtnLeft");
+                Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/8/BtnSpritePanel");
+                tiers = "GameRoot/UIParent/HRSceneCumulative/PanelCumulative/PanelMove/Items";
+                Assert.True(s.WaitFor(tiers + "/0/BtnBuyTo", 5));
+                Assert.Contains("ItemTiele label=\"累计消费100元宝（150/100）\"", s.Run("dump " + tiers + "/0"));
+                s.Run("click " + tiers + "/0/BtnBuyTo");
+                s.Game.Wait(1);
+                Assert.Equal(52000, role.I("silver"));
+                Assert.Contains("93012-100", role.Arr("rebates").Select(v => v.ToString()));
+
+                // The repeat rebate: each 50 of the 100 topped up claims its prizes once.
+                s.Run("click " + PublicScene + "/BottomBtnLeft");
+                Assert.True(s.WaitFor(Hub + "/13/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/13/BtnSpritePanel");
+                string repeat = "GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorCenter";
+                Assert.True(s.WaitFor(repeat + "/LabelNum", 5));
+                Assert.Contains("LabelNum label=\"可领取次数：2\"", s.Run("dump " + repeat));
+                s.Run("click GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorBottom/BtnEnter");
+                s.Game.Wait(1);
+                s.Run("click GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorBottom/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Contains("LabelGetNum label=\"已领取次数：[0ff00f]2[-]\"", s.Run("dump " + repeat));
+                Assert.StartsWith("not clickable", s.Run("click GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorBottom/BtnEnter"));
+                Assert.Equal(62000, role.I("silver"));
+            }
+        }
+
+        [Fact]
+        public void TodaysTopUpRebateIsClaimedAndAMissedDayIsNot()
+        {
+            const string Days = "GameRoot/UIParent/HRSceneContinuousRecharge/PanelContinuousRecharge/PanelMove/Items";
+            using (GameSession s = new GameSession())
+            {
+                // The three-day activity began yesterday; 60 gold topped up today.
+                JsonObject daily = s.Server.State.Root.Objs("activities").First(a => a.I("id") == 93043);
+                daily["start"] = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd 00:00");
+                daily["end"] = System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd 23:59");
+                JsonObject role = s.Server.State.RoleById(100001);
+                role["today"] = System.DateTime.Now.ToString("yyyy-MM-dd");
+                role["topUpToday"] = 60;
+                EnterHome(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items/11/BtnSpritePanel", 5));
+                s.Run("click GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items/11/BtnSpritePanel");
+                Assert.True(s.WaitFor(Days + "/2/BtnEnter", 5));
+                string shown = s.Run("dump GameRoot/UIParent/HRSceneContinuousRecharge");
+                Assert.Contains("LabelNum label=\"当前第2天\"", shown);
+                Assert.Contains("1/LabelContent label=\"活动期间每日充值满60元宝，连续2天可领取奖励。今日已充值60/60\"", shown);
+                Assert.Contains("1/ScrollView/Items/1/LabelName label=\"体力丹\"", shown);
+                Assert.StartsWith("not clickable", s.Run("click " + Days + "/0/BtnEnter"));
+                s.Run("click " + Days + "/1/BtnEnter");
+                Assert.True(s.WaitFor(RewardList + "/24001", 5));
+                Assert.Contains("BtnEnter/Label label=\"[b]已领取\"", s.Run("dump " + Days + "/1"));
+                Assert.Equal(42000, role.I("silver"));
+                Assert.Equal(4, PropNum(role, 20015));
+            }
+        }
+
+        [Fact]
         public void TheRewardCentresRewardsAreAllClaimed()
         {
             using (GameSession s = new GameSession())

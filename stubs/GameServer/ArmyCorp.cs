@@ -1,4 +1,4 @@
-// Stands in for the game's servers: army corps (list, search, apply, create, the own corps' data).
+// Stands in for the game's servers: army corps (list, search, apply, create, the own corps' data, buildings, temple, log, management, the corps duplicate's teams and invitations).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -124,6 +124,7 @@ namespace GameServer
                 if (corp == null) return r.Fail(1, "你还没有加入军团");
                 if (role.I("corpPost") == 2) return r.Fail(2, "团长不能退出军团");
                 Remove(corp.Arr("members"), role.L("id"));
+                Log(corp, role, role.S("name") + "_离开了军团-");
                 role["corp"] = 0;
                 role["corpPost"] = 0;
                 role["corpCdUntil"] = DateTimeOffset.Now.ToUnixTimeSeconds() + 43200;
@@ -133,6 +134,211 @@ namespace GameServer
             // Notice ("a" the text): head and deputies only.
             t[SERVERMESSAGE.G_ARMY_MODIFY_NOTICE] = R((r, role) => Edit(r, role, "notice"));
             t[SERVERMESSAGE.G_ARMY_MODIFY_MANIF] = R((r, role) => Edit(r, role, "manifesto"));
+            t[SERVERMESSAGE.G_ARMY_BUILD_UP] = R(UpLevel);
+            // Temple (also asked at login): "a" visits left to the role today, "b" 1 when it has visited
+            // today or has no corps.
+            t[SERVERMESSAGE.G_ARMY_TEMPLE_INIT] = R((r, role) =>
+            {
+                if (Own(r.State, role) == null) return J.O("a", 0, "b", 1);
+                bool visited = role.S("corpVisitDay") == DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                return J.O("a", visited ? 0 : 1, "b", visited ? 1 : 0);
+            });
+            t[SERVERMESSAGE.G_ARMY_TEMPLE_PAY] = R(Visit);
+            // Corps log, newest first: [{"a" id, "b" level, "c" time, "d" text ('_' opens, '-' closes a white part), "e" sex, "f" star}].
+            t[SERVERMESSAGE.G_ARMY_LOG_INIT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.A(corp.Objs("logs").Reverse().Take(30).Select(l =>
+                {
+                    JsonObject who = r.State.RoleById(l.L("id")) ?? new JsonObject();
+                    return (JsonNode)J.O("a", l.L("id"), "b", who.I("level", 1), "c", l.S("time"), "d", l.S("text"), "e", who.I("sex", 1), "f", Star(who));
+                }));
+            });
+            // Password "a" new, "b" old: the head only.
+            t[SERVERMESSAGE.G_ARMY_MODIFY_PWD] = R((r, role) =>
+            {
+                JsonObject corp = Head(r, role, r.A("b"));
+                if (corp == null) return null;
+                corp["password"] = r.A("a");
+                return null;
+            });
+            // Disbanding ("a" password): every member leaves and waits as after leaving; those online are told.
+            t[SERVERMESSAGE.G_ARMY_DISBAND] = R((r, role) =>
+            {
+                JsonObject corp = Head(r, role, r.A("a"));
+                if (corp == null) return null;
+                foreach (JsonObject m in Members(r.State, corp).ToList())
+                {
+                    Quit(m);
+                    if (m != role) r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == m.L("id"))?.Push((SERVERMESSAGE.G_ARMY_DISBAND_UPDATE, J.O()));
+                }
+                r.State.Root.Arr("corps").Remove(corp);
+                return null;
+            });
+            // Handing over ("a" member, "b" password): the member becomes head, the head a member.
+            t[SERVERMESSAGE.G_ARMY_TRANSFER] = R((r, role) =>
+            {
+                JsonObject corp = Head(r, role, r.A("b"));
+                if (corp == null) return null;
+                JsonObject who = Member(r, corp, r.Args.L("a"));
+                if (who == null || who == role) return r.Fail(6, "该成员不在军团中");
+                who["corpPost"] = 2;
+                role["corpPost"] = 0;
+                corp["head"] = who.L("id");
+                Log(corp, who, role.S("name") + "_将军团移交给-" + who.S("name"));
+                return null;
+            });
+            // Appointing a member deputy / a deputy back to member ("a" id): the head only.
+            t[SERVERMESSAGE.G_ARMY_POST_UP] = R((r, role) => Post(r, role, 0, 1, "_被任命为副团长-"));
+            t[SERVERMESSAGE.G_ARMY_POST_DOWN] = R((r, role) => Post(r, role, 1, 0, "_被免去副团长-"));
+            // Expelling "a": only a member of a lower post than the role.
+            t[SERVERMESSAGE.G_ARMY_KICKET_OUT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                JsonObject who = Member(r, corp, r.Args.L("a"));
+                if (who == null) return r.Fail(2, "该成员不在军团中");
+                if (who.I("corpPost") >= role.I("corpPost")) return r.Fail(3, "权限不足");
+                Remove(corp.Arr("members"), who.L("id"));
+                Quit(who);
+                Log(corp, who, who.S("name") + "_被请出了军团-");
+                return null;
+            });
+            // Impeaching the head "a", offline for ImpeachDays: the role takes the head's place.
+            t[SERVERMESSAGE.G_ARMY_IMPEACH] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                JsonObject head = Member(r, corp, r.Args.L("a"));
+                if (head == null || head.I("corpPost") != 2) return r.Fail(2, "只能弹劾团长");
+                DateTime.TryParse(head.S("lastLogin"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime last);
+                if (r.Host.Sessions.Keys.Any(x => x.RoleId == head.L("id")) || (DateTime.Now - last).TotalDays < ImpeachDays)
+                    return r.Fail(3, "团长离线" + ImpeachDays + "天后才能弹劾");
+                head["corpPost"] = 0;
+                role["corpPost"] = 2;
+                corp["head"] = role.L("id");
+                Log(corp, role, role.S("name") + "_弹劾了团长-");
+                return null;
+            });
+            // Refusing every application: head and deputies.
+            t[SERVERMESSAGE.G_ARMY_ONEKEY_REF] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null || role.I("corpPost") < 1) return r.Fail(1, "只有团长和副团长可以处理申请");
+                corp.Arr("applies").Clear();
+                return null;
+            });
+            // Duplicate ("a" corps id): "a" challenges left today, "b" assists left, "c" the copies
+            // [{"CopyID", "State" 135 open / 136 passed / 100 duplicate level too low / 30 the one before not passed, "TeamNum"}].
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_INIT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.O("a", Math.Max(0, 1 - DayCount(role, "corpFbDay", "corpFbs")), "b", 2, "c", J.A(Copies.Select(c => (JsonNode)J.O("CopyID", c,
+                    "State", Has(corp, "fbPassed", c) ? 136 : corp.I("fbLevel") < c ? 100 : c > 1 && !Has(corp, "fbPassed", c - 1) ? 30 : 135,
+                    "TeamNum", Teams(corp, c).Count()))));
+            });
+            // The copy "a"'s teams: "a" [{"TeamID", "CreaterName", "CreateTime", "TeamerNum", "Sex", "ArmyName"}].
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_ENTERINSTANCE] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.O("a", J.A(Teams(corp, r.N("a")).Select(tm =>
+                {
+                    JsonObject leader = r.State.RoleById(tm.L("leader")) ?? new JsonObject();
+                    return (JsonNode)J.O("TeamID", tm.I("id"), "CreaterName", leader.S("name"), "CreateTime", tm.S("created"),
+                        "TeamerNum", tm.Arr("members").Count, "Sex", leader.I("sex", 1), "ArmyName", corp.S("name"));
+                })));
+            });
+            // Creating a team ("a" corps id, "b" copy) in an open copy, the role in no team: replies "b" copy,
+            // "c"/"d" leader id and name, "e" team id, "f" members, "g" corps name, "i" 1 (leader), "j" sex, "k" star.
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_CREATETEAM] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                int copy = r.N("b");
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                if (!Copies.Contains(copy) || corp.I("fbLevel") < copy) return r.Fail(2, "该关卡暂未开放");
+                if (TeamOf(corp, role) != null) return r.Fail(3, "你已在队伍中");
+                int id = (int)r.State.NextId("teams", 1);
+                corp.Arr("teams").Add(J.O("id", id, "copy", copy, "leader", role.L("id"), "members", new JsonArray(role.L("id")), "created", J.Now()));
+                return J.O("b", copy, "c", role.L("id"), "d", role.S("name"), "e", id, "f", 1, "g", corp.S("name"), "i", 1, "j", role.I("sex", 1), "k", Star(role));
+            });
+            // Joining team "b" of copy "c" (not full): replies "a" its members (pushed to the others: "b" team,
+            // "c" id, "d" 0 (not leader), "e" place, "f" level, "g" fight, "h" corps, "i" name, "j" members, "k" sex, "m" leader).
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_JOINTEAM] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("b"));
+                if (team == null) return r.Fail(1, "队伍不存在");
+                if (TeamOf(corp, role) != null) return r.Fail(3, "你已在队伍中");
+                if (team.Arr("members").Count >= TeamSize) return r.Fail(4, "队伍已满");
+                team.Arr("members").Add(role.L("id"));
+                // The team's other members online see the newcomer.
+                Func<JsonObject> joined = () => J.O("b", team.I("id"), "c", role.L("id"), "d", 0, "e", team.Arr("members").Count, "f", role.I("level", 1),
+                    "g", Game.Fight(r.State, role), "h", corp.S("name"), "i", role.S("name"), "j", team.Arr("members").Count, "k", role.I("sex", 1), "m", team.L("leader"));
+                foreach (Session to in r.Host.Sessions.Keys.Where(x => x.RoleId != role.L("id") && Has(team, "members", x.RoleId)).ToList())
+                    to.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_JOINTEAM_UPDATE, joined()));
+                return J.O("a", TeamMembers(r, corp, team));
+            });
+            // A team "a": its members with "TeamerNum".
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_TEAMEREFRESH] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
+                return team == null ? r.Fail(1, "队伍不存在") : TeamMembers(r, corp, team);
+            });
+            // The leader disbands team "a"; a member leaves it.
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_DISBANDTEAM] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
+                if (team == null) return r.Fail(1, "队伍不存在");
+                if (team.L("leader") != role.L("id")) return r.Fail(2, "只有队长可以解散队伍");
+                corp.Arr("teams").Remove(team);
+                return null;
+            });
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_LEAVETEAM] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
+                if (team == null || !Has(team, "members", role.L("id")) || team.L("leader") == role.L("id")) return r.Fail(1, "你不在该队伍中");
+                Remove(team.Arr("members"), role.L("id"));
+                return null;
+            });
+            // Members who may be invited to team "b" of copy "a": the corps' members in no team,
+            // "a" [{"RoleID", "RoleName", "RoleLev", "Fight", "ArmyID", "ArmyName", "Sex", "Star"}].
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_INVITEINIT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.O("a", J.A(Members(r.State, corp).Where(m => TeamOf(corp, m) == null || m == role).Select(m => (JsonNode)J.O("RoleID", m.L("id"),
+                    "RoleName", m.S("name"), "RoleLev", m.I("level", 1), "Fight", Game.Fight(r.State, m), "ArmyID", corp.L("id"), "ArmyName", corp.S("name"),
+                    "Sex", m.I("sex", 1), "Star", Star(m)))));
+            });
+            // Inviting "b" to team "a" of copy "c": the invite is kept for "b" and pushed to it when online.
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_INVITE] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
+                JsonObject who = corp == null ? null : Member(r, corp, r.Args.L("b"));
+                if (team == null || !Has(team, "members", role.L("id"))) return r.Fail(1, "队伍不存在");
+                if (who == null) return r.Fail(2, "该成员不在军团中");
+                who.Arr("corpInvites").Add(team.I("id"));
+                Session to = r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == who.L("id"));
+                to?.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_INVITE_UPDATE, J.O("a", role.L("id"), "b", role.S("name"), "c", role.I("level", 1),
+                    "d", Game.Fight(r.State, role), "e", corp.L("id"), "f", corp.S("name"), "g", team.I("copy"), "h", team.I("id"),
+                    "i", team.Arr("members").Count, "j", role.I("sex", 1), "k", Star(role))));
+                return null;
+            });
+            // The teams the role is invited to that are still there: [{"TeamID"}].
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_ACCEPTINVITEINIT] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                if (corp == null) return r.Fail(1, "你还没有加入军团");
+                return J.A(role.Arr("corpInvites").Select(v => v.GetValue<int>()).Distinct()
+                    .Where(id => corp.Objs("teams").Any(x => x.I("id") == id)).Select(id => (JsonNode)J.O("TeamID", id)));
+            });
             // Applications waiting for the role's corps (head and deputies see them).
             t[SERVERMESSAGE.G_ARMY_APPLY_NUM] = R((r, role) =>
             {
@@ -226,6 +432,7 @@ namespace GameServer
             role["legionContr"] = role.I("legionContr") + b.gain;
             corp["build"] = corp.I("build") + b.gain;
             corp.Arr("builds").Add(J.O("id", role.L("id"), "name", role.S("name"), "c", b.gain));
+            Log(corp, role, role.S("name") + "_建设军团，建设度+" + b.gain + "-");
             r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", b.type, "b", role.I(b.key), "c", -b.cost),
                 J.O("a", 9, "b", role.I("legionContr"), "c", b.gain))));
             return J.O("a", corp.I("build"), "b", role.I("legionContr"));
@@ -273,6 +480,112 @@ namespace GameServer
             return J.O("a", id, "b", num);
         }
 
+        /// <summary>Construction spent to raise a building ("a" 1 corps, 2 shop, 3 temple, 4 duplicate) to a
+        /// level: the rows of b_army_upgrade_tb (gamedata.sql).</summary>
+        static int UpCost(int id, int level) => id >= 1 && id <= 4 && level >= 1 && level <= 5 ? new[] { 0, 1000, 2000, 3000, 2000 }[id] * level : 0;
+
+        static readonly string[] UpKeys = { "", "level", "shopLevel", "templeLevel", "fbLevel" };
+
+        /// <summary>Head or deputy raises a building one level for its cost in construction; the corps
+        /// up to level 20, the others up to the corps' level. Replies "a" the construction left.</summary>
+        static JsonNode UpLevel(Req r, JsonObject role)
+        {
+            JsonObject corp = Own(r.State, role);
+            int id = r.N("a");
+            if (corp == null) return r.Fail(1, "你还没有加入军团");
+            if (role.I("corpPost") < 1) return r.Fail(2, "只有团长和副团长可以升级");
+            if (id < 1 || id > 4) return r.Fail(3, "建筑不存在");
+            int level = id == 1 ? corp.I("level", 1) : corp.I(UpKeys[id]);
+            int cost = UpCost(id, level + 1);
+            if (cost == 0 || (id == 1 ? level >= 20 : level >= corp.I("level", 1))) return r.Fail(4, "已达最高等级");
+            if (corp.I("build") < cost) return r.Fail(5, "建设度不足");
+            corp["build"] = corp.I("build") - cost;
+            corp[UpKeys[id]] = level + 1;
+            Log(corp, role, role.S("name") + "_将军团建筑升至" + (level + 1) + "级-");
+            return J.O("a", corp.I("build"));
+        }
+
+        const int VisitCost = 50;
+
+        /// <summary>Once a day a member visits the temple (built, level 1 up) for VisitCost contribution
+        /// (pushed) and gets the temple level's reward of b_army_temple_tb (prestige, silver, stamina).
+        /// Replies "a" visits left today, "b" the contribution.</summary>
+        static JsonNode Visit(Req r, JsonObject role)
+        {
+            JsonObject corp = Own(r.State, role);
+            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            if (corp == null) return r.Fail(1, "你还没有加入军团");
+            if (corp.I("templeLevel") < 1) return r.Fail(2, "武庙尚未建成");
+            if (role.S("corpVisitDay") == today) return r.Fail(3, "今日已参拜");
+            if (role.I("legionContr") < VisitCost) return r.Fail(4, "贡献不足");
+            int level = Math.Min(5, corp.I("templeLevel"));
+            role["corpVisitDay"] = today;
+            role["legionContr"] = role.I("legionContr") - VisitCost;
+            r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 9, "b", role.I("legionContr"), "c", -VisitCost))));
+            Vip.Grant(r, role, new[] { (24006, 50 * level), (24001, 5000 * level), (24004, 5 * level) });
+            return J.O("a", 0, "b", role.I("legionContr"));
+        }
+
+        static void Log(JsonObject corp, JsonObject role, string text) =>
+            corp.Arr("logs").Add(J.O("id", role.L("id"), "text", text, "time", J.Now()));
+
+        /// <summary>The copies of b_army_duplicate_tb (gamedata.sql), each for three.</summary>
+        static readonly int[] Copies = { 1, 2 };
+        const int TeamSize = 3;
+
+        static IEnumerable<JsonObject> Teams(JsonObject corp, int copy) => corp.Objs("teams").Where(x => x.I("copy") == copy);
+
+        static JsonObject TeamOf(JsonObject corp, JsonObject role) => corp.Objs("teams").FirstOrDefault(x => Has(x, "members", role.L("id")));
+
+        static JsonArray TeamMembers(Req r, JsonObject corp, JsonObject team)
+        {
+            JsonArray ids = team.Arr("members");
+            return J.A(ids.Select((v, i) => (r.State.RoleById(long.Parse(v.ToString(), CultureInfo.InvariantCulture)), i)).Where(x => x.Item1 != null)
+                .Select(x => (JsonNode)J.O("TeamID", team.I("id"), "RoleName", x.Item1.S("name"), "RoleID", x.Item1.L("id"), "ArmyName", corp.S("name"),
+                    "IsLeader", x.Item1.L("id") == team.L("leader") ? 1 : 0, "RoleLev", x.Item1.I("level", 1), "Fight", Game.Fight(r.State, x.Item1),
+                    "Sex", x.Item1.I("sex", 1), "OrderId", x.i + 1, "OrderID", x.i + 1, "TeamerNum", ids.Count)));
+        }
+
+        /// <summary>How many times today the role has done what dayKey/countKey count.</summary>
+        static int DayCount(JsonObject role, string dayKey, string countKey) =>
+            role.S(dayKey) == DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) ? role.I(countKey) : 0;
+
+        const int ImpeachDays = 7;
+
+        /// <summary>The role's corps when the role is its head and password is the corps' password;
+        /// otherwise null, the request refused.</summary>
+        static JsonObject Head(Req r, JsonObject role, string password)
+        {
+            JsonObject corp = Own(r.State, role);
+            if (corp == null) r.Fail(1, "你还没有加入军团");
+            else if (role.I("corpPost") != 2) r.Fail(2, "只有团长可以操作");
+            else if (password != corp.S("password")) r.Fail(3, "密码错误");
+            else return corp;
+            return null;
+        }
+
+        static JsonObject Member(Req r, JsonObject corp, long id) => Has(corp, "members", id) ? r.State.RoleById(id) : null;
+
+        /// <summary>The role leaves its corps and waits 12 hours before joining again.</summary>
+        static void Quit(JsonObject role)
+        {
+            role["corp"] = 0;
+            role["corpPost"] = 0;
+            role["corpCdUntil"] = DateTimeOffset.Now.ToUnixTimeSeconds() + 43200;
+        }
+
+        static JsonNode Post(Req r, JsonObject role, int from, int to, string text)
+        {
+            JsonObject corp = Own(r.State, role);
+            if (corp == null) return r.Fail(1, "你还没有加入军团");
+            if (role.I("corpPost") != 2) return r.Fail(2, "只有团长可以任免");
+            JsonObject who = Member(r, corp, r.Args.L("a"));
+            if (who == null || who.I("corpPost") != from) return r.Fail(3, "该成员职位已变");
+            who["corpPost"] = to;
+            Log(corp, who, who.S("name") + text);
+            return null;
+        }
+
         const int NotesPerDay = 5;
 
         static int NotesLeft(JsonObject role)
@@ -305,6 +618,7 @@ namespace GameServer
             who["corp"] = corp.L("id");
             who["corpPost"] = 0;
             who["corpJoined"] = J.Now();
+            Log(corp, who, who.S("name") + "_加入了军团-");
             foreach (JsonObject c in Corps(r.State)) Remove(c.Arr("applies"), id);
             return null;
         }

@@ -3,7 +3,11 @@
 // strengthen equipment and treasures, wear and take off; fashion (HRLogicFashion): wear, level up.
 // Tables of the seed's "bag" section: "use" (what using one of a prop gives), "pairs" (props used
 // together, one of each), "value" (sell price), "strengthenPay" (silver per level by equipment star),
-// "equipStar", "treasureExp" (experience a treasure gives when eaten), "fashionLevelUp".
+// "equipStar", "treasureExp" (experience a treasure gives when eaten), "fashionLevelUp"; treasure
+// advancing follows b_treasure_refine_tb of the shipped tables. The refining furnace (HRLogicRefinFurnace)
+// breaks generals, equipment and treasures down. Equipment refining (washing) rolls its bonuses within
+// the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
+// G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +43,11 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_STRENG] = Strengthen;
             t[SERVERMESSAGE.G_EQUIPMENT_AU_STRENG] = StrengthenAll;
             t[SERVERMESSAGE.G_TREASURE_STRENG] = TreasureStrengthen;
+            t[SERVERMESSAGE.G_TREASURE_REFINE] = TreasureAdvance;
+            t[SERVERMESSAGE.G_REFINFURNACE_INIT] = Refine;
+            t[SERVERMESSAGE.G_EQUIPMENT_WASH] = Wash;
+            t[SERVERMESSAGE.G_EQUIPMENT_WASH_CH] = r => WashEnd(r, "b", true);
+            t[SERVERMESSAGE.G_EQUIPMENT_WASH_CANCEL] = r => WashEnd(r, "a", false);
             t[SERVERMESSAGE.G_EQUIPMENT_CHANGE] = r => Wear(r, "equipment");
             t[SERVERMESSAGE.G_TREASURE_CHANGE] = r => Wear(r, "treasures");
             t[SERVERMESSAGE.G_EQUIPMENT_OFF] = r => TakeOff(r, "equipment");
@@ -238,6 +247,136 @@ namespace GameServer
             main["lv"] = Math.Max(main.I("lv"), lv);
             Push(r, new JsonArray(), new JsonArray(AddRole(role, "silver", -cost)));
             return J.O("a", main.I("lv"), "b", main.I("exp"));
+        }
+
+        /// <summary>"a" treasure uid: one refine level up as row (id, refine + 1) of b_treasure_refine_tb,
+        /// eating "Numb" spare treasures of "EquipID1" (not worn, level 0, never refined) and "Gold"
+        /// silver. Reply {"a": [{"a" uid eaten}]}; the silver is pushed.</summary>
+        static JsonNode TreasureAdvance(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            JsonObject main = role.Objs("treasures").FirstOrDefault(x => x.I("uid") == r.N("a"));
+            if (main == null) return r.Fail(NotFound, "宝物不存在");
+            string[] row = Combat.Rows("b_treasure_refine_tb").FirstOrDefault(x => x[0] == main.S("id") && x[1] == (main.I("refine") + 1).ToString(CultureInfo.InvariantCulture));
+            if (row == null) return r.Fail(MaxLevel, "宝物已进阶到最高");
+            int need = int.Parse(row[3], CultureInfo.InvariantCulture), silver = int.Parse(row[4], CultureInfo.InvariantCulture);
+            List<JsonObject> eaten = role.Objs("treasures").Where(x => x != main && x.S("id") == row[2]
+                && x.I("on") == 0 && x.I("lv") <= 0 && x.I("refine") <= 0).Take(need).ToList();
+            if (eaten.Count < need) return r.Fail(NotEnough, "材料不足");
+            if (role.I("silver") < silver) return r.Fail(NoSilver, "银币不足");
+            foreach (JsonObject x in eaten) role.Arr("treasures").Remove(x);
+            main["refine"] = main.I("refine") + 1;
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "silver", -silver)));
+            return J.O("a", J.A(eaten.Select(x => (JsonNode)J.O("a", x.I("uid")))));
+        }
+
+        /// <summary>"a" kind (1 generals, 2 equipment, 3 treasures), "b" their uids joined with "_", none in
+        /// the line-up or worn: they are broken down. A general gives 20 军魂 (24003) a star; equipment its
+        /// sell worth in silver (24001) and a 精炼石 (20062) a star; a treasure two 精炼石 a star.
+        /// Reply {"a" kind, "b": [{"a" id, "b" number}]}; the gains are pushed.</summary>
+        static JsonNode Refine(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int kind = r.N("a");
+            string list = kind == 1 ? "generals" : kind == 2 ? "equipment" : kind == 3 ? "treasures" : null;
+            if (list == null) return r.Fail(NotFound, "请先选择炼化类型");
+            List<JsonObject> items = new List<JsonObject>();
+            foreach (string s in r.A("b").Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                JsonObject x = role.Objs(list).FirstOrDefault(o => o.S("uid") == s.Trim());
+                if (x == null || items.Contains(x)) return r.Fail(NotFound, "物品不存在");
+                if (x.I(kind == 1 ? "pos" : "on") != 0) return r.Fail(Worn, "上阵或穿戴中的不能炼化");
+                items.Add(x);
+            }
+            if (items.Count == 0) return r.Fail(NotFound, "请先添加要炼化的物品");
+            Dictionary<int, int> gains = new Dictionary<int, int>();
+            void Gain(int id, int num) => gains[id] = (gains.TryGetValue(id, out int had) ? had : 0) + num;
+            foreach (JsonObject x in items)
+            {
+                int star = kind == 1 ? x.I("star", r.State.Catalog("generals", x.I("id")).I("star", 1)) : Tables(r)["equipStar"]?.I(x.S("id")) ?? 1;
+                if (kind == 1) Gain(24003, 20 * star);
+                if (kind == 2) Gain(24001, r.State.Catalog("equipment", x.I("id")).I("value") * (2 + x.I("lv")));
+                Gain(20062, kind == 2 ? star : kind == 3 ? 2 * star : 0);
+                role.Arr(list).Remove(x);
+            }
+            JsonArray reply = new JsonArray(), props = new JsonArray(), values = new JsonArray();
+            foreach (KeyValuePair<int, int> g in gains.Where(g => g.Value > 0))
+            {
+                reply.Add(J.O("a", g.Key, "b", g.Value));
+                if (Currencies.TryGetValue(g.Key, out string key)) values.Add(AddRole(role, key, g.Value));
+                else props.Add(AddProp(role, g.Key, g.Value));
+            }
+            Push(r, props, values);
+            return J.O("a", kind, "b", reply);
+        }
+
+        const int WashStone = 20013;
+        static readonly Random Dice = new Random();
+
+        /// <summary>"b" equipment uid (four stars or more), "c" way (1: 2 stones and 3000 silver a roll; 2: a
+        /// stone; 3: a stone and 5 gold), "d" rolls. Each roll draws every bonus between 0 and its limit
+        /// (ways 2 and 3 keep the better of two draws); the best roll in total is kept as the new values.
+        /// Reply "a".."f": new value minus kept value, as the client shows them; silver and gold are pushed.</summary>
+        static JsonNode Wash(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            JsonObject e = role.Objs("equipment").FirstOrDefault(x => x.I("uid") == r.N("b"));
+            if (e == null) return r.Fail(NotFound, "装备不存在");
+            int way = r.N("c"), rolls = Math.Max(1, r.N("d")), lv = e.I("lv");
+            string place = Place(r, e).ToString(CultureInfo.InvariantCulture), star = (Tables(r)["equipStar"]?.I(e.S("id")) ?? 1).ToString(CultureInfo.InvariantCulture);
+            string[] row = Combat.Rows("b_equipment_sophistication_tb").FirstOrDefault(x => x[0] == place && x[1] == star
+                && int.Parse(x[2], CultureInfo.InvariantCulture) <= lv && lv <= int.Parse(x[3], CultureInfo.InvariantCulture));
+            if (row == null || way < 1 || way > 3) return r.Fail(NotUsable, "该装备无法洗练");
+            int stones = (way == 1 ? 2 : 1) * rolls, silver = way == 1 ? 3000 * rolls : 0, gold = way == 3 ? 5 * rolls : 0;
+            JsonObject stack = role.Objs("props").FirstOrDefault(p => p.I("id") == WashStone && p.I("num", 1) >= stones);
+            if (stack == null) return r.Fail(NotEnough, "洗练石不足");
+            if (role.I("silver") < silver) return r.Fail(NoSilver, "铜币不足");
+            if (role.I("gold") < gold) return r.Fail(NoSilver, "元宝不足");
+            int[] best = null;
+            for (int i = 0; i < rolls; i++)
+            {
+                int[] roll = Enumerable.Range(4, 6).Select(k => Draw(int.Parse(row[k], CultureInfo.InvariantCulture), way > 1)).ToArray();
+                if (best == null || roll.Sum() > best.Sum()) best = roll;
+            }
+            JsonObject wash = e["wash"] as JsonObject ?? new JsonObject();
+            e["wash"] = wash;
+            for (int k = 0; k < 6; k++) wash["nopqrs"[k].ToString()] = best[k] - wash.I("hijklm"[k].ToString());
+            e["washType"] = rolls;
+            Take(role, stack, stones);
+            JsonArray values = new JsonArray();
+            if (silver > 0) values.Add(AddRole(role, "silver", -silver));
+            if (gold > 0) values.Add(AddRole(role, "gold", -gold));
+            // The client takes the stones from its bag itself.
+            Push(r, new JsonArray(), values);
+            return J.O("a", wash.I("n"), "b", wash.I("o"), "c", wash.I("p"), "d", wash.I("q"), "e", wash.I("r"), "f", wash.I("s"));
+        }
+
+        static int Draw(int limit, bool better)
+        {
+            lock (Dice)
+            {
+                int v = Dice.Next(limit + 1);
+                return better ? Math.Max(v, Dice.Next(limit + 1)) : v;
+            }
+        }
+
+        /// <summary>uid under key: the rolled values are kept (added to the kept ones) or dropped. Empty reply.</summary>
+        static JsonNode WashEnd(Req r, string key, bool keep)
+        {
+            JsonObject e = r.Role?.Objs("equipment").FirstOrDefault(x => x.I("uid") == r.N(key));
+            if (e == null) return r.Fail(NotFound, "装备不存在");
+            if (e.I("washType") == 0 || !(e["wash"] is JsonObject wash)) return r.Fail(NotFound, "没有洗练结果");
+            for (int k = 0; k < 6; k++)
+            {
+                string now = "hijklm"[k].ToString(), add = "nopqrs"[k].ToString();
+                if (keep) wash[now] = wash.I(now) + wash.I(add);
+                wash[add] = 0;
+            }
+            e["washType"] = 0;
+            return null;
         }
 
         /// <summary>"a" fashion uid: worn ("on" 1), the one worn before taken off. Empty reply.</summary>

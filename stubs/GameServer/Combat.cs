@@ -1,5 +1,6 @@
-// Stands in for the game's servers: campaign fights of HRLogicCombat (G_COMBAT_BEGIN, then the fight's
-// actions page by page with G_COMBAT_UPDATE) and the campaign's sweep (G_DUPLICATE_CIMMOND_MANY).
+// Stands in for the game's servers: campaign, elite and activity duplicate fights of HRLogicCombat (G_COMBAT_BEGIN,
+// then the fight's actions page by page with G_COMBAT_UPDATE), the campaign's sweep (G_DUPLICATE_CIMMOND_MANY)
+// and the activity duplicates' list (G_DUPLICATE_ACTIVITY_INIT).
 // Stages, waves, monsters and goods come from the shipped tables (Assets/StreamingAssets/gamedata.sql);
 // the fight is computed here, turn by turn, from the role's line-up and the wave's monsters.
 using System;
@@ -29,6 +30,10 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_STARBOX] = StarBox;
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_RETURN_FIGHT] = ResetTimes;
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_CLEAR_MANY] = ClearCooldown;
+            t[SERVERMESSAGE.G_DUPLICATE_ACTIVITY_INIT] = Activities;
+            Kinds[TreeMonster] = Tree;
+            Kinds[ActivityMonster] = r => Activity(r, 89001);
+            Kinds[Panda] = r => Activity(r, 89002);
             // The passes' page ("w": seconds left of the sweep cooldown) as Game.cs gives it, the cooldown filled in.
             Handler page = t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT];
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT] = r =>
@@ -60,6 +65,7 @@ namespace GameServer
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
             if (r.N("e") == 1) return Elite(r, role);
+            if (Kinds.TryGetValue(r.N("e"), out Handler kind)) return kind(r);
             string[] wave = Row("b_duplicate_location_tb", r.A("c"));
             if (r.N("e") != 0 || wave == null) return r.Fail(NoStage, "关卡不存在");
             string[] pass = Row("b_duplicate_pass_tb", wave[1]);
@@ -133,6 +139,29 @@ namespace GameServer
             return Reply(r.State, role, cards, id, won, 0, silver, soul, goods);
         }
 
+        /// <summary>Fights of other areas by COMBATTYPE ("e"), which their files register.</summary>
+        public static readonly Dictionary<int, Handler> Kinds = new Dictionary<int, Handler>();
+
+        /// <summary>The role's line-up against <paramref name="foe"/>'s (a role, or a robot's {"generals"}):
+        /// <paramref name="settle"/> gives, from the outcome, the exp, silver and goods of the reply.</summary>
+        public static JsonNode Versus(Req r, JsonObject role, JsonObject foe, Func<bool, (int exp, int silver, JsonArray goods)> settle)
+        {
+            List<Card> cards = Lineup(r.State, role);
+            foreach (Card c in Lineup(r.State, foe)) { c.Camp = 2; cards.Add(c); }
+            return Settle(r, role, cards, settle);
+        }
+
+        /// <summary>The role's line-up against a table row's monsters (from column <paramref name="first"/>), settled as <see cref="Versus"/>.</summary>
+        public static JsonNode VersusWave(Req r, JsonObject role, string[] wave, int first, Func<bool, (int exp, int silver, JsonArray goods)> settle) =>
+            Settle(r, role, Cards(r.State, role, wave, first), settle);
+
+        static JsonNode Settle(Req r, JsonObject role, List<Card> cards, Func<bool, (int exp, int silver, JsonArray goods)> settle)
+        {
+            int id = Run(cards, out bool won);
+            (int exp, int silver, JsonArray goods) = settle(won);
+            return Reply(r.State, role, cards, id, won, exp, silver, 0, goods);
+        }
+
         /// <summary>"a" the elite: refused (code NoTimes) without elite times left, (NotPassed) unless
         /// it is open: the first elite, or one whose previous elite is cleared and whose duplicate's
         /// last pass has stars.</summary>
@@ -170,9 +199,9 @@ namespace GameServer
         }
 
         /// <summary>Fights it out and keeps the action rows for G_COMBAT_UPDATE; returns the combat id.</summary>
-        static int Run(List<Card> cards, out bool won)
+        static int Run(List<Card> cards, out bool won, int rounds = MaxRounds)
         {
-            List<JsonObject> rows = Fight(cards);
+            List<JsonObject> rows = Fight(cards, rounds);
             won = cards.Any(c => c.Camp == 1 && c.Alive) && !cards.Any(c => c.Camp == 2 && c.Alive);
             int id = sNextFight++;
             Fights[id] = rows;
@@ -197,7 +226,8 @@ namespace GameServer
         /// <summary>"a" duplicate, "b" pass, "c" difficulty: fights the pass as many times as it has left
         /// (at most its SweepTime); needs stars on it, no sweep cooldown and the vigor of them all, and
         /// starts the hour's cooldown. Reply "d": the goods of
-        /// each fight ({"a" id, "b" number, "c" which fight, from 1}); silver 24001 and exp 24005 included.</summary>
+        /// each fight ({"a" id, "b" number, "c" which fight, from 1}); silver 24001 and exp 24005 included;
+        /// "e" the surprise: one of each of the pass's goods after its first ({"a" id, "b" number}).</summary>
         static JsonNode Sweep(Req r)
         {
             JsonObject role = r.Role;
@@ -225,8 +255,14 @@ namespace GameServer
                 }
                 n++;
             }
+            JsonArray surprise = new JsonArray();
+            foreach (int g in Goods(pass).Skip(1))
+            {
+                surprise.Add(J.O("a", g, "b", 1));
+                props.Add(AddProp(role, g, 1));
+            }
             Push(r, props, new JsonArray(AddRole(role, "phy", -consume * n), AddRole(role, "exp", consume * 10 * n), AddRole(role, "silver", consume * 100 * n)));
-            return J.O("d", list);
+            return J.O("d", list, "e", surprise);
         }
 
         /// <summary>"a" duplicate, "b" the box's stars (b_duplicate_reward_tb Star): needs that many stars
@@ -283,6 +319,81 @@ namespace GameServer
             return null;
         }
 
+        /// <summary>COMBATTYPE values of the activity duplicates' fights; the money tree is activity 89000.</summary>
+        const int ActivityMonster = 2, TreeMonster = 3, Panda = 5, MoneyTree = 89000, MoneyTreeGoods = 20065, ActivityTimes = 2, TreeRounds = 5;
+
+        /// <summary>The activity duplicates (b_duplicate_activity_tb): "a" id, "b" times left (role
+        /// "activityTimes" by id, ActivityTimes until used), "c" cost, "d" 1 closed (its Flag), "e"/"f"
+        /// opening and play texts, "g" the money tree goods (20065) the role holds.</summary>
+        static JsonNode Activities(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int goods = role.Objs("props").Where(p => p.I("id") == MoneyTreeGoods).Sum(p => p.I("num"));
+            return J.A(Rows("b_duplicate_activity_tb").Select(a => (JsonNode)J.O("a", Int(a[0]), "b", TimesLeft(role, a[0]),
+                "c", 0, "d", Int(a[3]), "e", "", "f", "", "g", goods)));
+        }
+
+        static int TimesLeft(JsonObject role, string activity) =>
+            role["activityTimes"] is JsonObject left ? left.I(activity, ActivityTimes) : ActivityTimes;
+
+        /// <summary>The money tree ("e" TreeMonster): the line-up strikes the tree (its wave of
+        /// b_duplicate_activity_monster_tb) for TreeRounds rounds, using one of its times, else one of its
+        /// goods (20065). Silver: the Gold of every b_duplicate_moneytree_tb Hurt the harm reaches, plus a
+        /// tenth of the harm; the reply's "o" is the harm.</summary>
+        static JsonNode Tree(Req r)
+        {
+            JsonObject role = r.Role;
+            string[] wave = Rows("b_duplicate_activity_monster_tb").FirstOrDefault(w => Int(w[1]) == MoneyTree);
+            if (wave == null) return r.Fail(NoStage, "关卡不存在");
+            string key = MoneyTree.ToString(CultureInfo.InvariantCulture);
+            int left = TimesLeft(role, key);
+            JsonObject goods = role.Objs("props").FirstOrDefault(p => p.I("id") == MoneyTreeGoods && p.I("num") > 0);
+            if (left <= 0 && goods == null) return r.Fail(NoTimes, "今日挑战次数已用完");
+            List<Card> cards = Cards(r.State, role, wave, 3);
+            int id = Run(cards, out bool won, TreeRounds);
+            int harm = cards.Where(c => c.Camp == 2).Sum(c => c.Full - c.Hp);
+            int silver = harm / 10 + Rows("b_duplicate_moneytree_tb").Where(m => harm >= Int(m[0])).Sum(m => Int(m[1]));
+            JsonArray props = new JsonArray();
+            if (left > 0)
+            {
+                if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
+                role["activityTimes"][key] = left - 1;
+            }
+            else props.Add(AddProp(role, MoneyTreeGoods, -1));
+            Push(r, props, new JsonArray(AddRole(role, "silver", silver)));
+            JsonObject reply = Reply(r.State, role, cards, id, won, 0, silver, 0, new JsonArray());
+            reply["o"] = harm.ToString(CultureInfo.InvariantCulture);
+            return reply;
+        }
+
+        /// <summary>An activity duplicate's fight: the client names no wave, so each fight is the role's next
+        /// wave of the activity (b_duplicate_activity_monster_tb by WaveNumber; "activityWave" by id), back
+        /// to the first after its last or a loss. Needs the activity's times left; winning its last wave
+        /// uses one and gives 100 exp and 100 silver a role level.</summary>
+        static JsonNode Activity(Req r, int activity)
+        {
+            JsonObject role = r.Role;
+            List<string[]> waves = Rows("b_duplicate_activity_monster_tb").Where(w => Int(w[1]) == activity).OrderBy(w => Int(w[2])).ToList();
+            string key = activity.ToString(CultureInfo.InvariantCulture);
+            int left = TimesLeft(role, key);
+            if (left <= 0) return r.Fail(NoTimes, "今日挑战次数已用完");
+            if (!(role["activityWave"] is JsonObject progress)) role["activityWave"] = progress = new JsonObject();
+            int index = Math.Min(progress.I(key), waves.Count - 1);
+            List<Card> cards = Cards(r.State, role, waves[index], 3);
+            int id = Run(cards, out bool won);
+            int exp = 0, silver = 0;
+            progress[key] = won && index < waves.Count - 1 ? index + 1 : 0;
+            if (won && index == waves.Count - 1)
+            {
+                exp = silver = 100 * role.I("level", 1);
+                if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
+                role["activityTimes"][key] = left - 1;
+                Push(r, new JsonArray(), new JsonArray(AddRole(role, "exp", exp), AddRole(role, "silver", silver)));
+            }
+            return Reply(r.State, role, cards, id, won, exp, silver, 0, new JsonArray());
+        }
+
         const int SweepCooldown = 3600;
 
         static long Cooldown(JsonObject role) => Math.Max(0, role.L("sweepUntil") - DateTimeOffset.UtcNow.ToUnixTimeSeconds());
@@ -320,11 +431,11 @@ namespace GameServer
         /// of its attack). One action is an attacker row ("j" 1) and the struck card's row, both under
         /// the action id "m": "a" slot, "b" side, "c" blood left, "d" hit kinds, "e" harms, "h" 1 alive /
         /// 2 dead, "k" round, "l" skill.</summary>
-        static List<JsonObject> Fight(List<Card> cards)
+        static List<JsonObject> Fight(List<Card> cards, int rounds)
         {
             List<JsonObject> rows = new List<JsonObject>();
             int action = 0;
-            for (int round = 1; round <= MaxRounds; round++)
+            for (int round = 1; round <= rounds; round++)
             {
                 foreach (Card a in cards.OrderBy(c => c.Camp).ThenBy(c => c.Pos).ToList())
                 {
@@ -371,6 +482,7 @@ namespace GameServer
 
         static void Push(Req r, JsonArray props, JsonArray values)
         {
+            Home.LevelUp(r.Role, values);
             if (r.Conn == null) return;
             List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
             if (props.Count > 0) items.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
@@ -384,9 +496,9 @@ namespace GameServer
 
         static Dictionary<string, List<string[]>> sTables;
 
-        static string[] Row(string table, string id) => Rows(table).FirstOrDefault(x => x[0] == id);
+        internal static string[] Row(string table, string id) => Rows(table).FirstOrDefault(x => x[0] == id);
 
-        static List<string[]> Rows(string table)
+        internal static List<string[]> Rows(string table)
         {
             lock (typeof(Combat))
             {

@@ -74,7 +74,9 @@ namespace GameServer
             Vip.Register(Table);
             Home.Register(Table);
             Combat.Register(Table);
+            Guide.Register(Table);
             Generals.Register(Table);
+            Souls.Register(Table);
         }
 
         /// <summary>Runs the handler (unknown ids: plain success, empty data, a log line) and

@@ -57,7 +57,6 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_STARBOX_INIT] = R((r, role) => J.A(role.Objs("duplicates").GroupBy(d => d.I("dup"))
                 .Select(g => (JsonNode)J.O("a", g.Key, "b", g.Sum(d => d.I("stars")), "c", string.Join("_",
                     role.Objs("starBoxes").Where(b => b.I("dup") == g.Key).Select(b => b.I("stars")))))));
-            t[SERVERMESSAGE.G_DUPLICATE_ACTIVITY_INIT] = R((r, role) => new JsonArray());
             t[SERVERMESSAGE.G_ACTIVITY_CAN] = R((r, role) => J.O("a", 0));
             // Mail: unread counts ("a" system, "b" messages, "c" friends), list by menu, read, delete
             t[SERVERMESSAGE.G_MAIL_NOREAD_NUM] = R((r, role) => J.O("a", Unread(role, 12), "b", Unread(role, 11), "c", Unread(role, 13)));
@@ -68,22 +67,12 @@ namespace GameServer
             t[SERVERMESSAGE.G_FRIEND_PATI_NUM] = R((r, role) => J.O("a", role.I("friendGifts")));
             t[SERVERMESSAGE.G_FRIEND_INIT] = FriendList;
             // Other init data the client waits for
-            t[SERVERMESSAGE.G_ARMY_TEMPLE_INIT] = R((r, role) => J.O("a", 0, "b", 1));
-            t[SERVERMESSAGE.G_ASTROLOGY_INIT] = R((r, role) => J.O("a", "", "b", "", "c", 0, "d", 0, "e", 1, "f", 0, "g", 0));
-            t[SERVERMESSAGE.G_PRIZE_INFO] = R((r, role) => J.O("a", string.Join("_", Enumerable.Range(0, 10)
-                .Select(i => (i % 4 + 1) + "-" + (Has(role, "astrologyPrizes", i % 4 + 1) ? 1 : 0)))));
-            t[SERVERMESSAGE.G_GIFTPACK_ZX_INIT] = R((r, role) => J.O("a", role.I("onlineClaimed"), "b", OnlineWait(role)));
+            t[SERVERMESSAGE.G_GIFTPACK_ZX_INIT] = R((r, role) => J.O("a", role.I("onlineClaimed"), "b", Vip.OnlineWait(role)));
             t[SERVERMESSAGE.G_REGISTRATION_CAN] = R((r, role) => Today(role, "signed") ? r.Fail(1, "") : null);
             t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", 0, "b", 1, "c", 0, "d", 1, "e", 0, "f", PropNum(role, 20002),
                 "g", string.Join("_", role.Objs("props").Take(4).Select(p => p.I("id") + "-" + p.I("num"))), "h", ""));
             t[SERVERMESSAGE.G_INDIANA_INIT1] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0, "d", 5));
             t[SERVERMESSAGE.G_INDIANA_INIT] = R((r, role) => J.O("a", new JsonArray()));
-            t[SERVERMESSAGE.G_EAT_CHICKEN_INIT] = (r) =>
-            {
-                int h = DateTime.Now.Hour;
-                if (!(h >= 12 && h < 14) && !(h >= 18 && h < 20)) r.Fail(1, "");
-                return J.O("a", "12:00-14:00_18:00-20:00");
-            };
         }
 
         const int PageSize = 10;
@@ -162,8 +151,8 @@ namespace GameServer
         {
             JsonNode c = st.Catalog("equipment", e.I("id"));
             JsonObject o = J.O("a", e.I("uid"), "b", e.I("id"), "c", c.I("place"), "e", e.I("lv"), "f", e.I("on"),
-                "g", c.I("value") * (1 + e.I("lv")), "t", 0, "u", c.I("suit"));
-            foreach (char k in "hijklmnopqrs") o[k.ToString()] = "0";
+                "g", c.I("value") * (1 + e.I("lv")), "t", e.I("washType"), "u", c.I("suit"));
+            foreach (char k in "hijklmnopqrs") o[k.ToString()] = J.V(e["wash"]?.I(k.ToString()) ?? 0);
             return o;
         }
 
@@ -234,10 +223,6 @@ namespace GameServer
         static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
 
         static bool Today(JsonObject role, string key) => role.S(key).StartsWith(DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-
-        static int OnlineWait(JsonObject role) =>
-            DateTime.TryParse(role.S("lastLogin"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t)
-                ? Math.Max(0, 300 - (int)(DateTime.Now - t).TotalSeconds) : 300;
 
         static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
     }

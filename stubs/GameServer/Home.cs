@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the home screen's settings (gift codes) and the role's daily sign-in.
+// Stands in for the game's servers: the home screen's settings (gift codes, the notice and guide pages), the role's daily sign-in and its level-up.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -18,6 +18,10 @@ namespace GameServer
                 .Select(d => d + "-" + (d <= role.I("signDays") ? 1 : d == role.I("signDays") + 1 && !SignedToday(role) ? 2 : 0)))));
             t[SERVERMESSAGE.G_REGISTRATION_CLICK] = r => WithRole(r, role => SignIn(r, role));
             t[SERVERMESSAGE.G_ROLE_BROADCAST_DATA] = r => WithRole(r, role => Broadcasts(r, role));
+            // The pages the notice and settings screens open in the device's web view (their URL is the
+            // announcement server's, "a" the activity type): the state's "notices" and "raiders" lines.
+            t[SERVERMESSAGE.G_SYSTEM_ANNOUNCEMENT] = r => J.A(r.State.Root.Arr("notices").Select(n => (JsonNode)J.O("a", n.ToString())));
+            t[SERVERMESSAGE.G_SYSTEM_RAIDERS] = r => J.A(r.State.Root.Arr("raiders").Select(n => (JsonNode)J.O("a", n.ToString())));
         }
 
         static JsonNode WithRole(Req r, System.Func<JsonObject, JsonNode> f)
@@ -50,6 +54,33 @@ namespace GameServer
             if (seen >= all.Count) return r.Fail(1, "");
             role["broadcastsSeen"] = all.Count;
             return J.A(all.Skip(seen).Select(b => (JsonNode)J.O("a", b.I("type", 1), "b", b.S("text"))));
+        }
+
+        /// <summary>The role's level rises while its experience (kept within the level) reaches the next
+        /// level's NeedExp (b_role_uplevel_tb); each level reached adds its row's GoldAdd gold and PatiAdd
+        /// breath (pati), as HRSceneRoleUpLevel shows them. The experience entry of values (pushed as
+        /// G_ROLE_DATA_UPDATE) gets the experience left; the level (ROLEDATATYPE 0), gold and pati are added.</summary>
+        public static void LevelUp(JsonObject role, JsonArray values)
+        {
+            if (role == null) return;
+            int old = role.I("level", 1), level = old, exp = role.I("exp"), gold = 0, pati = 0;
+            for (string[] next = Combat.Row("b_role_uplevel_tb", (level + 1).ToString()); next != null && exp >= int.Parse(next[1]);
+                next = Combat.Row("b_role_uplevel_tb", (level + 1).ToString()))
+            {
+                exp -= int.Parse(next[1]);
+                level++;
+                gold += int.Parse(next[2]);
+                pati += int.Parse(next[3]);
+            }
+            if (level == old) return;
+            role["exp"] = exp;
+            role["level"] = level;
+            role["gold"] = role.I("gold") + gold;
+            role["pati"] = role.I("pati") + pati;
+            foreach (JsonObject e in values.OfType<JsonObject>().Where(e => e.I("a") == 1)) e["b"] = exp;
+            values.Add(J.O("a", 0, "b", level, "c", level - old));
+            values.Add(J.O("a", 4, "b", role.I("gold"), "c", gold));
+            values.Add(J.O("a", 3, "b", role.I("pati"), "c", pati));
         }
 
         /// <summary>A gift code ("a"): the seed's "giftCodes" map a code to its rewards

@@ -1,5 +1,6 @@
 // Stands in for the game's servers: the shop of HRLogicShop (props bought for gold with a daily
-// limit by VIP level, gift packs bought once) and the mystery shop of HRLogicMysteryShop.
+// limit by VIP level, gift packs bought once) and the mystery shop of HRLogicMysteryShop with its kin (growth plan, roast
+// chicken, welfare, time-limited god recruit, card flipping).
 // The goods are the rows of b_shop_tb, b_shop_gift_tb and b_mysteryshop_tb (Assets/StreamingAssets/gamedata.sql).
 using System;
 using System.Collections.Generic;
@@ -72,6 +73,11 @@ namespace GameServer
                 return J.O("a", J.A(drawn.Select(id => (JsonNode)J.O("a", id))), "b", role.I("godTimes"));
             });
             t[SERVERMESSAGE.G_SHOP_PROPS_BUY] = BuyProps;
+            RegisterGrowthPlan(t);
+            RegisterRoastChicken(t);
+            t[SERVERMESSAGE.G_WELFARE_INIT] = R(Welfare);
+            RegisterGodWill(t);
+            RegisterFlipCards(t);
             t[SERVERMESSAGE.G_SHOP_GITE_BUY] = BuyGift;
             // The mystery shop (replaces Game.cs's empty init): "a" goods ("a" place 1.., "b" id, "c" bought, "d" 1 jade
             // or 2 gold, "e" number), "b" jade, "c" seconds to the next restock, "d" refresh tokens (prop 20017)
@@ -117,6 +123,186 @@ namespace GameServer
                 push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
                 r.Conn?.Push(push.ToArray());
                 return J.O("a", role.I("jadeSoul"));
+            });
+        }
+
+        /// <summary>The meal times (hour from, hour to) and the endurance ("phy", G_ROLE_DATA_UPDATE type 2) a meal gives.</summary>
+        static readonly (int from, int to)[] Meals = { (12, 14), (18, 20) };
+        const int MealPhy = 50;
+
+        /// <summary>The meal under way now ("yyyy-MM-dd HH" of its start), or null between meals.</summary>
+        static string Meal() => Meals.Where(m => DateTime.Now.Hour >= m.from && DateTime.Now.Hour < m.to)
+            .Select(m => Today + " " + m.from.ToString("00", CultureInfo.InvariantCulture)).FirstOrDefault();
+
+        /// <summary>The roast chicken: init code 0 while a meal is on and not yet eaten ("chickenEaten"
+        /// the meal taken), 1 otherwise, "a" the meal times; eating gives <see cref="MealPhy"/> endurance once a meal.</summary>
+        static void RegisterRoastChicken(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            string times = string.Join("_", Meals.Select(m => m.from + ":00-" + m.to + ":00"));
+            t[SERVERMESSAGE.G_EAT_CHICKEN_INIT] = R((r, role) =>
+            {
+                if (Meal() == null || role.S("chickenEaten") == Meal()) r.Fail(1, "");
+                return J.O("a", times);
+            });
+            t[SERVERMESSAGE.G_EAT_CHICKEN] = R((r, role) =>
+            {
+                if (Meal() == null) return r.Fail(1, "现在不是领取时间");
+                if (role.S("chickenEaten") == Meal()) return r.Fail(Bought, "已领取");
+                role["chickenEaten"] = Meal();
+                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "phy", 2, MealPhy))));
+                return null;
+            });
+        }
+
+        /// <summary>The welfare activity (an open one of ids 93021..93027 in the state's "activities": "type", "title", "lines"):
+        /// "a"/"b" its start and end as "yyyy-MM-dd_HH-mm-ss", "c" type, "d" title, "e" its lines ("b" each).</summary>
+        static JsonNode Welfare(Req r, JsonObject role)
+        {
+            JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") >= 93021 && x.I("id") <= 93027
+                && Stamp(x, "start") <= DateTime.Now && DateTime.Now <= Stamp(x, "end"));
+            if (a == null) return r.Fail(1, "活动未开启");
+            return J.O("a", Stamp(a, "start").ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture),
+                "b", Stamp(a, "end").ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture), "c", a.I("type"), "d", a.S("title"),
+                "e", J.A(a.Arr("lines").Select(l => (JsonNode)J.O("b", l.ToString()))));
+        }
+
+        static DateTime Stamp(JsonObject a, string key) =>
+            DateTime.TryParse(a.S(key), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? t : DateTime.MinValue;
+
+        /// <summary>The time-limited god recruit: an open activity of ids 93031..93038 ("generals" "id_id", the first the one every
+        /// <see cref="GodSure"/>th draw gives, "gold" a draw's price, "rewards" the rank rewards "rank:ids,rank:ids"); the role's
+        /// "godWill" ("points", "draws", "freeAt").</summary>
+        const int GodSure = 10, GodPoints = 10, GodFreeSeconds = 86400;
+
+        static JsonObject GodActivity(Req r) => r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") >= 93031 && x.I("id") <= 93038
+            && Stamp(x, "start") <= DateTime.Now && DateTime.Now <= Stamp(x, "end"));
+
+        static JsonObject GodWill(JsonObject role) => role["godWill"] as JsonObject ?? (JsonObject)(role["godWill"] = J.O("points", 0, "draws", 0));
+
+        static int GodFreeIn(JsonObject will) =>
+            DateTime.TryParse(will.S("freeAt"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t)
+                ? Math.Max(0, GodFreeSeconds - (int)(DateTime.Now - t).TotalSeconds) : 0;
+
+        /// <summary>The roles with points, most first.</summary>
+        static List<JsonObject> GodRanks(Req r) => r.State.Roles.Where(x => x["godWill"] is JsonObject w && w.I("points") > 0)
+            .OrderByDescending(x => GodWill(x).I("points")).ToList();
+
+        static int GodRank(Req r, JsonObject role) => GodRanks(r).IndexOf(role) + 1;
+
+        /// <summary>A draw ("a" general, "b" points, "c" rank, "d" draws to the sure one, "e" free gold draws: none here).</summary>
+        static JsonNode GodDraw(Req r, JsonObject role, JsonObject activity, bool free)
+        {
+            JsonObject will = GodWill(role);
+            JsonArray values = new JsonArray(), props = new JsonArray();
+            if (free)
+            {
+                if (GodFreeIn(will) > 0) return r.Fail(2, "免费次数未到");
+                will["freeAt"] = J.Now();
+            }
+            else
+            {
+                if (role.I("gold") < activity.I("gold")) return r.Fail(NoGold, "元宝不足");
+                values.Add(AddRole(role, "gold", 4, -activity.I("gold")));
+            }
+            int[] ids = activity.S("generals").Split('_').Select(x => int.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            will["draws"] = will.I("draws") + 1;
+            will["points"] = will.I("points") + GodPoints;
+            int id = will.I("draws") % GodSure == 0 ? ids[0] : ids[Rnd.Next(ids.Length)];
+            Give(role, id, 1, props, values);
+            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            if (push.Count > 0) r.Conn?.Push(push.ToArray());
+            return J.O("a", id, "b", will.I("points"), "c", GodRank(r, role), "d", GodSure - will.I("draws") % GodSure, "e", 0);
+        }
+
+        static void RegisterGodWill(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            // "a"/"b" start and end, "c" seconds left, "d" seconds to the free draw, "e" gold a draw, "f" generals, "g" rank,
+            // "h" points, "i" draws to the sure general, "j" rank rewards ("a" rank, "c" general ids), "k" free gold draws
+            t[SERVERMESSAGE.G_TIMELIMITGOD_INIT] = R((r, role) =>
+            {
+                JsonObject a = GodActivity(r);
+                if (a == null) return r.Fail(1, "活动未开启");
+                JsonObject will = GodWill(role);
+                return J.O("a", Stamp(a, "start").ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture),
+                    "b", Stamp(a, "end").ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture),
+                    "c", (int)Math.Min(int.MaxValue, (Stamp(a, "end") - DateTime.Now).TotalSeconds), "d", GodFreeIn(will), "e", a.I("gold"),
+                    "f", a.S("generals"), "g", GodRank(r, role), "h", will.I("points"), "i", GodSure - will.I("draws") % GodSure,
+                    "j", J.A(a.S("rewards").Split(',').Select(x => x.Split(':')).Select(x => (JsonNode)J.O("a", x[0], "c", x[1]))), "k", 0);
+            });
+            t[SERVERMESSAGE.G_TIMELIMITGOD_FREE] = R((r, role) => GodActivity(r) is JsonObject a ? GodDraw(r, role, a, true) : r.Fail(1, "活动未开启"));
+            t[SERVERMESSAGE.G_TIMELIMITGOD_GOLD] = R((r, role) => GodActivity(r) is JsonObject a ? GodDraw(r, role, a, false) : r.Fail(1, "活动未开启"));
+            t[SERVERMESSAGE.G_TIMELIMITGOD_RANK] = R((r, role) => J.A(GodRanks(r).Take(10).Select((x, i) => (JsonNode)J.O(
+                "a", i + 1, "b", x.S("name"), "c", GodWill(x).I("points")))));
+        }
+
+        /// <summary>Card flipping (an open activity 93014: "per" gold topped up ("topUp" of the role) for each flip, "cards" the six
+        /// "id-num" it deals, "title" and "detail" its texts; the role's "flipsUsed", "flipPoints"): init "a" points, "b" flips left,
+        /// "c"/"d" start and end, "e" the title, "f" the text; a flip gives one of the cards ("a" id, "b" number, "c" 1 the one given, first).</summary>
+        const int FlipPoints = 10;
+
+        static void RegisterFlipCards(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            Func<Req, JsonObject> activity = r => r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == 93014
+                && Stamp(x, "start") <= DateTime.Now && DateTime.Now <= Stamp(x, "end"));
+            Func<JsonObject, JsonObject, int> left = (a, role) => Math.Max(0, role.I("topUp") / Math.Max(1, a.I("per")) - role.I("flipsUsed"));
+            t[SERVERMESSAGE.G_TURNOVERPOINTS_INIT] = R((r, role) =>
+            {
+                JsonObject a = activity(r);
+                if (a == null) return r.Fail(1, "活动未开启");
+                return J.O("a", role.I("flipPoints"), "b", left(a, role), "c", Stamp(a, "start").ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture),
+                    "d", Stamp(a, "end").ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture), "e", a.S("title"), "f", a.S("detail"));
+            });
+            t[SERVERMESSAGE.G_TURNOVERPOINTS_AWARD] = R((r, role) =>
+            {
+                JsonObject a = activity(r);
+                if (a == null) return r.Fail(1, "活动未开启");
+                if (left(a, role) <= 0) return r.Fail(2, "次数不足");
+                List<(int id, int num)> cards = a.S("cards").Split('_').Select(x => x.Split('-'))
+                    .Select(x => (int.Parse(x[0], CultureInfo.InvariantCulture), int.Parse(x[1], CultureInfo.InvariantCulture))).ToList();
+                int pick = Rnd.Next(cards.Count);
+                role["flipsUsed"] = role.I("flipsUsed") + 1;
+                role["flipPoints"] = role.I("flipPoints") + FlipPoints;
+                JsonArray values = new JsonArray(), props = new JsonArray();
+                Give(role, cards[pick].id, cards[pick].num, props, values);
+                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
+                if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+                if (push.Count > 0) r.Conn?.Push(push.ToArray());
+                return J.A(cards.Select((c, i) => (i, c)).OrderBy(x => x.i == pick ? 0 : 1)
+                    .Select(x => (JsonNode)J.O("a", x.c.id, "b", x.c.num, "c", x.i == pick ? 1 : 0)));
+            });
+        }
+
+        /// <summary>b_growth_plan_tb: plan id, the level it opens at, the gold it gives; the plan costs <see cref="GrowthGold"/> once.</summary>
+        static readonly (int id, int level, int gold)[] GrowthPlan = { (1, 10, 100), (2, 20, 200), (3, 30, 300), (4, 40, 500) };
+        const int GrowthGold = 1000;
+
+        /// <summary>The growth plan ("growthPlan" 1 once bought, "growthClaimed" the plan ids taken): init "a" the plans
+        /// ("a" id, "b" 2 taken), "c" 2 bought / 1 not; buy; receive "b" a plan id, its gold pushed.</summary>
+        static void RegisterGrowthPlan(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            t[SERVERMESSAGE.G_GROWTH_PLAN_INIT] = R((r, role) => J.O("a", J.A(GrowthPlan.Select(g => (JsonNode)J.O("a", g.id,
+                "b", Has(role, "growthClaimed", g.id) ? 2 : 0))), "c", role.I("growthPlan") == 1 ? 2 : 1));
+            t[SERVERMESSAGE.G_GROWTH_PLAN_BUY] = R((r, role) =>
+            {
+                if (role.I("growthPlan") == 1) return r.Fail(Bought, "已购买成长计划");
+                if (role.I("gold") < GrowthGold) return r.Fail(NoGold, "元宝不足");
+                role["growthPlan"] = 1;
+                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "gold", 4, -GrowthGold))));
+                return null;
+            });
+            t[SERVERMESSAGE.G_GROWTH_PLAN_RECEIVE] = R((r, role) =>
+            {
+                var plan = GrowthPlan.FirstOrDefault(g => g.id == r.N("b"));
+                if (plan.id == 0) return r.Fail(NotSold, "成长计划不存在");
+                if (role.I("growthPlan") != 1) return r.Fail(NoVip, "未购买成长计划");
+                if (role.I("level", 1) < plan.level) return r.Fail(Limit, "等级不足");
+                if (Has(role, "growthClaimed", plan.id)) return r.Fail(Bought, "已领取");
+                role.Arr("growthClaimed").Add(plan.id);
+                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "gold", 4, plan.gold))));
+                return null;
             });
         }
 

@@ -20,8 +20,8 @@ namespace GameServer
         {
             // Chat: "a" of an init is the newest message id the client has; the reply holds the later ones.
             t[SERVERMESSAGE.G_CHAT_WORLD_INIT] = R((r, role) => J.O("a", J.A(Later(r, "worldChat").Select(m => WorldEntry(r, m))), "b", role.I("horns")));
-            t[SERVERMESSAGE.G_CHAT_LEGION_INIT] = R((r, role) => role.L("legion") == 0 ? J.O("a", new JsonArray())
-                : J.O("a", J.A(Later(r, "legionChat").Where(m => m.L("legion") == role.L("legion")).Select(m => WorldEntry(r, m)))));
+            t[SERVERMESSAGE.G_CHAT_LEGION_INIT] = R((r, role) => role.L("corp") == 0 ? J.O("a", new JsonArray())
+                : J.O("a", J.A(Later(r, "legionChat").Where(m => m.L("legion") == role.L("corp")).Select(m => WorldEntry(r, m)))));
             t[SERVERMESSAGE.G_CHAT_WORLD_SEND] = WorldSend;
             t[SERVERMESSAGE.G_CHAT_PRIVATE_INIT] = R((r, role) => J.O("a", J.A(Later(r, "privateChat")
                 .Where(m => m.L("from") == role.L("id") || m.L("to") == role.L("id")).Select(m => PrivateEntry(r, m)))));
@@ -34,7 +34,7 @@ namespace GameServer
                 JsonObject x = r.State.RoleById(r.Args.L("a"));
                 if (x == null) return r.Fail(1, "该玩家不存在");
                 return J.O("a", x.S("name"), "b", x.I("level", 1), "c", x.I("vip"), "d", Game.Fight(r.State, x), "e", x.I("sex"),
-                    "g", x.L("legion"), "i", IsFriend(role, x.L("id")) ? 0 : 1,
+                    "g", x.L("corp"), "i", IsFriend(role, x.L("id")) ? 0 : 1,
                     "f", J.A(x.Objs("generals").Where(g => g.I("pos") > 0).OrderBy(g => g.I("pos")).Select(g => (JsonNode)J.O(
                         "a", g.I("uid"), "b", g.I("id"), "c", g.I("id") >= 99990 ? x.S("name") : r.State.Catalog("generals", g.I("id")).S("name"),
                         "d", g.I("pos"), "e", g.I("lv", 1), "f", g.I("adv")))));
@@ -289,10 +289,10 @@ namespace GameServer
             string text = r.A("b");
             if (text.Length == 0) return r.Fail(1, "内容为空");
             bool legion = r.N("c") != 0;
-            if (legion && role.L("legion") == 0) return r.Fail(3, "未加入军团");
+            if (legion && role.L("corp") == 0) return r.Fail(3, "未加入军团");
             if (!legion && role.I("level", 1) < WorldChatLevel) return r.Fail(4, "等级不足");
-            JsonObject msg = Add(r, legion ? "legionChat" : "worldChat", J.O("from", role.L("id"), "content", text, "legion", role.L("legion")));
-            return J.O("a", text, "b", msg.L("id"), "c", legion ? 2 : 0, "d", role.I("legionPost"));
+            JsonObject msg = Add(r, legion ? "legionChat" : "worldChat", J.O("from", role.L("id"), "content", text, "legion", role.L("corp")));
+            return J.O("a", text, "b", msg.L("id"), "c", legion ? 2 : 0, "d", role.I("corpPost"));
         }
 
         /// <summary>"b" receiver's name, "c" text. Reply "a" text, "b" id, "c" receiver's sex, "d" name, "e" id.

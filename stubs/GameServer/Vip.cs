@@ -1,4 +1,4 @@
-// Stands in for the game's servers: daily tasks and their activity chests, VIP, gift packs and souls.
+// Stands in for the game's servers: daily tasks and their activity chests, VIP, gift packs, souls and the rebate activities.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -110,6 +110,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_GIFTPACK_DJ_RECEIVE] = R((r, role) => Claim(r, role, "levelGifts", r.N("b"), LevelGifts, role.I("level", 1), "等级不足"));
             t[SERVERMESSAGE.G_GIFTPACK_KF_INIT] = R((r, role) => J.O("a", string.Join("-", OpenGifts.Keys.Select(d =>
                 d + "_" + (Has(role, "openGifts", d) ? 1 : DaysSince(role) >= d ? 2 : 0)))));
+            t[SERVERMESSAGE.G_GIFTPACK_ZX_RECEIVE] = R(OnlineGift);
             t[SERVERMESSAGE.G_GIFTPACK_KF_RECEIVE] = R((r, role) => Claim(r, role, "openGifts", r.N("b"), OpenGifts, DaysSince(role), "时间未到"));
             // Daily tasks: "a" "id-target-progress" joined by '_', "c"/"d"/"e" the 30/60/100 chests
             // (0 not reached, 1 claimed, 2 claimable), "f" activity points.
@@ -156,6 +157,155 @@ namespace GameServer
             });
             // The month card is a purchase: no payment ever reaches this stand-in, so it is refused.
             t[SERVERMESSAGE.G_RECHARGE_BUY_CARD] = R((r, role) => r.Fail(1, "未付款"));
+            // Operating activities (the state's "activities": "id", "start"/"end" "yyyy-MM-dd HH:mm",
+            // "tiers" of "gold" and "goods" "id-num_..."): those open now, "a" the id.
+            t[SERVERMESSAGE.G_OPTACTVT_INIT] = R((r, role) => J.A(r.State.Root.Objs("activities").Where(Open).Select(a => (JsonNode)J.O("a", a.I("id")))));
+            // The top-up rebate (93013, the role's gold topped up in it: "topUp") and the spending
+            // rebate (93012, gold spent: "spent").
+            t[SERVERMESSAGE.G_TOPUPPRIZE_INIT] = R((r, role) => Rebate(r, role, TopUpRebate, "topUp"));
+            t[SERVERMESSAGE.G_TOPUPPRIZE_AWARD] = R((r, role) => ClaimRebate(r, role, TopUpRebate, "topUp"));
+            t[SERVERMESSAGE.G_SUMCONSUME_INIT] = R((r, role) => Rebate(r, role, SpendRebate, "spent"));
+            t[SERVERMESSAGE.G_SUMCONSUME_AWARD] = R((r, role) => ClaimRebate(r, role, SpendRebate, "spent"));
+            // The daily rebates: top up (93043) or spend (93042) an activity's "days" ("day", "gold",
+            // "goods") one a day; the role's gold of today is "topUpToday"/"spentToday" on the date "today".
+            t[SERVERMESSAGE.G_DAIlYSUMTOPUP_INIT] = R((r, role) => DailyRebate(r, role, DailyTopUp, "topUpToday"));
+            t[SERVERMESSAGE.G_DAIlYSUMTOPUP_GETPRIZE] = R((r, role) => ClaimDailyRebate(r, role, DailyTopUp, "topUpToday"));
+            t[SERVERMESSAGE.G_DAIlYSUMCOMSUME_INIT] = R((r, role) => DailyRebate(r, role, DailySpend, "spentToday"));
+            t[SERVERMESSAGE.G_DAIlYSUMCOMSUME_GETPRIZE] = R((r, role) => ClaimDailyRebate(r, role, DailySpend, "spentToday"));
+            t[SERVERMESSAGE.G_REPEATTOPUP_INIT] = R((r, role) => RepeatRebate(r, role, RepeatTopUp, "topUp", false));
+            t[SERVERMESSAGE.G_REPEATTOPUP_GETPRIZE] = R((r, role) => RepeatRebate(r, role, RepeatTopUp, "topUp", true));
+            t[SERVERMESSAGE.G_REPEATCOMSUME_INI] = R((r, role) => RepeatRebate(r, role, RepeatSpend, "spent", false));
+            t[SERVERMESSAGE.G_REPEATCOMSUME_GETPRIZE] = R((r, role) => RepeatRebate(r, role, RepeatSpend, "spent", true));
+        }
+
+        const int DailyTopUp = 93043, DailySpend = 93042, RepeatTopUp = 93045, RepeatSpend = 93044;
+
+        /// <summary>The repeat rebates: each "base" gold of the role's total ("topUp"/"spent", the open
+        /// activities' common window) claims "goods" once ("rebates" keeps "id-xN", N the claims).
+        /// "a" goods, "b" base, "c" total, "d" the total not yet claimed, "e" seconds left, "f"/"g" name, text.</summary>
+        static JsonNode RepeatRebate(Req r, JsonObject role, int id, string total, bool claim)
+        {
+            JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == id);
+            if (a == null || !Open(a) || a.I("base") <= 0) return r.Fail(1, "活动未开启");
+            JsonNode entry = role.Arr("rebates").FirstOrDefault(v => v.ToString().StartsWith(id + "-x", StringComparison.Ordinal));
+            int claims = entry == null ? 0 : int.Parse(entry.ToString().Substring(id.ToString(CultureInfo.InvariantCulture).Length + 2), CultureInfo.InvariantCulture);
+            int left = role.I(total) - claims * a.I("base");
+            if (!claim)
+                return J.O("a", a.S("goods"), "b", a.I("base"), "c", role.I(total), "d", left,
+                    "e", SecondsLeft(a), "f", a.S("name"), "g", a.S("text"));
+            if (left < a.I("base")) return r.Fail(2, "额度不足");
+            if (entry != null) role.Arr("rebates").Remove(entry);
+            role.Arr("rebates").Add(id + "-x" + (claims + 1));
+            Grant(r, role, a.S("goods").Split('_').Select(g => g.Split('-'))
+                .Select(g => (int.Parse(g[0], CultureInfo.InvariantCulture), int.Parse(g[1], CultureInfo.InvariantCulture))));
+            return null;
+        }
+
+        static int SecondsLeft(JsonObject a) =>
+            (int)Math.Min(int.MaxValue, (DateTime.Parse(a.S("end"), CultureInfo.InvariantCulture) - DateTime.Now).TotalSeconds);
+
+        /// <summary>The day of the activity today, from 1 on its start date.</summary>
+        static int ActivityDay(JsonObject a) => (DateTime.Now.Date - DateTime.Parse(a.S("start"), CultureInfo.InvariantCulture).Date).Days + 1;
+
+        static int Today(JsonObject role, string key) => role.S("today") == Day() ? role.I(key) : 0;
+
+        /// <summary>A day's state: 2 claimed, 1 today's gold reached it, 0 not (a past day missed).</summary>
+        static int DayState(JsonObject role, JsonObject a, JsonObject day, string key) =>
+            role.Arr("rebates").Any(v => v.ToString() == a.I("id") + "-day" + day.I("day")) ? 2
+            : day.I("day") == ActivityDay(a) && Today(role, key) >= day.I("gold") ? 1 : 0;
+
+        /// <summary>"a" the days ("Day", "LimitGolds", "PrizeStr"), "b" today's day, "c" today's gold,
+        /// "d" "day-state" joined by '_', "e" seconds to the end, "f"/"g" the activity's name and text.</summary>
+        static JsonNode DailyRebate(Req r, JsonObject role, int id, string key)
+        {
+            JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == id);
+            if (a == null || !Open(a)) return r.Fail(1, "活动未开启");
+            List<JsonObject> days = a.Objs("days").ToList();
+            return J.O("a", J.A(days.Select(d => (JsonNode)J.O("Day", d.I("day"), "LimitGolds", d.I("gold"), "PrizeStr", d.S("goods")))),
+                "b", ActivityDay(a), "c", Today(role, key), "d", string.Join("_", days.Select(d => d.I("day") + "-" + DayState(role, a, d, key))),
+                "e", SecondsLeft(a), "f", a.S("name"), "g", a.S("text"));
+        }
+
+        /// <summary>"a" the day: today's, once its gold is reached, once.</summary>
+        static JsonNode ClaimDailyRebate(Req r, JsonObject role, int id, string key)
+        {
+            JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == id);
+            JsonObject day = a?.Objs("days").FirstOrDefault(x => x.I("day") == r.N("a"));
+            if (a == null || !Open(a)) return r.Fail(1, "活动未开启");
+            if (day == null) return r.Fail(2, "奖励不存在");
+            int state = DayState(role, a, day, key);
+            if (state == 2) return r.Fail(3, "奖励已领取");
+            if (state == 0) return r.Fail(4, "未达成");
+            role.Arr("rebates").Add(id + "-day" + day.I("day"));
+            Grant(r, role, day.S("goods").Split('_').Select(g => g.Split('-'))
+                .Select(g => (int.Parse(g[0], CultureInfo.InvariantCulture), int.Parse(g[1], CultureInfo.InvariantCulture))));
+            return null;
+        }
+
+        const int TopUpRebate = 93013, SpendRebate = 93012;
+
+        /// <summary>The online gifts, as HRLogicGiftPack counts them: with n claimed (0-7) the next opens
+        /// b_gift_online_tb's Time of row n (row 1 for the first) seconds after the later of the login and
+        /// the last claim ("onlineClaimedAt"); seconds left (0 once all eight are claimed).</summary>
+        public static int OnlineWait(JsonObject role)
+        {
+            string[] next = Combat.Row("b_gift_online_tb", Math.Max(1, role.I("onlineClaimed")).ToString(CultureInfo.InvariantCulture));
+            if (role.I("onlineClaimed") > 7) return 0;
+            if (next == null) return 0;
+            DateTime.TryParse(role.S("lastLogin"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime login);
+            DateTime.TryParse(role.S("onlineClaimedAt"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime claimed);
+            DateTime from = claimed > login ? claimed : login;
+            return Math.Max(0, int.Parse(next[1], CultureInfo.InvariantCulture) - (int)(DateTime.Now - from).TotalSeconds);
+        }
+
+        /// <summary>"b" the gifts claimed so far: the next one, once its wait is over, gives 2000 silver
+        /// a gift number (the tables hold no goods for them).</summary>
+        static JsonNode OnlineGift(Req r, JsonObject role)
+        {
+            int n = role.I("onlineClaimed") + 1;
+            if (r.N("b") != n - 1 || n > 8) return r.Fail(1, "礼包不存在");
+            if (OnlineWait(role) > 0) return r.Fail(2, "时间未到");
+            role["onlineClaimed"] = n;
+            role["onlineClaimedAt"] = J.Now();
+            Grant(r, role, new[] { (24001, 2000 * n) });
+            return null;
+        }
+
+        static bool Open(JsonObject activity) =>
+            DateTime.TryParse(activity.S("start"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime start)
+            && DateTime.TryParse(activity.S("end"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime end)
+            && DateTime.Now >= start && DateTime.Now <= end;
+
+        static string Stamp(JsonObject activity, string key) =>
+            DateTime.Parse(activity.S(key), CultureInfo.InvariantCulture).ToString("yyyy-MM-dd_HH-mm", CultureInfo.InvariantCulture);
+
+        static bool RebateClaimed(JsonObject role, int id, int gold) => role.Arr("rebates").Any(v => v.ToString() == id + "-" + gold);
+
+        /// <summary>A rebate while it is open: "a"/"b" its start and end ("yyyy-MM-dd_HH-mm"), "c" the
+        /// role's total, "d" each tier ("a" its gold, "b" 1 claimed, 0 not), "h" the tiers ("BaseGolds", "PrizeStr").</summary>
+        static JsonNode Rebate(Req r, JsonObject role, int id, string total)
+        {
+            JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == id);
+            if (a == null || !Open(a)) return r.Fail(1, "活动未开启");
+            List<JsonObject> tiers = a.Objs("tiers").ToList();
+            return J.O("a", Stamp(a, "start"), "b", Stamp(a, "end"), "c", role.I(total),
+                "d", J.A(tiers.Select(x => (JsonNode)J.O("a", x.I("gold"), "b", RebateClaimed(role, id, x.I("gold")) ? 1 : 0))),
+                "h", J.A(tiers.Select(x => (JsonNode)J.O("BaseGolds", x.I("gold"), "PrizeStr", x.S("goods")))));
+        }
+
+        /// <summary>"a" the tier's gold: once the role's total reaches it, its goods, once.</summary>
+        static JsonNode ClaimRebate(Req r, JsonObject role, int id, string total)
+        {
+            JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == id);
+            JsonObject tier = a?.Objs("tiers").FirstOrDefault(x => x.I("gold") == r.N("a"));
+            if (a == null || !Open(a)) return r.Fail(1, "活动未开启");
+            if (tier == null) return r.Fail(2, "奖励不存在");
+            if (RebateClaimed(role, id, tier.I("gold"))) return r.Fail(3, "奖励已领取");
+            if (role.I(total) < tier.I("gold")) return r.Fail(4, "额度不足");
+            role.Arr("rebates").Add(id + "-" + tier.I("gold"));
+            Grant(r, role, tier.S("goods").Split('_').Select(g => g.Split('-'))
+                .Select(g => (int.Parse(g[0], CultureInfo.InvariantCulture), int.Parse(g[1], CultureInfo.InvariantCulture))));
+            return null;
         }
 
         static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
@@ -306,6 +456,7 @@ namespace GameServer
                 p["num"] = p.I("num") + num;
                 props.Add(J.O("a", p.I("uid"), "b", id, "c", p.I("num")));
             }
+            Home.LevelUp(role, values);
             if (r.Conn == null) return;
             List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));

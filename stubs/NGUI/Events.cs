@@ -129,6 +129,36 @@ public class UICamera : MonoBehaviour
 		finally { currentTouch = null; }
 		return true;
 	}
+
+	// A finger put down on go at screen point from, moved to screen point to in steps (step runs the
+	// frames between moves) and lifted over target: press, drags and release go to go, as the touch
+	// was pressed there, and the drop to target. Input.mousePosition follows the finger.
+	public static bool Drag(GameObject go, Vector3 from, Vector3 to, GameObject target, int steps, Action step)
+	{
+		if (!Listening || !Hittable(go)) return false;
+		currentTouch = new MouseOrTouch();
+		try
+		{
+			Input.SetMousePosition(from);
+			Input.SetMouseButton(0, true);
+			Notify(go, "OnPress", true);
+			step();
+			for (int i = 1; i <= steps; i++)
+			{
+				Vector3 last = Input.mousePosition;
+				Input.SetMousePosition(Vector3.Lerp(from, to, (float)i / steps));
+				Vector2 delta = Input.mousePosition - last;
+				currentTouch.totalDelta += delta;
+				Notify(go, "OnDrag", delta);
+				step();
+			}
+			Input.SetMouseButton(0, false);
+			Notify(go, "OnPress", false);
+			Notify(target, "OnDrop", go);
+		}
+		finally { currentTouch = null; }
+		return true;
+	}
 }
 
 // A text field: keeps its value, shows it (or the default text) on its label and tells onChange / onSubmit.
@@ -136,7 +166,9 @@ public class UIInput : MonoBehaviour
 {
 	public static UIInput current;
 
-	public UILabel label;
+	// The label the view links in the inspector: the input's own child label (none is made where the view has none).
+	[SerializeField] UILabel mLabel;
+	public UILabel label { get { if (mLabel == null) mLabel = System.Linq.Enumerable.FirstOrDefault(GetComponentsInChildren<UILabel>(true)); return mLabel; } set { mLabel = value; } }
 	public int characterLimit;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();

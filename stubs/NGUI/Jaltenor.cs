@@ -3,7 +3,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// A long list shown with a few rows: a child is the row template, cloned to fill the view. Each row is placed at
+// A long list shown with a few rows: a child is the row template, hidden and cloned to fill the view (the rows outlive
+// it: a screen may destroy its template right after a Reset and put a fresh copy for the next one). Each row is placed at
 // its index along the scroll view's direction, named by its index, routes its clicks to clickCallback and is handed
 // to updateItemCallback; scrolling hands rows that leave the view the indexes coming into it. With centerCallback
 // set the list is paged: the row in the middle of the view is reported.
@@ -155,14 +156,14 @@ public class JALTENORWrapContent : MonoBehaviour
 			if (panel != null) panel.Shift(OffsetTo(first));
 		}
 		int count = PoolSize();
-		mRows.Add(mTemplate);
-		for (int i = 1; i < count; i++)
+		for (int i = 0; i < count; i++)
 		{
 			GameObject row = NGUITools.AddChild(gameObject, mTemplate);
 			row.transform.localScale = mTemplate.transform.localScale;
 			mRows.Add(row);
 			mClones.Add(row);
 		}
+		mTemplate.SetActive(false);
 		int start = StartSlot();
 		for (int j = 0; j < count; j++)
 		{
@@ -217,7 +218,7 @@ public class JALTENORWrapContent : MonoBehaviour
 
 	void Update()
 	{
-		if (mTemplate == null || mRows.Count == 0) return;
+		if (mRows.Count == 0) return;
 		if (mMoving.Count > 0) { UpdateMoves(); return; }
 		int start = StartSlot();
 		for (int j = 0; j < mRows.Count; j++)

@@ -61,12 +61,14 @@ namespace UnityEngine
         // A prefab's view in its plainest form, where one ships: Assets/Layouts/<prefab name>.txt, one
         // object a line, indented two spaces a level below the prefab's root, with the components it
         // holds after a colon ("LabelName: UILabel"), each with the values its inspector would give
-        // it in brackets. The objects are blank placeholders like the rest.
+        // it in brackets. The objects are blank placeholders like the rest, but for one whose list ends
+        // with "only" ("LabelName: UILabel only"): it holds just those, as the prefab's object would.
         static void AddLayout(GameObject root, string name)
         {
             string file = System.IO.Path.Combine(Application.dataPath, "Layouts", name + ".txt");
             if (!System.IO.File.Exists(file)) return;
             List<Transform> parents = new List<Transform> { root.transform };
+            List<Action> links = new List<Action>();
             foreach (string raw in System.IO.File.ReadAllLines(file))
             {
                 string line = raw.TrimEnd();
@@ -78,6 +80,11 @@ namespace UnityEngine
                 parents.RemoveRange(Math.Min(depth + 1, parents.Count), parents.Count - Math.Min(depth + 1, parents.Count));
                 parents.Add(go.transform);
                 if (parts.Length < 2) continue;
+                if (parts[1].EndsWith(" only"))
+                {
+                    go.isPlaceholder = false;
+                    parts[1] = parts[1].Substring(0, parts[1].Length - 5);
+                }
                 foreach (string entry in parts[1].Split(','))
                 {
                     // A component's inspector values follow its name: "SelfEquipment(EquipType=2 Index=1)".
@@ -89,20 +96,35 @@ namespace UnityEngine
                     {
                         foreach (string pair in typeAndValues[1].TrimEnd(')').Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                         {
-                            SetValue(c, pair.Split('=')[0], pair.Substring(pair.IndexOf('=') + 1));
+                            SetValue(c, pair.Split('=')[0], pair.Substring(pair.IndexOf('=') + 1), links);
                         }
                     }
                 }
             }
+            foreach (Action link in links) link();
         }
 
-        static void SetValue(Component c, string member, string text)
+        static void SetValue(Component c, string member, string text, List<Action> links)
         {
             System.Reflection.FieldInfo field = c.GetType().GetField(member, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             System.Reflection.PropertyInfo property = field == null ? c.GetType().GetProperty(member) : null;
             Type type = field != null ? field.FieldType : property != null ? property.PropertyType : null;
             if (type == null) { Debug.LogWarning("Layout: " + c.GetType().Name + " has no " + member); return; }
-            object value = type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            // A reference to another object of the view is its path below the component's object
+            // ("mPortrait=Portrait"), set once the whole view is made.
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (links != null) { links.Add(() => SetValue(c, member, text, null)); return; }
+                Transform t = c.transform.Find(text);
+                object target = t == null ? null : type == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(type);
+                if (field != null) field.SetValue(c, target); else property.SetValue(c, target);
+                return;
+            }
+            // A vector is written with its parts joined by ";": "localPosition=-250;80;0".
+            string[] v = text.Split(';');
+            object value = type.IsEnum ? Enum.Parse(type, text) : type == typeof(Vector3) ? new Vector3(float.Parse(v[0], System.Globalization.CultureInfo.InvariantCulture),
+                float.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(v[2], System.Globalization.CultureInfo.InvariantCulture))
+                : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
             if (field != null) field.SetValue(c, value); else property.SetValue(c, value);
         }
 

@@ -391,12 +391,42 @@ namespace UnityEngine
     {
         public Vector3 point;
         public float distance;
-        public Collider collider { get { return null; } }
-        public Transform transform { get { return null; } }
+        public Collider collider { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = default(RaycastHit); return false; }
+        // The nearest enabled box collider of an active object that the ray crosses within distance
+        // (the box is center and size in its object's own space).
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            hitInfo = default(RaycastHit);
+            foreach (GameObject go in GameObject.sLive.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (BoxCollider box in go.GetComponents<BoxCollider>())
+                {
+                    Vector3 o = go.transform.InverseTransformPoint(ray.origin);
+                    Vector3 d = go.transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+                    Vector3 min = box.center - box.size * 0.5f, max = box.center + box.size * 0.5f;
+                    float near = 0f, far = distance;
+                    for (int i = 0; i < 3 && near <= far; i++)
+                    {
+                        if (Math.Abs(d[i]) < 1E-06f)
+                        {
+                            if (o[i] < min[i] || o[i] > max[i]) near = float.MaxValue;
+                            continue;
+                        }
+                        float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                        near = Math.Max(near, Math.Min(t1, t2));
+                        far = Math.Min(far, Math.Max(t1, t2));
+                    }
+                    if (!box.enabled || near > far || (hitInfo.collider != null && near >= hitInfo.distance)) continue;
+                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * near, distance = near, collider = box };
+                }
+            }
+            return hitInfo.collider != null;
+        }
     }
 }

@@ -1,0 +1,70 @@
+// Stands in for the game's servers: the novice guide's first copy. A new role's first pass is played from the
+// client's table (base_newhandcombat_tb); its waves that carry GetReward ask G_COMBAT_BEGIN with "e" 6
+// (COMBATTYPE.Player) and "c" that wave (b_duplicate_location_tb), and the guided fight is won.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static class Guide
+    {
+        const int GuidedFight = 6;
+
+        public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
+        {
+            Handler begin = t[SERVERMESSAGE.G_COMBAT_BEGIN];
+            t[SERVERMESSAGE.G_COMBAT_BEGIN] = r => r.N("e") == GuidedFight ? FirstCopy(r) : begin(r);
+        }
+
+        /// <summary>"c" the wave, "f" duplicate, "g" pass, "h" difficulty: only a pass not fought yet (the
+        /// guide's first). The win costs the pass's vigor, uses one of its times, gives its stars, exp,
+        /// silver and first goods (pushed) as a campaign win does. Reply as G_COMBAT_BEGIN's, "b" 0 rows
+        /// (the client plays the wave from its table).</summary>
+        static JsonNode FirstCopy(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            string[] wave = Combat.Row("b_duplicate_location_tb", r.A("c"));
+            string[] pass = Combat.Row("b_duplicate_pass_tb", r.A("g"));
+            if (wave == null || pass == null || wave[1] != pass[0] || pass[1] != r.A("f") || wave[2] != r.A("h"))
+                return r.Fail(Combat.NoStage, "关卡不存在");
+            if (role.Objs("duplicates").Any(d => d.S("pass") == pass[0])) return r.Fail(Combat.NoStage, "关卡不存在");
+            int consume = Int(pass[3]), exp = consume * 10, silver = consume * 100;
+            role.Arr("duplicates").Add(J.O("dup", Int(pass[1]), "pass", Int(pass[0]), "stars", Int(wave[2]), "times", Int(pass[4]) - 1));
+            JsonArray values = new JsonArray(Add(role, "phy", 2, -consume), Add(role, "exp", 1, exp), Add(role, "silver", 5, silver));
+            JsonArray goods = new JsonArray(), props = new JsonArray();
+            foreach (int g in pass[6].Split(',').Select(Int).Where(g => g > 0).Take(1))
+            {
+                goods.Add(J.O("a", 0, "b", g, "c", 1));
+                JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == g);
+                if (p == null) role.Arr("props").Add(p = J.O("uid", ServerState.NextUid(role), "id", g, "num", 0));
+                p["num"] = p.I("num") + 1;
+                props.Add(J.O("a", p.I("uid"), "b", g, "c", p.I("num")));
+            }
+            Home.LevelUp(role, values);
+            r.Conn?.Push((SERVERMESSAGE.G_PROPS_UPDATE, props), (SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+
+            JsonArray cards = new JsonArray();
+            foreach (JsonObject g in role.Objs("generals").Where(g => g.I("pos") is >= 1 and <= 6))
+                cards.Add(J.O("a", g.I("pos"), "b", 1, "c", 1000, "d", 0, "e", g.I("id"), "g", g.I("uid"), "h", 1, "i", g.I("star", 1), "j", role.I("sex"), "k", 0));
+            for (int i = 0; i < 6; i++)
+            {
+                string[] m = Combat.Row("b_monster_attr_tb", wave[7 + i]);
+                if (m != null) cards.Add(J.O("a", i + 1, "b", 2, "c", Int(m[5]), "d", 0, "e", Int(m[0]), "g", Int(m[0]), "h", 1, "i", Int(m[3]), "j", 0, "k", 0));
+            }
+            return J.O("a", cards, "b", 0, "c", 10, "d", 0, "e", goods.Count, "f", 0, "g", exp, "i", 0,
+                "j", Game.Fight(r.State, role), "k", 0, "l", silver, "n", 1, "o", 0, "h", goods);
+        }
+
+        static JsonObject Add(JsonObject role, string key, int type, int delta)
+        {
+            role[key] = role.I(key) + delta;
+            return J.O("a", type, "b", role.I(key), "c", delta);
+        }
+
+        static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
+    }
+}

@@ -1,0 +1,276 @@
+using System.Linq;
+using GameServer;
+using Xunit;
+
+namespace Tests
+{
+    // Arena fights and shop, tournament, trial tower and treasure hunt beyond their first screens (issue 18).
+    public class ContestTests
+    {
+        const string UI = "GameRoot/UIParent/";
+        const string Activity = UI + "HRSceneActivity/PanelActivity/PanelMove/Items/";
+        const string Arena = UI + "HRSceneArena/PanelArenaMain";
+        const string Pvp = UI + "HRSceneCombatSettlementPVP/PanelCombatSettlementPVP/GroupShow";
+        const string Center = UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter";
+
+        static System.Text.Json.Nodes.JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
+
+        static void OpenActivity(GameSession s, int level, int row)
+        {
+            Role(s)["level"] = level;
+            Assert.True(s.EnterHome("tester01", "123456"));
+            s.Game.Wait(1);
+            s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
+            Assert.True(s.WaitFor(Activity + row + "/BtnActivity", 5));
+            s.Run("click " + Activity + row + "/BtnActivity");
+        }
+
+        // The role (rank 20, three generals) beats the robot of rank 19 (two): the fight runs to the
+        // PVP settlement, a box is picked, and back in the arena the role holds rank 19.
+        [Fact]
+        public void WinningAnArenaFightTakesTheRankAbove()
+        {
+            using (GameSession s = new GameSession())
+            {
+                OpenActivity(s, 20, 3);
+                Assert.True(s.WaitFor(Arena + "/PanelMove/Items/19/BtnChallenge", 8));
+                s.Run("click " + Arena + "/PanelMove/Items/19/BtnChallenge");
+                Assert.True(s.WaitFor(Pvp + "/Group1/Btn1", 90));
+                s.Game.Wait(1);
+                string shown = s.Run("dump " + Pvp);
+                Assert.Contains("LabelName2 label=\"[b]周泰\"", shown);
+                Assert.Contains("LabelGold label=\"+28000\"", shown);
+                s.Run("click " + Pvp + "/Group1/Btn1");
+                Assert.True(s.WaitFor(Pvp + "/BtnOK2", 5));
+                s.Game.Wait(2);
+                Assert.Contains("Group1/Group0/LabelPropName label=\"小经验丹\"", s.Run("dump " + Pvp));
+                s.Run("click " + Pvp + "/BtnOK2");
+                Assert.True(s.WaitFor(Arena + "/PanelMove/Items/100001", 10));
+                s.Game.Wait(1);
+                Assert.Contains("PanelWarming(Clone) label=\"排名上升至19\"", s.Run("dump " + UI));
+                Assert.Contains("Items/100001/LabelRanking label=\"排名：19\"", s.Run("dump " + Arena));
+                Assert.Equal(19, Role(s).I("arenaRank"));
+                Assert.Equal(60000, Role(s).I("silver"));
+                Assert.Equal(134, Role(s).I("popular"));
+            }
+        }
+
+        // Prestige 120: the 200 exchange is refused on the client, the 100 one goes through.
+        [Fact]
+        public void PrestigeBuysGoodsInTheArenaShopWithinWhatItHas()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Shop = UI + "HRSceneArenaShop/PanelArenaShop";
+                const string Buy = UI + "HRSceneArenaBuy/PanelBuyArena";
+                OpenActivity(s, 20, 3);
+                Assert.True(s.WaitFor(Arena + "/PanelMove/Items/19/BtnChallenge", 8));
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
+                Assert.True(s.WaitFor(Shop + "/PanelMove/Items/20002_1/BtnBuy", 5));
+                Assert.Contains("20002_1/ContentData/Sprite/LabelHonours label=\"200\"", s.Run("dump " + Shop));
+                s.Run("click " + Shop + "/PanelMove/Items/20002_1/BtnBuy");
+                Assert.True(s.WaitFor(Buy + "/BtnEnter", 5));
+                s.Run("click " + Buy + "/BtnEnter");
+                Assert.Contains("PanelWarming(Clone) label=\"声望不足\"", s.Run("dump " + UI));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Buy + "/BtnClose");
+                s.Game.Wait(1);
+                s.Run("click " + Shop + "/PanelMove/Items/20001_5/BtnBuy");
+                Assert.True(s.WaitFor(Buy + "/BtnEnter", 5));
+                Assert.Contains("LabelBuyNum label=\"今日可购买：2\"", s.Run("dump " + Buy));
+                s.Run("click " + Buy + "/BtnEnter");
+                s.Game.Wait(2);
+                Assert.Contains("LabelPrestige label=\"当前声望：20\"", s.Run("dump " + Shop));
+                Assert.Equal(20, Role(s).I("popular"));
+                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+            }
+        }
+
+        // The ranking lists the role fourth behind the three rivals, the rewards list the tiers, and
+        // a rival beaten brings 30 points and costs a stamina.
+        [Fact]
+        public void TheTournamentRanksRewardsAndFights()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Contest = UI + "HRSceneContest/PanelContest/ContestGroup";
+                const string Rank = UI + "HRSceneContestRank/PanelContestRank";
+                const string Reward = UI + "HRSceneContestReward/PanelContestReward";
+                OpenActivity(s, 30, 6);
+                Assert.True(s.WaitFor(Contest + "/NotClosetGroup/BtnRival3/LabelName3", 8));
+                s.Game.Wait(1);
+                s.Run("click " + Contest + "/BtnRanking");
+                Assert.True(s.WaitFor(Rank + "/PanelContestRank/Items/100001", 5));
+                s.Game.Wait(0.5f);
+                string rank = s.Run("dump " + Rank);
+                Assert.Contains("Items/7/LanelName label=\"张辽\"", rank);
+                Assert.Contains("Items/100001/LabelRank label=\"第4名\"", rank);
+                Assert.Contains("Items/100002/LanelUnion label=\"【青州军】\"", rank);
+                s.Run("click " + Rank + "/BtnClose");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Contest + "/BtnReward");
+                Assert.True(s.WaitFor(Reward + "/BtnClose", 5));
+                s.Game.Wait(0.5f);
+                string reward = s.Run("dump " + Reward);
+                Assert.Contains("Items/0/LabelRankReward label=\"第1名\"", reward);
+                Assert.Contains("Items/2/LabelRankReward label=\"第3-10名\"", reward);
+                Assert.Contains("Items/0/Reward1/LanelGoodsNum1 label=\"15000\"", reward);
+                s.Run("click " + Reward + "/BtnClose");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Contest + "/NotClosetGroup/BtnRival1");
+                Assert.True(s.WaitFor(Pvp + "/Group2/Btn2", 90));
+                s.Game.Wait(1);
+                s.Run("click " + Pvp + "/Group2/Btn2");
+                Assert.True(s.WaitFor(Pvp + "/BtnOK2", 5));
+                s.Game.Wait(1);
+                s.Run("click " + Pvp + "/BtnOK2");
+                Assert.True(s.WaitFor(Contest + "/NotClosetGroup/BtnRival3/LabelName3", 10));
+                s.Game.Wait(1);
+                Assert.Contains("PanelWarming(Clone) label=\"获得积分30\"", s.Run("dump " + UI));
+                string contest = s.Run("dump " + Contest);
+                Assert.Contains("LabelEndurance label=\"[ff0000]9/10\"", contest);
+                Assert.Contains("LabelIntegration label=\"[00ff00]1030\"", contest);
+                Assert.Equal(1030, Role(s).I("contestPoints"));
+                Assert.Equal(28, Role(s).I("pati"));
+            }
+        }
+
+        // Floor 1 is fought and cleared; the sweep refuses a floor above the best (3), runs to it,
+        // and when the tower is opened again after the sweep's time the floors are cleared.
+        [Fact]
+        public void TheTowerIsClimbedByAFightAndASweep()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Tower = UI + "HRSceneTrialTower/PanelTrialTower/PanelShow";
+                const string Settlement = UI + "HRSceneCombatSettlementCopy/PanelCombatSettlementCopy/GroupShow";
+                const string Sweep = UI + "HRSceneSweenpRequest/PanelSweenpRequest/PanelPromptText";
+                const string Preview = UI + "HRSceneClimbTowerReward1/PanelClimbTowerReward";
+                Role(s)["towerBest"] = 3;
+                OpenActivity(s, 28, 5);
+                Assert.True(s.WaitFor(Tower + "/AnchorBottom/BtnReset", 8));
+                s.Game.Wait(1);
+                // The boxes of every fifth floor.
+                s.Run("click " + Tower + "/BtnTreasurePreview");
+                Assert.True(s.WaitFor(Preview + "/PanelMove/Items/0/21001", 5));
+                Assert.Contains("Items/0/21001/LabelGoodsName label=\"铜宝箱\"", s.Run("dump " + Preview));
+                s.Run("click " + Preview + "/BtnClose");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tower + "/AnchorBottom/BtnChallage");
+                Assert.True(s.WaitFor(Settlement + "/BtnOK", 90));
+                s.Game.Wait(2);
+                string shown = s.Run("dump " + Settlement);
+                Assert.Contains("LabelName label=\"黄巾兵\"", shown);
+                Assert.Contains("LabelGold label=\"1000\"", shown);
+                s.Run("click " + Settlement + "/BtnOK");
+                Assert.True(s.WaitFor(Tower + "/AnchorBottom/BtnSweep", 10));
+                s.Game.Wait(2);
+                Assert.Contains("LabelMonterOdd1 label=\"第2层\"", s.Run("dump " + Tower));
+                Assert.Equal(1, Role(s).I("towerLayer"));
+                Assert.Equal(60, Role(s).I("jadeSoul"));
+
+                s.Run("click " + Tower + "/AnchorBottom/BtnSweep");
+                Assert.True(s.WaitFor(Sweep + "/InputSweepLayers", 5));
+                s.Run("type " + Sweep + "/InputSweepLayers 4");
+                s.Run("click " + Sweep + "/BtnSure");
+                Assert.Contains("PanelWarming(Clone) label=\"最高可扫荡至第3层\"", s.Run("dump " + UI));
+                s.Game.Wait(0.5f);
+                s.Run("type " + Sweep + "/InputSweepLayers 3");
+                s.Run("click " + Sweep + "/BtnSure");
+                Assert.True(s.WaitFor(Tower + "/AnchorBottom/BtnNotSweep", 5));
+                Assert.Contains("LabelSweepTime label=\"00:01:0", s.Run("dump " + Tower));
+
+                // The sweep's minute passes; the tower opened again finds it over.
+                Role(s)["towerSweepStart"] = Role(s).L("towerSweepStart") - 60;
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
+                Assert.True(s.WaitFor(Activity + "5/BtnActivity", 5));
+                s.Run("click " + Activity + "5/BtnActivity");
+                s.Game.Wait(4);
+                Assert.Contains("LabelRewardSilverCoins label=\"1800\"", s.Run("dump " + Tower));
+                Assert.Equal(3, Role(s).I("towerLayer"));
+                Assert.Equal(32000 + 1000 + 1200 + 1500, Role(s).I("silver"));
+                Assert.Equal(0, Role(s).L("towerSweepStart"));
+            }
+        }
+
+        // The hunt lists the horse, whose saddle the role holds; its stirrup is snatched from a robot
+        // (a fight to the PVP settlement), then the two chips combine into the horse, after which a
+        // second combine is refused; a truce is bought, and the saddle is snatched ten times over.
+        [Fact]
+        public void TheTreasureHuntSnatchesAChipAndCombinesTheSet()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Hunt = UI + "HRSceneIndiana/PanelIndiana";
+                const string Rivals = UI + "HRSceneIndianaIng/PanelIndianaIng/PanelMove/Items";
+                OpenActivity(s, 20, 2);
+                Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 8));
+                s.Game.Wait(1);
+                Assert.Contains("ItemsChird/0/LabelType label=\"赤兔马\"", s.Run("dump " + Hunt));
+                s.Run("click " + Center);
+                Assert.Contains("PanelWarming(Clone) label=\"碎片不足，无法合成\"", s.Run("dump " + UI));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Hunt + "/AnchorList/PanelMove/ItemsChird/0/ObjType2/BtnChip");
+                Assert.True(s.WaitFor(UI + "HRSceneIndianaTips/PanelIndianaTips/PanelBack/BtnGet", 5));
+                s.Game.Wait(0.5f);
+                Assert.Contains("LabelName label=\"赤兔马镫\"", s.Run("dump " + UI + "HRSceneIndianaTips"));
+                s.Run("click " + UI + "HRSceneIndianaTips/PanelIndianaTips/PanelBack/BtnGet");
+                Assert.True(s.WaitFor(Rivals + "/2/BtnBattle", 5));
+                s.Game.Wait(0.5f);
+                string rivals = s.Run("dump " + Rivals);
+                Assert.Contains("Items/0/LabelName label=\"庞德\"", rivals);
+                Assert.Contains("Items/0/LabelLv label=\"Lv.17\"", rivals);
+                s.Run("click " + Rivals + "/0/BtnBattle");
+                Assert.True(s.WaitFor(Pvp + "/Group1/Btn1", 90));
+                s.Game.Wait(1);
+                Assert.Contains("LabelGet label=\"获得赤兔马镫\"", s.Run("dump " + Pvp));
+                s.Run("click " + Pvp + "/Group1/Btn1");
+                Assert.True(s.WaitFor(Pvp + "/BtnOK2", 5));
+                s.Game.Wait(1);
+                s.Run("click " + Pvp + "/BtnOK2");
+                Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 10));
+                s.Game.Wait(2);
+                Assert.Equal(28, Role(s).I("pati"));
+                Assert.Equal(1, Role(s).Objs("chips").Single(c => c.I("id") == 23005).I("num"));
+
+                s.Run("click " + Center);
+                s.Game.Wait(4);
+                Assert.Equal(2, Role(s).Objs("treasures").Count(t => t.I("id") == 15001));
+                Assert.Equal(0, Role(s).Objs("chips").Single(c => c.I("id") == 23005).I("num"));
+                s.Run("click " + Center);
+                Assert.Contains("PanelWarming(Clone) label=\"碎片不足，无法合成\"", s.Run("dump " + UI));
+
+                // A truce for 20 gold; without a truce token the other kind is refused.
+                s.Game.Wait(0.5f);
+                s.Run("click " + Hunt + "/PanelBottom/BtnFreeWar");
+                Assert.True(s.WaitFor(UI + "HRSceneIndianaFreeWar/PanelIndianaFreeWar/PanelBack", 5));
+                s.Game.Wait(0.5f);
+                s.Run("click " + UI + "HRSceneIndianaFreeWar/PanelIndianaFreeWar/PanelBack/BtnGet1");
+                Assert.Contains("PanelWarming(Clone) label=\"免战牌不足\"", s.Run("dump " + UI));
+                s.Game.Wait(0.5f);
+                s.Run("click " + UI + "HRSceneIndianaFreeWar/PanelIndianaFreeWar/PanelBack/BtnGet2");
+                s.Game.Wait(2);
+                Assert.Contains("LabelFreeWarTime label=\"免战剩余：\n01:59:5", s.Run("dump " + Hunt));
+                Assert.Equal(480, Role(s).I("gold"));
+
+                // Ten snatches of the saddle from the first robot: it falls on the third.
+                s.Game.Wait(0.5f);
+                s.Run("click " + Hunt + "/AnchorList/PanelMove/ItemsChird/0/ObjType1/BtnChip");
+                Assert.True(s.WaitFor(UI + "HRSceneIndianaTips/PanelIndianaTips/PanelBack/BtnGet", 5));
+                s.Game.Wait(0.5f);
+                s.Run("click " + UI + "HRSceneIndianaTips/PanelIndianaTips/PanelBack/BtnGet");
+                Assert.True(s.WaitFor(Rivals + "/0/BtnBattleTen", 5));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Rivals + "/0/BtnBattleTen");
+                Assert.True(s.WaitFor(UI + "HRSceneIndianaTen/PanelIndianaTen/PanelMove/Items/2", 5));
+                s.Game.Wait(0.5f);
+                string ten = s.Run("dump " + UI + "HRSceneIndianaTen");
+                Assert.Contains("LabelTips label=\"夺宝3次，获得1个赤兔马鞍\"", ten);
+                Assert.Contains("Items/2/LabelViews label=\"第3次\"", ten);
+                Assert.Contains("Items/2/LabelSiver label=\"200\"", ten);
+                Assert.Equal(22, Role(s).I("pati"));
+                Assert.Equal(1, Role(s).Objs("chips").Single(c => c.I("id") == 23004).I("num"));
+            }
+        }
+    }
+}

@@ -1,0 +1,238 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Player;
+using Xunit;
+
+namespace Tests
+{
+    // The corps' buildings, temple, log and its head's management, from the home screen's corps button.
+    public class CorpsTests
+    {
+        const string UI = "GameRoot/UIParent/";
+        const string Main = "GameRoot/SceneParent/HRSceneArmyCorpMainScene/PanelArmyCorpMainScene";
+        const string Members = UI + "HRSceneArmyMember/PanelArmycorpMember/PanelMove/Items";
+        const string Affairs = UI + "HRSceneArmyMilitaryAffairs/PanelArmyCorpMilitaryAffairs";
+
+        static JsonObject Corps(GameSession s) => s.Server.State.Root.Objs("corps").Single();
+
+        /// <summary>The seed's head of 青州军 (tester02) in the corps' main scene.</summary>
+        static void OpenCorps(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester02", "654321"));
+            s.Game.Wait(1);
+            s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnArmyCorp");
+            Assert.True(s.WaitFor(Main + "/AnchorBottom/GroupBg/LabelName", 8));
+        }
+
+        [Fact]
+        public void UpgradingTheShopSpendsConstructionAndShowsInTheLog()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Corps(s)["build"] = 4000;
+                OpenCorps(s);
+                s.Run("click " + Main + "/GroupBg/Shop/BtnShopUpLevel");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpUpLevel/PanelArmyCorGuanGongTempleUpdate/BG/Label", 5));
+                Assert.Contains("label=\"消耗2000建设度，将勋章从0级升至1级\"", s.Run("dump " + UI + "HRSceneArmyCorpUpLevel"));
+                s.Run("click " + UI + "HRSceneArmyCorpUpLevel/PanelArmyCorGuanGongTempleUpdate/BtnDetermine");
+                s.Game.Wait(2);
+                string main = s.Run("dump " + Main);
+                Assert.Contains("LabelShopLevel label=\" Lv.1\"", main);
+                Assert.Contains("LabelArmyCorpBuild label=\"2000\"", main);
+                // 3000 more for the hall or the temple: their buttons are gone.
+                Assert.DoesNotContain("BtnHallUpLevel", main);
+                Assert.DoesNotContain("BtnGuanGongTempleUpLevel", main);
+                Assert.Equal(1, Corps(s).I("shopLevel"));
+
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomGroupArmyCorp/BtnDynamic");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyDynamic/PanelArmycorpDynamic/PanelMove/Items/100002_0", 5));
+                Assert.Contains("100002_0/LabelContent label=\"[ffff00]貂蝉[ffffff]将军团建筑升至1级[-][-]\"", s.Run("dump " + UI + "HRSceneArmyDynamic"));
+            }
+        }
+
+        [Fact]
+        public void TheTempleVisitPaysItsLevelsRewardOnceADay()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Temple = UI + "HRSceneArmyCorpGuanGongTemple/PanelArmyCorpGuanGongTemple";
+                Corps(s)["templeLevel"] = 1;
+                JsonObject head = s.Server.State.RoleById(100002);
+                head["legionContr"] = 500;
+                int silver = head.I("silver");
+                OpenCorps(s);
+                s.Run("click " + Main + "/BtnGuanGongTemple");
+                Assert.True(s.WaitFor(Temple + "/BtnVisit", 5));
+                Assert.Contains("LabelDayReward label=\"1\"", s.Run("dump " + Temple));
+                s.Run("click " + Temple + "/BtnVisit");
+                Assert.True(s.WaitFor(UI + "HRSceneGetRewardList", 5));
+                string reward = s.Run("dump " + UI + "HRSceneGetRewardList");
+                Assert.Contains("24001/LabelNum label=\"5000\"", reward);
+                Assert.Contains("24006/LabelNum label=\"50\"", reward);
+                Assert.Contains("LabelPersonalContributionNum label=\"450\"", s.Run("dump " + Temple));
+                Assert.Equal(silver + 5000, head.I("silver"));
+                // Visited today: the button is shut.
+                Assert.StartsWith("not clickable", s.Run("click " + Temple + "/BtnVisit"));
+
+                // The rewards by level, the temple's own first.
+                s.Run("click " + UI + "HRSceneGetRewardList/PanelGetRewardList/PanelBg/BtnEnter");
+                s.Game.Wait(1);
+                s.Run("click " + Temple + "/BtnReward");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpGuanGongTempleReward/PanelArmyCorpGuanGongTempleReward/MovePanel/Items/2", 5));
+                string levels = s.Run("dump " + UI + "HRSceneArmyCorpGuanGongTempleReward");
+                Assert.Contains("Items/0/LabelTitle label=\"当前奖励\"", levels);
+                Assert.Contains("Items/2/LabelTitle label=\"2级奖励\"", levels);
+                Assert.Contains("Items/2/LabelSilverCoinNum label=\"10000\"", levels);
+            }
+        }
+
+        [Fact]
+        public void TheHeadAppointsADeputyThenExpelsHim()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Corps(s).Arr("members").Add(100001);
+                s.Server.State.RoleById(100001)["corp"] = 1;
+                OpenCorps(s);
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomGroupArmyCorp/BtnMember");
+                Assert.True(s.WaitFor(Members + "/100001_1/GroupMember/BtnItem", 5));
+                s.Run("click " + Members + "/100001_1/GroupMember/BtnItem");
+                Assert.True(s.WaitFor(Affairs + "/BtnPostUp", 5));
+                s.Run("click " + Affairs + "/BtnPostUp");
+                s.Game.Wait(2);
+                Assert.Contains("100001_1/GroupMember/LabelTitle label=\"副会长\"", s.Run("dump " + Members));
+                Assert.Equal(1, s.Server.State.RoleById(100001).I("corpPost"));
+
+                s.Run("click " + Members + "/100001_1/GroupMember/BtnItem");
+                Assert.True(s.WaitFor(Affairs + "/BtnPostDown", 5));
+                s.Run("click " + Affairs + "/BtnKickOut");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpMembersAdministration/PanelArmyCorpAdministrationExpelMembers/Label", 5));
+                Assert.Contains("label=\"确定将赵子龙踢出军团吗？\"", s.Run("dump " + UI + "HRSceneArmyCorpMembersAdministration"));
+                s.Run("click " + UI + "HRSceneArmyCorpMembersAdministration/PanelArmyCorpAdministrationExpelMembers/BtnDetermine");
+                s.Game.Wait(2);
+                Assert.DoesNotContain("赵子龙", s.Run("dump " + Members));
+                Assert.Equal(0, s.Server.State.RoleById(100001).I("corp"));
+                Assert.Single(Corps(s).Arr("members"));
+            }
+        }
+
+        [Fact]
+        public void TheHeadChangesThePasswordAndDisbandsWithIt()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Manager = UI + "HRSceneArmyManager/PanelArmyCorpManager";
+                const string Cipher = UI + "HRSceneArmyCorpModifyPassworld/PanelArmyCorpModifyCipher";
+                const string Box = UI + "HRSceneArmyCorpMessage/PanelArmyCorpCreateCipher";
+                OpenCorps(s);
+                s.Run("click " + Main + "/AnchorTop/BtnManger");
+                Assert.True(s.WaitFor(Manager, 5));
+                s.Run("click " + Manager + "/BtnCipher");
+                Assert.True(s.WaitFor(Cipher, 5));
+                s.Run("type " + Cipher + "/InputOriginalPassword 123");
+                s.Run("type " + Cipher + "/InputNewPassword abc");
+                s.Run("type " + Cipher + "/InputConfirmationPassword abc");
+                s.Run("click " + Cipher + "/BtnDetermine");
+                Assert.Contains("PanelWarming(Clone) label=\"原密码错误\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1);
+                s.Run("type " + Cipher + "/InputOriginalPassword");
+                s.Run("click " + Cipher + "/BtnDetermine");
+                s.Game.Wait(2);
+                Assert.Null(GamePlayer.FindPath(Cipher));
+                Assert.Equal("abc", Corps(s).S("password"));
+
+                s.Run("click " + Main + "/AnchorTop/BtnManger");
+                Assert.True(s.WaitFor(Manager, 5));
+                s.Run("click " + Manager + "/BtnDissolution");
+                Assert.True(s.WaitFor(Box, 5));
+                s.Run("type " + Box + "/InputPassword abd");
+                s.Run("click " + Box + "/BtnDetermine");
+                s.Game.Wait(1);
+                Assert.Single(s.Server.State.Root.Objs("corps"));
+                s.Run("type " + Box + "/InputPassword abc");
+                s.Run("click " + Box + "/BtnDetermine");
+                // Without a corps the list of corps opens.
+                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpList", 8));
+                Assert.Empty(s.Server.State.Root.Objs("corps"));
+                Assert.Equal(0, s.Server.State.RoleById(100002).I("corp"));
+            }
+        }
+        [Fact]
+        public void ATeamIsMadeForAnOpenCopyInvitesAndStartsOnlyWhenFull()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
+                const string Troops = UI + "HRSceneTroops/Paneltroops";
+                const string Invite = UI + "HRSceneInvitedPlayers/PanelInvitedPlayers/PanelBg/PanelMove/Items";
+                Corps(s)["fbLevel"] = 1;
+                Corps(s).Arr("members").Add(100001);
+                s.Server.State.RoleById(100001)["corp"] = 1;
+                OpenCorps(s);
+                s.Run("click " + Main + "/BtnFB");
+                Assert.True(s.WaitFor(Copies + "/1/BtnSpritePanel/LabelDuplicate", 5));
+                Assert.Contains("0/BtnSpritePanel/LabelDuplicate label=\"黄巾之乱\"", s.Run("dump " + Copies));
+                // The second copy waits for a higher duplicate level.
+                s.Run("click " + Copies + "/1/BtnSpritePanel");
+                Assert.Contains("PanelWarming(Clone) label=\"开启条件：军团等级达到2级\"", s.Run("dump GameRoot/UIParent"));
+                s.Run("click " + Copies + "/0/BtnSpritePanel");
+                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
+                // The copy's rewards.
+                s.Run("click " + Troops + "/PanelBack/AchorTop/BtnLook");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyGift/PanelIndianaTenGift/PanelMove/Items/2/LabelName", 5));
+                Assert.Contains("Items/2/LabelName label=\"青钢剑\"", s.Run("dump " + UI + "HRSceneArmyGift"));
+                s.Run("click " + UI + "HRSceneArmyGift/PanelIndianaTenGift/BtnClose");
+                s.Game.Wait(1);
+                s.Run("click " + Troops + "/PanelBack/BtnEnter");
+                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+                Assert.Contains("LabelRanNums label=\"1/3\"", s.Run("dump " + Troops));
+                Assert.Single(Corps(s).Objs("teams"));
+                // A member of the corps is invited to the team.
+                s.Game.Wait(1);
+                s.Run("click " + Troops + "/PanelBack/AchorButton/BtnInvite");
+                Assert.True(s.WaitFor(Invite + "/100001/BtnInvited", 5));
+                Assert.Contains("100001/LabelPlayerName label=\"赵子龙  Lv.12\"", s.Run("dump " + Invite));
+                s.Run("click " + Invite + "/100001/BtnInvited");
+                s.Game.Wait(1);
+                Assert.DoesNotContain("赵子龙", s.Run("dump " + Invite));
+                Assert.Equal(Corps(s).Objs("teams").Single().I("id"), s.Server.State.RoleById(100001).Arr("corpInvites").Single().GetValue<int>());
+                s.Run("click " + UI + "HRSceneInvitedPlayers/PanelInvitedPlayers/BtnClose");
+                s.Game.Wait(1);
+                s.Run("click " + Troops + "/PanelMove/Items/0/BtnBegin");
+                Assert.Contains("PanelWarming(Clone) label=\"队伍人数不足\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1);
+                s.Run("click " + Troops + "/PanelBack/AchorButton/BtnDismiss");
+                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
+                Assert.Empty(Corps(s).Objs("teams"));
+            }
+        }
+        [Fact]
+        public void TheApplicationsSortByLevel()
+        {
+            using (GameSession s = new GameSession())
+            {
+                JsonObject other = (JsonObject)JsonNode.Parse(s.Server.State.RoleById(100001).ToJsonString());
+                other["id"] = 100003;
+                other["account"] = 0;
+                other["name"] = "张辽";
+                other["level"] = 30;
+                s.Server.State.Root.Arr("roles").Add(other);
+                Corps(s).Arr("applies").Add(100001);
+                Corps(s).Arr("applies").Add(100003);
+                OpenCorps(s);
+                s.Run("click " + Main + "/AnchorTop/BtnManger");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyManager", 5));
+                s.Game.Wait(1);
+                s.Run("click " + UI + "HRSceneArmyManager/PanelArmyCorpManager/BtnExamine");
+                Assert.True(s.WaitFor(Members + "/100003_1/GroupApply/BtnAgree", 5));
+                s.Run("click " + UI + "HRSceneArmyMember/PanelArmycorpMember/BtnSort");
+                Assert.True(s.WaitFor(UI + "HRSceneArmySort", 5));
+                s.Game.Wait(1);
+                s.Run("click " + UI + "HRSceneArmySort/PanelArmyCorpSort/BtnLevel");
+                Assert.True(s.WaitFor(Members + "/100003_0/LabelName", 5));
+                Assert.Contains("100001_1/LabelName label=\"赵子龙\"", s.Run("dump " + Members));
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Player;
+using Xunit;
+
+namespace Tests
+{
+    // Issue 24: the test-server screen (HRSceneTestData).
+    // The novice guide and the story dialogue run in AccountTests' new-role test.
+    public class GuideTests
+    {
+        const string UI = "GameRoot/UIParent/";
+
+        // With the startup scene's mModifyIP set, the test-server screen opens first with the account
+        // server's address; an empty address keeps it, and Enter goes on to the usual start.
+        [Fact]
+        public void TheTestServerScreenComesFirstWhenTheAddressMayBeChanged()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Panel = UI + "HRSceneTestData/PanelTestData";
+                GamePlayer.FindPath("GameRoot/HRServerManager").GetComponent<HRServerManager>().mModifyIP = true;
+                Assert.True(s.WaitFor(Panel + "/InputIP", 10));
+                Assert.Contains("input=\"" + s.Server.AccountUrl + "\"", s.Run("dump " + Panel));
+                Assert.Null(GamePlayer.FindPath(GameSession.SetAccount));
+                s.Run("type " + Panel + "/InputIP ");
+                s.Run("click " + Panel + "/BtnEnter");
+                Assert.True(s.WaitFor(GameSession.SetAccount, 10));
+                s.Game.Wait(1);
+                Assert.True(s.LogIn("tester01", "123456"));
+                Assert.Null(GamePlayer.FindPath(UI + "HRSceneTestData"));
+            }
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Xunit;
+
+namespace Tests
+{
+    // Issue 21: the mystery shop and its kin.
+    public class ShopTests
+    {
+        const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome";
+        const string Mystery = "GameRoot/UIParent/HRSceneMysteryShop/PanelMySterShop";
+
+        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
+
+        [Fact]
+        public void ARefreshOfTheMysteryShopTakesATokenAndJadeBuysItsGoods()
+        {
+            using (GameSession s = new GameSession())
+            {
+                // At level 12 the novice guide holds the home screen's buttons.
+                Role(s)["level"] = 36;
+                Role(s)["topUp"] = 300;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home, 10));
+                s.Game.Wait(5);
+                s.Run("click " + Home + "/BtnMysteryShop");
+                Assert.True(s.WaitFor(Mystery + "/PanelMove/Items/S0_20001", 10), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1);
+                s.Run("click " + Mystery + "/PanelContent/CeterTop/BtnRefreshGo");
+                s.Game.Wait(2);
+                Assert.Equal(3, Role(s).Objs("props").Single(p => p.I("id") == 20017).I("num"));
+                string top = s.Run("dump " + Mystery + "/PanelContent/CeterTop");
+                Assert.True(top.Contains("HaveRefreshLabel label=\"剩余刷新次数：3\"") && top.Contains("SoulOfJadeNumsLabel label=\"碎玉：50\""), top);
+                Assert.Contains("NameLabel label=\"小经验丹\"", s.Run("dump " + Mystery + "/PanelMove/Items/S0_20001"));
+                // The restock lists the table's goods in order: 5 of prop 20001 for 20 jade first, a general for 300 jade fourth.
+                const string Buy = "GameRoot/UIParent/HRSceneMysteryShopBuy/PanelMySterShopBuy";
+                s.Run("click " + Mystery + "/PanelMove/Items/S3_60003/Sprite/BtnBuyTo_4_1_300_1");
+                Assert.True(s.WaitFor(Buy + "/BtnShop_1_300", 5), s.Run("dump GameRoot/UIParent"));
+                s.Run("click " + Buy + "/BtnShop_1_300");
+                s.Game.Wait(1);
+                Assert.Contains("碎玉不足", s.Run("dump GameRoot/UIParent"));
+                s.Run("click " + Buy + "/BtnClose");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Mystery + "/PanelMove/Items/S0_20001/Sprite/BtnBuyTo_1_1_20_5");
+                Assert.True(s.WaitFor(Buy + "/BtnShop_1_20", 5));
+                s.Run("click " + Buy + "/BtnShop_1_20");
+                s.Game.Wait(2);
+                Assert.Equal(30, Role(s).I("jadeSoul"));
+                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.Contains("SoulOfJadeNumsLabel label=\"碎玉：30\"", s.Run("dump " + Mystery + "/PanelContent/CeterTop"));
+            }
+        }
+
+        [Fact]
+        public void TheGrowthPlanPaysByLevelOnceBoughtAndTheWelfareFlipAndGodRecruitActivitiesRun()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["gold"] = 1500;
+                Role(s)["level"] = 36;
+                Role(s)["topUp"] = 300;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                const string Hub = "GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items";
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
+                Assert.True(s.WaitFor(Hub + "/2/BtnSpritePanel", 5), s.Run("dump GameRoot/UIParent/HRSceneReward"));
+                s.Run("click " + Hub + "/2/BtnSpritePanel");
+                const string Growth = "GameRoot/UIParent/HRSceneMysteryGrowth/PanelGrowth";
+                Assert.True(s.WaitFor(Growth + "/PanelMove/Items/0/BtnBuyTo", 5), s.Run("dump GameRoot/UIParent"));
+                // Not bought yet: the level-10 plan is refused.
+                s.Run("click " + Growth + "/PanelMove/Items/0/BtnBuyTo");
+                s.Game.Wait(1);
+                Assert.Equal(1500, Role(s).I("gold"));
+                s.Run("click " + Growth + "/BtnBuy");
+                s.Game.Wait(1);
+                Assert.Equal(500, Role(s).I("gold"));
+                Assert.Contains("BtnBuy/Label label=\"已购买\"", s.Run("dump " + Growth));
+                s.Run("click " + Growth + "/PanelMove/Items/0/BtnBuyTo");
+                s.Game.Wait(1);
+                Assert.Equal(600, Role(s).I("gold"));
+                Assert.Contains("BtnBuyToLabel label=\"已领取\"", s.Run("dump " + Growth + "/PanelMove/Items/0"));
+                // Level 36: the level-40 plan's button stays off.
+                Assert.StartsWith("not clickable", s.Run("click " + Growth + "/PanelMove/Items/3/BtnBuyTo"));
+                // Back through the hub: the welfare activity's text.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnLeft");
+                Assert.True(s.WaitFor(Hub + "/6/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/6/BtnSpritePanel");
+                const string Welfare = "GameRoot/UIParent/HRSceneWelfareActivities/PanelWelfareActivities";
+                Assert.True(s.WaitFor(Welfare + "/TitleLabel", 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
+                string welfare = s.Run("dump " + Welfare);
+                Assert.True(welfare.Contains("TitleLabel label=\"充值送好礼\"") && welfare.Contains("ContentLabel2 label=\"活动期间累计充值满300元宝，可翻牌一次\""), welfare);
+                // Card flipping: 300 gold topped up gives one flip.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnLeft");
+                Assert.True(s.WaitFor(Hub + "/9/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/9/BtnSpritePanel");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneIntoers/PanelIntoer/BtnGoFlipCARDS", 5));
+                s.Game.Wait(0.5f);
+                Assert.Contains("NowNums label=\"剩余次数：1\"", s.Run("dump GameRoot/UIParent/HRSceneIntoers"));
+                s.Run("click GameRoot/UIParent/HRSceneIntoers/PanelIntoer/BtnGoFlipCARDS");
+                const string Cards = "GameRoot/UIParent/HRsceneFlipCARDS/PanelFlipCARDS";
+                Assert.True(s.WaitFor(Cards + "/Group-2", 5));
+                s.Run("click " + Cards + "/Group-2");
+                s.Game.Wait(3);
+                Assert.Equal(1, Role(s).I("flipsUsed"));
+                Assert.True(s.WaitFor(Cards + "/Group-2/Light", 2));
+                Assert.Contains("LabelNums label=\"剩余翻牌次数：0\"", s.Run("dump " + Cards));
+                s.Run("click " + Cards + "/BtnReturn");
+                // The time-limited god recruit: the free draw gives a general and points.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnLeft");
+                Assert.True(s.WaitFor(Hub + "/5/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/5/BtnSpritePanel");
+                const string God = "GameRoot/UIParent/HRSceneGodWill/PanelGodWill/PanelFront/CenterButtom";
+                Assert.True(s.WaitFor(God + "/BtnFree", 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1.5f);
+                int generals = Role(s).Objs("generals").Count();
+                s.Run("click " + God + "/BtnFree");
+                s.Game.Wait(2);
+                Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
+                Assert.Equal(10, ((JsonObject)Role(s)["godWill"]).I("points"));
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneGodWillRecruitReturn", 5));
+            }
+        }
+    }
+}

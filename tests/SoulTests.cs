@@ -1,0 +1,158 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using Xunit;
+
+namespace Tests
+{
+    // Issue 23: the astrology forum (home, from level 35) with its rewards and explanation, and the soul screens.
+    public class SoulTests
+    {
+        const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
+        const string Forum = "GameRoot/UIParent/HRSceneAstrologyForum/PanelAstrologyForum/AnchorCenter";
+
+        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
+
+        static string Stars(GameSession s) => string.Join("_", Role(s)["astrology"]["stars"].AsArray());
+
+        [Fact]
+        public void ADrawPaysTheRealmsSilverAndAddsItsSoulAndTenDrawsNeedMoreSilver()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Hall = "GameRoot/UIParent/HRSceneSoulClifford/PanelSoulClifford";
+                Role(s)["level"] = 36;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
+                s.Game.Wait(1);
+                s.Run("click " + Home + "/BtnSermon");
+                Assert.True(s.WaitFor(Hall + "/AnchorCenterTop/Group1/PanelList/Items/0/103", 10));
+                s.Game.Wait(1);
+
+                // Realm 1 (4000 silver) gives its first soul, 破军法则, and moves on to realm 2.
+                s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnClifford1");
+                s.Game.Wait(2);
+                JsonObject soul = Role(s).Objs("souls").Last();
+                Assert.Equal(17001, soul.I("id"));
+                Assert.Equal(28000, Role(s).I("silver"));
+                Assert.Equal(2, Role(s).I("realm"));
+                Assert.Contains("LabelRuleName label=\"[b]破军法则\"", s.Run("dump " + Hall + "/AnchorCenterTop/Group1/PanelList/Items/0/" + soul.I("uid")));
+
+                // The soul's details open from its cell.
+                s.Run("click " + Hall + "/AnchorCenterTop/Group1/PanelList/Items/0/" + soul.I("uid") + "/BtnListRule");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSoulInformation/PanelSoulInformation/LabelRuleName", 5));
+                Assert.Contains("LabelRuleName label=\"破军法则\"", s.Run("dump GameRoot/UIParent/HRSceneSoulInformation"));
+                s.Run("click GameRoot/UIParent/HRSceneSoulInformation/PanelSoulInformation/GroupCanWrite/BtnRight");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneSoulInformation"));
+
+                // Ten draws need 300000 silver.
+                s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnRealizate10Times");
+                s.Game.Wait(2);
+                Assert.Equal(4, Role(s).Objs("souls").Count());
+                Assert.Equal(28000, Role(s).I("silver"));
+            }
+        }
+
+        [Fact]
+        public void AChosenSoulFillsASlotAndOneKeyEquipFillsTheNextOpenOneWithAnotherKind()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Slots = "GameRoot/UIParent/HRSceneSoulReplacing/PanelReplacingSoul/AnchorCenter/GroupSoul";
+                const string Choice = "GameRoot/UIParent/HRSceneSoulReplace/PanelSoulReplace/PanelList/Items";
+                Role(s)["level"] = 40;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
+                s.Game.Wait(1);
+                s.Run("click " + Home + "/BtnSermon");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSoulClifford/PanelSoulClifford/AnchorCenterTop/Group1/PanelList/Items/0/103", 10));
+                s.Game.Wait(1);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+                Assert.True(s.WaitFor(Slots + "/BtnSoul[2]/LabelLevel", 10));
+                s.Game.Wait(1);
+                // At level 40 the first two slots are open; the third opens at 45.
+                Assert.Contains("label=\"45级开启\"", s.Run("dump " + Slots + "/BtnSoul[2]"));
+
+                // The first seat's first slot takes the chosen 坚守法则 (defence).
+                s.Run("click " + Slots + "/BtnSoul");
+                Assert.True(s.WaitFor(Choice + "/103/BtnCheck", 5));
+                Assert.Contains("LabelName label=\"坚守法则\"", s.Run("dump " + Choice + "/103"));
+                s.Run("click " + Choice + "/103/BtnCheck");
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.True(s.WaitFor(Slots + "/BtnSoul/LabelLevel", 5));
+                s.Game.Wait(1);
+                Assert.Contains("坚守法则", s.Run("dump " + Slots + "/BtnSoul"));
+
+                // One soul a kind: 破军法则 (attack) goes to the second slot.
+                s.Run("click GameRoot/UIParent/HRSceneSoulReplacing/PanelReplacingSoul/AnchorCenter/BtnEquip");
+                s.Game.Wait(2);
+                JsonObject[] souls = Role(s).Objs("souls").OrderBy(x => x.I("uid")).ToArray();
+                Assert.Equal(new[] { 2, 0, 1 }, souls.Select(x => x.I("place")));
+                Assert.Equal(new[] { 1, 0, 1 }, souls.Select(x => x.I("general")));
+                Assert.Contains("破军法则", s.Run("dump " + Slots + "/BtnSoul[1]"));
+            }
+        }
+
+        [Fact]
+        public void ReadingTheFourTargetStarsFillsTheBarAndOpensAChest()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["level"] = 35;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnAstrologyForum", 5));
+                s.Game.Wait(1);
+                s.Run("click " + Home + "/BtnAstrologyForum");
+                Assert.True(s.WaitFor(Forum + "/LabelNowStarNum", 10));
+                s.Game.Wait(1);
+                string shown = s.Run("dump " + Forum);
+                Assert.Contains("LabelTodayAstrologyNum label=\"今日观星：10\"", shown);
+                Assert.Contains("LabelAdditionalReward label=\"额外奖励：10\"", shown);
+
+                // Targets 92001, 92003, 92005, 92007; shown 92001-92005, a read star is replaced by the next not shown.
+                foreach (int star in new[] { 1, 3, 5, 3 })
+                {
+                    s.Run("click " + Forum + "/GroupStar/BtnStar" + star);
+                    s.Game.Wait(2);
+                }
+                shown = s.Run("dump " + Forum);
+                Assert.Contains("LabelNowStarNum label=\"当前星数：10\"", shown);
+                Assert.Contains("LabelTodayAstrologyNum label=\"今日观星：6\"", shown);
+                Assert.Contains("AstrologySuperscriptLabelNum label=\"1\"", shown);
+
+                // A refresh while a shown star is an unread target asks first; the first is free.
+                s.Run("click " + Forum + "/BtnRefresh");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRScenePrompt/PanelPromptText/BtnEnter", 5));
+                s.Run("click GameRoot/UIParent/HRScenePrompt/PanelPromptText/BtnEnter");
+                s.Game.Wait(2);
+                Assert.Equal("92009_92010_92011_92012_92001", Stars(s));
+                Assert.Contains("LabelFreeRefreshNum label=\"免费刷新：0\"", s.Run("dump " + Forum));
+                Assert.Equal(500, Role(s).I("gold"));
+
+                // The first chest (10 stars) gives 5 小经验丹.
+                const string Award = "GameRoot/UIParent/HRSceneAstrologyForumAward/PanelAstrologyForumAward/AnchorCenter";
+                s.Run("click " + Forum + "/BtnAwards");
+                Assert.True(s.WaitFor(Award + "/GroupAwards/20001/LabelStar1", 10));
+                Assert.Contains("LabelAwardsName1 label=\"小经验丹5\"", s.Run("dump " + Award + "/GroupAwards/20001"));
+                s.Run("click " + Award + "/BtnAwards");
+                s.Game.Wait(2);
+                Assert.Contains("LabelHaveReceived1 label=\"已领取\"", s.Run("dump " + Award + "/GroupAwards/20001"));
+                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+
+                // With no reading left a star is not read.
+                s.Run("click " + Award + "/BtnClose");
+                s.Game.Wait(1);
+                s.Run("click " + Forum + "/BtnExplanation");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HrSceneAstrologyForumExplanation/PanelAstrologyForumSay/AnchorCenter/LabelSceneName", 5));
+                Assert.Contains("label=\"观星说明\"", s.Run("dump GameRoot/UIParent/HrSceneAstrologyForumExplanation"));
+                s.Run("click GameRoot/UIParent/HrSceneAstrologyForumExplanation/PanelAstrologyForumSay/AnchorCenter/BtnClose");
+                s.Game.Wait(1);
+                Role(s)["astrology"]["readings"] = 0;
+                s.Run("click " + Forum + "/GroupStar/BtnStar2");
+                s.Game.Wait(2);
+                Assert.Equal("92009_92010_92011_92012_92001", Stars(s));
+            }
+        }
+    }
+}

@@ -109,7 +109,7 @@ namespace GameServer
         }
 
         /// <summary>Adds to the stack of that prop (or a new one) and returns its push entry.</summary>
-        static JsonObject AddProp(JsonObject role, int id, int num)
+        internal static JsonObject AddProp(JsonObject role, int id, int num)
         {
             JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
             if (p == null)
@@ -122,7 +122,7 @@ namespace GameServer
         }
 
         /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry.</summary>
-        static JsonObject AddRole(JsonObject role, string key, int delta)
+        internal static JsonObject AddRole(JsonObject role, string key, int delta)
         {
             role[key] = role.I(key) + delta;
             return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);

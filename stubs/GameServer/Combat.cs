@@ -93,13 +93,13 @@ namespace GameServer
                 }
                 done["times"] = done.I("times", Int(pass[4])) - 1;
                 done["stars"] = Math.Max(done.I("stars"), difficulty);
-                values.Add(AddRole(role, "phy", -consume));
-                values.Add(AddRole(role, "exp", exp));
-                values.Add(AddRole(role, "silver", silver));
+                values.Add(Bag.AddRole(role, "phy", -consume));
+                values.Add(Bag.AddRole(role, "exp", exp));
+                values.Add(Bag.AddRole(role, "silver", silver));
                 foreach (int g in Goods(pass).Take(1))
                 {
                     goods.Add(J.O("a", 0, "b", g, "c", 1));
-                    props.Add(AddProp(role, g, 1));
+                    props.Add(Bag.AddProp(role, g, 1));
                 }
                 Push(r, props, values);
             }
@@ -127,12 +127,12 @@ namespace GameServer
                 soul = Int(elite[8]);
                 role["eliteTimes"] = role.I("eliteTimes", 3) - 1;
                 if (!role.Arr("elites").Any(e => e.ToString() == elite[0])) role.Arr("elites").Add(Int(elite[0]));
-                values.Add(AddRole(role, "silver", silver));
-                values.Add(AddRole(role, "generSoul", soul));
+                values.Add(Bag.AddRole(role, "silver", silver));
+                values.Add(Bag.AddRole(role, "generSoul", soul));
                 foreach (int g in Goods(elite[9]).Take(1))
                 {
                     goods.Add(J.O("a", 0, "b", g, "c", 1));
-                    props.Add(AddProp(role, g, 1));
+                    props.Add(Bag.AddProp(role, g, 1));
                 }
                 Push(r, props, values);
             }
@@ -251,7 +251,7 @@ namespace GameServer
                 foreach (int g in Goods(pass).Take(1))
                 {
                     list.Add(J.O("a", g, "b", 1, "c", i));
-                    props.Add(AddProp(role, g, 1));
+                    props.Add(Bag.AddProp(role, g, 1));
                 }
                 n++;
             }
@@ -259,9 +259,9 @@ namespace GameServer
             foreach (int g in Goods(pass).Skip(1))
             {
                 surprise.Add(J.O("a", g, "b", 1));
-                props.Add(AddProp(role, g, 1));
+                props.Add(Bag.AddProp(role, g, 1));
             }
-            Push(r, props, new JsonArray(AddRole(role, "phy", -consume * n), AddRole(role, "exp", consume * 10 * n), AddRole(role, "silver", consume * 100 * n)));
+            Push(r, props, new JsonArray(Bag.AddRole(role, "phy", -consume * n), Bag.AddRole(role, "exp", consume * 10 * n), Bag.AddRole(role, "silver", consume * 100 * n)));
             return J.O("d", list, "e", surprise);
         }
 
@@ -279,11 +279,11 @@ namespace GameServer
             if (role.Objs("duplicates").Where(d => d.I("dup") == dup).Sum(d => d.I("stars")) < stars) return r.Fail(NoStars, "星数不足");
             role.Arr("starBoxes").Add(J.O("dup", dup, "stars", stars));
             JsonArray props = new JsonArray(), values = new JsonArray();
-            if (Int(box[2]) > 0) values.Add(AddRole(role, "silver", Int(box[2])));
-            if (Int(box[3]) > 0) values.Add(AddRole(role, "gold", Int(box[3])));
+            if (Int(box[2]) > 0) values.Add(Bag.AddRole(role, "silver", Int(box[2])));
+            if (Int(box[3]) > 0) values.Add(Bag.AddRole(role, "gold", Int(box[3])));
             for (int i = 4; i + 1 < box.Length; i += 2)
             {
-                if (Int(box[i]) > 0 && Int(box[i + 1]) > 0) props.Add(AddProp(role, Int(box[i]), Int(box[i + 1])));
+                if (Int(box[i]) > 0 && Int(box[i + 1]) > 0) props.Add(Bag.AddProp(role, Int(box[i]), Int(box[i + 1])));
             }
             Push(r, props, values);
             return null;
@@ -302,7 +302,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             done["cd"] = done.I("cd") + 1;
             done["times"] = Int(pass[4]);
-            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
             return J.O("a", 1);
         }
 
@@ -315,7 +315,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role["challenges"] = role.I("challenges") + 1;
             role["sweepUntil"] = 0;
-            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
             return null;
         }
 
@@ -360,8 +360,8 @@ namespace GameServer
                 if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
                 role["activityTimes"][key] = left - 1;
             }
-            else props.Add(AddProp(role, MoneyTreeGoods, -1));
-            Push(r, props, new JsonArray(AddRole(role, "silver", silver)));
+            else props.Add(Bag.AddProp(role, MoneyTreeGoods, -1));
+            Push(r, props, new JsonArray(Bag.AddRole(role, "silver", silver)));
             JsonObject reply = Reply(r.State, role, cards, id, won, 0, silver, 0, new JsonArray());
             reply["o"] = harm.ToString(CultureInfo.InvariantCulture);
             return reply;
@@ -389,7 +389,7 @@ namespace GameServer
                 exp = silver = 100 * role.I("level", 1);
                 if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
                 role["activityTimes"][key] = left - 1;
-                Push(r, new JsonArray(), new JsonArray(AddRole(role, "exp", exp), AddRole(role, "silver", silver)));
+                Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "exp", exp), Bag.AddRole(role, "silver", silver)));
             }
             return Reply(r.State, role, cards, id, won, exp, silver, 0, new JsonArray());
         }
@@ -458,27 +458,6 @@ namespace GameServer
 
         static IEnumerable<int> Goods(string list) =>
             list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Int).Where(g => g > 0);
-
-        // Bag.cs's helpers are private to it; these are the same shapes.
-        static readonly Dictionary<string, int> RoleTypes = new Dictionary<string, int> { { "exp", 1 }, { "phy", 2 }, { "gold", 4 }, { "silver", 5 }, { "generSoul", 6 } };
-
-        static JsonObject AddRole(JsonObject role, string key, int delta)
-        {
-            role[key] = role.I(key) + delta;
-            return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
-        }
-
-        static JsonObject AddProp(JsonObject role, int id, int num)
-        {
-            JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
-            if (p == null)
-            {
-                p = J.O("uid", ServerState.NextUid(role), "id", id, "num", 0);
-                role.Arr("props").Add(p);
-            }
-            p["num"] = p.I("num") + num;
-            return J.O("a", p.I("uid"), "b", id, "c", p.I("num"));
-        }
 
         static void Push(Req r, JsonArray props, JsonArray values)
         {

@@ -34,15 +34,12 @@ namespace GameServer
             if (role.Objs("duplicates").Any(d => d.S("pass") == pass[0])) return r.Fail(Combat.NoStage, "关卡不存在");
             int consume = Int(pass[3]), exp = consume * 10, silver = consume * 100;
             role.Arr("duplicates").Add(J.O("dup", Int(pass[1]), "pass", Int(pass[0]), "stars", Int(wave[2]), "times", Int(pass[4]) - 1));
-            JsonArray values = new JsonArray(Add(role, "phy", 2, -consume), Add(role, "exp", 1, exp), Add(role, "silver", 5, silver));
+            JsonArray values = new JsonArray(Bag.AddRole(role, "phy", -consume), Bag.AddRole(role, "exp", exp), Bag.AddRole(role, "silver", silver));
             JsonArray goods = new JsonArray(), props = new JsonArray();
             foreach (int g in pass[6].Split(',').Select(Int).Where(g => g > 0).Take(1))
             {
                 goods.Add(J.O("a", 0, "b", g, "c", 1));
-                JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == g);
-                if (p == null) role.Arr("props").Add(p = J.O("uid", ServerState.NextUid(role), "id", g, "num", 0));
-                p["num"] = p.I("num") + 1;
-                props.Add(J.O("a", p.I("uid"), "b", g, "c", p.I("num")));
+                props.Add(Bag.AddProp(role, g, 1));
             }
             Home.LevelUp(role, values);
             r.Conn?.Push((SERVERMESSAGE.G_PROPS_UPDATE, props), (SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
@@ -57,12 +54,6 @@ namespace GameServer
             }
             return J.O("a", cards, "b", 0, "c", 10, "d", 0, "e", goods.Count, "f", 0, "g", exp, "i", 0,
                 "j", Game.Fight(r.State, role), "k", 0, "l", silver, "n", 1, "o", 0, "h", goods);
-        }
-
-        static JsonObject Add(JsonObject role, string key, int type, int delta)
-        {
-            role[key] = role.I(key) + delta;
-            return J.O("a", type, "b", role.I(key), "c", delta);
         }
 
         static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;

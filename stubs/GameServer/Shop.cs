@@ -408,7 +408,7 @@ namespace GameServer
             if (Currencies.TryGetValue(id, out var cur)) values.Add(AddRole(role, cur.key, cur.type, num));
             else if (id >= 60000 && id < 70000 || id == 20016) for (int i = 0; i < num; i++) role.Arr("generals").Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 1, "star", 1, "pos", 0, "exp", 0));
             else if (id >= 10000 && id < 20000) for (int i = 0; i < num; i++) role.Arr(id < 14000 ? "equipment" : "treasures").Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 0, "on", 0));
-            else props.Add(AddProp(role, id, num));
+            else props.Add(Bag.AddProp(role, id, num));
         }
 
         static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
@@ -440,7 +440,7 @@ namespace GameServer
             b[goods.id.ToString(CultureInfo.InvariantCulture)] = bought + num;
             List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             JsonArray values = new JsonArray(AddRole(role, "gold", 4, -cost));
-            push.Add((SERVERMESSAGE.G_PROPS_UPDATE, new JsonArray(AddProp(role, goods.id, num))));
+            push.Add((SERVERMESSAGE.G_PROPS_UPDATE, new JsonArray(Bag.AddProp(role, goods.id, num))));
             push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
             r.Conn?.Push(push.ToArray());
             r.Dt = "购买成功";
@@ -466,18 +466,6 @@ namespace GameServer
             r.Conn?.Push(push.ToArray());
             r.Dt = "购买成功";
             return null;
-        }
-
-        static JsonObject AddProp(JsonObject role, int id, int num)
-        {
-            JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
-            if (p == null)
-            {
-                p = J.O("uid", ServerState.NextUid(role), "id", id, "num", 0);
-                role.Arr("props").Add(p);
-            }
-            p["num"] = p.I("num") + num;
-            return J.O("a", p.I("uid"), "b", id, "c", p.I("num"));
         }
 
         static JsonObject AddRole(JsonObject role, string key, int type, int delta)

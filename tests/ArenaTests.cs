@@ -213,19 +213,19 @@ namespace Tests
         }
 
         [Fact]
-        public void TheWorldBossOutsideItsHoursShowsTheLastFight()
+        public void TheWorldBossBeforeItsFirstHoursShowsNoFightYet()
         {
-            System.DateTime now = System.DateTime.Now;
-            if (now.Minute < 31 && (now.Hour == 12 || now.Hour == 20)) return;
             using (GameSession s = new GameSession())
             {
                 const string Boss = UI + "HRSceneWordBoss/PanelWordBoss/PanelBg/AnchorBottm/Group1";
+                s.Server.State.Clock = System.DateTime.Today.AddHours(11);
                 Home(s, 27);
                 OpenActivity(s, 4);
                 Assert.True(s.WaitFor(Boss + "/LabelKill", 8));
                 string boss = s.Run("dump " + Boss);
-                Assert.Contains("LabelKill label=\"击杀者：马超\"", boss);
-                Assert.Contains("LabelRoleName label=\"吕布,典韦,许褚\"", boss);
+                Assert.Contains("LabelKill label=\"击杀者：暂无\"", boss);
+                Assert.Contains("LabelRoleName label=\"暂无,暂无,暂无\"", boss);
+                Assert.Matches("LabelRemainingTime label=\"(01:00:00|00:59:5)", boss);
             }
         }
 

@@ -180,6 +180,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ReplacingTheWornFashionFromItsTipsTakesTheOldOneOffButConfirmingNoChoiceSendsNothing()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Select = "GameRoot/UIParent/HRSceneSelectFashion/PanelSelectFashion/PanelList/Items/22/";
+                const string Worn = Fashion + "/PanelShow/AnchorButtom/GroupButtom/Fashion/LabelName";
+                const string Center = "click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter";
+                Role(s)["fashions"] = JsonNode.Parse("[{\"uid\":21,\"id\":25001,\"lv\":1,\"on\":1},{\"uid\":22,\"id\":25002,\"lv\":1,\"on\":0}]");
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+                s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/BtnFashion");
+                Assert.True(s.WaitFor(Worn, 5));
+                for (int pick = 0; pick < 2; pick++)
+                {
+                    s.Run("click " + Fashion + "/BtnEquipment");
+                    Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneFashionTips/PanelFashionTips/PanelBg/GroupTableButton/A_BtnReplace", 5));
+                    s.Run("click GameRoot/UIParent/HRSceneFashionTips/PanelFashionTips/PanelBg/GroupTableButton/A_BtnReplace");
+                    Assert.True(s.WaitFor(Select + "LabelName", 5));
+                    if (pick == 1) s.Run("click " + Select + "BtnToggle");
+                    s.Game.Wait(0.5f);
+                    s.Run(Center);
+                    s.Game.Wait(1);
+                    Assert.Contains("Fashion/LabelName label=\"" + (pick == 0 ? "金甲战袍" : "银翼战甲") + "\"", s.Run("dump " + Fashion));
+                    Assert.Equal(pick, Role(s).Objs("fashions").Single(f => f.I("uid") == 22).I("on"));
+                }
+                Assert.Equal(0, Role(s).Objs("fashions").Single(f => f.I("uid") == 21).I("on"));
+            }
+        }
+
+        [Fact]
         public void APropsTipsShowItsNameCountAndDescription()
         {
             using (GameSession s = new GameSession())

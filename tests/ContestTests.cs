@@ -25,6 +25,111 @@ namespace Tests
             s.Run("click " + Activity + row + "/BtnActivity");
         }
 
+        // At 12:10 by the stand-in's clock the boss is up: a silver inspiration, a strike in a fight (its harm
+        // off the health, a revive wait after), a revive for 10 gold; at 1 health left the auto attack (VIP 5)
+        // deals the last blow, and the end shows the rewards.
+        [Fact]
+        public void TheWorldBossIsStruckRevivedAndKilled()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Boss = UI + "HRSceneWordBoss/PanelWordBoss/PanelBg";
+                const string Result = UI + "HRSceneCombatSettlementResult/PanelCombatSettlementResult";
+                s.Server.State.Clock = System.DateTime.Today.AddHours(12).AddMinutes(10);
+                Role(s)["vip"] = 5;
+                OpenActivity(s, 27, 4);
+                Assert.True(s.WaitFor(Boss + "/AnchorTopUp/Group3/LabelBlood", 8));
+                s.Game.Wait(1);
+                Assert.Contains("Group3/LabelBlood label=\"100000/100000\"", s.Run("dump " + Boss));
+                s.Run("click " + Boss + "/AnchorBottm/Group2/BtnSilver");
+                s.Game.Wait(1);
+                Assert.Contains("LabelRank label=\"伤害加成5%，当前排名0\"", s.Run("dump " + Boss));
+                s.Run("click " + Boss + "/AnchorBottm/Group2/BtnAttack");
+                Assert.True(s.WaitFor(Result + "/BtnOK", 90));
+                s.Game.Wait(1);
+                int harm = int.Parse(s.Run("dump " + Result + "/Label1").Split('"')[1]);
+                Assert.Contains("Label2 label=\"" + harm / 100 + "\"", s.Run("dump " + Result));
+                s.Run("click " + Result + "/BtnOK");
+                Assert.True(s.WaitFor(Boss + "/AnchorBottm/Group2/LabelNum", 10));
+                s.Game.Wait(1);
+                string shown = s.Run("dump " + Boss);
+                Assert.Contains("LabelBlood label=\"" + (100000 - harm) + "/100000\"", shown);
+                Assert.Matches("BtnAttack/LabelAttack label=\"(00:01:00|00:00:5)", shown);
+                Assert.Contains("LabelRank label=\"伤害加成5%，当前排名1\"", shown);
+                s.Run("click " + Boss + "/AnchorBottm/Group2/BtnResurrection");
+                s.Game.Wait(1);
+                shown = s.Run("dump " + Boss);
+                Assert.Contains("BtnAttack/LabelAttack label=\"攻击\"", shown);
+                Assert.Contains("LabelResurrection label=\"复活（20元宝）\"", shown);
+                Assert.Equal(490, Role(s).I("gold"));
+
+                ((System.Text.Json.Nodes.JsonObject)s.Server.State.Root["worldBoss"])["hp"] = 1;
+                s.Run("click " + Boss + "/AnchorBottm/Group2/BtnAutoAttack");
+                Assert.True(s.WaitFor(UI + "HRSceneWordBossRward/PanelWordBossRward/PanelBg/BtnEnter", 5));
+                s.Game.Wait(1);
+                string reward = s.Run("dump " + UI + "HRSceneWordBossRward");
+                Assert.Contains("LabelRewardNum label=\"700\"", reward);
+                Assert.Contains("LabelSiver label=\"70000\"", reward);
+                Assert.Contains("LabelRoleName label=\"赵子龙\"", reward);
+
+                // At 12:40 the boss is gone: the screen counts down to 20:00 and names the last blow.
+                s.Server.State.Clock = System.DateTime.Today.AddHours(12).AddMinutes(40);
+                s.Run("click " + UI + "HRSceneWordBossRward/PanelWordBossRward/PanelBg/BtnEnter");
+                Assert.True(s.WaitFor(Activity + "4/BtnActivity", 5));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Activity + "4/BtnActivity");
+                Assert.True(s.WaitFor(Boss + "/AnchorBottm/Group1/LabelKill", 8));
+                s.Game.Wait(1);
+                shown = s.Run("dump " + Boss);
+                Assert.Contains("LabelKill label=\"击杀者：赵子龙\"", shown);
+                Assert.Matches("LabelRemainingTime label=\"(07:20:00|07:19:5)", shown);
+                Assert.Contains("LabelRoleName label=\"赵子龙,暂无,暂无\"", shown);
+            }
+        }
+
+        // The treasure dig from the rewards hub: five digs (one free, four for 20 gold each) bring the pool
+        // in turn, listed on the gift screen; back on the dig screen the free dig is used, and the preview lists the pool.
+        [Fact]
+        public void FiveDigsBringTreasuresAndThePreviewListsThePool()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Dig = UI + "HRScenUnchartenTreaure/PanelUnchartedTreasure/PanelBg";
+                const string Gifts = UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items";
+                Role(s)["level"] = 30;
+                int gold = Role(s).I("gold");
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
+                Assert.True(s.WaitFor(UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel", 5));
+                s.Run("click " + UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel");
+                Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
+                s.Game.Wait(0.5f);
+                string dig = s.Run("dump " + Dig);
+                Assert.Contains("LabelNum label=\"剩余次数：49\"", dig);
+                Assert.Contains("LabelGold label=\"免费1次\"", dig);
+                s.Run("click " + Dig + "/BtnDigFive");
+                Assert.True(s.WaitFor(Gifts + "/4", 5));
+                s.Game.Wait(0.5f);
+                string gifts = s.Run("dump " + Gifts);
+                Assert.Contains("Items/0/LabelName label=\"青钢剑\"", gifts);
+                Assert.Contains("Items/3/LabelName label=\"太平要术\"", gifts);
+                Assert.Contains("Items/4/LabelName label=\"青钢剑\"", gifts);
+                Assert.Equal(gold - 80, Role(s).I("gold"));
+                s.Run("click " + UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/BtnEnter");
+                Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
+                s.Game.Wait(0.5f);
+                dig = s.Run("dump " + Dig);
+                Assert.Contains("LabelNum label=\"剩余次数：45\"", dig);
+                Assert.Contains("LabelGold label=\"开启\"", dig);
+                s.Run("click " + Dig + "/BtnGiftLook");
+                Assert.True(s.WaitFor(UI + "HRSceneLookGift/PanelIndianaTenGift/PanelMove/Items/5", 5));
+                string look = s.Run("dump " + UI + "HRSceneLookGift");
+                Assert.Contains("Items/1/LabelName label=\"龙胆枪\"", look);
+                Assert.Contains("Items/5/LabelName label=\"金甲战袍\"", look);
+            }
+        }
+
         // The role (rank 20, three generals) beats the robot of rank 19 (two): the fight runs to the
         // PVP settlement, a box is picked, and back in the arena the role holds rank 19.
         [Fact]
@@ -87,7 +192,8 @@ namespace Tests
         }
 
         // The ranking lists the role fourth behind the three rivals, the rewards list the tiers, and
-        // a rival beaten brings 30 points and costs a stamina.
+        // a rival beaten brings 30 points and costs a stamina; a refresh draws other rivals and the enemies
+        // tab lists who beat the role.
         [Fact]
         public void TheTournamentRanksRewardsAndFights()
         {
@@ -132,6 +238,15 @@ namespace Tests
                 Assert.Contains("LabelIntegration label=\"[00ff00]1030\"", contest);
                 Assert.Equal(1030, Role(s).I("contestPoints"));
                 Assert.Equal(28, Role(s).I("pati"));
+
+                // Other rivals drawn; the enemies tab lists 貂蝉, who beat the role.
+                Role(s)["contestEnemies"] = new System.Text.Json.Nodes.JsonArray("100002");
+                s.Run("click " + Contest + "/BtnRefresh");
+                s.Game.Wait(1);
+                Assert.Contains("BtnRival1/LabelName1 label=\"徐晃\"", s.Run("dump " + Contest));
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+                Assert.True(s.WaitFor(UI + "HRSceneContest/PanelContest/EnemiesGroup/PanelContestEnemies/Items/100002/BtnRevenge", 5));
+                Assert.Contains("Items/100002/LabelName label=\"貂蝉\"", s.Run("dump " + UI + "HRSceneContest/PanelContest/EnemiesGroup"));
             }
         }
 
@@ -195,7 +310,8 @@ namespace Tests
 
         // The hunt lists the horse, whose saddle the role holds; its stirrup is snatched from a robot
         // (a fight to the PVP settlement), then the two chips combine into the horse, after which a
-        // second combine is refused; a truce is bought, and the saddle is snatched ten times over.
+        // second combine is refused; a truce is bought, and the saddle is snatched ten times over, with
+        // an exp pill a snatch shown among the gifts.
         [Fact]
         public void TheTreasureHuntSnatchesAChipAndCombinesTheSet()
         {
@@ -270,6 +386,14 @@ namespace Tests
                 Assert.Contains("Items/2/LabelSiver label=\"200\"", ten);
                 Assert.Equal(22, Role(s).I("pati"));
                 Assert.Equal(1, Role(s).Objs("chips").Single(c => c.I("id") == 23004).I("num"));
+                s.Run("click " + UI + "HRSceneIndianaTen/PanelIndianaTen/BtnBack1");
+                Assert.True(s.WaitFor(UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items/0", 5));
+                s.Game.Wait(0.5f);
+                string gifts = s.Run("dump " + UI + "HRSceneIndiandTenGift");
+                Assert.Contains("Items/0/LabelName label=\"小经验丹\"", gifts);
+                Assert.Contains("Items/0/LabelNum label=\"3\"", gifts);
+                s.Run("click " + UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/BtnEnter");
+                Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 5));
             }
         }
     }

@@ -208,6 +208,70 @@ namespace Tests
             }
         }
         [Fact]
+        public void AFullTeamFightsTheCopyOnceADay()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
+                const string Troops = UI + "HRSceneTroops/Paneltroops";
+                JsonObject other = (JsonObject)JsonNode.Parse(s.Server.State.RoleById(100001).ToJsonString());
+                other["id"] = 100003;
+                other["account"] = 0;
+                other["name"] = "张辽";
+                s.Server.State.Root.Arr("roles").Add(other);
+                s.Server.State.RoleById(100001)["corp"] = 1;
+                other["corp"] = 1;
+                // Only the leader's one general fights, to keep the fight short.
+                s.Server.State.RoleById(100001)["generals"] = new JsonArray();
+                other["generals"] = new JsonArray();
+                Corps(s)["fbLevel"] = 1;
+                Corps(s).Arr("members").Add(100001);
+                Corps(s).Arr("members").Add(100003);
+                OpenCorps(s);
+                s.Run("click " + Main + "/BtnFB");
+                Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
+                s.Run("click " + Copies + "/0/BtnSpritePanel");
+                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
+                s.Run("click " + Troops + "/PanelBack/BtnEnter");
+                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+                // The two others join, as their clients would.
+                foreach (int id in new[] { 100001, 100003 })
+                    Handlers.Table.Single(h => h.Key.ToString() == "G_ARMYCORPDUPLICATE_JOINTEAM").Value(new Req { Host = s.Server, Env = new JsonObject { ["rd"] = id },
+                        Args = new JsonObject { ["b"] = Corps(s).Objs("teams").Single().I("id"), ["c"] = 1 } });
+                s.Game.Wait(1);
+                // The leader puts 张辽 before 赵子龙.
+                const string Order = UI + "HRSceneSequencePlayers/PanelSequencePlayers/PanelBg/PanelMove/Items";
+                s.Run("click " + Troops + "/PanelBack/AchorButton/BtnOut");
+                Assert.True(s.WaitFor(Order + "/1/BtnDown", 5));
+                s.Run("click " + Order + "/1/BtnDown");
+                s.Game.Wait(0.5f);
+                Assert.Contains("Items/1/LabelPlayerName label=\"张辽  Lv.12\"", s.Run("dump " + UI + "HRSceneSequencePlayers"));
+                s.Run("click " + UI + "HRSceneSequencePlayers/PanelSequencePlayers/BtnClose");
+                s.Game.Wait(1);
+                Assert.Equal("[100002,100003,100001]", Corps(s).Objs("teams").Single().Arr("members").ToJsonString());
+                s.Run("click " + Troops + "/PanelMove/Items/0/BtnBegin");
+                Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneCombatPeople", 8));
+                Assert.True(s.WaitFor(UI + "HRSceneCombatPeopleSettlementCopy", 60));
+                s.Game.Wait(3);
+                string end = s.Run("dump " + UI + "HRSceneCombatPeopleSettlementCopy");
+                Assert.Contains("LabelName2 label=\"黄巾之乱\"", end);
+                Assert.Contains("TopGroup/1/02(Clone)/Card/Group/LabelNum label=\"胜场：2/2\"", s.Run("dump GameRoot/SceneParent/HRSceneCombatPeople"));
+                Assert.All(new[] { 100001, 100002, 100003 }, id => Assert.Equal(1, s.Server.State.RoleById(id).I("corpFbs")));
+                Assert.Empty(Corps(s).Objs("teams"));
+                // The report: a row a round.
+                s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnReport");
+                Assert.True(s.WaitFor(UI + "HRScenePeopleReport/PanelPeopleReport/PanelContestReward/Items/1/LabelRankReward", 5));
+                string report = s.Run("dump " + UI + "HRScenePeopleReport");
+                Assert.Contains("Items/1/LabelRankReward label=\"第9轮\"", report);
+                Assert.Contains("Items/1/Card1/LanelGoodsName1 label=\"曹操\"", report);
+                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/BtnClose");
+                s.Game.Wait(1);
+                s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnOK");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelBack/Achor/LabelAssistanceNum", 8));
+                Assert.Contains("LabelAssistanceNum label=\"今日挑战次数：0\"", s.Run("dump " + UI + "HRSceneArmyCorpDuplicate"));
+            }
+        }
+        [Fact]
         public void TheApplicationsSortByLevel()
         {
             using (GameSession s = new GameSession())

@@ -327,6 +327,10 @@ namespace Tests
                 s.Run("click " + Team + "/AnchorCenterTop/BtnPartners");
                 Assert.True(s.WaitFor(Fatter + "/BtnSpriteAvatar1/SpriteAdd", 10));
                 s.Game.Wait(1);
+                // The bonds the line-up (关羽, 赵云) completes (b_military_fetters_tb); 桃园结义 also needs 张飞.
+                const string Bonds = "GameRoot/UIParent/HRSceneFatter/PanelFatter/PanelMove/Items";
+                Assert.DoesNotContain("桃园结义", s.Run("dump " + Bonds));
+                Assert.Contains("0/LabelFettersName1 label=\"五虎上将\"", s.Run("dump " + Bonds));
                 s.Run("click " + Fatter + "/BtnSpriteAvatar1");
                 Assert.True(s.WaitFor(Row + "/BtnToggle", 10));
                 s.Game.Wait(1);
@@ -338,6 +342,7 @@ namespace Tests
                 Assert.Equal(-1, General(s, 11).I("pos"));
                 Assert.True(s.WaitFor(Fatter + "/BtnSpriteAvatar1/SpriteFatter", 10));
                 Assert.False(Player.GamePlayer.FindPath(Fatter + "/BtnSpriteAvatar1/SpriteAdd").activeInHierarchy);
+                Assert.Contains("label=\"桃园结义\"", s.Run("dump " + Bonds));
             }
         }
 

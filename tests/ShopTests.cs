@@ -10,6 +10,7 @@ namespace Tests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome";
         const string Mystery = "GameRoot/UIParent/HRSceneMysteryShop/PanelMySterShop";
+        const string Bottom = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup";
 
         static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
 
@@ -49,6 +50,76 @@ namespace Tests
                 Assert.Equal(30, Role(s).I("jadeSoul"));
                 Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
                 Assert.Contains("SoulOfJadeNumsLabel label=\"碎玉：30\"", s.Run("dump " + Mystery + "/PanelContent/CeterTop"));
+            }
+        }
+
+        [Fact]
+        public void TheGodRecruitScreenRecruitsOnceForFreeAndThePreviewListsEachPool()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Tavern = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern/Item";
+                const string Preview = "GameRoot/UIParent/HRScenePrevie/PanelPreview";
+                const string God = "GameRoot/UIParent/HRSceneShopGeneral/PanelShopGeneral/PanelBack";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Bottom + "/BtnShop", 10));
+                s.Run("click " + Bottom + "/BtnShop");
+                Assert.True(s.WaitFor(Tavern + "/BtnPreview", 10));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tavern + "/BtnPreview");
+                Assert.True(s.WaitFor(Preview + "/PanelMove/Items/0/LabelName", 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
+                Assert.Contains("Items/0/LabelName label=\"张飞\"", s.Run("dump " + Preview));
+                s.Run("click " + Preview + "/BtnGod");
+                s.Game.Wait(0.5f);
+                string gods = s.Run("dump " + Preview + "/PanelMove/Items");
+                Assert.True(gods.Contains("0/LabelName label=\"关羽\"") && gods.Contains("1/LabelName label=\"曹操\""), gods);
+                s.Run("click " + Preview + "/BtnClose");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tavern + "/BtnGod");
+                Assert.True(s.WaitFor(God + "/BtnGeneral", 5), s.Run("dump GameRoot/UIParent"));
+                Assert.Contains("LabelNum label=\"再招募9", s.Run("dump " + God));
+                // Ten recruits cost 2680 gold, 500 had: the recharge box opens, nothing is sent.
+                s.Run("click " + God + "/BtnGod");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneVipRward", 5));
+                Assert.Equal(0, Role(s).I("godTimes"));
+                s.Run("click GameRoot/UIParent/HRSceneVipRward/PanelRward/PanelBack/BtnClose");
+                s.Game.Wait(0.5f);
+                int generals = Role(s).Objs("generals").Count();
+                s.Run("click " + God + "/BtnGeneral");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
+                Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60001, 60004 });
+                Assert.Equal(1, Role(s).I("godTimes"));
+                Assert.Equal(500, Role(s).I("gold"));
+            }
+        }
+
+        [Fact]
+        public void AtMealTimeTheRoastChickenGivesEnduranceOnce()
+        {
+            using (GameSession s = new GameSession())
+            {
+                s.Server.State.Clock = System.DateTime.Today.AddHours(12.5);
+                const string Items = "GameRoot/UIParent/HRSceneRegistration/PanelRegistration/PanelList/Items";
+                const string Chicken = "GameRoot/UIParent/HRSceneRoastChicken/PanelRoastChicken";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home, 10));
+                s.Game.Wait(1);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/GroupMail/MoveGroupMail/BtnDayTask");
+                Assert.True(s.WaitFor(Items + "/0/BtnSpritePanel", 10));
+                s.Game.Wait(1);
+                string rows = s.Run("dump " + Items);
+                string row = rows.Split('\n').First(l => l.EndsWith("/BtnSpritePanel/LabelName label=\"领取体力\"")).Split('/').Reverse().ElementAt(2);
+                s.Run("click " + Items + "/" + row + "/BtnSpritePanel");
+                Assert.True(s.WaitFor(Chicken + "/BtnRkoastChicenYes", 5), s.Run("dump GameRoot/UIParent"));
+                string before = s.Run("dump " + Chicken);
+                Assert.True(before.Contains("Instructions label=\"12:00-14:00_18:00-20:00\"") && before.Contains("BtnRkoastChicenYes"), before);
+                s.Run("click " + Chicken + "/BtnRkoastChicenYes");
+                s.Game.Wait(1.5f);
+                Assert.Equal(110, Role(s).I("phy"));
+                string shown = s.Run("dump GameRoot/UIParent");
+                Assert.True(shown.Contains("label=\"领取成功，体力+50\"") && !shown.Contains("BtnRkoastChicenYes"), shown);
             }
         }
 
@@ -114,12 +185,21 @@ namespace Tests
                 const string God = "GameRoot/UIParent/HRSceneGodWill/PanelGodWill/PanelFront/CenterButtom";
                 Assert.True(s.WaitFor(God + "/BtnFree", 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1.5f);
+                s.Run("click GameRoot/UIParent/HRSceneGodWill/PanelGodWill/BtnInstructions");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneGllodWillExplain/PanelGodWillExplain/BtnCloseExplain", 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
+                s.Run("click GameRoot/UIParent/HRSceneGllodWillExplain/PanelGodWillExplain/BtnCloseExplain");
+                s.Game.Wait(0.5f);
                 int generals = Role(s).Objs("generals").Count();
                 s.Run("click " + God + "/BtnFree");
                 s.Game.Wait(2);
                 Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
                 Assert.Equal(10, ((JsonObject)Role(s)["godWill"]).I("points"));
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneGodWillRecruitReturn", 5));
+                const string Drawn = "GameRoot/UIParent/HRSceneGodWillRecruitReturn/PanelGodWillRecruitReturn";
+                Assert.True(s.WaitFor(Drawn + "/PanelMain2/LabelNowPoints", 5), s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(1);
+                string drawn = s.Run("dump " + Drawn);
+                Assert.True(drawn.Contains("LabelNowPoints label=\"当前积分：10\"") && drawn.Contains("LabelTopPoints label=\"当前排名：1\""), drawn);
             }
         }
     }

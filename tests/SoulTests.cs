@@ -20,7 +20,6 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Hall = "GameRoot/UIParent/HRSceneSoulClifford/PanelSoulClifford";
                 Role(s)["level"] = 36;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
@@ -91,6 +90,68 @@ namespace Tests
                 Assert.Equal(new[] { 2, 0, 1 }, souls.Select(x => x.I("place")));
                 Assert.Equal(new[] { 1, 0, 1 }, souls.Select(x => x.I("general")));
                 Assert.Contains("破军法则", s.Run("dump " + Slots + "/BtnSoul[1]"));
+            }
+        }
+
+        static void OpenHall(GameSession s, string cell = "0/103")
+        {
+            Role(s)["level"] = 36;
+            Assert.True(s.EnterHome("tester01", "123456"));
+            Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
+            s.Game.Wait(1);
+            s.Run("click " + Home + "/BtnSermon");
+            Assert.True(s.WaitFor(Hall + "/AnchorCenterTop/Group1/PanelList/Items/" + cell, 10));
+            s.Game.Wait(1);
+        }
+
+        const string Hall = "GameRoot/UIParent/HRSceneSoulClifford/PanelSoulClifford";
+
+        [Fact]
+        public void TheIntroductionShowsEachRealmsSoulsAndOneOpensItsDetails()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Intro = "GameRoot/UIParent/HRSceneSoulIntroduction/PanelSoulIntroduction";
+                OpenHall(s);
+                s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnIntroduction");
+                Assert.True(s.WaitFor(Intro + "/PanelMove/Items/17001/LabelRuleName", 5));
+                // Realm 1 (b_soul_realm_1_tb): 破军法则 and 坚守法则.
+                string shown = s.Run("dump " + Intro);
+                Assert.Contains("LabelCurrentPearlName label=\"真\"", shown);
+                Assert.Contains("17002/LabelRuleName label=\"坚守法则\"", shown);
+                s.Game.Wait(0.5f);
+                s.Run("click " + Intro + "/PanelMenu/BtnVirtualCents");
+                s.Game.Wait(0.5f);
+                shown = s.Run("dump " + Intro);
+                Assert.Contains("LabelCurrentPearlName label=\"虚仙\"", shown);
+                Assert.Contains("17004/LabelRuleName label=\"长生法则\"", shown);
+                Assert.DoesNotContain("17001", shown);
+                s.Run("click " + Intro + "/PanelMove/Items/17003/BtnRule");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSoulInformation/PanelSoulInformation/LabelRuleName", 5));
+                Assert.Contains("LabelRuleName label=\"玄甲法则\"", s.Run("dump GameRoot/UIParent/HRSceneSoulInformation"));
+            }
+        }
+
+        [Fact]
+        public void AFullBagStopsADrawAndItsPromptLeadsToTheBag()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Prompt = "GameRoot/UIParent/HRScenePromptSoulSystem/PanelPromptSoulSystem";
+                JsonArray souls = Role(s).Arr("souls");
+                for (int uid = 1000; souls.Count < 150; uid++) souls.Add(new JsonObject { ["uid"] = uid, ["id"] = 17017, ["lv"] = 1 });
+                // The list opens on its last rows.
+                OpenHall(s, "28/1137");
+                s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnClifford1");
+                Assert.True(s.WaitFor(Prompt + "/LabelText", 5));
+                Assert.Contains("label=\"魄包已满，请先清理\"", s.Run("dump " + Prompt));
+                Assert.Equal(150, souls.Count);
+                Assert.Equal(32000, Role(s).I("silver"));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Prompt + "/BtnArrange");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSoulBag/PanelSoulBag/PanelList/Items/101/BtnUpgrade", 5));
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRScenePromptSoulSystem"));
+                Assert.Contains("魂魄数量：150/150", s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene"));
             }
         }
 

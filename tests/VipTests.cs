@@ -83,6 +83,42 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void SweepingFinishesTheCampaignTaskWhosePointsOpenTheChestOnce()
+        {
+            using (GameSession s = new GameSession())
+            {
+                JsonObject role = Role(s, 36, 20);
+                EnterHome(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
+                string chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000";
+                string pass = "GameRoot/UIParent/HRSceneNormalDuplicatePass/PanelDuplicatePass/PanelList/Items/80001";
+                Assert.True(s.WaitFor(chapters, 10));
+                s.Run("click " + chapters);
+                Assert.True(s.WaitFor(pass, 10));
+                s.Game.Wait(1);
+                s.Run("click " + pass + "/BtnCheck");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneContinuousCombatReward/PanelContinuousCombatReward/Panel/4", 10));
+                Assert.Equal(30, role.I("activity"));
+
+                s.Run("click " + Home + "/BtnEveryDay");
+                Assert.True(s.WaitFor(DailyTasks + "/PanelList/Items/4/BtnSpritePanel/LabelSchedule", 5));
+                string list = s.Run("dump " + DailyTasks);
+                Assert.Contains("label=\"进度：3/3\"", list);
+                Assert.Contains("LabelCurrentCredit label=\"[00FF00]30/[-][FFFF00]100[-]\"", list);
+                s.Run("click " + DailyTasks + "/PanelBack/AchorTop/BtnPointsReceived");
+                Assert.True(s.WaitFor(TaskRward + "/PanelBack/BtnGetTask", 5));
+                s.Run("click " + TaskRward + "/PanelBack/BtnGetTask");
+                Assert.True(s.WaitFor(RewardList + "/24001", 5));
+                s.Game.Wait(1);
+                Assert.Equal(55000, role.I("silver"));
+
+                s.Run("click " + DailyTasks + "/PanelBack/AchorTop/BtnPointsReceived");
+                Assert.True(s.WaitFor(TaskRward + "/PanelBack/BtnGetTask", 5));
+                Assert.StartsWith("not clickable", s.Run("click " + TaskRward + "/PanelBack/BtnGetTask"));
+            }
+        }
+
         const string MailGroup = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/GroupMail/MoveGroupMail";
         const string RankGift = "GameRoot/UIParent/HRSceneRankGift/PanelRegistration/PanelList/Items";
         const string RewardList = "GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelMove/Items";

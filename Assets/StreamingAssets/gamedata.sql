@@ -580,11 +580,11 @@ INSERT INTO b_famous_achievement_tb VALUES
 ('初识',100,10),('知己',500,50),('生死之交',2000,200);
 CREATE TABLE b_daily_tasks_tb (ID INTEGER, Title TEXT, Types TEXT, Integration INTEGER, IconID INTEGER);
 INSERT INTO b_daily_tasks_tb VALUES
-(1,'普通副本','挑战普通副本3次',10,350001),
-(2,'精英副本','挑战精英副本2次',10,351001),
-(3,'竞技场','挑战竞技场3次',10,352406),
-(4,'武将强化','强化武将1次',5,350002),
-(5,'购买体力','购买体力1次',5,352404);
+(1,'精英副本','挑战精英副本2次',10,351001),
+(2,'普通副本','挑战普通副本3次',10,350001),
+(3,'夺宝','夺宝2次',10,350002),
+(4,'竞技场','挑战竞技场3次',10,352406),
+(5,'活动副本','挑战活动副本1次',5,352404);
 CREATE TABLE b_daily_tasks_reward_tb (Integration INTEGER, ItemID INTEGER, Name TEXT, Num INTEGER);
 INSERT INTO b_daily_tasks_reward_tb VALUES
 (30,24001,'铜币',20000),(30,20001,'小经验丹',2),

@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the arena (ranks, challenge check, fight, prestige shop), the trial tower (fights, sweep), the tournament (ranking, fights), the world boss and the treasure hunt (chips, snatches, truce, combining).
+// Stands in for the game's servers: the arena (ranks, challenge check, fight, prestige shop), the trial tower (fights, sweep), the tournament (ranking, fights), the world boss (strikes, revives, inspiration, ranking, end), the treasure hunt (chips, snatches, truce, combining) and the treasure dig.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -91,10 +91,27 @@ namespace GameServer
             {
                 int points = role.I("contestPoints", 1000);
                 int rank = 1 + Enumerable.Range(1, 3).Count(k => 1000 + 50 * k > points) + r.State.Roles.Count(x => x != role && x.I("contestPoints", 1000) > points);
-                return J.O("a", role.I("contestStamina", 10) + "_10", "b", rank, "c", points, "d", 0,
-                    "e", J.A(Enumerable.Range(1, 3).Select(k => (JsonNode)J.O("a", RobotNames[k + 4], "b", 25 + k, "c", 1000 + 50 * k,
-                        "d", k + 4, "e", 1, "f", 1, "g", 4 - k))), "f", 0);
+                return J.O("a", role.I("contestStamina", 10) + "_10", "b", rank, "c", points, "d", RefreshWait(r.State, role),
+                    "e", Rivals(role), "f", 0);
             });
+            // Other rivals (robots 5-13, three at a time, in turn), at most every ten seconds: "a" the seconds
+            // still to wait (0 done), "b" the rivals, "c" stamina, "d" rank, "e" points.
+            t[SERVERMESSAGE.G_CONTEST_REFRESH] = R((r, role) =>
+            {
+                int wait = RefreshWait(r.State, role);
+                if (wait > 0) return J.O("a", wait);
+                role["contestDraw"] = (role.I("contestDraw") + 1) % 3;
+                role["contestRefreshAt"] = Seconds(r.State);
+                JsonObject init = (JsonObject)t[SERVERMESSAGE.G_CONTEST_INIT](r);
+                return J.O("a", 0, "b", Rivals(role), "c", init.S("a"), "d", init.S("b"), "e", init.S("c"));
+            });
+            // The roles that beat the role in the tournament and are not yet avenged ("a" 0 all, else those
+            // after that id): "a" id, "b" name, "c" level, "d" line-up "id-star" by '_', "e" sex, "f" fight power.
+            t[SERVERMESSAGE.G_CONTEST_ENEMIES] = R((r, role) => J.A(role.Arr("contestEnemies").Select(e => r.State.RoleById(long.Parse(e.ToString(), CultureInfo.InvariantCulture)))
+                .Where(x => x != null).SkipWhile(x => r.Args.L("a") != 0 && x.L("id") != r.Args.L("a")).Skip(r.Args.L("a") != 0 ? 1 : 0)
+                .Select(x => (JsonNode)J.O("a", x.L("id"), "b", x.S("name"), "c", x.I("level", 1),
+                    "d", string.Join("_", x.Objs("generals").Where(g => g.I("pos") > 0).OrderBy(g => g.I("pos")).Take(3).Select(g => g.I("id") + "-" + g.I("star", 1))),
+                    "e", x.I("sex", 1), "f", Game.Fight(r.State, x)))));
             // Tournament ranking: "a" "rank_points", "b" the top ten ("a" place, "b" name, "c" level,
             // "d" corps, "e" sex, "f" id, "g" star, "h" points) of the roles and the three rivals.
             t[SERVERMESSAGE.G_CONTEST_RANKING] = R((r, role) =>
@@ -158,7 +175,7 @@ namespace GameServer
             Combat.Kinds[COMBATTYPE_Plunder] = R(Snatch);
             // Up to ten snatches from a robot ("a", "b" the chip) without a fight, 2 pati each, until the chip
             // falls (robot 1 on the 3rd, robot 2 on the 5th, robot 3 never): "a" each ("a" which, "b" silver,
-            // "c" exp), "b" gifts, "c" how many, "d" chips got.
+            // "c" exp), "b" gifts ("a" id, "b" count: an exp pill a snatch), "c" how many, "d" chips got.
             t[SERVERMESSAGE.G_INDIANA_LOOT_10] = R((r, role) =>
             {
                 int robot = r.N("a");
@@ -167,6 +184,7 @@ namespace GameServer
                 int falls = robot == 1 ? 3 : robot == 2 ? 5 : 0, level = role.I("level", 1), n = 0;
                 while (n < 10 && role.I("pati") >= 2 && (n == 0 || n != falls)) { n++; role["pati"] = role.I("pati") - 2; }
                 int got = n == falls ? 1 : 0;
+                Vip.CountTask(role, 3, n);
                 if (got == 1)
                 {
                     JsonObject held = role.Objs("chips").FirstOrDefault(p => p.I("id") == r.N("b"));
@@ -174,26 +192,117 @@ namespace GameServer
                     held["num"] = held.I("num") + 1;
                 }
                 r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 3, "b", role.I("pati"), "c", -2 * n))));
-                Vip.Grant(r, role, new[] { (24001, 10 * level * n), (24005, level * n) });
-                return J.O("a", J.A(Enumerable.Range(1, n).Select(i => (JsonNode)J.O("a", i, "b", 10 * level, "c", level))), "b", new JsonArray(), "c", n, "d", got);
+                Vip.Grant(r, role, new[] { (24001, 10 * level * n), (24005, level * n), (20001, n) });
+                return J.O("a", J.A(Enumerable.Range(1, n).Select(i => (JsonNode)J.O("a", i, "b", 10 * level, "c", level))), "b", new JsonArray(J.O("a", 20001, "b", n)), "c", n, "d", got);
             });
             t[SERVERMESSAGE.G_INDIANA_INIT] = R((r, role) => J.O("a", J.A(HuntChips(role).Skip(Math.Max(0, r.N("a") - 1)).Take(Math.Max(1, r.N("b")))
                 .Select(c => (JsonNode)J.O("a", c.chip, "b", c.equip, "c", c.num)))));
-            // World boss: open 12:00-12:30 and 20:00-20:30. Closed ("a" 2): "b" level, "c"/"d"/"e" the
-            // last top three, "f" the last blow, "g" seconds to the opening, "h" the opening times.
+            // World boss: open 12:00-12:30 and 20:00-20:30 (by the state's clock). Closed ("a" 2): "b" level,
+            // "c"/"d"/"e" the last top three, "f" the last blow, "g" seconds to the opening, "h" the opening times.
             // Open ("a" 1): "b" level, "c" health, "d" seconds left, "e" bonus, "f" revive gold,
-            // "g" attacks, "h" damage, "i" rank, "j" revives, "k" need type, "l" health left.
+            // "g" attacks, "h" damage, "i" rank, "j" revive seconds, "k" 1 while the revive runs, "l" health left.
             t[SERVERMESSAGE.G_WORLDBOSS_INIT] = R((r, role) =>
             {
-                DateTime now = DateTime.Now;
-                DateTime[] opens = { now.Date.AddHours(12), now.Date.AddHours(20), now.Date.AddDays(1).AddHours(12) };
-                DateTime open = opens.First(o => o.AddMinutes(30) > now);
-                if (open <= now)
-                    return J.O("a", 1, "b", 1, "c", 1000000, "d", (int)(open.AddMinutes(30) - now).TotalSeconds, "e", 0, "f", 10,
-                        "g", 0, "h", 0, "i", 0, "j", 0, "k", 0, "l", 1000000);
-                return J.O("a", 2, "b", 1, "c", RobotNames[0], "d", RobotNames[1], "e", RobotNames[2], "f", RobotNames[3],
-                    "g", (int)(open - now).TotalSeconds, "h", "12:00-12:30_20:00-20:30");
+                DateTime now = r.State.Now;
+                JsonObject boss = Boss(r.State);
+                if (boss != null)
+                    return J.O("a", 1, "b", boss.I("level"), "c", boss.I("full"), "d", (int)(BossOpening(now).AddMinutes(30) - now).TotalSeconds,
+                        "e", Bonus(r.State, role), "f", RevivePrice(r.State, role), "g", Tally(boss, "attacks", role), "h", Tally(boss, "damage", role),
+                        "i", BossRank(boss, role), "j", Revive(r.State, role), "k", Revive(r.State, role) > 0 ? 1 : 0, "l", boss.I("hp"));
+                JsonObject last = r.State.Root["worldBoss"] as JsonObject;
+                List<string> top = last == null ? new List<string>() : BossTable(last).Select(x => r.State.RoleById(x.id)?.S("name")).ToList();
+                return J.O("a", 2, "b", last?.I("level", 1) ?? 1, "c", top.ElementAtOrDefault(0) ?? "", "d", top.ElementAtOrDefault(1) ?? "",
+                    "e", top.ElementAtOrDefault(2) ?? "", "f", last?.S("killerName") ?? "", "g", (int)(BossOpening(now) - now).TotalSeconds, "h", "12:00-12:30_20:00-20:30");
             });
+            // Before a strike: open, alive, no revive running.
+            t[SERVERMESSAGE.G_WORLDBOSS_CHECK] = R(BossRefusal);
+            Combat.Kinds[COMBATTYPE_Fiend] = R(BossFight);
+            // A strike without a fight (VIP 5): the line-up's fight power as damage. "a" revive seconds,
+            // "b" attacks, "c" damage, "d" rank.
+            t[SERVERMESSAGE.G_WORLDBOSS_AUTOHIT] = R((r, role) =>
+            {
+                if (role.I("vip") < 5) return r.Fail(5, "VIP5开启自动攻击");
+                JsonNode refused = BossRefusal(r, role);
+                if (refused != null || r.Cd != "0") return refused;
+                JsonObject boss = Boss(r.State);
+                BossHit(r, role, Game.Fight(r.State, role));
+                return J.O("a", Revive(r.State, role), "b", Tally(boss, "attacks", role), "c", Tally(boss, "damage", role), "d", BossRank(boss, role));
+            });
+            // Revive ("a" the next price): ends the revive wait for its price in gold (10 more each time).
+            t[SERVERMESSAGE.G_WORLDBOSS_RESURRECTION] = R((r, role) =>
+            {
+                JsonObject boss = Boss(r.State);
+                if (boss == null) return r.Fail(1, "活动未开启");
+                if (Revive(r.State, role) <= 0) return r.Fail(2, "无需复活");
+                int price = RevivePrice(r.State, role);
+                if (role.I("gold") < price) return r.Fail(3, "元宝不足");
+                Vip.Grant(r, role, new[] { (24002, -price) });
+                Tally(boss, "revives", role, 1);
+                role["bossReviveUntil"] = 0;
+                return J.O("a", RevivePrice(r.State, role));
+            });
+            // Inspire ("a" 0 for silver, 30 seconds apart; 1 for 10 gold): the bonus rises by 5 (silver) or
+            // 10 (gold) percent. "a" the kind, "b" the bonus, "c" the silver kind's wait. Code 6: silver short.
+            t[SERVERMESSAGE.G_WORLDBOSS_INSPIRE] = R((r, role) =>
+            {
+                JsonObject boss = Boss(r.State);
+                int kind = r.N("a"), cost = kind == 0 ? InspireSilver : 10;
+                if (boss == null) return r.Fail(1, "活动未开启");
+                if (kind == 0 && role.L("bossInspireUntil") > Seconds(r.State)) return r.Fail(7, "鼓舞冷却中");
+                if (role.I(kind == 0 ? "silver" : "gold") < cost) return kind == 0 ? r.Fail(6, "铜币不足") : r.Fail(3, "元宝不足");
+                Vip.Grant(r, role, new[] { (kind == 0 ? 24001 : 24002, -cost) });
+                Tally(boss, "bonus", role, kind == 0 ? 5 : 10);
+                if (kind == 0) role["bossInspireUntil"] = Seconds(r.State) + 30;
+                return J.O("a", kind, "b", Bonus(r.State, role), "c", kind == 0 ? 30 : 0);
+            });
+            // The damage ranking of the fight: "a" id, "b" level, "c" name, "d" damage, "e" corps, "f" place.
+            t[SERVERMESSAGE.G_WORLDBOSS_RANK] = R((r, role) =>
+            {
+                JsonObject boss = r.State.Root["worldBoss"] as JsonObject;
+                return J.A(boss == null ? Enumerable.Empty<JsonNode>() : BossTable(boss).Take(10).Select((x, i) => (JsonNode)J.O("a", x.id,
+                    "b", r.State.RoleById(x.id)?.I("level", 1) ?? 1, "c", r.State.RoleById(x.id)?.S("name") ?? "", "d", x.damage,
+                    "e", r.State.RoleById(x.id) is JsonObject o ? ArmyCorp.CorpName(r.State, o) : "", "f", i + 1)));
+            });
+            // The fight's end for the role, once: "a" the last blow, "b" damage, "c" place, "d"/"e" the place's
+            // silver and prestige, "f"/"g" the last blow's (to its striker).
+            t[SERVERMESSAGE.G_WORLDBOSS_CLOSEACCOUNTS] = R((r, role) =>
+            {
+                JsonObject boss = r.State.Root["worldBoss"] as JsonObject;
+                int place = boss == null ? 0 : BossRank(boss, role);
+                if (place == 0 || Tally(boss, "rewarded", role) > 0) return r.Fail(1, "没有可领取的奖励");
+                Tally(boss, "rewarded", role, 1);
+                int tier = Math.Min(place, 4) - 1, silver = new[] { 50000, 30000, 20000, 10000 }[tier], prestige = new[] { 500, 300, 200, 100 }[tier];
+                bool blow = boss.L("killer") == role.L("id");
+                Vip.Grant(r, role, new[] { (24001, silver + (blow ? 20000 : 0)), (24006, prestige + (blow ? 200 : 0)) });
+                return J.O("a", boss.S("killerName"), "b", Tally(boss, "damage", role), "c", place, "d", silver, "e", prestige,
+                    "f", blow ? 20000 : 0, "g", blow ? 200 : 0);
+            });
+            // The treasure dig (activity 93019 of the seed): "a"/"b" its start and end ("yyyy-MM-dd_HH-mm"),
+            // "c" seconds to its end, "d" free digs left today, "e" digs left today.
+            t[SERVERMESSAGE.G_SEARCHTREASURE_INIT] = R((r, role) =>
+            {
+                JsonObject dig = r.State.Root.Objs("activities").FirstOrDefault(a => a.I("id") == 93019);
+                if (dig == null || !DateTime.TryParse(dig.S("start"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime start)
+                    || !DateTime.TryParse(dig.S("end"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime end)) return r.Fail(1, "活动未开启");
+                return J.O("a", start.ToString("yyyy-MM-dd_HH-mm", CultureInfo.InvariantCulture), "b", end.ToString("yyyy-MM-dd_HH-mm", CultureInfo.InvariantCulture),
+                    "c", (int)Math.Max(0, (end - r.State.Now).TotalSeconds), "d", Math.Max(0, DigFree - Digs(r.State, role)), "e", DigDaily - Digs(r.State, role));
+            });
+            // Digs ("a" 1 or 5): the free ones first, then 20 gold each; each brings the next of the pool
+            // (in turn) to the role. "a" the goods ("PropId", "IconID").
+            t[SERVERMESSAGE.G_SEARCHTREASURE_DIG] = R((r, role) =>
+            {
+                int n = r.N("a"), used = Digs(r.State, role), cost = 20 * Math.Max(0, n - Math.Max(0, DigFree - used));
+                if (n != 1 && n != 5) return r.Fail(1, "寻宝次数不正确");
+                if (used + n > DigDaily) return r.Fail(2, "今日寻宝次数已用完");
+                if (role.I("gold") < cost) return r.Fail(3, "元宝不足");
+                int[] got = Enumerable.Range(used, n).Select(i => DigPool[i % DigPool.Length]).ToArray();
+                role["digDay"] = r.State.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                role["digs"] = used + n;
+                Vip.Grant(r, role, new[] { (24002, -cost) }.Where(g => g.Item2 != 0).Concat(got.Select(id => (id, 1))));
+                return J.O("a", J.A(got.Select(id => (JsonNode)J.O("PropId", id, "IconID", Combat.Row("b_equipment_tb", id.ToString(CultureInfo.InvariantCulture))?[34] ?? ""))));
+            });
+            // The pool a dig draws from: "PropId" each.
+            t[SERVERMESSAGE.G_SEARCHTREASURE_SHOW] = R((r, role) => J.A(DigPool.Select(id => (JsonNode)J.O("PropId", id))));
             // Tower ranking by best floor: "a" own place, "b" 0 ranked / 1 not ranked, "c" the top ten
             // ("a" id, "b" floor, "c" level, "d" name, "e" fashion, "f" place, "g" sex, "h" star, "i" corps).
             t[SERVERMESSAGE.G_TRIALTOWER_RANK] = R((r, role) =>
@@ -278,6 +387,7 @@ namespace GameServer
             if (rank == 0) return r.Fail(1, "对手不存在");
             JsonObject holder = Holder(r.State, rank);
             JsonObject foe = holder ?? J.O("generals", J.A(RobotGenerals(rank).Select((g, i) => (JsonNode)J.O("uid", i + 1, "id", g, "lv", Math.Max(10, 40 - rank), "pos", i + 1))));
+            Vip.CountTask(role, 4);
             return Combat.Versus(r, role, foe, won =>
             {
                 JsonArray goods = new JsonArray();
@@ -347,7 +457,13 @@ namespace GameServer
             return silver;
         }
 
-        /// <summary>A tournament fight ("c" a role's id or a rival's, 5-7): costs one stamina and 2 pati;
+        static int RefreshWait(ServerState st, JsonObject role) => (int)Math.Max(0, role.L("contestRefreshAt") + 10 - Seconds(st));
+
+        /// <summary>The three robot rivals of the role's draw: "a" name, "b" level, "c" points, "d" id, "e" star, "f" sex, "g" slot.</summary>
+        static JsonArray Rivals(JsonObject role) => J.A(Enumerable.Range(1, 3).Select(k => 5 + (role.I("contestDraw") * 3 + k - 1) % 9)
+            .Select((id, i) => (JsonNode)J.O("a", RobotNames[id], "b", 21 + id, "c", 1000 + 50 * (id - 4), "d", id, "e", 1, "f", 1, "g", 3 - i)));
+
+        /// <summary>A tournament fight ("c" a role's id or a rival's, 5-13; "f" 1 a revenge): costs one stamina and 2 pati;
         /// a win gives 30 points (goods "a" 7) and the settlement's boxes.</summary>
         static JsonNode Contest(Req r, JsonObject role)
         {
@@ -355,7 +471,7 @@ namespace GameServer
             if (role.I("pati") < 2) return r.Fail(4, "耐力不足");
             long id = r.Args.L("c");
             JsonObject foe = r.State.RoleById(id);
-            if (foe == null && (id < 5 || id > 7)) return r.Fail(1, "对手不存在");
+            if (foe == null && (id < 5 || id > 13)) return r.Fail(1, "对手不存在");
             foe ??= J.O("generals", J.A(RobotGenerals((int)id).Select((g, i) => (JsonNode)J.O("uid", i + 1, "id", g, "lv", 21 + (int)id, "pos", i + 1))));
             role["contestStamina"] = role.I("contestStamina", 10) - 1;
             role["pati"] = role.I("pati") - 2;
@@ -365,6 +481,8 @@ namespace GameServer
                 JsonArray goods = new JsonArray();
                 if (!won) return (0, 0, goods);
                 role["contestPoints"] = role.I("contestPoints", 1000) + 30;
+                if (foe["id"] != null && !foe.Arr("contestEnemies").Any(e => e.ToString() == role.S("id"))) foe.Arr("contestEnemies").Add(role.S("id"));
+                if (r.N("f") == 1) role["contestEnemies"] = J.A(role.Arr("contestEnemies").Where(e => e.ToString() != id.ToString(CultureInfo.InvariantCulture)).Select(e => (JsonNode)e.ToString()));
                 goods.Add(J.O("a", 7, "b", 0, "c", 30));
                 Boxes(r, role, goods);
                 return (0, 0, goods);
@@ -404,6 +522,7 @@ namespace GameServer
             if (role.I("pati") < 2) return r.Fail(2, "耐力不足");
             role["pati"] = role.I("pati") - 2;
             r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 3, "b", role.I("pati"), "c", -2))));
+            Vip.CountTask(role, 3);
             return Combat.Versus(r, role, foe, won =>
             {
                 JsonArray goods = new JsonArray();
@@ -424,6 +543,102 @@ namespace GameServer
             .Select(m => (chip: int.Parse(m[1], CultureInfo.InvariantCulture), equip: int.Parse(m[0], CultureInfo.InvariantCulture)))
             .Select(m => (m.chip, m.equip, num: role.Objs("chips").Concat(role.Objs("props")).Where(p => p.I("id") == m.chip).Sum(p => p.I("num"))))
             .Where(m => m.num > 0).ToList();
+
+        /// <summary>What the treasure dig brings, in turn (b_equipment_tb), and its daily digs.</summary>
+        static readonly int[] DigPool = { 11002, 11003, 14001, 14002 };
+        const int DigFree = 1, DigDaily = 50;
+
+        static int Digs(ServerState st, JsonObject role) => role.S("digDay") == st.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) ? role.I("digs") : 0;
+
+        const int COMBATTYPE_Fiend = 4, BossMonster = 70103, BossHealth = 100000, ReviveSeconds = 60, InspireSilver = 2000;
+
+        static long Seconds(ServerState st) => new DateTimeOffset(st.Now).ToUnixTimeSeconds();
+
+        /// <summary>The next opening not over at <paramref name="now"/> (its start may be past).</summary>
+        static DateTime BossOpening(DateTime now) => new[] { now.Date.AddHours(12), now.Date.AddHours(20), now.Date.AddDays(1).AddHours(12) }
+            .First(o => o.AddMinutes(30) > now);
+
+        /// <summary>The boss of the opening running, null when closed; each opening brings a new one, a level
+        /// up after a killed one (health 100000 a level).</summary>
+        static JsonObject Boss(ServerState st)
+        {
+            DateTime open = BossOpening(st.Now);
+            if (open > st.Now) return null;
+            string key = open.ToString("yyyy-MM-dd HH", CultureInfo.InvariantCulture);
+            JsonObject boss = st.Root["worldBoss"] as JsonObject;
+            if (boss?.S("opening") != key)
+            {
+                int level = boss == null ? 1 : boss.I("level", 1) + (boss.I("hp") == 0 ? 1 : 0);
+                st.Root["worldBoss"] = boss = J.O("opening", key, "level", level, "full", BossHealth * level, "hp", BossHealth * level, "killer", 0, "killerName", "");
+            }
+            return boss;
+        }
+
+        /// <summary>The role's count under <paramref name="key"/> of this boss, raised by <paramref name="add"/>.</summary>
+        static int Tally(JsonObject boss, string key, JsonObject role, int add = 0)
+        {
+            if (!(boss[key] is JsonObject o)) boss[key] = o = new JsonObject();
+            string id = role.S("id");
+            if (add != 0) o[id] = o.I(id) + add;
+            return o.I(id);
+        }
+
+        static List<(long id, int damage)> BossTable(JsonObject boss) => (boss["damage"] as JsonObject ?? new JsonObject())
+            .Select(p => (id: long.Parse(p.Key, CultureInfo.InvariantCulture), damage: int.Parse(p.Value.ToString(), CultureInfo.InvariantCulture)))
+            .OrderByDescending(x => x.damage).ThenBy(x => x.id).ToList();
+
+        static int BossRank(JsonObject boss, JsonObject role) => BossTable(boss).FindIndex(x => x.id == role.L("id")) + 1;
+
+        static int Bonus(ServerState st, JsonObject role) => Boss(st) is JsonObject b ? Tally(b, "bonus", role) : 0;
+
+        static int RevivePrice(ServerState st, JsonObject role) => 10 + 10 * (Boss(st) is JsonObject b ? Tally(b, "revives", role) : 0);
+
+        static int Revive(ServerState st, JsonObject role) => (int)Math.Max(0, role.L("bossReviveUntil") - Seconds(st));
+
+        static JsonNode BossRefusal(Req r, JsonObject role)
+        {
+            JsonObject boss = Boss(r.State);
+            if (boss == null) return r.Fail(1, "活动未开启");
+            if (boss.I("hp") <= 0) return r.Fail(2, "BOSS已被击杀");
+            if (Revive(r.State, role) > 0) return r.Fail(3, "复活冷却中");
+            return null;
+        }
+
+        /// <summary>A strike's fight: five rounds of the line-up against the boss; the harm, raised by the
+        /// bonus, comes off its health (reply "o"), with a tenth of it in silver and a hundredth in prestige.</summary>
+        static JsonNode BossFight(Req r, JsonObject role)
+        {
+            JsonNode refused = BossRefusal(r, role);
+            if (refused != null) return refused;
+            int hp = Boss(r.State).I("hp"), done = 0;
+            JsonNode reply = Combat.Strike(r, role, BossMonster, hp, 5, harm =>
+            {
+                done = BossHit(r, role, harm);
+                Vip.Grant(r, role, new[] { (24001, done / 10), (24006, done / 100) });
+                return (done / 10, new JsonArray(J.O("a", 0, "b", 24006, "c", done / 100)));
+            });
+            reply["o"] = done.ToString(CultureInfo.InvariantCulture);
+            return reply;
+        }
+
+        /// <summary>Takes the harm (with the bonus, at most the health left) off the boss, counts the attack,
+        /// starts the revive wait and pushes the health (G_WORLD_BOSS_HP_SEND "a" left, "b" harm, "c" striker);
+        /// the last blow ends the fight (G_WORLDBOSS_END "a" its striker). Returns the harm.</summary>
+        static int BossHit(Req r, JsonObject role, int harm)
+        {
+            JsonObject boss = Boss(r.State);
+            int done = Math.Min(boss.I("hp"), harm * (100 + Tally(boss, "bonus", role)) / 100);
+            boss["hp"] = boss.I("hp") - done;
+            Tally(boss, "damage", role, done);
+            Tally(boss, "attacks", role, 1);
+            role["bossReviveUntil"] = Seconds(r.State) + ReviveSeconds;
+            r.Conn?.Push((SERVERMESSAGE.G_WORLD_BOSS_HP_SEND, J.O("a", boss.I("hp"), "b", done, "c", role.S("name"))));
+            if (boss.I("hp") > 0) return done;
+            boss["killer"] = role.L("id");
+            boss["killerName"] = role.S("name");
+            r.Conn?.Push((SERVERMESSAGE.G_WORLDBOSS_END, J.O("a", role.L("id"))));
+            return done;
+        }
 
         static int Cooldown(JsonObject role) => (int)Math.Max(0, role.L("arenaCdUntil") - DateTimeOffset.Now.ToUnixTimeSeconds());
 

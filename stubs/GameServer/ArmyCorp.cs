@@ -1,4 +1,4 @@
-// Stands in for the game's servers: army corps (list, search, apply, create, the own corps' data, buildings, temple, log, management, the corps duplicate's teams and invitations).
+// Stands in for the game's servers: army corps (list, search, apply, create, the own corps' data, buildings, temple, log, management, the corps duplicate's teams, invitations, their order and the team's fight).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -338,6 +338,55 @@ namespace GameServer
                 if (corp == null) return r.Fail(1, "你还没有加入军团");
                 return J.A(role.Arr("corpInvites").Select(v => v.GetValue<int>()).Distinct()
                     .Where(id => corp.Objs("teams").Any(x => x.I("id") == id)).Select(id => (JsonNode)J.O("TeamID", id)));
+            });
+            // The leader sets the order of team "a": "b" its members' ids joined by "-", the leader first. The new
+            // order is pushed to the members online (G_ARMYCORPDUPLICATE_CHANGEPOSITION_UPDATE "a": the members).
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_CHANGEPOSITION] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
+                if (team == null) return r.Fail(1, "队伍不存在");
+                if (team.L("leader") != role.L("id")) return r.Fail(2, "只有队长可以调整顺序");
+                List<long> order = r.A("b").Split('-').Select(x => long.TryParse(x, out long v) ? v : 0).ToList();
+                if (order.FirstOrDefault() != role.L("id") || order.Count != team.Arr("members").Count || !order.All(id => Has(team, "members", id)))
+                    return r.Fail(3, "队伍成员已变化");
+                team["members"] = new JsonArray(order.Select(id => (JsonNode)id).ToArray());
+                foreach (Session to in r.Host.Sessions.Keys.Where(x => Has(team, "members", x.RoleId)).ToList())
+                    to.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_CHANGEPOSITION_UPDATE, J.O("a", TeamMembers(r, corp, team))));
+                return null;
+            });
+            // The leader starts the copy "d" for full team "c" whose members have a challenge left today: the fight
+            // is computed (Combat.People), each member's challenge used and the copy's silver given on a win, the
+            // copy passed and the team gone. Reply empty; the fight is pushed to the team's members online
+            // (G_MANY_COMBAT_UPDATE): "a" combat id, "b" type, "c"/"d" card rows and a page, "e"/"f" report rows
+            // and a page, "h" the team's corps, "i" the copy, "j" 1 won, "k" the monsters, "l" exp, "m" silver, "g" goods.
+            t[SERVERMESSAGE.G_MANY_COMBAT_BEGIN] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("c"));
+                if (team == null || team.I("copy") != r.N("d")) return r.Fail(1, "队伍不存在");
+                if (team.L("leader") != role.L("id")) return r.Fail(2, "只有队长可以开始战斗");
+                List<JsonObject> members = team.Arr("members").Select(v => r.State.RoleById(long.Parse(v.ToString(), CultureInfo.InvariantCulture))).Where(m => m != null).ToList();
+                if (members.Count < TeamSize) return r.Fail(4, "队伍人数不足");
+                JsonObject tired = members.FirstOrDefault(m => DayCount(m, "corpFbDay", "corpFbs") >= 1);
+                if (tired != null) return r.Fail(5, tired.S("name") + "今日挑战次数已用完");
+                int id = Combat.People(r.State, members, team.I("copy"), out bool won, out int monsters);
+                string[] copy = Combat.Row("b_army_duplicate_tb", team.S("copy"));
+                int silver = won && copy != null ? int.Parse(copy[6], CultureInfo.InvariantCulture) : 0;
+                string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                foreach (JsonObject m in members)
+                {
+                    m["corpFbs"] = DayCount(m, "corpFbDay", "corpFbs") + 1;
+                    m["corpFbDay"] = today;
+                    m["silver"] = m.I("silver") + silver;
+                }
+                if (won && !Has(corp, "fbPassed", team.I("copy"))) corp.Arr("fbPassed").Add(team.I("copy"));
+                corp.Arr("teams").Remove(team);
+                JsonObject fight = J.O("a", id, "b", r.N("e"), "c", Combat.PeopleRows(id, 0), "d", PageSize, "e", Combat.PeopleRows(id, 1), "f", PageSize,
+                    "h", corp.S("name"), "i", team.S("copy"), "j", won ? 1 : 0, "k", monsters, "l", 0, "m", silver, "g", new JsonArray());
+                foreach (Session to in r.Host.Sessions.Keys.Where(x => members.Any(m => m.L("id") == x.RoleId)).ToList())
+                    to.Push((SERVERMESSAGE.G_MANY_COMBAT_UPDATE, fight.DeepClone()));
+                return null;
             });
             // Applications waiting for the role's corps (head and deputies see them).
             t[SERVERMESSAGE.G_ARMY_APPLY_NUM] = R((r, role) =>

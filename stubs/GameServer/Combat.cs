@@ -1,6 +1,7 @@
 // Stands in for the game's servers: campaign, elite and activity duplicate fights of HRLogicCombat (G_COMBAT_BEGIN,
-// then the fight's actions page by page with G_COMBAT_UPDATE), the campaign's sweep (G_DUPLICATE_CIMMOND_MANY)
-// and the activity duplicates' list (G_DUPLICATE_ACTIVITY_INIT).
+// then the fight's actions page by page with G_COMBAT_UPDATE), the campaign's sweep (G_DUPLICATE_CIMMOND_MANY),
+// the activity duplicates' list (G_DUPLICATE_ACTIVITY_INIT) and the corps copy's many-player fight, its rounds and
+// report page by page (G_MANY_COMBAT_BEGIN_COMBATID, G_MANY_COMBAT_REPORT_LIST).
 // Stages, waves, monsters and goods come from the shipped tables (Assets/StreamingAssets/gamedata.sql);
 // the fight is computed here, turn by turn, from the role's line-up and the wave's monsters.
 using System;
@@ -31,6 +32,8 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_RETURN_FIGHT] = ResetTimes;
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_CLEAR_MANY] = ClearCooldown;
             t[SERVERMESSAGE.G_DUPLICATE_ACTIVITY_INIT] = Activities;
+            t[SERVERMESSAGE.G_MANY_COMBAT_BEGIN_COMBATID] = r => PeoplePage(r, 0);
+            t[SERVERMESSAGE.G_MANY_COMBAT_REPORT_LIST] = r => PeoplePage(r, 1);
             Kinds[TreeMonster] = Tree;
             Kinds[ActivityMonster] = r => Activity(r, 89001);
             Kinds[Panda] = r => Activity(r, 89002);
@@ -93,6 +96,7 @@ namespace GameServer
                 }
                 done["times"] = done.I("times", Int(pass[4])) - 1;
                 done["stars"] = Math.Max(done.I("stars"), difficulty);
+                Vip.CountTask(role, 2);
                 values.Add(AddRole(role, "phy", -consume));
                 values.Add(AddRole(role, "exp", exp));
                 values.Add(AddRole(role, "silver", silver));
@@ -127,6 +131,7 @@ namespace GameServer
                 soul = Int(elite[8]);
                 role["eliteTimes"] = role.I("eliteTimes", 3) - 1;
                 if (!role.Arr("elites").Any(e => e.ToString() == elite[0])) role.Arr("elites").Add(Int(elite[0]));
+                Vip.CountTask(role, 1);
                 values.Add(AddRole(role, "silver", silver));
                 values.Add(AddRole(role, "generSoul", soul));
                 foreach (int g in Goods(elite[9]).Take(1))
@@ -154,6 +159,22 @@ namespace GameServer
         /// <summary>The role's line-up against a table row's monsters (from column <paramref name="first"/>), settled as <see cref="Versus"/>.</summary>
         public static JsonNode VersusWave(Req r, JsonObject role, string[] wave, int first, Func<bool, (int exp, int silver, JsonArray goods)> settle) =>
             Settle(r, role, Cards(r.State, role, wave, first), settle);
+
+        /// <summary>The role's line-up strikes a boss (monster <paramref name="monster"/>, its attack, at
+        /// <paramref name="hp"/> health) for <paramref name="rounds"/> rounds: <paramref name="settle"/> gives,
+        /// from the harm done, the silver and goods; the reply's "o" is the harm.</summary>
+        public static JsonNode Strike(Req r, JsonObject role, int monster, int hp, int rounds, Func<int, (int silver, JsonArray goods)> settle)
+        {
+            string[] m = Row("b_monster_attr_tb", monster.ToString(CultureInfo.InvariantCulture));
+            List<Card> cards = Lineup(r.State, role);
+            cards.Add(new Card { Pos = 2, Camp = 2, Show = monster, Id = monster, Hp = hp, Full = hp, Atk = Int(m[5]) / 5, Skill = Int(m[4]), Quality = Int(m[3]) });
+            int id = Run(cards, out bool won, rounds);
+            int harm = cards.Where(c => c.Camp == 2).Sum(c => c.Full - c.Hp);
+            (int silver, JsonArray goods) = settle(harm);
+            JsonObject reply = Reply(r.State, role, cards, id, won, 0, silver, 0, goods);
+            reply["o"] = harm.ToString(CultureInfo.InvariantCulture);
+            return reply;
+        }
 
         static JsonNode Settle(Req r, JsonObject role, List<Card> cards, Func<bool, (int exp, int silver, JsonArray goods)> settle)
         {
@@ -255,6 +276,7 @@ namespace GameServer
                 }
                 n++;
             }
+            Vip.CountTask(role, 2, n);
             JsonArray surprise = new JsonArray();
             foreach (int g in Goods(pass).Skip(1))
             {
@@ -355,6 +377,7 @@ namespace GameServer
             int harm = cards.Where(c => c.Camp == 2).Sum(c => c.Full - c.Hp);
             int silver = harm / 10 + Rows("b_duplicate_moneytree_tb").Where(m => harm >= Int(m[0])).Sum(m => Int(m[1]));
             JsonArray props = new JsonArray();
+            Vip.CountTask(role, 5);
             if (left > 0)
             {
                 if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
@@ -389,6 +412,7 @@ namespace GameServer
                 exp = silver = 100 * role.I("level", 1);
                 if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
                 role["activityTimes"][key] = left - 1;
+                Vip.CountTask(role, 5);
                 Push(r, new JsonArray(), new JsonArray(AddRole(role, "exp", exp), AddRole(role, "silver", silver)));
             }
             return Reply(r.State, role, cards, id, won, exp, silver, 0, new JsonArray());
@@ -452,6 +476,73 @@ namespace GameServer
                 }
             }
             return rows;
+        }
+
+        /// <summary>Many-player fights by combat id: [0] the card rows of each round, [1] the duels' report.</summary>
+        static readonly Dictionary<int, List<JsonObject>[]> PeopleFights = new Dictionary<int, List<JsonObject>[]>();
+
+        /// <summary>The corps copy's fight: the team's line-ups, member by member, against the copy's monsters
+        /// (b_army_duplicate_monster_tb, 91000 + copy; blood the copy's BossHP, attack a fifth of the monster's HP), one duel at a time on slot 1. Each round both strike
+        /// (attack less half the defence, at least a tenth of the attack); a duel's winner walks off and
+        /// comes back with the blood it has left against the other side's next card. Card rows: "a" round,
+        /// "b" card id, "c" name, "d" side, "e" show, "f" quality, "h" slot, "i" slot before (0 entering),
+        /// "j" wins, "k" cards of the other side, "l" harm taken, "m"/"n" blood full/left, "o" 1 won / 2 died.
+        /// Report rows, one a round: "a" round, "b".."e" and "f".."i" the two cards (id, name, show, quality),
+        /// "j" 1 the first won, "k" combat id. Returns the combat id.</summary>
+        public static int People(ServerState st, IEnumerable<JsonObject> members, int copy, out bool won, out int monsters)
+        {
+            List<Card> ours = members.SelectMany(m => Lineup(st, m)).ToList();
+            List<Card> theirs = new List<Card>();
+            foreach (string[] b in Rows("b_army_duplicate_monster_tb").Where(x => Int(x[0]) == 91000 + copy))
+            {
+                string[] m = Row("b_monster_attr_tb", b[1]);
+                int hp = Int(Row("b_army_duplicate_tb", copy.ToString(CultureInfo.InvariantCulture))?[8] ?? "1"), atk = m == null ? 1 : Int(m[5]) / 5;
+                theirs.Add(new Card { Camp = 2, Id = Int(b[0]), Show = Int(b[1]), Hp = hp, Full = hp, Atk = atk, Quality = m == null ? 1 : Int(m[3]) });
+            }
+            monsters = theirs.Count;
+            int id = sNextFight++;
+            List<JsonObject> rows = new List<JsonObject>(), report = new List<JsonObject>();
+            Dictionary<Card, int> wins = new Dictionary<Card, int>();
+            Card a = null, b2 = null;
+            bool aNew = true, bNew = true;
+            for (int round = 1; round <= MaxRounds * 5; round++)
+            {
+                a = a ?? ours.FirstOrDefault(c => c.Alive);
+                b2 = b2 ?? theirs.FirstOrDefault(c => c.Alive);
+                if (a == null || b2 == null) break;
+                int toB = Math.Max(a.Atk / 10, a.Atk - b2.Def / 2), toA = Math.Max(b2.Atk / 10, b2.Atk - a.Def / 2);
+                b2.Hp = Math.Max(0, b2.Hp - toB);
+                a.Hp = Math.Max(0, a.Hp - toA);
+                foreach ((Card c, Card o, int harm, bool entering) in new[] { (a, b2, toA, aNew), (b2, a, toB, bNew) })
+                {
+                    if (!o.Alive && c.Alive) wins[c] = wins.GetValueOrDefault(c) + 1;
+                    rows.Add(J.O("a", round, "b", c.Id, "c", PeopleName(st, c), "d", c.Camp, "e", c.Show, "f", c.Quality, "g", 0, "h", 1,
+                        "i", entering ? 0 : 1, "j", wins.GetValueOrDefault(c), "k", (c.Camp == 1 ? theirs : ours).Count, "l", harm,
+                        "m", c.Full, "n", c.Hp, "o", !c.Alive ? 2 : !o.Alive ? 1 : 0));
+                }
+                report.Add(J.O("a", round, "b", a.Id, "c", PeopleName(st, a), "d", a.Show, "e", a.Quality, "f", b2.Id, "g", PeopleName(st, b2),
+                    "h", b2.Show, "i", b2.Quality, "j", a.Alive && !b2.Alive ? 1 : 0, "k", id));
+                // A duel over: both sides bring in a card (the winner again, from off the field).
+                aNew = bNew = a.Alive != b2.Alive || !a.Alive;
+                if (!a.Alive) a = null;
+                if (!b2.Alive) b2 = null;
+            }
+            won = !theirs.Any(c => c.Alive);
+            PeopleFights[id] = new[] { rows, report };
+            return id;
+        }
+
+        public static int PeopleRows(int id, int which) => PeopleFights[id][which].Count;
+
+        static string PeopleName(ServerState st, Card c) =>
+            c.Camp == 1 ? st.Catalog("generals", c.Show)?["name"]?.ToString() ?? "" : Row("b_army_duplicate_tb", (c.Id - 91000).ToString(CultureInfo.InvariantCulture))?[4] ?? "";
+
+        /// <summary>"a" combat id, "b".."c" the first and last row (1-based, inclusive) of its cards (which 0) or report (1).</summary>
+        static JsonNode PeoplePage(Req r, int which)
+        {
+            if (!PeopleFights.TryGetValue(r.N("a"), out List<JsonObject>[] fight)) return r.Fail(NoStage, "战斗不存在");
+            int from = Math.Max(1, r.N("b")), to = Math.Min(fight[which].Count, r.N("c"));
+            return J.A(fight[which].Skip(from - 1).Take(Math.Max(0, to - from + 1)).Select(x => (JsonNode)x.DeepClone()));
         }
 
         static IEnumerable<int> Goods(string[] pass) => Goods(pass[6]);

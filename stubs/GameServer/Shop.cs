@@ -54,6 +54,7 @@ namespace GameServer
                     // The free-recruit countdowns, and "f" the recruit tokens: prop 20012, the one a token recruit takes
                     o["a"] = J.V(FreeIn(role, 2));
                     o["c"] = J.V(FreeIn(role, 3));
+                    o["d"] = J.V(role.I("godTimes"));
                     o["f"] = J.V(PropNum(role, RecruitToken));
                 }
                 return da;
@@ -131,8 +132,8 @@ namespace GameServer
         const int MealPhy = 50;
 
         /// <summary>The meal under way now ("yyyy-MM-dd HH" of its start), or null between meals.</summary>
-        static string Meal() => Meals.Where(m => DateTime.Now.Hour >= m.from && DateTime.Now.Hour < m.to)
-            .Select(m => Today + " " + m.from.ToString("00", CultureInfo.InvariantCulture)).FirstOrDefault();
+        static string Meal(Req r) => Meals.Where(m => r.State.Now.Hour >= m.from && r.State.Now.Hour < m.to)
+            .Select(m => r.State.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " " + m.from.ToString("00", CultureInfo.InvariantCulture)).FirstOrDefault();
 
         /// <summary>The roast chicken: init code 0 while a meal is on and not yet eaten ("chickenEaten"
         /// the meal taken), 1 otherwise, "a" the meal times; eating gives <see cref="MealPhy"/> endurance once a meal.</summary>
@@ -141,14 +142,14 @@ namespace GameServer
             string times = string.Join("_", Meals.Select(m => m.from + ":00-" + m.to + ":00"));
             t[SERVERMESSAGE.G_EAT_CHICKEN_INIT] = R((r, role) =>
             {
-                if (Meal() == null || role.S("chickenEaten") == Meal()) r.Fail(1, "");
+                if (Meal(r) == null || role.S("chickenEaten") == Meal(r)) r.Fail(1, "");
                 return J.O("a", times);
             });
             t[SERVERMESSAGE.G_EAT_CHICKEN] = R((r, role) =>
             {
-                if (Meal() == null) return r.Fail(1, "现在不是领取时间");
-                if (role.S("chickenEaten") == Meal()) return r.Fail(Bought, "已领取");
-                role["chickenEaten"] = Meal();
+                if (Meal(r) == null) return r.Fail(1, "现在不是领取时间");
+                if (role.S("chickenEaten") == Meal(r)) return r.Fail(Bought, "已领取");
+                role["chickenEaten"] = Meal(r);
                 r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "phy", 2, MealPhy))));
                 return null;
             });

@@ -99,6 +99,10 @@ namespace GameServer
         public readonly object Sync = new object();
         public JsonObject Root { get; }
 
+        /// <summary>The clock of handlers that gate on the time of day: set, it stands for now.</summary>
+        public DateTime? Clock;
+        public DateTime Now => Clock ?? DateTime.Now;
+
         public ServerState(JsonObject root)
         {
             Root = root;

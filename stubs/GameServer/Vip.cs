@@ -19,7 +19,22 @@ namespace GameServer
 
         /// <summary>The daily tasks' targets (b_daily_tasks_tb's "Types" text): each is reported, at the
         /// role's progress (none yet: 0).</summary>
-        static readonly Dictionary<int, int> TaskTargets = new Dictionary<int, int> { [1] = 3, [2] = 2, [3] = 3, [4] = 1, [5] = 1 };
+        static readonly Dictionary<int, int> TaskTargets = new Dictionary<int, int> { [1] = 2, [2] = 3, [3] = 2, [4] = 3, [5] = 1 };
+
+        /// <summary>Counts <paramref name="times"/> more of daily task <paramref name="id"/>'s action (as the task
+        /// list's buttons lead: 1 elite fights, 2 campaign fights and sweeps, 3 snatches, 4 arena fights,
+        /// 5 activity fights), up to its target; reaching it adds the task's points (b_daily_tasks_tb Integration).</summary>
+        public static void CountTask(JsonObject role, int id, int times = 1)
+        {
+            if (role == null || times <= 0 || !TaskTargets.TryGetValue(id, out int target)) return;
+            JsonObject x = role.Objs("tasks").FirstOrDefault(o => o.I("id") == id);
+            if (x == null) role.Arr("tasks").Add(x = J.O("id", id, "target", target, "progress", 0));
+            target = x.I("target", target);
+            if (x.I("progress") >= target) return;
+            x["progress"] = Math.Min(target, x.I("progress") + times);
+            if (x.I("progress") == target)
+                role["activity"] = role.I("activity") + int.Parse(Combat.Row("b_daily_tasks_tb", id.ToString(CultureInfo.InvariantCulture))[3], CultureInfo.InvariantCulture);
+        }
 
         /// <summary>The level gifts: the rows of b_gift_level_tb, level -> goods.</summary>
         static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>

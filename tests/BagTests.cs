@@ -143,7 +143,9 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 WearTheFashion(s);
-                Assert.Contains("Fashion/LabelName label=\"金甲战袍\"", s.Run("dump " + Fashion));
+                string shown = s.Run("dump " + Fashion);
+                Assert.Contains("Fashion/LabelName label=\"金甲战袍\"", shown);
+                Assert.Contains("GroupAttribute/LabelAttack label=\"+25\"", shown);
                 Assert.Equal(1, Role(s).Objs("fashions").Single().I("on"));
             }
         }

@@ -395,5 +395,33 @@ namespace Tests
                 Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80001).I("times"));
             }
         }
+
+        [Fact]
+        public void WithoutVigorThePillBoxBuysAPillAndUsesIt()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Tips = "GameRoot/UIParent/HRSceneBagTipsGoods/PanelBagTipGoods/PanelBg";
+                Role(s)["phy"] = 20;
+                int gold = Role(s).I("gold");
+                OpenChapter(s);
+                s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
+                Assert.True(s.WaitFor(Tips + "/BtnUse", 5));
+                Assert.Contains("LabelTextAdd3 label=\"拥有：0\"", s.Run("dump " + Tips));
+                s.Run("click " + Tips + "/BtnUse");
+                Assert.Contains("label=\"没有体力丹\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tips + "/BtnBuy");
+                s.Game.Wait(1);
+                string bought = s.Run("dump " + Tips);
+                Assert.Contains("LabelTextAdd3 label=\"拥有：1\"", bought);
+                Assert.Contains("LabelTextAdd2 label=\"30\"", bought);
+                Assert.Equal(gold - 20, Role(s).I("gold"));
+                s.Run("click " + Tips + "/BtnUse");
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath(Tips));
+                Assert.Equal(80, Role(s).I("phy"));
+            }
+        }
     }
 }

@@ -89,7 +89,11 @@ namespace Tests
                 s.Run("click " + God + "/BtnGeneral");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
                 Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
-                Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60001, 60004 });
+                int drawn = Role(s).Objs("generals").Last().I("id");
+                Assert.Contains(drawn, new[] { 60001, 60004 });
+                const string Once = "GameRoot/UIParent/HRSceneMerchants/PanelShopGeneralWill/PanelOnce";
+                Assert.True(s.WaitFor(Once + "/LabelName", 5));
+                Assert.Contains("LabelName label=\"" + s.Server.State.Catalog("generals", drawn)["name"] + "\"", s.Run("dump " + Once));
                 Assert.Equal(1, Role(s).I("godTimes"));
                 Assert.Equal(500, Role(s).I("gold"));
             }

@@ -314,7 +314,7 @@ namespace Tests
                 Assert.True(s.WaitFor(tiers + "/1/BtnBuyTo", 5));
                 string shown = s.Run("dump " + tiers);
                 Assert.Contains("0/ItemTiele label=\"累计充值60元宝（100/60）\"", shown);
-                Assert.Contains("1/ContentData/ItemS/BtnId20015/Name label=\"体力丹\"", shown);
+                Assert.Contains("1/ContentData/ItemS/BtnId20015/Name label=\"小体力丹\"", shown);
                 s.Run("click " + tiers + "/0/BtnBuyTo");
                 Assert.True(s.WaitFor(RewardList + "/24002", 5));
                 Assert.Contains("BtnBuyTo/Label label=\"已领取\"", s.Run("dump " + tiers + "/0"));
@@ -376,7 +376,7 @@ namespace Tests
                 string shown = s.Run("dump GameRoot/UIParent/HRSceneContinuousRecharge");
                 Assert.Contains("LabelNum label=\"当前第2天\"", shown);
                 Assert.Contains("1/LabelContent label=\"活动期间每日充值满60元宝，连续2天可领取奖励。今日已充值60/60\"", shown);
-                Assert.Contains("1/ScrollView/Items/1/LabelName label=\"体力丹\"", shown);
+                Assert.Contains("1/ScrollView/Items/1/LabelName label=\"小体力丹\"", shown);
                 Assert.StartsWith("not clickable", s.Run("click " + Days + "/0/BtnEnter"));
                 s.Run("click " + Days + "/1/BtnEnter");
                 Assert.True(s.WaitFor(RewardList + "/24001", 5));

@@ -334,6 +334,7 @@ namespace Tests
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
                 const string Result = "GameRoot/UIParent/HRSceneCombatSettlementResult/PanelCombatSettlementResult";
                 Assert.True(s.WaitFor(Result + "/BtnOK", 90));
+                s.Game.Wait(0.5f);
                 // The tree (2500 blood) falls within its rounds: 2500 / 10 + the 50 of harm 1000.
                 string shown = s.Run("dump " + Result);
                 Assert.Contains("Label1 label=\"2500\"", shown);

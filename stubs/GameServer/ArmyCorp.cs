@@ -18,7 +18,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_ARMY_INIT] = R(Init);
             // List page "a" (1-based): "a" the page's corps, "b" the corps the role applied to, "c" how many corps.
             t[SERVERMESSAGE.G_ARMY_LIST] = R((r, role) => J.O("a", Page(r, Ranked(r.State), r.N("a")),
-                "b", J.A(Ranked(r.State).Where(c => Has(c, "applies", role.L("id"))).Select(c => (JsonNode)Entry(r, c))),
+                "b", J.A(Ranked(r.State).Where(c => c.Has("applies", role.L("id"))).Select(c => (JsonNode)Entry(r, c))),
                 "c", Corps(r.State).Count()));
             // Search "a" part of the name, page "b": "a" the page's matches, "b" how many match.
             t[SERVERMESSAGE.G_ARMY_SEARCH] = R((r, role) =>
@@ -30,7 +30,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_ARMY_CANCEL] = R((r, role) =>
             {
                 JsonObject corp = ById(r.State, r.N("a"));
-                if (corp == null || !Has(corp, "applies", role.L("id"))) return r.Fail(1, "没有申请该军团");
+                if (corp == null || !corp.Has("applies", role.L("id"))) return r.Fail(1, "没有申请该军团");
                 Remove(corp.Arr("applies"), role.L("id"));
                 return null;
             });
@@ -236,7 +236,7 @@ namespace GameServer
                 JsonObject corp = Own(r.State, role);
                 if (corp == null) return r.Fail(1, "你还没有加入军团");
                 return J.O("a", Math.Max(0, 1 - DayCount(role, "corpFbDay", "corpFbs")), "b", 2, "c", J.A(Copies.Select(c => (JsonNode)J.O("CopyID", c,
-                    "State", Has(corp, "fbPassed", c) ? 136 : corp.I("fbLevel") < c ? 100 : c > 1 && !Has(corp, "fbPassed", c - 1) ? 30 : 135,
+                    "State", corp.Has("fbPassed", c) ? 136 : corp.I("fbLevel") < c ? 100 : c > 1 && !corp.Has("fbPassed", c - 1) ? 30 : 135,
                     "TeamNum", Teams(corp, c).Count()))));
             });
             // The copy "a"'s teams: "a" [{"TeamID", "CreaterName", "CreateTime", "TeamerNum", "Sex", "ArmyName"}].
@@ -277,7 +277,7 @@ namespace GameServer
                 // The team's other members online see the newcomer.
                 Func<JsonObject> joined = () => J.O("b", team.I("id"), "c", role.L("id"), "d", 0, "e", team.Arr("members").Count, "f", role.I("level", 1),
                     "g", Game.Fight(r.State, role), "h", corp.S("name"), "i", role.S("name"), "j", team.Arr("members").Count, "k", role.I("sex", 1), "m", team.L("leader"));
-                foreach (Session to in r.Host.Sessions.Keys.Where(x => x.RoleId != role.L("id") && Has(team, "members", x.RoleId)).ToList())
+                foreach (Session to in r.Host.Sessions.Keys.Where(x => x.RoleId != role.L("id") && team.Has("members", x.RoleId)).ToList())
                     to.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_JOINTEAM_UPDATE, joined()));
                 return J.O("a", TeamMembers(r, corp, team));
             });
@@ -302,7 +302,7 @@ namespace GameServer
             {
                 JsonObject corp = Own(r.State, role);
                 JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
-                if (team == null || !Has(team, "members", role.L("id")) || team.L("leader") == role.L("id")) return r.Fail(1, "你不在该队伍中");
+                if (team == null || !team.Has("members", role.L("id")) || team.L("leader") == role.L("id")) return r.Fail(1, "你不在该队伍中");
                 Remove(team.Arr("members"), role.L("id"));
                 return null;
             });
@@ -322,7 +322,7 @@ namespace GameServer
                 JsonObject corp = Own(r.State, role);
                 JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
                 JsonObject who = corp == null ? null : Member(r, corp, r.Args.L("b"));
-                if (team == null || !Has(team, "members", role.L("id"))) return r.Fail(1, "队伍不存在");
+                if (team == null || !team.Has("members", role.L("id"))) return r.Fail(1, "队伍不存在");
                 if (who == null) return r.Fail(2, "该成员不在军团中");
                 who.Arr("corpInvites").Add(team.I("id"));
                 Session to = r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == who.L("id"));
@@ -348,10 +348,10 @@ namespace GameServer
                 if (team == null) return r.Fail(1, "队伍不存在");
                 if (team.L("leader") != role.L("id")) return r.Fail(2, "只有队长可以调整顺序");
                 List<long> order = r.A("b").Split('-').Select(x => long.TryParse(x, out long v) ? v : 0).ToList();
-                if (order.FirstOrDefault() != role.L("id") || order.Count != team.Arr("members").Count || !order.All(id => Has(team, "members", id)))
+                if (order.FirstOrDefault() != role.L("id") || order.Count != team.Arr("members").Count || !order.All(id => team.Has("members", id)))
                     return r.Fail(3, "队伍成员已变化");
                 team["members"] = new JsonArray(order.Select(id => (JsonNode)id).ToArray());
-                foreach (Session to in r.Host.Sessions.Keys.Where(x => Has(team, "members", x.RoleId)).ToList())
+                foreach (Session to in r.Host.Sessions.Keys.Where(x => team.Has("members", x.RoleId)).ToList())
                     to.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_CHANGEPOSITION_UPDATE, J.O("a", TeamMembers(r, corp, team))));
                 return null;
             });
@@ -380,7 +380,7 @@ namespace GameServer
                     m["corpFbDay"] = today;
                     m["silver"] = m.I("silver") + silver;
                 }
-                if (won && !Has(corp, "fbPassed", team.I("copy"))) corp.Arr("fbPassed").Add(team.I("copy"));
+                if (won && !corp.Has("fbPassed", team.I("copy"))) corp.Arr("fbPassed").Add(team.I("copy"));
                 corp.Arr("teams").Remove(team);
                 JsonObject fight = J.O("a", id, "b", r.N("e"), "c", Combat.PeopleRows(id, 0), "d", PageSize, "e", Combat.PeopleRows(id, 1), "f", PageSize,
                     "h", corp.S("name"), "i", team.S("copy"), "j", won ? 1 : 0, "k", monsters, "l", 0, "m", silver, "g", new JsonArray());
@@ -414,8 +414,6 @@ namespace GameServer
         /// <summary>Corps by level, then construction, then age.</summary>
         static List<JsonObject> Ranked(ServerState st) =>
             Corps(st).OrderByDescending(c => c.I("level", 1)).ThenByDescending(c => c.I("build")).ThenBy(c => c.L("id")).ToList();
-
-        static bool Has(JsonObject o, string key, long id) => o.Arr(key).Any(v => v.ToString() == id.ToString(CultureInfo.InvariantCulture));
 
         static void Remove(JsonArray a, long id)
         {
@@ -584,7 +582,7 @@ namespace GameServer
 
         static IEnumerable<JsonObject> Teams(JsonObject corp, int copy) => corp.Objs("teams").Where(x => x.I("copy") == copy);
 
-        static JsonObject TeamOf(JsonObject corp, JsonObject role) => corp.Objs("teams").FirstOrDefault(x => Has(x, "members", role.L("id")));
+        static JsonObject TeamOf(JsonObject corp, JsonObject role) => corp.Objs("teams").FirstOrDefault(x => x.Has("members", role.L("id")));
 
         static JsonArray TeamMembers(Req r, JsonObject corp, JsonObject team)
         {
@@ -613,7 +611,7 @@ namespace GameServer
             return null;
         }
 
-        static JsonObject Member(Req r, JsonObject corp, long id) => Has(corp, "members", id) ? r.State.RoleById(id) : null;
+        static JsonObject Member(Req r, JsonObject corp, long id) => corp.Has("members", id) ? r.State.RoleById(id) : null;
 
         /// <summary>The role leaves its corps and waits 12 hours before joining again.</summary>
         static void Quit(JsonObject role)
@@ -658,7 +656,7 @@ namespace GameServer
             long id = r.Args.L("b");
             JsonObject who = r.State.RoleById(id);
             if (corp == null || role.I("corpPost") < 1) return r.Fail(1, "只有团长和副团长可以处理申请");
-            if (who == null || !Has(corp, "applies", id)) return r.Fail(2, "申请不存在");
+            if (who == null || !corp.Has("applies", id)) return r.Fail(2, "申请不存在");
             Remove(corp.Arr("applies"), id);
             if (!agree) return null;
             if (Own(r.State, who) != null) return r.Fail(3, "对方已加入其他军团");
@@ -687,7 +685,7 @@ namespace GameServer
             JsonObject corp = ById(r.State, r.N("a"));
             if (corp == null) return r.Fail(1, "军团不存在");
             if (Own(r.State, role) != null) return r.Fail(2, "你已加入军团");
-            if (Has(corp, "applies", role.L("id"))) return r.Fail(3, "已申请该军团");
+            if (corp.Has("applies", role.L("id"))) return r.Fail(3, "已申请该军团");
             corp.Arr("applies").Add(role.L("id"));
             return null;
         }

@@ -28,7 +28,7 @@ namespace GameServer
         };
 
         /// <summary>Currency props (b_props_tb type 6): the role key each one adds to.</summary>
-        static readonly Dictionary<int, string> Currencies = new Dictionary<int, string>
+        internal static readonly Dictionary<int, string> Currencies = new Dictionary<int, string>
         {
             { 24001, "silver" }, { 24002, "gold" }, { 24003, "generSoul" }, { 24004, "phy" }, { 24005, "exp" }, { 24006, "popular" },
         };
@@ -121,6 +121,9 @@ namespace GameServer
             return J.O("a", p.I("uid"), "b", id, "c", p.I("num"));
         }
 
+        /// <summary>How many of that prop the role holds, over all its stacks.</summary>
+        internal static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
+
         /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry.</summary>
         internal static JsonObject AddRole(JsonObject role, string key, int delta)
         {
@@ -128,7 +131,7 @@ namespace GameServer
             return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
         }
 
-        static void Push(Req r, JsonArray props, JsonArray values)
+        internal static void Push(Req r, JsonArray props, JsonArray values)
         {
             if (r.Conn == null) return;
             List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();

@@ -553,11 +553,7 @@ namespace GameServer
         static void Push(Req r, JsonArray props, JsonArray values)
         {
             Home.LevelUp(r.Role, values);
-            if (r.Conn == null) return;
-            List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) items.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            if (values.Count > 0) items.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            if (items.Count > 0) r.Conn.Push(items.ToArray());
+            Bag.Push(r, props, values);
         }
 
         static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;

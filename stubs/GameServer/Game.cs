@@ -69,7 +69,7 @@ namespace GameServer
             // Other init data the client waits for
             t[SERVERMESSAGE.G_GIFTPACK_ZX_INIT] = R((r, role) => J.O("a", role.I("onlineClaimed"), "b", Vip.OnlineWait(role)));
             t[SERVERMESSAGE.G_REGISTRATION_CAN] = R((r, role) => Today(role, "signed") ? r.Fail(1, "") : null);
-            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", 0, "b", 1, "c", 0, "d", 1, "e", 0, "f", PropNum(role, 20002),
+            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", 0, "b", 1, "c", 0, "d", 1, "e", 0, "f", Bag.PropNum(role, 20002),
                 "g", string.Join("_", role.Objs("props").Take(4).Select(p => p.I("id") + "-" + p.I("num"))), "h", ""));
             t[SERVERMESSAGE.G_INDIANA_INIT1] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0, "d", 5));
             t[SERVERMESSAGE.G_INDIANA_INIT] = R((r, role) => J.O("a", new JsonArray()));
@@ -214,16 +214,13 @@ namespace GameServer
                 JsonObject f = long.TryParse(id.ToString(), out long fid) ? r.State.RoleById(fid) : null;
                 if (f == null) continue;
                 bool online = r.Host.Sessions.Keys.Any(s => s.RoleId == f.L("id"));
-                list.Add(J.O("a", f.L("id"), "b", Has(role, "gaveStamina", f.I("id")) ? 1 : 0, "c", Fight(r.State, f), "d", f.S("name"),
+                list.Add(J.O("a", f.L("id"), "b", role.Has("gaveStamina", f.I("id")) ? 1 : 0, "c", Fight(r.State, f), "d", f.S("name"),
                     "e", f.I("level", 1), "f", online ? 1 : 0, "g", f.I("sex"), "h", f.S("lastLogin", f.S("created", J.Now()))));
             }
             return J.O("a", list, "b", role.I("friendGifts"));
         }
 
-        static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
-
         static bool Today(JsonObject role, string key) => role.S(key).StartsWith(DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 
-        static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
     }
 }

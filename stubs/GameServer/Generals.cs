@@ -343,41 +343,8 @@ namespace GameServer
 
         static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
 
-        static Dictionary<string, List<string[]>> sTables;
-
         /// <summary>The rows of a table's INSERTs in the shipped gamedata.sql, each field as text (quotes removed).</summary>
-        static List<string[]> Rows(string table, [CallerFilePath] string source = "")
-        {
-            lock (typeof(Generals))
-            {
-                if (sTables == null)
-                {
-                    sTables = new Dictionary<string, List<string[]>>();
-                    string file = FindTables(source);
-                    string text = file != null ? File.ReadAllText(file) : "";
-                    foreach (Match m in Regex.Matches(text, @"INSERT INTO (\w+) VALUES(.*?\));\s*$", RegexOptions.Singleline | RegexOptions.Multiline))
-                    {
-                        if (!sTables.TryGetValue(m.Groups[1].Value, out List<string[]> rows)) sTables[m.Groups[1].Value] = rows = new List<string[]>();
-                        foreach (Match t in Regex.Matches(m.Groups[2].Value, @"\(((?:'[^']*'|[^()'])*)\)"))
-                        {
-                            rows.Add(Regex.Matches(t.Groups[1].Value, @"'[^']*'|[^,]+").Select(f => f.Value.Trim().Trim('\'')).ToArray());
-                        }
-                    }
-                }
-                return sTables.TryGetValue(table, out List<string[]> found) ? found : new List<string[]>();
-            }
-        }
-
-        static string FindTables(string source)
-        {
-            const string rel = "Assets/StreamingAssets/gamedata.sql";
-            string env = Environment.GetEnvironmentVariable("GAME_ROOT");
-            if (!string.IsNullOrEmpty(env) && File.Exists(Path.Combine(env, rel))) return Path.Combine(env, rel);
-            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Path.GetDirectoryName(source) ?? "" })
-                for (DirectoryInfo d = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start); d != null; d = d.Parent)
-                    if (File.Exists(Path.Combine(d.FullName, rel))) return Path.Combine(d.FullName, rel);
-            return null;
-        }
+        static List<string[]> Rows(string table) => Combat.Rows(table);
 
         /// <summary>Pushes to the caller's socket (or the role's, for a request over HTTP).</summary>
         static void Push(Req r, JsonObject role, (SERVERMESSAGE, JsonNode) first, (SERVERMESSAGE, JsonNode) second)

@@ -35,12 +35,6 @@ namespace GameServer
             (20033, 2, 1000, new[] { (60003, 1), (14001, 1), (20062, 10), (24001, 200000) }),
         };
 
-        /// <summary>Currency props: the role key each adds to, and its G_ROLE_DATA_UPDATE type.</summary>
-        static readonly Dictionary<int, (string key, int type)> Currencies = new Dictionary<int, (string, int)>
-        {
-            { 24001, ("silver", 5) }, { 24002, ("gold", 4) }, { 24003, ("generSoul", 6) }, { 24004, ("phy", 2) }, { 24005, ("exp", 1) }, { 24006, ("popular", 8) },
-        };
-
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
             // The shop's init (Game.cs) with the goods: "g" "id-bought today", "h" "gift id-status" (1 on sale, 2 bought).
@@ -52,12 +46,12 @@ namespace GameServer
                 if (da is JsonObject o && role != null)
                 {
                     o["g"] = string.Join("_", Goods.Select(g => g.id + "-" + BoughtToday(role, g.id)));
-                    o["h"] = string.Join("_", Gifts.Select(g => g.id + "-" + (Has(role, "giftsBought", g.id) ? 2 : 1)));
+                    o["h"] = string.Join("_", Gifts.Select(g => g.id + "-" + (role.Has("giftsBought", g.id) ? 2 : 1)));
                     // The free-recruit countdowns, and "f" the recruit tokens: prop 20012, the one a token recruit takes
                     o["a"] = J.V(FreeIn(role, 2));
                     o["c"] = J.V(FreeIn(role, 3));
                     o["d"] = J.V(role.I("godTimes"));
-                    o["f"] = J.V(PropNum(role, RecruitToken));
+                    o["f"] = J.V(Bag.PropNum(role, RecruitToken));
                 }
                 return da;
             };
@@ -65,7 +59,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_SHOP_PUB_TEN] = R((r, role) =>
             {
                 if (role.I("gold") < TenGold) return r.Fail(NoGold, "元宝不足");
-                JsonArray values = new JsonArray(AddRole(role, "gold", 4, -TenGold)), props = new JsonArray();
+                JsonArray values = new JsonArray(Bag.AddRole(role, "gold", -TenGold)), props = new JsonArray();
                 List<int> drawn = Enumerable.Range(0, 10).Select(i => Draw(i == 0 ? 1 : 2)).ToList();
                 foreach (int id in drawn) Give(role, id, 1, props, values);
                 role["godTimes"] = role.I("godTimes") + 10;
@@ -87,7 +81,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_MYSHOP_INIT] = R((r, role) =>
             {
                 JsonObject shop = MysteryShop(role);
-                return J.O("a", MysteryGoods(shop), "b", role.I("jadeSoul"), "c", MysterySecondsLeft(shop), "d", PropNum(role, RefreshToken));
+                return J.O("a", MysteryGoods(shop), "b", role.I("jadeSoul"), "c", MysterySecondsLeft(shop), "d", Bag.PropNum(role, RefreshToken));
             });
             // "a" 1: a token pays, 2: gold pays. Reply "a" the new goods, "b" tokens left.
             t[SERVERMESSAGE.G_MYSHOP_REFRESH] = R((r, role) =>
@@ -103,11 +97,11 @@ namespace GameServer
                 else
                 {
                     if (role.I("gold") < RefreshGold) return r.Fail(NoGold, "元宝不足");
-                    push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "gold", 4, -RefreshGold))));
+                    push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "gold", -RefreshGold))));
                 }
                 JsonObject shop = Restock(role);
                 if (push.Count > 0) r.Conn?.Push(push.ToArray());
-                return J.O("a", MysteryGoods(shop), "b", PropNum(role, RefreshToken));
+                return J.O("a", MysteryGoods(shop), "b", Bag.PropNum(role, RefreshToken));
             });
             // "a" the goods' place: pays its jade or gold once and puts it in the bag; reply "a" jade left.
             t[SERVERMESSAGE.G_MYSHOP_EXCHANGE] = R((r, role) =>
@@ -119,7 +113,7 @@ namespace GameServer
                 string key = jade ? "jadeSoul" : "gold";
                 if (role.I(key) < item.I("price")) return r.Fail(NoGold, jade ? "碎玉不足" : "元宝不足");
                 item["bought"] = 1;
-                JsonArray values = new JsonArray(AddRole(role, key, jade ? 7 : 4, -item.I("price"))), props = new JsonArray();
+                JsonArray values = new JsonArray(Bag.AddRole(role, key, -item.I("price"))), props = new JsonArray();
                 Give(role, item.I("id"), item.I("num"), props, values);
                 List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
                 if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
@@ -152,7 +146,7 @@ namespace GameServer
                 if (Meal(r) == null) return r.Fail(1, "现在不是领取时间");
                 if (role.S("chickenEaten") == Meal(r)) return r.Fail(Bought, "已领取");
                 role["chickenEaten"] = Meal(r);
-                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "phy", 2, MealPhy))));
+                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "phy", MealPhy))));
                 return null;
             });
         }
@@ -205,7 +199,7 @@ namespace GameServer
             else
             {
                 if (role.I("gold") < activity.I("gold")) return r.Fail(NoGold, "元宝不足");
-                values.Add(AddRole(role, "gold", 4, -activity.I("gold")));
+                values.Add(Bag.AddRole(role, "gold", -activity.I("gold")));
             }
             int[] ids = activity.S("generals").Split('_').Select(x => int.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             will["draws"] = will.I("draws") + 1;
@@ -287,13 +281,13 @@ namespace GameServer
         static void RegisterGrowthPlan(Dictionary<SERVERMESSAGE, Handler> t)
         {
             t[SERVERMESSAGE.G_GROWTH_PLAN_INIT] = R((r, role) => J.O("a", J.A(GrowthPlan.Select(g => (JsonNode)J.O("a", g.id,
-                "b", Has(role, "growthClaimed", g.id) ? 2 : 0))), "c", role.I("growthPlan") == 1 ? 2 : 1));
+                "b", role.Has("growthClaimed", g.id) ? 2 : 0))), "c", role.I("growthPlan") == 1 ? 2 : 1));
             t[SERVERMESSAGE.G_GROWTH_PLAN_BUY] = R((r, role) =>
             {
                 if (role.I("growthPlan") == 1) return r.Fail(Bought, "已购买成长计划");
                 if (role.I("gold") < GrowthGold) return r.Fail(NoGold, "元宝不足");
                 role["growthPlan"] = 1;
-                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "gold", 4, -GrowthGold))));
+                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "gold", -GrowthGold))));
                 return null;
             });
             t[SERVERMESSAGE.G_GROWTH_PLAN_RECEIVE] = R((r, role) =>
@@ -302,9 +296,9 @@ namespace GameServer
                 if (plan.id == 0) return r.Fail(NotSold, "成长计划不存在");
                 if (role.I("growthPlan") != 1) return r.Fail(NoVip, "未购买成长计划");
                 if (role.I("level", 1) < plan.level) return r.Fail(Limit, "等级不足");
-                if (Has(role, "growthClaimed", plan.id)) return r.Fail(Bought, "已领取");
+                if (role.Has("growthClaimed", plan.id)) return r.Fail(Bought, "已领取");
                 role.Arr("growthClaimed").Add(plan.id);
-                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(AddRole(role, "gold", 4, plan.gold))));
+                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "gold", plan.gold))));
                 return null;
             });
         }
@@ -351,7 +345,7 @@ namespace GameServer
             else
             {
                 if (role.I("gold") < RecruitCost[type].gold) return r.Fail(NoGold, "元宝不足");
-                values.Add(AddRole(role, "gold", 4, -RecruitCost[type].gold));
+                values.Add(Bag.AddRole(role, "gold", -RecruitCost[type].gold));
             }
             int id = Draw(4 - type);
             Give(role, id, 1, props, values);
@@ -378,8 +372,6 @@ namespace GameServer
             JsonObject role = r.Role;
             return role == null ? r.Fail(1, "角色未登录") : f(r, role);
         };
-
-        static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
 
         /// <summary>The role's mystery shop ("myShop": "goods", "stocked"), restocked when its period is over.</summary>
         static JsonObject MysteryShop(JsonObject role)
@@ -408,13 +400,11 @@ namespace GameServer
         /// it), equipment/treasures by piece, else props.</summary>
         static void Give(JsonObject role, int id, int num, JsonArray props, JsonArray values)
         {
-            if (Currencies.TryGetValue(id, out var cur)) values.Add(AddRole(role, cur.key, cur.type, num));
+            if (Bag.Currencies.TryGetValue(id, out string key)) values.Add(Bag.AddRole(role, key, num));
             else if (id >= 60000 && id < 70000 || id == 20016) for (int i = 0; i < num; i++) role.Arr("generals").Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 1, "star", 1, "pos", 0, "exp", 0));
             else if (id >= 10000 && id < 20000) for (int i = 0; i < num; i++) role.Arr(id < 14000 ? "equipment" : "treasures").Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 0, "on", 0));
             else props.Add(Bag.AddProp(role, id, num));
         }
-
-        static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
 
         static string Today => DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
@@ -442,7 +432,7 @@ namespace GameServer
             if (!(role["shopBought"] is JsonObject b) || b.S("date") != Today) role["shopBought"] = b = J.O("date", Today);
             b[goods.id.ToString(CultureInfo.InvariantCulture)] = bought + num;
             List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            JsonArray values = new JsonArray(AddRole(role, "gold", 4, -cost));
+            JsonArray values = new JsonArray(Bag.AddRole(role, "gold", -cost));
             push.Add((SERVERMESSAGE.G_PROPS_UPDATE, new JsonArray(Bag.AddProp(role, goods.id, num))));
             push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
             r.Conn?.Push(push.ToArray());
@@ -457,11 +447,11 @@ namespace GameServer
             if (role == null) return r.Fail(1, "角色未登录");
             var gift = Gifts.FirstOrDefault(g => g.id == r.N("a"));
             if (gift.id == 0) return r.Fail(NotSold, "礼包不存在");
-            if (Has(role, "giftsBought", gift.id)) return r.Fail(Bought, "礼包已购买");
+            if (role.Has("giftsBought", gift.id)) return r.Fail(Bought, "礼包已购买");
             if (role.I("vip") < gift.vip) return r.Fail(NoVip, "VIP等级不足");
             if (role.I("gold") < gift.gold) return r.Fail(NoGold, "元宝不足");
             role.Arr("giftsBought").Add(gift.id);
-            JsonArray props = new JsonArray(), values = new JsonArray(AddRole(role, "gold", 4, -gift.gold));
+            JsonArray props = new JsonArray(), values = new JsonArray(Bag.AddRole(role, "gold", -gift.gold));
             foreach ((int id, int num) in gift.items) Give(role, id, num, props, values);
             List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
@@ -471,10 +461,5 @@ namespace GameServer
             return null;
         }
 
-        static JsonObject AddRole(JsonObject role, string key, int type, int delta)
-        {
-            role[key] = role.I(key) + delta;
-            return J.O("a", type, "b", role.I(key), "c", delta);
-        }
     }
 }

@@ -241,8 +241,6 @@ namespace GameServer
             return role == null ? r.Fail(1, "角色未登录") : f(r, role);
         };
 
-        static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
-
         static int Sex(JsonObject role) => role?.I("sex") == 1 ? 1 : 2;
 
         static string ChatTime() => DateTime.Now.ToString("yyyy.M.d H:mm:ss", CultureInfo.InvariantCulture);

@@ -67,6 +67,9 @@ namespace GameServer
             return double.TryParse(n.S(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : def;
         }
 
+        /// <summary>Whether the list under key holds the value.</summary>
+        public static bool Has(this JsonNode n, string key, long value) => n.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
+
         public static JsonArray Arr(this JsonNode n, string key)
         {
             if (n[key] is JsonArray a) return a;

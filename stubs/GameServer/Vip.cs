@@ -121,10 +121,10 @@ namespace GameServer
             // Level gifts ("level_state" joined by '-') and open-server gifts ("day_state"): state 1
             // claimed, 2 claimable (level reached / day since the role's creation reached), 0 not yet.
             t[SERVERMESSAGE.G_GIFTPACK_DJ_INIT] = R((r, role) => J.O("a", string.Join("-", LevelGifts.Keys.Select(lv =>
-                lv + "_" + (Has(role, "levelGifts", lv) ? 1 : role.I("level", 1) >= lv ? 2 : 0)))));
+                lv + "_" + (role.Has("levelGifts", lv) ? 1 : role.I("level", 1) >= lv ? 2 : 0)))));
             t[SERVERMESSAGE.G_GIFTPACK_DJ_RECEIVE] = R((r, role) => Claim(r, role, "levelGifts", r.N("b"), LevelGifts, role.I("level", 1), "等级不足"));
             t[SERVERMESSAGE.G_GIFTPACK_KF_INIT] = R((r, role) => J.O("a", string.Join("-", OpenGifts.Keys.Select(d =>
-                d + "_" + (Has(role, "openGifts", d) ? 1 : DaysSince(role) >= d ? 2 : 0)))));
+                d + "_" + (role.Has("openGifts", d) ? 1 : DaysSince(role) >= d ? 2 : 0)))));
             t[SERVERMESSAGE.G_GIFTPACK_ZX_RECEIVE] = R(OnlineGift);
             t[SERVERMESSAGE.G_GIFTPACK_KF_RECEIVE] = R((r, role) => Claim(r, role, "openGifts", r.N("b"), OpenGifts, DaysSince(role), "时间未到"));
             // Daily tasks: "a" "id-target-progress" joined by '_', "c"/"d"/"e" the 30/60/100 chests
@@ -376,8 +376,6 @@ namespace GameServer
             return null;
         }
 
-        static bool Has(JsonObject role, string key, int value) => role.Arr(key).Any(v => v.ToString() == value.ToString(CultureInfo.InvariantCulture));
-
         /// <summary>Days since the role was made, the first day being 1.</summary>
         static int DaysSince(JsonObject role) =>
             DateTime.TryParse(role.S("created"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? Math.Max(1, (DateTime.Now.Date - t.Date).Days + 1) : 1;
@@ -386,7 +384,7 @@ namespace GameServer
         static JsonNode Claim(Req r, JsonObject role, string list, int key, Dictionary<int, (int id, int num)[]> table, int reached, string notYet)
         {
             if (!table.TryGetValue(key, out (int id, int num)[] goods)) return r.Fail(1, "礼包不存在");
-            if (Has(role, list, key)) return r.Fail(2, "礼包已领取");
+            if (role.Has(list, key)) return r.Fail(2, "礼包已领取");
             if (reached < key) return r.Fail(3, notYet);
             role.Arr(list).Add(key);
             Grant(r, role, goods);

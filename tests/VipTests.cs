@@ -429,6 +429,10 @@ namespace Tests
                 string shown = s.Run("dump " + show);
                 Assert.Contains("LabelEctypeStarAmount label=\"[b]x4[/b]\"", shown);
                 Assert.Contains("LabelLife label=\"+100\"", shown);
+                Assert.Contains("LabelLeftNextAttributeValue label=\"物防  [b][00FF00]+20[-][/b]\"", shown);
+                Assert.Contains("LabelRightNextAttributeValue label=\"法防  [b][00FF00]+20[-][/b]\"", shown);
+                Assert.Contains("LabelNeedStarAmount label=\"x2\"", shown);
+                Assert.Contains("LabelNeedSilverCoins label=\"10000\"", shown);
             }
         }
     }

@@ -76,9 +76,9 @@ namespace GameServer
         /// gained, then the stars (of the campaign) and silver the level needs.</summary>
         static readonly int[][] Destiny =
         {
-            new[] { 100, 20, 10, 10, 2, 2, 2, 1, 5000 }, new[] { 200, 40, 20, 20, 4, 4, 4, 2, 10000 },
-            new[] { 300, 60, 30, 30, 6, 6, 6, 3, 15000 }, new[] { 400, 80, 40, 40, 8, 8, 8, 4, 20000 },
-            new[] { 500, 100, 50, 50, 10, 10, 10, 5, 25000 },
+            new[] { 100, 20, 0, 0, 0, 0, 0, 1, 5000 }, new[] { 0, 0, 20, 20, 0, 0, 0, 2, 10000 },
+            new[] { 0, 0, 0, 0, 6, 6, 0, 3, 15000 }, new[] { 0, 0, 0, 0, 0, 0, 8, 4, 20000 },
+            new[] { 500, 100, 0, 0, 0, 0, 0, 5, 25000 },
         };
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)

@@ -323,8 +323,9 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s).Arr("props").Add(J.O("uid", 90, "id", 20065, "num", 1));
                 OpenActivities(s);
-                Assert.Contains("LabelNum label=\"今日剩余次数：2  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
+                Assert.Contains("LabelNum label=\"今日剩余次数：2  摇钱次数：1\"", s.Run("dump " + Activities + "89000"));
                 Assert.Contains("LabelNum label=\"今日剩余次数：2\"", s.Run("dump " + Activities + "89001"));
                 s.Run("click " + Activities + "89000");
                 Assert.True(s.WaitFor(Tree + "/5000", 10));
@@ -344,7 +345,7 @@ namespace Tests
                 s.Run("click " + Result + "/BtnOK");
                 Assert.True(s.WaitFor(Activities + "89000", 15));
                 s.Game.Wait(1);
-                Assert.Contains("LabelNum label=\"今日剩余次数：1  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
+                Assert.Contains("LabelNum label=\"今日剩余次数：1  摇钱次数：1\"", s.Run("dump " + Activities + "89000"));
             }
         }
 

@@ -78,6 +78,7 @@ namespace Tests
                 Assert.Contains("LabelLevel label=\"一星通关\"", shown);
                 Assert.Contains("LabelExp label=\"60\"", shown);
                 Assert.Contains("LabelGold label=\"600\"", shown);
+                Assert.Contains("Items/0/Label label=\"关羽碎片\"", s.Run("dump " + Settlement + "/PanelShow"));
 
                 JsonObject role = Role(s);
                 Assert.Equal(54, role.I("phy"));
@@ -239,6 +240,7 @@ namespace Tests
                 s.Game.Wait(3);
                 string shown = s.Run("dump " + Settlement + "/GroupShow");
                 Assert.Contains("LabelGold label=\"3000\"", shown);
+                Assert.Contains("Items/0/Label label=\"关羽碎片\"", s.Run("dump " + Settlement + "/PanelShow"));
 
                 JsonObject role = Role(s);
                 Assert.Equal(2, role.I("eliteTimes"));

@@ -82,19 +82,19 @@ public class HRLogicArmyCorpBoxManager : GTLogic
     {
         switch(id)
         {
-            case (int)PublicClass.ARMYCORPBULID.FLAG://战旗
+            case (int)PublicClass.ARMYCORPBULID.FLAG://军团大厅
                 {
                     return PLocalization.Localize("UIArmyCorpMainScenelanbel5").Replace("[b]", string.Empty);
                 }
-            case (int)PublicClass.ARMYCORPBULID.MELART://勋章
+            case (int)PublicClass.ARMYCORPBULID.MELART://军团商店
                 {
                     return PLocalization.Localize("UIArmyCorpMainScenelanbel4").Replace("[b]", string.Empty);
                 }
-            case (int)PublicClass.ARMYCORPBULID.CENTUN://粮仓
+            case (int)PublicClass.ARMYCORPBULID.CENTUN://军团副本
                 {
                     return PLocalization.Localize("UIArmyCorpMainScenelanbel6").Replace("[b]", string.Empty);
                 }
-            case (int)PublicClass.ARMYCORPBULID.HALL://军团大厅
+            case (int)PublicClass.ARMYCORPBULID.HALL://关公庙
                 {
                     return PLocalization.Localize("UIArmyCorpMainScenelanbel").Replace("[b]", string.Empty);
                 }

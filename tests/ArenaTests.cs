@@ -180,6 +180,7 @@ namespace Tests
 
                 s.Run("click GameRoot/SceneParent/HRSceneArmyCorpMainScene/PanelArmyCorpMainScene/BtnHall");
                 Assert.True(s.WaitFor(Hall + "/GroupBuild/BtnPrimaryConstruction", 5));
+                Assert.Contains("LabelTitle label=\"[b]军团大厅\"", s.Run("dump " + UI + "HRSceneMainUI"));
                 Assert.Contains("LabelContributionNum label=\"1500\"", s.Run("dump " + Hall));
                 s.Run("click " + Hall + "/GroupBuild/BtnPrimaryConstruction");
                 s.Game.Wait(2);

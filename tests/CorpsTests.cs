@@ -30,12 +30,24 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                const string Box = UI + "HRSceneArmyCorpUpLevel/PanelArmyCorGuanGongTempleUpdate";
                 Corps(s)["build"] = 4000;
                 OpenCorps(s);
+                // Each box names its building; cancelled, it sends nothing.
+                s.Run("click " + Main + "/GroupBg/Hall/BtnHallUpLevel");
+                Assert.True(s.WaitFor(Box + "/BG/Label", 5));
+                Assert.Contains("label=\"消耗3000建设度，将军团大厅从2级升至3级\"", s.Run("dump " + Box));
+                s.Run("click " + Box + "/BtnCancel");
+                s.Game.Wait(0.5f);
+                s.Run("click " + Main + "/GroupBg/GuanGongTemple/BtnGuanGongTempleUpLevel");
+                Assert.True(s.WaitFor(Box + "/BG/Label", 5));
+                Assert.Contains("label=\"消耗3000建设度，将关公庙从0级升至1级\"", s.Run("dump " + Box));
+                s.Run("click " + Box + "/BtnCancel");
+                s.Game.Wait(0.5f);
                 s.Run("click " + Main + "/GroupBg/Shop/BtnShopUpLevel");
-                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpUpLevel/PanelArmyCorGuanGongTempleUpdate/BG/Label", 5));
-                Assert.Contains("label=\"消耗2000建设度，将勋章从0级升至1级\"", s.Run("dump " + UI + "HRSceneArmyCorpUpLevel"));
-                s.Run("click " + UI + "HRSceneArmyCorpUpLevel/PanelArmyCorGuanGongTempleUpdate/BtnDetermine");
+                Assert.True(s.WaitFor(Box + "/BG/Label", 5));
+                Assert.Contains("label=\"消耗2000建设度，将军团商店从0级升至1级\"", s.Run("dump " + Box));
+                s.Run("click " + Box + "/BtnDetermine");
                 s.Game.Wait(2);
                 string main = s.Run("dump " + Main);
                 Assert.Contains("LabelShopLevel label=\" Lv.1\"", main);

@@ -4,14 +4,16 @@ namespace PublicClass
 	// the rest only need to differ from each other.
 
 	// Building ids of the corps tables: 1 is the corps level (the hall screen), 2 the shop,
-	// 3 the temple, 4 the duplicate.
+	// 3 the temple, 4 the duplicate. The up-level box names them by the member an id matches
+	// (HRLogicArmyCorpBoxManager.GetBulidNameByBulidId): FLAG the hall, MELART the shop,
+	// HALL the temple, CENTUN the duplicate.
 	public enum ARMYCORPBULID
 	{
 		FLAG = 1,
 		MELART = 2,
 		TEMPLE = 3,
+		HALL = 3,
 		CENTUN = 4,
-		HALL = 5,
 	}
 
 	public enum ARMYCORPMEMBERTYPE

@@ -271,8 +271,12 @@ namespace Tests
                 string roster = s.Run("dump " + Members);
                 Assert.Contains("100002_1/GroupMember/LabelTitle label=\"会长\"", roster);
                 Assert.Contains("100001_0/GroupMember/LabelOnline label=\"在线\"", roster);
+                string chrome = s.Run("dump " + UI + "HRSceneMainUI");
+                Assert.Contains("LabelTitle label=\"军团成员\"", chrome);
+                Assert.Contains("label=\"退出军团\"", chrome);
                 s.Run("click " + Center);
                 Assert.True(s.WaitFor(UI + "HRScenePrompt/PanelPromptText/BtnEnter", 5));
+                Assert.Contains("label=\"确定退出军团吗？\"", s.Run("dump " + UI + "HRScenePrompt"));
                 s.Run("click " + UI + "HRScenePrompt/PanelPromptText/BtnEnter");
                 s.Game.Wait(2);
                 Assert.Equal(0, Role(s).I("corp"));

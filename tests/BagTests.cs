@@ -55,6 +55,9 @@ namespace Tests
                 s.Run("click " + Bag + "/BtnSell");
                 Assert.True(s.WaitFor(Sell + "/BtnChooseCase", 5));
                 Assert.Contains("LabelName label=\"铜锭\"", s.Run("dump " + Sell));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.Contains("PanelWarming(Clone) label=\"请先选择要出售的物品\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
                 s.Run("click " + Sell + "/BtnChooseCase");
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));

@@ -143,7 +143,7 @@ namespace Tests
                 Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
                 s.Run("click " + Pass + "/PanelList/Items/80001");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
-                Assert.Contains("花费10元宝", s.Run("dump " + Prompt));
+                Assert.Contains("label=\"是否花费10元宝重置挑战次数？（拥有体力丹0个）\"", s.Run("dump " + Prompt));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(3);
                 Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
@@ -280,7 +280,7 @@ namespace Tests
 
                 s.Run("click " + Pass + "/PanelList/Items/80002/BtnCheck");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
-                Assert.Contains("190", s.Run("dump " + Prompt));
+                Assert.Contains("label=\"是否花费190元宝清除扫荡冷却时间？\"", s.Run("dump " + Prompt));
                 Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(2);
@@ -377,7 +377,7 @@ namespace Tests
                 s.Run("click " + Activities + "89000");
                 s.Game.Wait(1);
                 Assert.Null(Player.GamePlayer.FindPath(Tree));
-                Assert.Contains("摇钱树", s.Run("dump GameRoot/UIParent"));
+                Assert.Contains("PanelWarming(Clone) label=\"摇钱树今日次数已用完\"", s.Run("dump GameRoot/UIParent"));
             }
         }
 

@@ -333,6 +333,7 @@ namespace Tests
                 s.Run("click " + UI + "HRSceneIndianaTips/PanelIndianaTips/PanelBack/BtnGet");
                 Assert.True(s.WaitFor(Rivals + "/2/BtnBattle", 5));
                 s.Game.Wait(0.5f);
+                Assert.Contains("LabelTitle label=\"战马\"", s.Run("dump " + UI + "HRSceneMainUI"));
                 string rivals = s.Run("dump " + Rivals);
                 Assert.Contains("Items/0/LabelName label=\"庞德\"", rivals);
                 Assert.Contains("Items/0/LabelLv label=\"Lv.17\"", rivals);

@@ -307,6 +307,9 @@ namespace Tests
                 s.Game.Wait(1);
                 s.Run("click " + UI + "HRSceneArmyManager/PanelArmyCorpManager/BtnExamine");
                 Assert.True(s.WaitFor(Members + "/100003_1/GroupApply/BtnAgree", 5));
+                string chrome = s.Run("dump " + UI + "HRSceneMainUI");
+                Assert.Contains("LabelTitle label=\"申请列表\"", chrome);
+                Assert.Contains("label=\"一键拒绝\"", chrome);
                 s.Run("click " + UI + "HRSceneArmyMember/PanelArmycorpMember/BtnSort");
                 Assert.True(s.WaitFor(UI + "HRSceneArmySort", 5));
                 s.Game.Wait(1);

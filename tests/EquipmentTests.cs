@@ -46,6 +46,7 @@ namespace Tests
                 Assert.Contains("Items/3/LabelExp label=\"1000\"", s.Run("dump " + Choose));
                 s.Run("click " + Choose + "/PanelMove/Items/2/BtnChooseCase");
                 s.Run("click " + Choose + "/PanelMove/Items/3/BtnChooseCase");
+                Assert.Contains("LabelText1 label=\"已选2/4  获得经验2000\"", s.Run("dump " + Choose));
                 s.Run("click " + Choose + "/BtnBack");
                 s.Game.Wait(1);
                 Assert.Contains("LabelCoseGold label=\"20000\"", s.Run("dump " + Strengthen));
@@ -74,6 +75,10 @@ namespace Tests
                 const string Advance = "GameRoot/UIParent/HRSceneBagTreasureAdvanced/PanelBagTreasureAdvanced";
                 Role(s)["level"] = 34;
                 OpenTreasures(s);
+                // The Art of War's quality is too low to advance.
+                s.Run("click " + Treasures + "/3/TreasureData1/BtnRefining1");
+                Assert.Contains("PanelWarming(Clone) label=\"该宝物无法进阶\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
                 s.Run("click " + Treasures + "/1/TreasureData1/BtnRefining1");
                 Assert.True(s.WaitFor(Advance + "/LabelCose", 5));
                 string before = s.Run("dump " + Advance);

@@ -984,7 +984,7 @@ public class HRSceneRefinFurnace : GTScene
                 if (mMilitaryGeneralNameList[i].Star == 5)
                 {
                     // The "、" separator is added unless the item is the last entry of the whole
-                    // list.
+                    // list; a trailing one is trimmed before the names are shown.
                     if (i < mMilitaryGeneralNameList.Count - 1)
                     {
                         tHas = true;
@@ -1008,7 +1008,7 @@ public class HRSceneRefinFurnace : GTScene
             if (tHas)
             {
 				string tContent = PLocalization.Localize("UIRefinFurnaceRefiningPrompt1");
-				tContent = tContent.Replace("{0}", tMilitaryGeneralNames);
+				tContent = tContent.Replace("{0}", tMilitaryGeneralNames.TrimEnd('、'));
 				HRSceneManager.GetInstance().ShowScenePromptText(mPromptTitle,
                     tContent, "SendRefinMessageInfo", 
                     string.Empty, string.Empty, mPromptYes, mPromptNo, true);
@@ -1049,7 +1049,7 @@ public class HRSceneRefinFurnace : GTScene
             if (tHas)
             {
 				string tContent = PLocalization.Localize("UIRefinFurnaceRefiningPrompt2");
-				tContent = tContent.Replace("{0}", tEquipmentNames);
+				tContent = tContent.Replace("{0}", tEquipmentNames.TrimEnd('、'));
 				HRSceneManager.GetInstance().ShowScenePromptText(mPromptTitle,
 					tContent, "SendRefinMessageInfo",
 					string.Empty, string.Empty, mPromptYes, mPromptNo, true);
@@ -1091,7 +1091,7 @@ public class HRSceneRefinFurnace : GTScene
             if (tHas)
             {
 				string tContent = PLocalization.Localize("UIRefinFurnaceRefiningPrompt3");
-				tContent = tContent.Replace("{0}", tBagNames);
+				tContent = tContent.Replace("{0}", tBagNames.TrimEnd('、'));
 				HRSceneManager.GetInstance().ShowScenePromptText(mPromptTitle,
 					tContent, "SendRefinMessageInfo",
 					string.Empty, string.Empty, mPromptYes, mPromptNo, true);
@@ -1135,7 +1135,7 @@ public class HRSceneRefinFurnace : GTScene
             if (tHas)
             {
 				string tContent = PLocalization.Localize("UIRefinFurnaceRefiningPrompt4");
-				tContent = tContent.Replace("{0}", tFashionName);
+				tContent = tContent.Replace("{0}", tFashionName.TrimEnd('、'));
 				HRSceneManager.GetInstance().ShowScenePromptText(mPromptTitle,
 					tContent, "SendRefinMessageInfo",
 					string.Empty, string.Empty, mPromptYes, mPromptNo, true);

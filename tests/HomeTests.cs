@@ -181,6 +181,7 @@ namespace Tests
                 Assert.NotNull(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneCombatSettlementCopy/PanelCombatSettlementCopy/GroupShow/BtnOK"));
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneRoleUpLevel"));
                 Assert.Equal(13, HRLogicRole.GetInstance().GetMainRoleData().Level);
+                Assert.Equal(10, HRLogicRole.GetInstance().GetMainRoleData().Exp);
             }
         }
 

@@ -77,7 +77,7 @@ namespace GameServer
             role["level"] = level;
             role["gold"] = role.I("gold") + gold;
             role["pati"] = role.I("pati") + pati;
-            foreach (JsonObject e in values.OfType<JsonObject>().Where(e => e.I("a") == 1)) e["b"] = exp;
+            foreach (JsonObject e in values.OfType<JsonObject>().Where(e => e.I("a") == 1)) e["b"] = J.V(exp);
             values.Add(J.O("a", 0, "b", level, "c", level - old));
             values.Add(J.O("a", 4, "b", role.I("gold"), "c", gold));
             values.Add(J.O("a", 3, "b", role.I("pati"), "c", pati));

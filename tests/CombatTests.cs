@@ -81,6 +81,8 @@ namespace Tests
 
                 JsonObject role = Role(s);
                 Assert.Equal(54, role.I("phy"));
+                // The stamina comes with its timers: 46 points to full, one each 6 minutes.
+                Assert.InRange(HRLogicRole.GetInstance().GetMainRoleData().PhyBackFullTime, 45 * 360 - 60, 46 * 360);
                 Assert.Equal(32600, role.I("silver"));
                 JsonObject passed = role.Objs("duplicates").First(d => d.I("pass") == 80003);
                 Assert.Equal(1, passed.I("stars"));

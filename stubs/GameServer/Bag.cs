@@ -124,9 +124,11 @@ namespace GameServer
         /// <summary>How many of that prop the role holds, over all its stacks.</summary>
         internal static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
 
-        /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry.</summary>
+        /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry (stamina
+        /// regained so far is counted first, so its timer runs from now once it falls below full).</summary>
         internal static JsonObject AddRole(JsonObject role, string key, int delta)
         {
+            if (key == "phy") Login.Regen(role, key, 360);
             role[key] = role.I(key) + delta;
             return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
         }
@@ -134,6 +136,7 @@ namespace GameServer
         internal static void Push(Req r, JsonArray props, JsonArray values)
         {
             if (r.Conn == null) return;
+            Login.PhyTimers(r.Role, values);
             List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
             if (props.Count > 0) items.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
             if (values.Count > 0) items.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));

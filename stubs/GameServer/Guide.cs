@@ -42,7 +42,7 @@ namespace GameServer
                 props.Add(Bag.AddProp(role, g, 1));
             }
             Home.LevelUp(role, values);
-            r.Conn?.Push((SERVERMESSAGE.G_PROPS_UPDATE, props), (SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
+            Bag.Push(r, props, values);
 
             JsonArray cards = new JsonArray();
             foreach (JsonObject g in role.Objs("generals").Where(g => g.I("pos") is >= 1 and <= 6))

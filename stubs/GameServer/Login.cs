@@ -193,6 +193,16 @@ namespace GameServer
             return value >= max ? -1 : (int)Math.Max(1, interval - (now - tick));
         }
 
+        /// <summary>Values that change the stamina (G_ROLE_DATA_UPDATE type 2) get its timers, which the
+        /// client counts down itself: 12 the seconds to the next point, 14 to full (-1 when full), as "p" and "r" above.</summary>
+        public static void PhyTimers(JsonObject role, JsonArray values)
+        {
+            if (role == null || !values.OfType<JsonObject>().Any(e => e.I("a") == 2)) return;
+            int next = Regen(role, "phy", 360), left = role.I("phyMax", 100) - role.I("phy");
+            values.Add(J.O("a", 12, "b", next, "c", 0));
+            values.Add(J.O("a", 14, "b", left > 0 ? next + (left - 1) * 360 : -1, "c", 0));
+        }
+
         /// <summary>"a" account, "b" name, "c" sex (0 girl, 1 boy), "d" server id, "e" server index.
         /// The new role is the seed's "newRole" with the main hero (99999 boy, 99998 girl) at slot 1.</summary>
         static JsonNode RoleCreate(Req r)

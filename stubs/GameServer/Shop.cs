@@ -146,7 +146,7 @@ namespace GameServer
                 if (Meal(r) == null) return r.Fail(1, "现在不是领取时间");
                 if (role.S("chickenEaten") == Meal(r)) return r.Fail(Bought, "已领取");
                 role["chickenEaten"] = Meal(r);
-                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "phy", MealPhy))));
+                Bag.Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "phy", MealPhy)));
                 return null;
             });
         }

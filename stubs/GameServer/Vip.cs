@@ -471,6 +471,7 @@ namespace GameServer
             }
             Home.LevelUp(role, values);
             if (r.Conn == null) return;
+            Login.PhyTimers(role, values);
             List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
             if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));

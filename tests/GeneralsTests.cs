@@ -123,6 +123,7 @@ namespace Tests
                 Assert.True(s.WaitFor(Tips + "/Page0/A/LabelGeneralSkillName", 10));
                 string tips = s.Run("dump " + Tips);
                 Assert.Contains("LabelMilitaryGeneralNameA label=\"关羽", tips);
+                Assert.Contains("LabelAptitude label=\"18\"", tips);
                 Assert.Contains("LabelGeneralSkillName label=\"青龙斩\"", tips);
                 Assert.Contains("LabelFettersName1 label=\"桃园结义\"", tips);
                 s.Run("click " + Tips + "/F_BtnReturn");

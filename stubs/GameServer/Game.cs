@@ -136,7 +136,7 @@ namespace GameServer
             JsonNode c = st.Catalog("generals", id) ?? new JsonObject();
             Func<string, int> stat = k => (int)(c.D(k) + c.D("g" + k) * (lv - 1));
             return J.O("b", id, "c", id >= 99990 ? role.S("name") : c.S("name"), "d", g.I("uid"), "e", g.I("pos"),
-                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", id,
+                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", Generals.Aptitude(id),
                 "k", c.I("cmd"), "l", c.I("str"), "m", c.I("int"), "n", stat("hp"), "r", stat("atk"), "s", stat("def"),
                 "t", stat("mdef"), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
         }

@@ -110,6 +110,9 @@ namespace GameServer
             return row != null ? Int(row[row.Length - 1]) : 0;
         }
 
+        /// <summary>A general's aptitude (b_military_general_info_tb Aptitude), as the client's table has it.</summary>
+        internal static int Aptitude(int id) => Int(Combat.Row("b_military_general_info_tb", id.ToString(CultureInfo.InvariantCulture))?[10]);
+
         /// <summary>b_military_advanced_tb's row for advancing the general to level adv: HeroID, AdvancedLevel,
         /// ItemID1, Number1, ItemID2, Number2, ItemID3, Number3, AdvLevelCond, ConsSilver, HPAdd, AtkAdd, DefAdd, MagDefAdd.</summary>
         static int[] AdvanceRow(int id, int adv) =>
@@ -336,7 +339,7 @@ namespace GameServer
             }
             Func<string, int, int> stat = (k, add) => (int)(c.D(k) + c.D("g" + k) * (lv - 1)) + add;
             return J.O("b", id, "c", id >= 99990 ? role.S("name") : c.S("name"), "d", g.I("uid"), "e", g.I("pos"),
-                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", id,
+                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", Aptitude(id),
                 "k", c.I("cmd"), "l", c.I("str"), "m", c.I("int"), "n", stat("hp", adds[0]), "r", stat("atk", adds[1]),
                 "s", stat("def", adds[2]), "t", stat("mdef", adds[3]), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
         }

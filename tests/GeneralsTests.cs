@@ -281,6 +281,7 @@ namespace Tests
                 string shown = s.Run("dump " + Other);
                 Assert.Contains("LabelName label=\"" + other.S("name") + "\"", shown);
                 Assert.Contains("LabelLevel label=\"等级：" + other.I("level") + "\"", shown);
+                Assert.Contains("LabelGang label=\"军团：青州军\"", shown);
                 Assert.Contains("BtnSpriteCard2/LabelLvevl label=\"Lv." + other.Objs("generals").Single(g => g.I("pos") == 2).I("lv") + "\"", shown);
                 s.Run("click " + Other + "/BtnLeft");
                 s.Game.Wait(1);

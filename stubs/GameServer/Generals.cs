@@ -77,7 +77,7 @@ namespace GameServer
         /// <summary>"a" a role id: that role's line-up ("a" generals as G_MILITARY_GENERAL_INIT lists them),
         /// worn equipment ("b": "a" uid, "b" id, "c" place, "d" star, "e" level, "f" wearer's uid), worn
         /// treasures ("c": "a" uid, "b" id, "c" place, "d" star, "e" level, "f" wearer, "g" refine),
-        /// souls ("d") and "e": "a" sex, "b" legion, "c" fight, "d" level.</summary>
+        /// souls ("d") and "e": "a" sex, "b" corps name, "c" fight, "d" level.</summary>
         static JsonNode OtherLineup(Req r)
         {
             JsonObject other = r.State.RoleById(r.Args.L("a"));
@@ -89,7 +89,7 @@ namespace GameServer
             JsonArray treasures = J.A(other.Objs("treasures").Where(e => e.I("on") > 0).Select(e => (JsonNode)J.O("a", e.I("uid"), "b", e.I("id"),
                 "c", place(e), "d", e.I("star", 1), "e", e.I("lv", 1), "f", e.I("on"), "g", e.I("refine"))));
             return J.O("a", generals, "b", equipment, "c", treasures, "d", new JsonArray(),
-                "e", J.O("a", other.I("sex"), "b", other.S("legion"), "c", Game.Fight(r.State, other), "d", other.I("level", 1)));
+                "e", J.O("a", other.I("sex"), "b", ArmyCorp.CorpName(r.State, other), "c", Game.Fight(r.State, other), "d", other.I("level", 1)));
         }
 
         /// <summary>"a": the ids of the generals, equipment and treasures the role has (and those in its

@@ -205,6 +205,10 @@ namespace Tests
                 OpenActivity(s, 30, 6);
                 Assert.True(s.WaitFor(Contest + "/NotClosetGroup/BtnRival3/LabelName3", 8));
                 s.Game.Wait(1);
+                // The rivals' points (1050, 1150) against the role's 1000.
+                string rivals = s.Run("dump " + Contest + "/NotClosetGroup");
+                Assert.Contains("LabelIntegration1 label=\"积分一般\"", rivals);
+                Assert.Contains("LabelIntegration3 label=\"积分较高\"", rivals);
                 s.Run("click " + Contest + "/BtnRanking");
                 Assert.True(s.WaitFor(Rank + "/PanelContestRank/Items/100001", 5));
                 s.Game.Wait(0.5f);

@@ -459,9 +459,14 @@ namespace GameServer
 
         static int RefreshWait(ServerState st, JsonObject role) => (int)Math.Max(0, role.L("contestRefreshAt") + 10 - Seconds(st));
 
-        /// <summary>The three robot rivals of the role's draw: "a" name, "b" level, "c" points, "d" id, "e" star, "f" sex, "g" slot.</summary>
+        /// <summary>The three robot rivals of the role's draw: "a" name, "b" level, "c" their points against the role's
+        /// as HRSceneContest names them (1 lower, 2 about the same: within 50, 3 higher, 4 far higher: over 200 more),
+        /// "d" id, "e" star, "f" sex, "g" slot.</summary>
         static JsonArray Rivals(JsonObject role) => J.A(Enumerable.Range(1, 3).Select(k => 5 + (role.I("contestDraw") * 3 + k - 1) % 9)
-            .Select((id, i) => (JsonNode)J.O("a", RobotNames[id], "b", 21 + id, "c", 1000 + 50 * (id - 4), "d", id, "e", 1, "f", 1, "g", 3 - i)));
+            .Select((id, i) => (JsonNode)J.O("a", RobotNames[id], "b", 21 + id, "c", PointsTier(1000 + 50 * (id - 4) - role.I("contestPoints", 1000)),
+                "d", id, "e", 1, "f", 1, "g", 3 - i)));
+
+        static int PointsTier(int more) => more < -50 ? 1 : more <= 50 ? 2 : more <= 200 ? 3 : 4;
 
         /// <summary>A tournament fight ("c" a role's id or a rival's, 5-13; "f" 1 a revenge): costs one stamina and 2 pati;
         /// a win gives 30 points (goods "a" 7) and the settlement's boxes.</summary>

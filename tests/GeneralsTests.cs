@@ -375,12 +375,20 @@ namespace Tests
                 s.Run("drag " + Front + "/BtnLocation2 GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop");
                 s.Game.Wait(1);
                 Assert.NotNull(Player.GamePlayer.FindPath(Front + "/BtnLocation2/60001"));
+                // 关羽 dropped on seat 4, open at level 12 and empty, takes it.
+                s.Run("drag " + Front + "/BtnLocation2 " + Front + "/BtnLocation4");
+                Assert.NotNull(Player.GamePlayer.FindPath(Front + "/BtnLocation4/60001"));
                 s.Run("click " + Public + "/BottomBtnLeft");
                 s.Game.Wait(2);
 
                 Assert.Equal(1, General(s, 10).I("pos"));
                 Assert.Equal(3, General(s, 8).I("pos"));
-                Assert.Equal(2, General(s, 9).I("pos"));
+                Assert.Equal(4, General(s, 9).I("pos"));
+                // The team screen has the new seats at once.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
+                Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard4/LabelLvevl", 10));
+                s.Game.Wait(1);
+                Assert.Contains("LabelLvevl label=\"Lv.10\"", s.Run("dump " + Team + "/GroupCard/BtnSpriteCard4"));
             }
         }
 

@@ -43,9 +43,12 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_SHRED_INIT] = Page("chips", 1, c => J.O("a", c.I("uid"), "b", c.I("id"), "c", c.I("num", 1)));
             // Fashions: all of them ("a" of the request is the role id, not a page start)
             t[SERVERMESSAGE.G_FASHION_LIST_INIT] = R((r, role) => J.O("a", J.A(role.Objs("fashions").Select(f => (JsonNode)J.O("a", f.I("uid"), "b", f.I("id"), "c", f.I("lv", 1), "d", f.I("on"))))));
-            // Line-up: {"a" slot, "b" general id, "c" level}; replacing sets the slots from "p1".."pN"
-            t[SERVERMESSAGE.G_ARRAY_LINEUP_INIT] = R((r, role) => J.A(role.Objs("generals").Where(g => g.I("pos") > 0).OrderBy(g => g.I("pos"))
-                .Select(g => (JsonNode)J.O("a", g.I("pos"), "b", g.I("id"), "c", g.I("lv", 1)))));
+            // Line-up: every seat open at the role's level or taken, {"a" slot, "b" general id (0 empty, as the
+            // client sends an empty seat back), "c" level}; replacing sets the slots from "p1".."pN"
+            t[SERVERMESSAGE.G_ARRAY_LINEUP_INIT] = R((r, role) => J.A(Enumerable.Range(1, 6)
+                .Select(seat => (seat, g: role.Objs("generals").FirstOrDefault(g => g.I("pos") == seat)))
+                .Where(x => x.g != null || role.I("level", 1) >= Generals.SeatLevel[x.seat])
+                .Select(x => (JsonNode)J.O("a", x.seat, "b", x.g?.I("id") ?? 0, "c", x.g?.I("lv", 1) ?? 0))));
             t[SERVERMESSAGE.G_ARRAY_LINEUP_REPLACE_ALL] = LineupReplace;
             // Duplicates (campaign): page count, pages of passes, elites, star boxes
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT_TIME] = R((r, role) => J.O("a", (role.Objs("duplicates").Count() + PageSize - 1) / PageSize));
@@ -156,7 +159,8 @@ namespace GameServer
             return o;
         }
 
-        /// <summary>"p1".."pN" are general ids for slots 1..N; all must be the role's generals.</summary>
+        /// <summary>"p1".."pN" are general ids for slots 1..N (0 empty); all must be the role's generals. The
+        /// generals whose seat changed are pushed (G_MILITARY_CHANG_SEND_TO_CLIENT).</summary>
         static JsonNode LineupReplace(Req r)
         {
             JsonObject role = r.Role;
@@ -172,7 +176,9 @@ namespace GameServer
                 slots[g] = slot;
             }
             if (slots.Count == 0) return r.Fail(1, "阵容不能为空");
-            foreach (JsonObject g in generals) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
+            List<JsonObject> moved = generals.Where(g => g.I("pos") != (slots.TryGetValue(g, out int s) ? s : 0)).ToList();
+            foreach (JsonObject g in moved) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
+            if (moved.Count > 0) Generals.Push(r, role, (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, J.A(moved.Select(g => (JsonNode)Generals.Entry(r.State, role, g)))), default);
             return null;
         }
 

@@ -20,7 +20,7 @@ namespace GameServer
         public const int NotFound = 1, NotAllowed = 2, NoSoul = 3, MaxLevel = 4, NoGold = 5, Locked = 6, NoItems = 7, NoSilver = 8;
 
         /// <summary>Seats 2-6 open at these role levels (HRSceneTeam).</summary>
-        static readonly int[] SeatLevel = { 0, 0, 2, 5, 12, 16, 22 };
+        internal static readonly int[] SeatLevel = { 0, 0, 2, 5, 12, 16, 22 };
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
@@ -326,7 +326,7 @@ namespace GameServer
         }
 
         /// <summary>A general as G_MILITARY_GENERAL_INIT lists it (see Game.General).</summary>
-        static JsonObject Entry(ServerState st, JsonObject role, JsonObject g)
+        internal static JsonObject Entry(ServerState st, JsonObject role, JsonObject g)
         {
             int id = g.I("id"), lv = g.I("lv", 1);
             JsonNode c = st.Catalog("generals", id) ?? new JsonObject();
@@ -350,7 +350,7 @@ namespace GameServer
         static List<string[]> Rows(string table) => Combat.Rows(table);
 
         /// <summary>Pushes to the caller's socket (or the role's, for a request over HTTP).</summary>
-        static void Push(Req r, JsonObject role, (SERVERMESSAGE, JsonNode) first, (SERVERMESSAGE, JsonNode) second)
+        internal static void Push(Req r, JsonObject role, (SERVERMESSAGE, JsonNode) first, (SERVERMESSAGE, JsonNode) second)
         {
             Session s = r.Conn ?? r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == role.L("id"));
             if (s == null) return;

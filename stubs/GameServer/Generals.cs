@@ -20,7 +20,7 @@ namespace GameServer
         public const int NotFound = 1, NotAllowed = 2, NoSoul = 3, MaxLevel = 4, NoGold = 5, Locked = 6, NoItems = 7, NoSilver = 8;
 
         /// <summary>Seats 2-6 open at these role levels (HRSceneTeam).</summary>
-        static readonly int[] SeatLevel = { 0, 0, 2, 5, 12, 16, 22 };
+        internal static readonly int[] SeatLevel = { 0, 0, 2, 5, 12, 16, 22 };
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
@@ -77,7 +77,7 @@ namespace GameServer
         /// <summary>"a" a role id: that role's line-up ("a" generals as G_MILITARY_GENERAL_INIT lists them),
         /// worn equipment ("b": "a" uid, "b" id, "c" place, "d" star, "e" level, "f" wearer's uid), worn
         /// treasures ("c": "a" uid, "b" id, "c" place, "d" star, "e" level, "f" wearer, "g" refine),
-        /// souls ("d") and "e": "a" sex, "b" legion, "c" fight, "d" level.</summary>
+        /// souls ("d") and "e": "a" sex, "b" corps name, "c" fight, "d" level.</summary>
         static JsonNode OtherLineup(Req r)
         {
             JsonObject other = r.State.RoleById(r.Args.L("a"));
@@ -89,7 +89,7 @@ namespace GameServer
             JsonArray treasures = J.A(other.Objs("treasures").Where(e => e.I("on") > 0).Select(e => (JsonNode)J.O("a", e.I("uid"), "b", e.I("id"),
                 "c", place(e), "d", e.I("star", 1), "e", e.I("lv", 1), "f", e.I("on"), "g", e.I("refine"))));
             return J.O("a", generals, "b", equipment, "c", treasures, "d", new JsonArray(),
-                "e", J.O("a", other.I("sex"), "b", other.S("legion"), "c", Game.Fight(r.State, other), "d", other.I("level", 1)));
+                "e", J.O("a", other.I("sex"), "b", ArmyCorp.CorpName(r.State, other), "c", Game.Fight(r.State, other), "d", other.I("level", 1)));
         }
 
         /// <summary>"a": the ids of the generals, equipment and treasures the role has (and those in its
@@ -109,6 +109,9 @@ namespace GameServer
             string[] row = Rows("b_military_general_info_tb").FirstOrDefault(x => x[0] == id.ToString(CultureInfo.InvariantCulture));
             return row != null ? Int(row[row.Length - 1]) : 0;
         }
+
+        /// <summary>A general's aptitude (b_military_general_info_tb Aptitude), as the client's table has it.</summary>
+        internal static int Aptitude(int id) => Int(Combat.Row("b_military_general_info_tb", id.ToString(CultureInfo.InvariantCulture))?[10]);
 
         /// <summary>b_military_advanced_tb's row for advancing the general to level adv: HeroID, AdvancedLevel,
         /// ItemID1, Number1, ItemID2, Number2, ItemID3, Number3, AdvLevelCond, ConsSilver, HPAdd, AtkAdd, DefAdd, MagDefAdd.</summary>
@@ -323,7 +326,7 @@ namespace GameServer
         }
 
         /// <summary>A general as G_MILITARY_GENERAL_INIT lists it (see Game.General).</summary>
-        static JsonObject Entry(ServerState st, JsonObject role, JsonObject g)
+        internal static JsonObject Entry(ServerState st, JsonObject role, JsonObject g)
         {
             int id = g.I("id"), lv = g.I("lv", 1);
             JsonNode c = st.Catalog("generals", id) ?? new JsonObject();
@@ -336,7 +339,7 @@ namespace GameServer
             }
             Func<string, int, int> stat = (k, add) => (int)(c.D(k) + c.D("g" + k) * (lv - 1)) + add;
             return J.O("b", id, "c", id >= 99990 ? role.S("name") : c.S("name"), "d", g.I("uid"), "e", g.I("pos"),
-                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", id,
+                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", Aptitude(id),
                 "k", c.I("cmd"), "l", c.I("str"), "m", c.I("int"), "n", stat("hp", adds[0]), "r", stat("atk", adds[1]),
                 "s", stat("def", adds[2]), "t", stat("mdef", adds[3]), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
         }
@@ -347,7 +350,7 @@ namespace GameServer
         static List<string[]> Rows(string table) => Combat.Rows(table);
 
         /// <summary>Pushes to the caller's socket (or the role's, for a request over HTTP).</summary>
-        static void Push(Req r, JsonObject role, (SERVERMESSAGE, JsonNode) first, (SERVERMESSAGE, JsonNode) second)
+        internal static void Push(Req r, JsonObject role, (SERVERMESSAGE, JsonNode) first, (SERVERMESSAGE, JsonNode) second)
         {
             Session s = r.Conn ?? r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == role.L("id"));
             if (s == null) return;

@@ -79,7 +79,7 @@ namespace GameServer
             Souls.Register(Table);
         }
 
-        /// <summary>Runs the handler (unknown ids: plain success, empty data, a log line) and
+        /// <summary>Runs the handler (unknown ids: refused, a log line) and
         /// returns {"st":{"cd":..,"dt":..},"da":..}.</summary>
         public static JsonObject Result(Req r)
         {
@@ -100,7 +100,8 @@ namespace GameServer
                 }
                 else
                 {
-                    r.Host.Log(string.Format("unhandled message {0} ({1}): plain success", r.Msg, (int)r.Msg));
+                    r.Host.Log(string.Format("unhandled message {0} ({1}): refused", r.Msg, (int)r.Msg));
+                    r.Fail(98, "不支持的请求");
                 }
             }
             return J.O("st", J.O("cd", r.Cd, "dt", r.Dt), "da", da ?? new JsonObject());

@@ -172,6 +172,8 @@ namespace GameServer
             });
             // The month card is a purchase: no payment ever reaches this stand-in, so it is refused.
             t[SERVERMESSAGE.G_RECHARGE_BUY_CARD] = R((r, role) => r.Fail(1, "未付款"));
+            // A top-up is a payment too: refused as unpaid.
+            t[SERVERMESSAGE.G_RECHARGE_PAY] = R((r, role) => r.Fail(1, "未付款"));
             // Operating activities (the state's "activities": "id", "start"/"end" "yyyy-MM-dd HH:mm",
             // "tiers" of "gold" and "goods" "id-num_..."): those open now, "a" the id.
             t[SERVERMESSAGE.G_OPTACTVT_INIT] = R((r, role) => J.A(r.State.Root.Objs("activities").Where(Open).Select(a => (JsonNode)J.O("a", a.I("id")))));

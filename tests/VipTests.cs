@@ -254,7 +254,15 @@ namespace Tests
                 JsonObject order = Assert.Single(role.Objs("orders"));
                 Assert.Equal("unpaid", order.S("state"));
                 Assert.Equal(60, order.I("gold"));
+                // The store's receipt goes to the pay address, which refuses it as unpaid; so does a top-up.
+                NotificationCenter.DefaultCenter().PostNotification(GTSdkInformation.GetInstance(), "ReturnGameSDKRechargeCallBack", "{\"receipt\":\"" + order.S("id") + "\"}");
+                s.Game.Wait(2);
+                Assert.Contains("label=\"充值失败\"", s.Run("dump GameRoot/UIParent"));
+                HRLogicVip.GetInstance().SendRecharcePay("ReturnAPPRechargeByOnlyBack", "60");
+                s.Game.Wait(2);
+                Assert.Contains("label=\"未付款\"", s.Run("dump GameRoot/UIParent"));
                 Assert.Equal(500, role.I("gold"));
+                Assert.Equal(100, role.I("vipExp"));
                 Assert.Equal(1, HRLogicVip.GetInstance().GetVIPLevel());
             }
         }

@@ -68,7 +68,7 @@ namespace GameServer
                 J.O("a", 1, "b", r.Host.FilesUrl),
                 J.O("a", 2, "b", b + "gm?content="),
                 J.O("a", 3, "b", b + "notice?content="),
-                J.O("a", 4, "b", b + "pay?content="),
+                J.O("a", 4, "b", b + "pay"),
                 J.O("a", 5, "b", r.State.Config("account").I("showAd")),
                 J.O("a", 8, "b", b + "token?content="));
         }

@@ -104,6 +104,13 @@ namespace GameServer
 
         void Respond(Stream stream, string method, string target, string range)
         {
+            // The pay address: no payment reaches this stand-in, so every receipt, whatever it carries, is refused as unpaid ("1").
+            if (target.Split('?')[0] == "/pay")
+            {
+                mHost.Log("pay: receipt refused as unpaid");
+                Write(stream, 200, "OK", "text/plain", Encoding.UTF8.GetBytes("1"), null);
+                return;
+            }
             int contentAt = target.IndexOf("content=", StringComparison.Ordinal);
             if (contentAt >= 0)
             {

@@ -42,7 +42,7 @@ namespace Tests
                 Assert.Contains("LabelLevel label=\"12\"", top);
                 Assert.Contains("LabelSilver label=\"32000\"", top);
                 Assert.Contains("LabelGold label=\"500\"", top);
-                Assert.Contains("LabelVIP label=\"[b]1\"", top);
+                Assert.Contains("LabelVIP label=\"[b]0\"", top);
 
                 // The role's details: the next level's experience comes from the level table.
                 s.Run("click " + Top + "/BtnMainRoleTips");

@@ -23,6 +23,19 @@ namespace Tests
             return role;
         }
 
+        /// <summary>The seed's tester01 role as paid: VIP 1 at vipExp (if any), topUp gold topped up.</summary>
+        static JsonObject Paid(GameSession s, int vipExp, int topUp)
+        {
+            lock (s.Server.State.Sync)
+            {
+                JsonObject role = s.Server.State.RoleById(100001);
+                role["vip"] = vipExp > 0 ? 1 : 0;
+                role["vipExp"] = vipExp;
+                role["topUp"] = topUp;
+                return role;
+            }
+        }
+
         /// <summary>Enters the home screen and waits for its loading to end.</summary>
         static void EnterHome(GameSession s)
         {
@@ -234,7 +247,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = Paid(s, 100, 0);
                 EnterHome(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
                 s.Game.Wait(3);
@@ -274,7 +287,7 @@ namespace Tests
             const string Rward = "GameRoot/UIParent/HRSceneVipRward/PanelRward";
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = Paid(s, 100, 0);
                 EnterHome(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
                 s.Game.Wait(3);
@@ -312,7 +325,7 @@ namespace Tests
             const string Hub = "GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items";
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = Paid(s, 0, 100);
                 EnterHome(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
                 Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));

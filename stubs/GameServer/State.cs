@@ -121,6 +121,9 @@ namespace GameServer
                 JsonDocumentOptions docOptions = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
                 root = JsonNode.Parse(File.ReadAllText(path), nodeOptions, docOptions).AsObject();
             }
+            // Paid state (top-up totals, VIP from top-ups, the month card) comes from payments only: none is taken from a seed.
+            foreach (JsonObject role in root.Objs("roles").Append(root["newRole"] as JsonObject).Where(o => o != null))
+                foreach (string key in new[] { "vip", "vipExp", "topUp", "topUpToday", "monthCardUntil" }) role.Remove(key);
             return new ServerState(root);
         }
 

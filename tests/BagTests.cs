@@ -269,5 +269,35 @@ namespace Tests
                 Assert.DoesNotContain("HRScenePromptBagFull", s.Run("dump GameRoot/UIParent"));
             }
         }
+
+        [Fact]
+        public void AFullFragmentBagIsExpandedForGoldAndNotWithoutIt()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Full = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
+                const string Prompt = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
+                // Fifty fragment stacks fill a fragment bag of fifty: five more places cost 25 gold.
+                Role(s)["chipSize"] = 50;
+                for (int uid = 100; uid < 148; uid++) Role(s).Arr("chips").Add(J.O("uid", uid, "id", 23002, "num", 1));
+                OpenBag(s);
+                // With 10 gold it is refused; with 500 it is done.
+                foreach ((int gold, int size) in new[] { (10, 50), (500, 55) })
+                {
+                    lock (s.Server.State.Sync) Role(s)["gold"] = gold;
+                    s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
+                    Assert.True(s.WaitFor(Full + "/LabelText", 5));
+                    Assert.Contains("装备碎片背包已满", s.Run("dump " + Full));
+                    s.Run("click " + Full + "/BtnExpand");
+                    Assert.True(s.WaitFor(Prompt + "/SpritePanelText/LabelText", 5));
+                    Assert.Contains("是否花费25元宝扩充碎片背包", s.Run("dump " + Prompt));
+                    s.Run("click " + Prompt + "/BtnEnter");
+                    s.Game.Wait(1);
+                    Assert.Equal(size, Role(s).I("chipSize"));
+                }
+                Assert.Equal(475, Role(s).I("gold"));
+                Assert.Contains("LabelGold label=\"475\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI"));
+            }
+        }
     }
 }

@@ -206,5 +206,26 @@ namespace Tests
                 Assert.Equal(1, Role(s).Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
             }
         }
+
+        [Fact]
+        public void OneKeyEquipPutsTheBestFreeEquipmentOnTheGeneral()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Slots = "GameRoot/UIParent/HRSceneTeamEquip/PanelTeamEquip/GroupButtons";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneTeam/PanelTeam/GroupButton/BtnEquipment", 10));
+                s.Run("click GameRoot/UIParent/HRSceneTeam/PanelTeam/GroupButton/BtnEquipment");
+                Assert.True(s.WaitFor(Slots + "/BtnEquipment[0]/Label", 10));
+                s.Run("click GameRoot/UIParent/HRSceneTeamEquip/PanelTeamEquip/AnchorCenterBottom/GroupBottom/BtnEquip");
+                s.Game.Wait(2);
+                // The free helmet and boots fill the empty slots; the better sword replaces the worn one.
+                string shown = s.Run("dump " + Slots);
+                Assert.True(shown.Contains("Label label=\"铁盔\"") && shown.Contains("Label label=\"铁靴\"") && shown.Contains("Label label=\"青钢剑\""), shown);
+                Assert.Equal(new[] { 13, 14, 15, 16 }, Role(s).Objs("equipment").Where(e => e.I("on") == 1).Select(e => e.I("uid")).OrderBy(u => u));
+            }
+        }
     }
 }

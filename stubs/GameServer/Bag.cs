@@ -49,6 +49,8 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_WASH_CH] = r => WashEnd(r, "b", true);
             t[SERVERMESSAGE.G_EQUIPMENT_WASH_CANCEL] = r => WashEnd(r, "a", false);
             t[SERVERMESSAGE.G_EQUIPMENT_CHANGE] = r => Wear(r, "equipment");
+            t[SERVERMESSAGE.G_EQUIPMENT_KEY] = r => Wear(r, "equipment");
+            t[SERVERMESSAGE.G_EQUIPMENT_SD_EXPAND] = ChipBagExpand;
             t[SERVERMESSAGE.G_TREASURE_CHANGE] = r => Wear(r, "treasures");
             t[SERVERMESSAGE.G_EQUIPMENT_OFF] = r => TakeOff(r, "equipment");
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
@@ -163,18 +165,34 @@ namespace GameServer
 
         static int Place(Req r, JsonObject item) => r.State.Catalog("equipment", item.I("id")).I("place");
 
-        /// <summary>"a" item uid, "b" line-up slot (1..): worn there ("on"), replacing what was worn
-        /// in the same place at that slot. Empty reply.</summary>
+        /// <summary>"a" item uid (the one-key equip: uids joined by "_"), "b" line-up slot (1..): each worn
+        /// there ("on"), replacing what was worn in the same place at that slot. Empty reply.</summary>
         static JsonNode Wear(Req r, string list)
         {
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
-            JsonObject item = role.Objs(list).FirstOrDefault(x => x.I("uid") == r.N("a"));
-            if (item == null) return r.Fail(NotFound, "物品不存在");
+            List<JsonObject> items = r.A("a").Split('_').Select(s => role.Objs(list).FirstOrDefault(x => x.S("uid") == s)).ToList();
+            if (items.Contains(null)) return r.Fail(NotFound, "物品不存在");
             int slot = r.N("b");
             if (slot < 1 || !role.Objs("generals").Any(g => g.I("pos") == slot)) return r.Fail(NotFound, "该位置没有武将");
-            foreach (JsonObject worn in role.Objs(list).Where(x => x.I("on") == slot && Place(r, x) == Place(r, item)).ToList()) worn["on"] = 0;
-            item["on"] = slot;
+            foreach (JsonObject item in items)
+            {
+                foreach (JsonObject worn in role.Objs(list).Where(x => x.I("on") == slot && Place(r, x) == Place(r, item)).ToList()) worn["on"] = 0;
+                item["on"] = slot;
+            }
+            return null;
+        }
+
+        /// <summary>The fragment bag's 5 more places ("chipSize", at first 100) for the gold the screen
+        /// asks: ((size - 50) / 5) x 25 + 25, at least 25. Empty reply; the gold is pushed.</summary>
+        static JsonNode ChipBagExpand(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int size = role.I("chipSize", 100), gold = Math.Max(0, size - 50) / 5 * 25 + 25;
+            if (role.I("gold") < gold) return r.Fail(NotEnough, "元宝不足");
+            role["chipSize"] = size + 5;
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -gold)));
             return null;
         }
 

@@ -277,6 +277,43 @@ namespace Tests
             }
         }
         [Fact]
+        public void TheLeaderKicksAMemberOutOfTheTeamAndAMemberCannot()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
+                const string Troops = UI + "HRSceneTroops/Paneltroops";
+                Corps(s)["fbLevel"] = 1;
+                Corps(s).Arr("members").Add(100001);
+                s.Server.State.RoleById(100001)["corp"] = 1;
+                OpenCorps(s);
+                s.Run("click " + Main + "/BtnFB");
+                Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
+                s.Run("click " + Copies + "/0/BtnSpritePanel");
+                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
+                s.Run("click " + Troops + "/PanelBack/BtnEnter");
+                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+                JsonObject team = Corps(s).Objs("teams").Single();
+                // 赵子龙 joins, as his client would ask, and would kick the leader: only the leader kicks.
+                Req Ask(string msg, JsonObject args)
+                {
+                    Req r = new Req { Host = s.Server, Env = new JsonObject { ["rd"] = 100001 }, Args = args };
+                    lock (s.Server.State.Sync) Handlers.Table.Single(h => h.Key.ToString() == msg).Value(r);
+                    return r;
+                }
+                Ask("G_ARMYCORPDUPLICATE_JOINTEAM", new JsonObject { ["b"] = team.I("id"), ["c"] = 1 });
+                Assert.Equal("2", Ask("G_ARMYCORPDUPLICATE_KICK", new JsonObject { ["a"] = team.I("id"), ["b"] = 100002, ["c"] = 1 }).Cd);
+                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/1/BtnShot", 5));
+                Assert.Contains("Items/1/LabelRankName label=\"赵子龙\"", s.Run("dump " + Troops));
+
+                s.Run("click " + Troops + "/PanelMove/Items/1/BtnShot");
+                s.Game.Wait(1);
+                Assert.Equal("[100002]", team.Arr("members").ToJsonString());
+                Assert.DoesNotContain("赵子龙", s.Run("dump " + Troops + "/PanelMove"));
+            }
+        }
+
+        [Fact]
         public void TheApplicationsSortByLevel()
         {
             using (GameSession s = new GameSession())

@@ -306,6 +306,22 @@ namespace GameServer
                 Remove(team.Arr("members"), role.L("id"));
                 return null;
             });
+            // The leader kicks "b" out of team "a" (of copy "c"): pushed to the others of the team online, the one
+            // kicked too (G_ARMYCORPDUPLICATE_KICK_UPDATE "a" the one kicked, "b" team, "c" members left).
+            t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_KICK] = R((r, role) =>
+            {
+                JsonObject corp = Own(r.State, role);
+                JsonObject team = corp?.Objs("teams").FirstOrDefault(x => x.I("id") == r.N("a"));
+                long who = r.Args.L("b");
+                if (team == null) return r.Fail(1, "队伍不存在");
+                if (team.L("leader") != role.L("id")) return r.Fail(2, "只有队长可以踢人");
+                if (who == role.L("id") || !team.Has("members", who)) return r.Fail(3, "该成员不在队伍中");
+                List<Session> to = r.Host.Sessions.Keys.Where(x => x.RoleId != role.L("id") && team.Has("members", x.RoleId)).ToList();
+                Remove(team.Arr("members"), who);
+                foreach (Session x in to)
+                    x.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_KICK_UPDATE, J.O("a", who, "b", team.I("id"), "c", team.Arr("members").Count)));
+                return null;
+            });
             // Members who may be invited to team "b" of copy "a": the corps' members in no team,
             // "a" [{"RoleID", "RoleName", "RoleLev", "Fight", "ArmyID", "ArmyName", "Sex", "Star"}].
             t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_INVITEINIT] = R((r, role) =>

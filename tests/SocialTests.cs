@@ -57,6 +57,34 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void FeedbackSentToTheStaffIsListedAwaitingItsAnswer()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string GM = Chat + "/AnchorTop0/ContactGM";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button4", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Button4");
+                s.Game.Wait(0.5f);
+                s.Run("click " + GM + "/ConsultingList/GMType2");
+                s.Run("type " + GM + "/ConsultingList/InputMessageGM 体力没有恢复");
+                s.Game.Wait(0.5f);
+                s.Run("click " + GM + "/GMYes");
+                s.Game.Wait(1);
+                JsonObject sent = s.Server.State.RoleById(100001).Objs("feedback").Single();
+                Assert.Equal("体力没有恢复", sent.S("text"));
+                Assert.Equal(2, sent.I("type"));
+
+                s.Run("click " + GM + "/GMButton2");
+                s.Game.Wait(1);
+                string list = s.Run("dump " + Chat);
+                Assert.True(list.Contains("label=\"体力没有恢复\"") && list.Contains("label=\"您的问题已提交，请耐心等待回复。\""), list);
+            }
+        }
+
         const string ShopList = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items";
         const string Gold = MainUI + "/AnchorTop/MoveTopGroup/LabelGold";
 

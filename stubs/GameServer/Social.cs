@@ -1,4 +1,4 @@
-// Stands in for the game's servers: chat (world, legion, private), friends and mail actions.
+// Stands in for the game's servers: chat (world, legion, private), feedback to the staff, friends and mail actions.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +39,14 @@ namespace GameServer
                         "a", g.I("uid"), "b", g.I("id"), "c", g.I("id") >= 99990 ? x.S("name") : r.State.Catalog("generals", g.I("id")).S("name"),
                         "d", g.I("pos"), "e", g.I("lv", 1), "f", g.I("adv")))));
             });
+            // Feedback to the staff (the chat screen's GM tab, sent to the GM address): "a" the text, "b" its kind (1-4),
+            // kept with the role; the list gives each: "a" the staff's answer ("0": none yet), "b" the text.
+            t[SERVERMESSAGE.G_BUG_SEND] = R((r, role) =>
+            {
+                role.Arr("feedback").Add(J.O("text", r.A("a"), "type", r.N("b"), "answer", "0", "time", J.Now()));
+                return null;
+            });
+            t[SERVERMESSAGE.G_BUG_GET] = R((r, role) => J.A(role.Objs("feedback").Select(f => (JsonNode)J.O("a", f.S("answer", "0"), "b", f.S("text")))));
             // Mail attachments ("props": "id-num_id-num", "0" none): taking them fills the bag and removes the mail
             t[SERVERMESSAGE.G_Mail_EXTRACT_THE_ITEMS] = R((r, role) =>
             {

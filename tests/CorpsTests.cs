@@ -260,7 +260,7 @@ namespace Tests
                 Assert.Empty(Corps(s).Objs("teams"));
                 // The report: a row a round.
                 s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnReport");
-                // Rows are renamed to the fight's combat id.
+                // Rows are renamed to their round's own combat id.
                 string report = "";
                 for (int i = 0; i < 20 && !report.Contains("第9轮"); i++)
                 {
@@ -269,9 +269,17 @@ namespace Tests
                 }
                 Assert.Matches("Items/\\d+/LabelRankReward label=\"第9轮\"", report);
                 Assert.Matches("Items/\\d+/Card1/LanelGoodsName1 label=\"曹操\"", report);
-                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/BtnClose");
+                // A round replayed: its two cards fight again, to the replay's end (which leads to the mail screen, as a mail's does).
+                string row = System.Text.RegularExpressions.Regex.Match(report, "Items/(\\d+)/LabelRankReward label=\"第9轮\"").Groups[1].Value;
+                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/PanelMove/Items/" + row + "/BtnReport");
+                Assert.True(s.WaitFor(UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK", 30));
+                Assert.Equal(int.Parse(row), HRLogicCombat.GetInstance().GetmCombatID());
+                s.Run("click " + UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK");
+                Assert.True(s.WaitFor(UI + "HRSceneMailMailSystem", 8));
                 s.Game.Wait(1);
-                s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnOK");
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnArmyCorp");
+                Assert.True(s.WaitFor(Main + "/AnchorBottom/GroupBg/LabelName", 8));
+                s.Run("click " + Main + "/BtnFB");
                 Assert.True(s.WaitFor(UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelBack/Achor/LabelAssistanceNum", 8));
                 Assert.Contains("LabelAssistanceNum label=\"今日挑战次数：0\"", s.Run("dump " + UI + "HRSceneArmyCorpDuplicate"));
             }

@@ -1,7 +1,7 @@
 // Stands in for the game's servers: campaign, elite and activity duplicate fights of HRLogicCombat (G_COMBAT_BEGIN,
 // then the fight's actions page by page with G_COMBAT_UPDATE), the campaign's sweep (G_DUPLICATE_CIMMOND_MANY),
 // the activity duplicates' list (G_DUPLICATE_ACTIVITY_INIT) and the corps copy's many-player fight, its rounds and
-// report page by page (G_MANY_COMBAT_BEGIN_COMBATID, G_MANY_COMBAT_REPORT_LIST).
+// report page by page (G_MANY_COMBAT_BEGIN_COMBATID, G_MANY_COMBAT_REPORT_LIST) and a round of it replayed (G_COMBAT_BEGIN_COMBATID).
 // Stages, waves, monsters and goods come from the shipped tables (Assets/StreamingAssets/gamedata.sql);
 // the fight is computed here, turn by turn, from the role's line-up and the wave's monsters.
 using System;
@@ -34,6 +34,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_ACTIVITY_INIT] = Activities;
             t[SERVERMESSAGE.G_MANY_COMBAT_BEGIN_COMBATID] = r => PeoplePage(r, 0);
             t[SERVERMESSAGE.G_MANY_COMBAT_REPORT_LIST] = r => PeoplePage(r, 1);
+            t[SERVERMESSAGE.G_COMBAT_BEGIN_COMBATID] = Replay;
             Kinds[TreeMonster] = Tree;
             Kinds[ActivityMonster] = r => Activity(r, 89001);
             Kinds[Panda] = r => Activity(r, 89002);
@@ -478,6 +479,20 @@ namespace GameServer
             return rows;
         }
 
+        /// <summary>The rounds of many-player fights, by their own combat id (a report row's "k"): the two cards as they
+        /// entered and whether ours won; their two action rows are in <see cref="Fights"/>.</summary>
+        static readonly Dictionary<int, (List<Card> cards, bool won)> Duels = new Dictionary<int, (List<Card>, bool)>();
+
+        /// <summary>"a" a round of a many-player fight (a report row's "k"): replayed as a fight of its two cards (the
+        /// rows then page by page with G_COMBAT_UPDATE), nothing won; the reply as <see cref="Begin"/>'s.</summary>
+        static JsonNode Replay(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            if (!Duels.TryGetValue(r.N("a"), out (List<Card> cards, bool won) duel)) return r.Fail(NoStage, "战斗不存在");
+            return Reply(r.State, role, duel.cards, r.N("a"), duel.won, 0, 0, 0, new JsonArray());
+        }
+
         /// <summary>Many-player fights by combat id: [0] the card rows of each round, [1] the duels' report.</summary>
         static readonly Dictionary<int, List<JsonObject>[]> PeopleFights = new Dictionary<int, List<JsonObject>[]>();
 
@@ -488,7 +503,7 @@ namespace GameServer
         /// "b" card id, "c" name, "d" side, "e" show, "f" quality, "h" slot, "i" slot before (0 entering),
         /// "j" wins, "k" cards of the other side, "l" harm taken, "m"/"n" blood full/left, "o" 1 won / 2 died.
         /// Report rows, one a round: "a" round, "b".."e" and "f".."i" the two cards (id, name, show, quality),
-        /// "j" 1 the first won, "k" combat id. Returns the combat id.</summary>
+        /// "j" 1 the first won, "k" the round's own combat id (see <see cref="Replay"/>). Returns the combat id.</summary>
         public static int People(ServerState st, IEnumerable<JsonObject> members, int copy, out bool won, out int monsters)
         {
             List<Card> ours = members.SelectMany(m => Lineup(st, m)).ToList();
@@ -511,8 +526,12 @@ namespace GameServer
                 b2 = b2 ?? theirs.FirstOrDefault(c => c.Alive);
                 if (a == null || b2 == null) break;
                 int toB = Math.Max(a.Atk / 10, a.Atk - b2.Def / 2), toA = Math.Max(b2.Atk / 10, b2.Atk - a.Def / 2);
+                List<Card> pair = new List<Card> { a, b2 }.Select(c => new Card { Pos = 1, Camp = c.Camp, Show = c.Show, Id = c.Id, Hp = c.Hp, Full = c.Full, Atk = c.Atk, Def = c.Def, Skill = c.Skill, Quality = c.Quality }).ToList();
                 b2.Hp = Math.Max(0, b2.Hp - toB);
                 a.Hp = Math.Max(0, a.Hp - toA);
+                int duel = sNextFight++;
+                Fights[duel] = Fight(pair, 1);
+                Duels[duel] = (pair, pair[0].Alive && !pair[1].Alive);
                 foreach ((Card c, Card o, int harm, bool entering) in new[] { (a, b2, toA, aNew), (b2, a, toB, bNew) })
                 {
                     if (!o.Alive && c.Alive) wins[c] = wins.GetValueOrDefault(c) + 1;
@@ -521,7 +540,7 @@ namespace GameServer
                         "m", c.Full, "n", c.Hp, "o", !c.Alive ? 2 : !o.Alive ? 1 : 0));
                 }
                 report.Add(J.O("a", round, "b", a.Id, "c", PeopleName(st, a), "d", a.Show, "e", a.Quality, "f", b2.Id, "g", PeopleName(st, b2),
-                    "h", b2.Show, "i", b2.Quality, "j", a.Alive && !b2.Alive ? 1 : 0, "k", id));
+                    "h", b2.Show, "i", b2.Quality, "j", a.Alive && !b2.Alive ? 1 : 0, "k", duel));
                 // A duel over: both sides bring in a card (the winner again, from off the field).
                 aNew = bNew = a.Alive != b2.Alive || !a.Alive;
                 if (!a.Alive) a = null;

@@ -85,6 +85,40 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void AVoiceMessageHeldInTheWorldChannelPlaysBackAndTheCorpsChannelRefusesOneWithoutACorps()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Speak = Chat + "/AnchorTop0/Radio/BtnHoldDownSpeak";
+                s.Server.State.RoleById(100001)["level"] = 15;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Message/BtnHoldDown", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Message/BtnHoldDown");
+                // The talk button held three seconds, as a finger would: in the corps channel (no corps), then the world's.
+                foreach (string tab in new[] { "Button3", "Button1" })
+                {
+                    s.Game.Wait(0.5f);
+                    s.Run("click " + Chat + "/AnchorTop0/" + tab);
+                    s.Game.Wait(0.5f);
+                    GameObject speak = GamePlayer.FindPath(Speak);
+                    UIEventListener.Get(speak).onPress(speak, true);
+                    s.Game.Wait(3.5f);
+                    UIEventListener.Get(speak).onPress(speak, false);
+                    s.Game.Wait(1);
+                }
+                Assert.Empty(s.Server.State.Root.Objs("legionChat"));
+                JsonObject sent = s.Server.State.Root.Objs("worldChat").Single();
+                Assert.Equal(3, sent.I("seconds"));
+                s.Run("click " + Chat + "/PanelMove/Grid/S1(Clone)/Radio_" + sent.I("voice"));
+                s.Game.Wait(1);
+                Assert.Equal(System.Convert.FromBase64String(s.Server.State.Root.Objs("voices").Single().S("clip")), HRLogicChat.GetInstance().mNowRecordingData);
+                Assert.NotEmpty(HRLogicChat.GetInstance().mNowRecordingData);
+            }
+        }
+
         const string ShopList = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items";
         const string Gold = MainUI + "/AnchorTop/MoveTopGroup/LabelGold";
 

@@ -18,6 +18,8 @@ namespace GameServer
         public JsonObject Args = new JsonObject();
         public Session Conn;
         public GameServerHost Host;
+        /// <summary>The voice address's clip (G_RADIO_VOICE_SEND).</summary>
+        public byte[] Body;
         public string Cd = "0";
         public string Dt = "";
 

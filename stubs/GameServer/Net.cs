@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the HTTP side (account endpoint, file server) and the game socket.
+// Stands in for the game's servers: the HTTP side (account endpoint, pay and voice addresses, file server) and the game socket.
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;
@@ -69,9 +69,10 @@ namespace GameServer
                         if (name == "range") range = value;
                         if (name == "content-length") int.TryParse(value, out length);
                     }
+                    byte[] body = new byte[0];
                     if (length > 0 && length < (16 << 20))
                     {
-                        byte[] body = new byte[length];
+                        body = new byte[length];
                         int read = 0;
                         while (read < length)
                         {
@@ -80,7 +81,7 @@ namespace GameServer
                             read += n;
                         }
                     }
-                    Respond(stream, first[0], first[1], range);
+                    Respond(stream, first[0], first[1], range, body);
                 }
                 catch (Exception e)
                 {
@@ -102,10 +103,18 @@ namespace GameServer
             return null;
         }
 
-        void Respond(Stream stream, string method, string target, string range)
+        void Respond(Stream stream, string method, string target, string range, byte[] body)
         {
+            string path = target;
+            int q = path.IndexOf('?');
+            if (q >= 0) path = path.Substring(0, q);
+            if (path == "/voice")
+            {
+                Voice(stream, target, body);
+                return;
+            }
             // The pay address: no payment reaches this stand-in, so every receipt, whatever it carries, is refused as unpaid ("1").
-            if (target.Split('?')[0] == "/pay")
+            if (path == "/pay")
             {
                 mHost.Log("pay: receipt refused as unpaid");
                 Write(stream, 200, "OK", "text/plain", Encoding.UTF8.GetBytes("1"), null);
@@ -130,9 +139,6 @@ namespace GameServer
                 Write(stream, 200, "OK", "text/html; charset=utf-8", Encoding.UTF8.GetBytes(J.Text(reply)), null);
                 return;
             }
-            string path = target;
-            int q = path.IndexOf('?');
-            if (q >= 0) path = path.Substring(0, q);
             if (path.StartsWith("/files/", StringComparison.Ordinal))
             {
                 byte[] data = FileData(Uri.UnescapeDataString(path.Substring(7)), out string type);
@@ -143,6 +149,42 @@ namespace GameServer
                 }
             }
             Write(stream, 404, "Not Found", "text/plain", Encoding.UTF8.GetBytes("not found"), null);
+        }
+
+        /// <summary>The voice address. A clip posted (G_RADIO_VOICE_SEND): a 300-byte head "content=radio&amp;json=" and the
+        /// fields joined by '_' (module, server id, role id, version, server index, platform, account, chat tab, receiver's
+        /// name, seconds, seconds), the clip from the head's last byte on and a zero byte after it; the reply is the
+        /// envelope. A clip fetched (G_RADIO_VOICE_GET, "?content=radio&amp;json={..}"): the reply is its bytes.</summary>
+        void Voice(Stream stream, string target, byte[] body)
+        {
+            Req r = null;
+            if (body.Length > 300)
+            {
+                string head = Encoding.UTF8.GetString(body, 0, 300).TrimEnd('\0');
+                string[] f = head.Substring(head.IndexOf("json=", StringComparison.Ordinal) + 5).Split('_');
+                if (f.Length >= 11)
+                    r = new Req { Msg = SERVERMESSAGE.G_RADIO_VOICE_SEND, Host = mHost, Env = J.O("rd", f[2], "sd", f[1], "ld", f[4]),
+                        Args = J.O("a", f[7], "b", string.Join("_", f[8..^2]), "c", f[f.Length - 1]), Body = body[299..^1] };
+            }
+            else
+            {
+                int contentAt = target.IndexOf("content=", StringComparison.Ordinal);
+                try { r = contentAt < 0 ? null : Handlers.Parse(Uri.UnescapeDataString(target.Substring(contentAt + 8).Replace('+', ' ')), mHost, null); }
+                catch (Exception e) { mHost.Log("voice: bad request: " + e.Message); }
+            }
+            if (r == null || (r.Msg != SERVERMESSAGE.G_RADIO_VOICE_SEND && r.Msg != SERVERMESSAGE.G_RADIO_VOICE_GET))
+            {
+                Write(stream, 400, "Bad Request", "text/plain", Encoding.UTF8.GetBytes("bad request"), null);
+                return;
+            }
+            mHost.Log(string.Format("voice {0} ({1}) {2}", r.Msg, (int)r.Msg, r.Args.ToJsonString()));
+            JsonObject reply = Handlers.Result(r);
+            if (r.Msg == SERVERMESSAGE.G_RADIO_VOICE_SEND)
+                Write(stream, 200, "OK", "text/html; charset=utf-8", Encoding.UTF8.GetBytes(J.Text(Handlers.Envelope(r.Msg, reply))), null);
+            else if (r.Cd == "0")
+                Write(stream, 200, "OK", "application/octet-stream", Convert.FromBase64String(reply["da"].S("a")), null);
+            else
+                Write(stream, 404, "Not Found", "text/plain", Encoding.UTF8.GetBytes(r.Dt), null);
         }
 
         /// <summary>The file server. "&lt;platform&gt;/&lt;channel&gt;/v&lt;version&gt;/XML.php" answers

@@ -1,4 +1,4 @@
-// Stands in for the game's servers: chat (world, legion, private), feedback to the staff, friends and mail actions.
+// Stands in for the game's servers: chat (world, legion, private; text and voice), feedback to the staff, friends and mail actions.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,11 +21,24 @@ namespace GameServer
             // Chat: "a" of an init is the newest message id the client has; the reply holds the later ones.
             t[SERVERMESSAGE.G_CHAT_WORLD_INIT] = R((r, role) => J.O("a", J.A(Later(r, "worldChat").Select(m => WorldEntry(r, m))), "b", role.I("horns")));
             t[SERVERMESSAGE.G_CHAT_LEGION_INIT] = R((r, role) => role.L("corp") == 0 ? J.O("a", new JsonArray())
-                : J.O("a", J.A(Later(r, "legionChat").Where(m => m.L("legion") == role.L("corp")).Select(m => WorldEntry(r, m)))));
-            t[SERVERMESSAGE.G_CHAT_WORLD_SEND] = WorldSend;
+                : J.O("a", J.A(Later(r, "legionChat").Where(m => m.L("legion") == role.L("corp")).Select(m => WorldEntry(r, m, true)))));
+            t[SERVERMESSAGE.G_CHAT_WORLD_SEND] = r => WorldSend(r, r.A("b"), r.N("c") != 0, null);
             t[SERVERMESSAGE.G_CHAT_PRIVATE_INIT] = R((r, role) => J.O("a", J.A(Later(r, "privateChat")
                 .Where(m => m.L("from") == role.L("id") || m.L("to") == role.L("id")).Select(m => PrivateEntry(r, m)))));
-            t[SERVERMESSAGE.G_CHAT_PRIVATE_SEND] = PrivateSend;
+            t[SERVERMESSAGE.G_CHAT_PRIVATE_SEND] = r => PrivateSend(r, r.A("b"), r.A("c"), null);
+            // Voice messages, through the voice address (Net.cs): "a" the chat tab (1 world, 2 private, 3 corps), "b" the
+            // private receiver's name, "c" the seconds, the clip the request's body: sent as a message of that channel
+            // without text. A clip fetched ("a" its id): "a" its bytes in Base64 (the voice address sends them as they are).
+            t[SERVERMESSAGE.G_RADIO_VOICE_SEND] = r =>
+            {
+                JsonObject voice = J.O("clip", Convert.ToBase64String(r.Body ?? new byte[0]), "seconds", r.N("c"));
+                return r.N("a") == 2 ? PrivateSend(r, r.A("b"), "", voice) : WorldSend(r, "", r.N("a") == 3, voice);
+            };
+            t[SERVERMESSAGE.G_RADIO_VOICE_GET] = R((r, role) =>
+            {
+                JsonObject clip = r.State.Root.Objs("voices").FirstOrDefault(v => v.L("id") == r.Args.L("a"));
+                return clip == null ? r.Fail(1, "语音不存在") : J.O("a", clip.S("clip"));
+            });
             // A player's card ("a" role id): "a" name, "b" level, "c" vip, "d" fight, "e" sex, "g" legion, "i" 1 if not yet a
             // friend (HRSceneChatInfo shows the add-friend button for 1, delete and message for 0),
             // "f" the line-up ("a" uid, "b" general id, "c" name, "d" slot (the card it fills), "e" level, "f" advance)
@@ -270,49 +283,63 @@ namespace GameServer
             return msg;
         }
 
-        /// <summary>World/legion entry: "a" sender, "b" vip, "c" sex, "d" name, "e" text, "f" id, "g" voice id, "m" level, "n" time.</summary>
-        static JsonNode WorldEntry(Req r, JsonObject m)
+        /// <summary>World/legion entry: "a" sender, "b" vip, "c" sex, "d" name, "e" text, "f" id, "g" voice id (legion: 0, its
+        /// voice id "h"), "h" seconds (legion: "i"), "m" level, "n" time.</summary>
+        static JsonNode WorldEntry(Req r, JsonObject m, bool legion = false)
         {
             JsonObject from = r.State.RoleById(m.L("from"));
             return J.O("a", m.L("from"), "b", from?.I("vip") ?? 0, "c", Sex(from), "d", from?.S("name") ?? "", "e", m.S("content"),
-                "f", m.L("id"), "g", 0, "m", from?.I("level", 1) ?? 1, "n", m.S("time"));
+                "f", m.L("id"), "g", legion ? 0 : m.L("voice"), "h", legion ? m.L("voice") : m.I("seconds"), "i", m.I("seconds"),
+                "m", from?.I("level", 1) ?? 1, "n", m.S("time"));
         }
 
-        /// <summary>Private entry: "a" sender, "b" the other party, "c"/"d" sexes, "e"/"f" names, "g" text, "h" id, "i" voice id, "n" time.</summary>
+        /// <summary>Private entry: "a" sender, "b" the other party, "c"/"d" sexes, "e"/"f" names, "g" text, "h" id, "i" voice id, "j" seconds, "n" time.</summary>
         static JsonNode PrivateEntry(Req r, JsonObject m)
         {
             JsonObject from = r.State.RoleById(m.L("from")), to = r.State.RoleById(m.L("to"));
             return J.O("a", m.L("from"), "b", r.Role.L("id") == m.L("from") ? m.L("to") : m.L("from"), "c", Sex(from), "d", Sex(to),
-                "e", from?.S("name") ?? "", "f", to?.S("name") ?? "", "g", m.S("content"), "h", m.L("id"), "i", 0, "n", m.S("time"));
+                "e", from?.S("name") ?? "", "f", to?.S("name") ?? "", "g", m.S("content"), "h", m.L("id"), "i", m.L("voice"), "j", m.I("seconds"), "n", m.S("time"));
         }
 
-        /// <summary>"b" text, "c" channel (0 world, 2 legion). Reply "a" text, "b" id, "c" channel, "d" legion post.
-        /// Codes: 3 no legion, 4 level below <see cref="WorldChatLevel"/>.</summary>
-        static JsonNode WorldSend(Req r)
+        /// <summary>"b" text, "c" channel (0 world, 2 legion); or a voice message (no text). Reply "a" text, "b" id,
+        /// "c" channel, "d" legion post. Codes: 3 no legion, 4 level below <see cref="WorldChatLevel"/>.</summary>
+        static JsonNode WorldSend(Req r, string text, bool legion, JsonObject voice)
         {
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
-            string text = r.A("b");
-            if (text.Length == 0) return r.Fail(1, "内容为空");
-            bool legion = r.N("c") != 0;
+            if (text.Length == 0 && voice == null) return r.Fail(1, "内容为空");
             if (legion && role.L("corp") == 0) return r.Fail(3, "未加入军团");
             if (!legion && role.I("level", 1) < WorldChatLevel) return r.Fail(4, "等级不足");
             JsonObject msg = Add(r, legion ? "legionChat" : "worldChat", J.O("from", role.L("id"), "content", text, "legion", role.L("corp")));
-            return J.O("a", text, "b", msg.L("id"), "c", legion ? 2 : 0, "d", role.I("corpPost"));
+            return Voiced(r, msg, J.O("a", text, "b", msg.L("id"), "c", legion ? 2 : 0, "d", role.I("corpPost")), voice);
         }
 
-        /// <summary>"b" receiver's name, "c" text. Reply "a" text, "b" id, "c" receiver's sex, "d" name, "e" id.
-        /// Codes: 1 no such role, 2 not online, 3 either side below <see cref="PrivateChatLevel"/>.</summary>
-        static JsonNode PrivateSend(Req r)
+        /// <summary>"b" receiver's name, "c" text; or a voice message (no text). Reply "a" text, "b" id, "c" receiver's
+        /// sex, "d" name, "e" id. Codes: 1 no such role, 2 not online, 3 either side below <see cref="PrivateChatLevel"/>.</summary>
+        static JsonNode PrivateSend(Req r, string name, string text, JsonObject voice)
         {
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
-            JsonObject to = r.State.Roles.FirstOrDefault(x => x.S("name") == r.A("b") && x.I("server") == role.I("server") && x.L("id") != role.L("id"));
+            JsonObject to = r.State.Roles.FirstOrDefault(x => x.S("name") == name && x.I("server") == role.I("server") && x.L("id") != role.L("id"));
             if (to == null) return r.Fail(1, "该玩家不存在");
             if (!r.Host.Sessions.Keys.Any(s => s.RoleId == to.L("id"))) return r.Fail(2, "该玩家不在线");
             if (role.I("level", 1) < PrivateChatLevel || to.I("level", 1) < PrivateChatLevel) return r.Fail(3, "等级不足");
-            JsonObject msg = Add(r, "privateChat", J.O("from", role.L("id"), "to", to.L("id"), "content", r.A("c")));
-            return J.O("a", r.A("c"), "b", msg.L("id"), "c", Sex(to), "d", to.S("name"), "e", to.L("id"));
+            JsonObject msg = Add(r, "privateChat", J.O("from", role.L("id"), "to", to.L("id"), "content", text));
+            return Voiced(r, msg, J.O("a", text, "b", msg.L("id"), "c", Sex(to), "d", to.S("name"), "e", to.L("id")), voice);
+        }
+
+        /// <summary>A voice message's clip kept (the state's "voices": "id", "clip" in Base64); the message gets "voice" its
+        /// id and "seconds", the send's reply "a1" and "b1".</summary>
+        static JsonObject Voiced(Req r, JsonObject msg, JsonObject reply, JsonObject voice)
+        {
+            if (voice == null) return reply;
+            long id = r.State.NextId("voices", 1);
+            r.State.Root.Arr("voices").Add(J.O("id", id, "clip", voice.S("clip")));
+            msg["voice"] = id;
+            msg["seconds"] = voice.I("seconds");
+            reply["a1"] = id.ToString(CultureInfo.InvariantCulture);
+            reply["b1"] = voice.S("seconds");
+            return reply;
         }
     }
 }

@@ -140,7 +140,7 @@ namespace Tests
                 Assert.True(s.EnterHome("tester01", "123456"));
                 OpenShopProps(s);
                 string row = s.Run("dump " + ShopList + "/20002");
-                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：6\""), row);
+                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：5\""), row);
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 const string Buy = "GameRoot/UIParent/HRSceneShopping/PanelBuyProps";
                 Assert.True(s.WaitFor(Buy + "/BtnEnter", 10));
@@ -152,7 +152,7 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Null(GamePlayer.FindPath(Buy));
                 Assert.Contains("label=\"400\"", s.Run("dump " + Gold));
-                Assert.Contains("LabelProp label=\"今日可购买：4\"", s.Run("dump " + ShopList + "/20002"));
+                Assert.Contains("LabelProp label=\"今日可购买：3\"", s.Run("dump " + ShopList + "/20002"));
                 // The bag the dialog reads now holds the two bought.
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 Assert.True(s.WaitFor(Buy + "/LabelHave", 10));

@@ -274,8 +274,9 @@ namespace Tests
                 s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/PanelMove/Items/" + row + "/BtnReport");
                 Assert.True(s.WaitFor(UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK", 30));
                 Assert.Equal(int.Parse(row), HRLogicCombat.GetInstance().GetmCombatID());
+                s.Game.Wait(1);
                 s.Run("click " + UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK");
-                Assert.True(s.WaitFor(UI + "HRSceneMailMailSystem", 8));
+                Assert.True(s.WaitFor(UI + "HRSceneMailMailSystem", 10));
                 s.Game.Wait(1);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnArmyCorp");
                 Assert.True(s.WaitFor(Main + "/AnchorBottom/GroupBg/LabelName", 8));

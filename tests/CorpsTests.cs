@@ -272,7 +272,7 @@ namespace Tests
                 Assert.Empty(Corps(s).Objs("teams"));
                 // The report: a row a round.
                 s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnReport");
-                // Rows are renamed to the fight's combat id.
+                // Rows are renamed to their round's own combat id.
                 string report = "";
                 for (int i = 0; i < 20 && !report.Contains("第9轮"); i++)
                 {
@@ -281,13 +281,59 @@ namespace Tests
                 }
                 Assert.Matches("Items/\\d+/LabelRankReward label=\"第9轮\"", report);
                 Assert.Matches("Items/\\d+/Card1/LanelGoodsName1 label=\"曹操\"", report);
-                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/BtnClose");
+                // A round replayed: its two cards fight again, to the replay's end (which leads to the mail screen, as a mail's does).
+                string row = System.Text.RegularExpressions.Regex.Match(report, "Items/(\\d+)/LabelRankReward label=\"第9轮\"").Groups[1].Value;
+                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/PanelMove/Items/" + row + "/BtnReport");
+                Assert.True(s.WaitFor(UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK", 30));
+                Assert.Equal(int.Parse(row), HRLogicCombat.GetInstance().GetmCombatID());
                 s.Game.Wait(1);
-                s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnOK");
+                s.Run("click " + UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK");
+                Assert.True(s.WaitFor(UI + "HRSceneMailMailSystem", 10));
+                s.Game.Wait(1);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnArmyCorp");
+                Assert.True(s.WaitFor(Main + "/AnchorBottom/GroupBg/LabelName", 8));
+                s.Run("click " + Main + "/BtnFB");
                 Assert.True(s.WaitFor(UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelBack/Achor/LabelAssistanceNum", 8));
                 Assert.Contains("LabelAssistanceNum label=\"今日挑战次数：0\"", s.Run("dump " + UI + "HRSceneArmyCorpDuplicate"));
             }
         }
+        [Fact]
+        public void TheLeaderKicksAMemberOutOfTheTeamAndAMemberCannot()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
+                const string Troops = UI + "HRSceneTroops/Paneltroops";
+                Corps(s)["fbLevel"] = 1;
+                Corps(s).Arr("members").Add(100001);
+                s.Server.State.RoleById(100001)["corp"] = 1;
+                OpenCorps(s);
+                s.Run("click " + Main + "/BtnFB");
+                Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
+                s.Run("click " + Copies + "/0/BtnSpritePanel");
+                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
+                s.Run("click " + Troops + "/PanelBack/BtnEnter");
+                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+                JsonObject team = Corps(s).Objs("teams").Single();
+                // 赵子龙 joins, as his client would ask, and would kick the leader: only the leader kicks.
+                Req Ask(string msg, JsonObject args)
+                {
+                    Req r = new Req { Host = s.Server, Env = new JsonObject { ["rd"] = 100001 }, Args = args };
+                    lock (s.Server.State.Sync) Handlers.Table.Single(h => h.Key.ToString() == msg).Value(r);
+                    return r;
+                }
+                Ask("G_ARMYCORPDUPLICATE_JOINTEAM", new JsonObject { ["b"] = team.I("id"), ["c"] = 1 });
+                Assert.Equal("2", Ask("G_ARMYCORPDUPLICATE_KICK", new JsonObject { ["a"] = team.I("id"), ["b"] = 100002, ["c"] = 1 }).Cd);
+                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/1/BtnShot", 5));
+                Assert.Contains("Items/1/LabelRankName label=\"赵子龙\"", s.Run("dump " + Troops));
+
+                s.Run("click " + Troops + "/PanelMove/Items/1/BtnShot");
+                s.Game.Wait(1);
+                Assert.Equal("[100002]", team.Arr("members").ToJsonString());
+                Assert.DoesNotContain("赵子龙", s.Run("dump " + Troops + "/PanelMove"));
+            }
+        }
+
         [Fact]
         public void TheApplicationsSortByLevel()
         {

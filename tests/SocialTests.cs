@@ -57,6 +57,68 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void FeedbackSentToTheStaffIsListedAwaitingItsAnswer()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string GM = Chat + "/AnchorTop0/ContactGM";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button4", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Button4");
+                s.Game.Wait(0.5f);
+                s.Run("click " + GM + "/ConsultingList/GMType2");
+                s.Run("type " + GM + "/ConsultingList/InputMessageGM 体力没有恢复");
+                s.Game.Wait(0.5f);
+                s.Run("click " + GM + "/GMYes");
+                s.Game.Wait(1);
+                JsonObject sent = s.Server.State.RoleById(100001).Objs("feedback").Single();
+                Assert.Equal("体力没有恢复", sent.S("text"));
+                Assert.Equal(2, sent.I("type"));
+
+                s.Run("click " + GM + "/GMButton2");
+                s.Game.Wait(1);
+                string list = s.Run("dump " + Chat);
+                Assert.True(list.Contains("label=\"体力没有恢复\"") && list.Contains("label=\"您的问题已提交，请耐心等待回复。\""), list);
+            }
+        }
+
+        [Fact]
+        public void AVoiceMessageHeldInTheWorldChannelPlaysBackAndTheCorpsChannelRefusesOneWithoutACorps()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Speak = Chat + "/AnchorTop0/Radio/BtnHoldDownSpeak";
+                s.Server.State.RoleById(100001)["level"] = 15;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Message/BtnHoldDown", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Message/BtnHoldDown");
+                // The talk button held three seconds, as a finger would: in the corps channel (no corps), then the world's.
+                foreach (string tab in new[] { "Button3", "Button1" })
+                {
+                    s.Game.Wait(0.5f);
+                    s.Run("click " + Chat + "/AnchorTop0/" + tab);
+                    s.Game.Wait(0.5f);
+                    GameObject speak = GamePlayer.FindPath(Speak);
+                    UIEventListener.Get(speak).onPress(speak, true);
+                    s.Game.Wait(3.5f);
+                    UIEventListener.Get(speak).onPress(speak, false);
+                    s.Game.Wait(1);
+                }
+                Assert.Empty(s.Server.State.Root.Objs("legionChat"));
+                JsonObject sent = s.Server.State.Root.Objs("worldChat").Single();
+                Assert.Equal(3, sent.I("seconds"));
+                s.Run("click " + Chat + "/PanelMove/Grid/S1(Clone)/Radio_" + sent.I("voice"));
+                s.Game.Wait(1);
+                Assert.Equal(System.Convert.FromBase64String(s.Server.State.Root.Objs("voices").Single().S("clip")), HRLogicChat.GetInstance().mNowRecordingData);
+                Assert.NotEmpty(HRLogicChat.GetInstance().mNowRecordingData);
+            }
+        }
+
         const string ShopList = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items";
         const string Gold = MainUI + "/AnchorTop/MoveTopGroup/LabelGold";
 
@@ -78,7 +140,7 @@ namespace Tests
                 Assert.True(s.EnterHome("tester01", "123456"));
                 OpenShopProps(s);
                 string row = s.Run("dump " + ShopList + "/20002");
-                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：6\""), row);
+                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：5\""), row);
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 const string Buy = "GameRoot/UIParent/HRSceneShopping/PanelBuyProps";
                 Assert.True(s.WaitFor(Buy + "/BtnEnter", 10));
@@ -90,7 +152,7 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Null(GamePlayer.FindPath(Buy));
                 Assert.Contains("label=\"400\"", s.Run("dump " + Gold));
-                Assert.Contains("LabelProp label=\"今日可购买：4\"", s.Run("dump " + ShopList + "/20002"));
+                Assert.Contains("LabelProp label=\"今日可购买：3\"", s.Run("dump " + ShopList + "/20002"));
                 // The bag the dialog reads now holds the two bought.
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 Assert.True(s.WaitFor(Buy + "/LabelHave", 10));

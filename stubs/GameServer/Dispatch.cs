@@ -18,6 +18,8 @@ namespace GameServer
         public JsonObject Args = new JsonObject();
         public Session Conn;
         public GameServerHost Host;
+        /// <summary>The voice address's clip (G_RADIO_VOICE_SEND).</summary>
+        public byte[] Body;
         public string Cd = "0";
         public string Dt = "";
 
@@ -79,7 +81,7 @@ namespace GameServer
             Souls.Register(Table);
         }
 
-        /// <summary>Runs the handler (unknown ids: plain success, empty data, a log line) and
+        /// <summary>Runs the handler (unknown ids: refused, a log line) and
         /// returns {"st":{"cd":..,"dt":..},"da":..}.</summary>
         public static JsonObject Result(Req r)
         {
@@ -100,7 +102,8 @@ namespace GameServer
                 }
                 else
                 {
-                    r.Host.Log(string.Format("unhandled message {0} ({1}): plain success", r.Msg, (int)r.Msg));
+                    r.Host.Log(string.Format("unhandled message {0} ({1}): refused", r.Msg, (int)r.Msg));
+                    r.Fail(98, "不支持的请求");
                 }
             }
             return J.O("st", J.O("cd", r.Cd, "dt", r.Dt), "da", da ?? new JsonObject());

@@ -297,11 +297,13 @@ namespace Tests
         }
 
         [Fact]
-        public void TheFreeGeneralRecruitGivesAGeneralAndStartsItsCountdown()
+        public void TheFreeGeneralRecruitGivesAGeneralAndATokenRecruitTakesOneToken()
         {
             using (GameSession s = new GameSession())
             {
                 const string Tavern = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern/Item";
+                const string Merchants = "GameRoot/UIParent/HRSceneMerchants/PanelShopGeneralWill/PanelBack/BtnClose";
+                Role(s).Arr("props").Add(J.O("uid", 30, "id", 20012, "num", 3));
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop", 10));
                 s.Run("click " + MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop");
@@ -313,8 +315,20 @@ namespace Tests
                 Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
                 Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60002, 60003 });
                 Assert.Equal(500, Role(s).I("gold"));
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
+                Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);
+                // A token recruit: the client takes the token from its bag itself, 3 had.
+                s.Run("click " + Merchants);
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tavern + "/BtnWarrior");
+                Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(2, Role(s).Objs("props").Single(p => p.I("id") == 20012).I("num"));
+                s.Game.Wait(1);
+                s.Run("click " + Merchants);
+                s.Game.Wait(0.5f);
+                ClickTab(s, "商城");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items/20001", 5));
+                Assert.Contains("Items/0/Props/LabelProp label=\"招募令：2\"", s.Run("dump GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove"));
             }
         }
 

@@ -337,8 +337,8 @@ namespace GameServer
             {
                 JsonObject token = role.Objs("props").FirstOrDefault(p => p.I("id") == RecruitToken);
                 if (token == null) return r.Fail(1, "招募令不足");
+                // The client takes the token from its bag itself.
                 token["num"] = token.I("num") - 1;
-                props.Add(J.O("a", token.I("uid"), "b", RecruitToken, "c", token.I("num")));
                 if (token.I("num") <= 0) role.Arr("props").Remove(token);
             }
             else if (FreeIn(role, type) == 0) role["freeAt" + type] = J.Now();

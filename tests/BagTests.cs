@@ -232,21 +232,23 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Sell = "GameRoot/UIParent/HRSceneEquipmentSell/PanelEquipmentSell/GroupEquipmentSell/PanelView/Items/0";
+                Role(s).Objs("equipment").Single(e => e.I("uid") == 16)["lv"] = 2;
                 OpenBag(s);
                 s.Run("click " + Tabs + "/TopButton(Clone)");
                 Assert.True(s.WaitFor(Equipment + "/0/LabelName", 5));
                 s.Run("click GameRoot/UIParent/HRSceneEquipment/PanelEquipment1/GroupEquipment/BtnSell");
-                // Worn equipment is not offered: the first row is the green steel sword (uid 16).
+                // Worn equipment is not offered: the first row is the green steel sword (uid 16): its value
+                // 1500 plus the 150 + 150 silver of strengthening it to level 2.
                 Assert.True(s.WaitFor(Sell + "/LabelGolds", 5));
                 Assert.Contains("LabelName label=\"青钢剑\"", s.Run("dump " + Sell));
-                Assert.Contains("LabelGolds label=\"3000\"", s.Run("dump " + Sell));
+                Assert.Contains("LabelGolds label=\"1800\"", s.Run("dump " + Sell));
                 s.Run("click " + Sell + "/BtnChooseCase");
                 s.Run("click " + Tabs + "/BottomBtnCenter");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));
                 s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/BtnYes");
                 s.Game.Wait(2);
 
-                Assert.Contains("label=\"35000\"", s.Run("dump " + Silver));
+                Assert.Contains("label=\"33800\"", s.Run("dump " + Silver));
                 Assert.DoesNotContain(Role(s).Objs("equipment"), e => e.I("uid") == 16);
             }
         }

@@ -38,8 +38,8 @@ namespace GameServer
             t[SERVERMESSAGE.G_PROPS_USE] = Use;
             t[SERVERMESSAGE.G_PROPS_SELL] = r => Sell(r, "props", r.A("a"), (role, p) => PropValue(r, p.I("id")) * p.I("num", 1));
             t[SERVERMESSAGE.G_TREASURE_SELL] = r => Sell(r, "treasures", r.A("a"), (role, x) => r.State.Catalog("equipment", x.I("id")).I("value"));
-            // Equipment: what the list showed ("g" of G_EQUIPMENT_BAG_INIT, value x (1 + level)) plus the value.
-            t[SERVERMESSAGE.G_EQUIPMENT_SELL] = r => Sell(r, "equipment", r.A("b"), (role, e) => r.State.Catalog("equipment", e.I("id")).I("value") * (2 + e.I("lv")));
+            // Equipment: what the sell screen shows, the value plus the silver spent strengthening ("g" of G_EQUIPMENT_BAG_INIT).
+            t[SERVERMESSAGE.G_EQUIPMENT_SELL] = r => Sell(r, "equipment", r.A("b"), (role, e) => r.State.Catalog("equipment", e.I("id")).I("value") + Spent(r.State, e));
             t[SERVERMESSAGE.G_EQUIPMENT_STRENG] = Strengthen;
             t[SERVERMESSAGE.G_EQUIPMENT_AU_STRENG] = StrengthenAll;
             t[SERVERMESSAGE.G_TREASURE_STRENG] = TreasureStrengthen;
@@ -188,11 +188,15 @@ namespace GameServer
         }
 
         /// <summary>Silver for one level of the equipment at level lv.</summary>
-        static int StrengthenCost(Req r, JsonObject e, int lv)
+        static int StrengthenCost(ServerState st, JsonObject e, int lv)
         {
-            string star = (Tables(r)["equipStar"]?.I(e.S("id")) ?? 2).ToString(CultureInfo.InvariantCulture);
-            return (Tables(r)["strengthenPay"]?.I(star) ?? 100) * Math.Max(1, lv);
+            JsonNode tables = st.Root["bag"] ?? new JsonObject();
+            string star = (tables["equipStar"]?.I(e.S("id")) ?? 2).ToString(CultureInfo.InvariantCulture);
+            return (tables["strengthenPay"]?.I(star) ?? 100) * Math.Max(1, lv);
         }
+
+        /// <summary>Silver spent strengthening the equipment from level 0 to its level.</summary>
+        internal static int Spent(ServerState st, JsonObject e) => Enumerable.Range(0, Math.Max(0, e.I("lv"))).Sum(lv => StrengthenCost(st, e, lv));
 
         /// <summary>"b" equipment uid: level after level while the silver lasts, at most 5 and up to the
         /// cap. Reply {"a": [{"a" level reached, "b" levels gained}], "b" silver spent}.</summary>
@@ -203,12 +207,12 @@ namespace GameServer
             JsonObject e = role.Objs("equipment").FirstOrDefault(x => x.I("uid") == r.N("b"));
             if (e == null) return r.Fail(NotFound, "装备不存在");
             if (e.I("lv") >= role.I("level", 1) * 2) return r.Fail(MaxLevel, "装备等级已达上限");
-            if (role.I("silver") < StrengthenCost(r, e, e.I("lv"))) return r.Fail(NoSilver, "铜币不足");
+            if (role.I("silver") < StrengthenCost(r.State, e, e.I("lv"))) return r.Fail(NoSilver, "铜币不足");
             JsonArray steps = new JsonArray();
             int spent = 0;
             for (int i = 0; i < 5 && e.I("lv") < role.I("level", 1) * 2; i++)
             {
-                int cost = StrengthenCost(r, e, e.I("lv"));
+                int cost = StrengthenCost(r.State, e, e.I("lv"));
                 if (role.I("silver") - spent < cost) break;
                 spent += cost;
                 e["lv"] = e.I("lv") + 1;
@@ -300,7 +304,7 @@ namespace GameServer
             {
                 int star = kind == 1 ? x.I("star", r.State.Catalog("generals", x.I("id")).I("star", 1)) : Tables(r)["equipStar"]?.I(x.S("id")) ?? 1;
                 if (kind == 1) Gain(24003, 20 * star);
-                if (kind == 2) Gain(24001, r.State.Catalog("equipment", x.I("id")).I("value") * (2 + x.I("lv")));
+                if (kind == 2) Gain(24001, r.State.Catalog("equipment", x.I("id")).I("value") + Spent(r.State, x));
                 Gain(20062, kind == 2 ? star : kind == 3 ? 2 * star : 0);
                 role.Arr(list).Remove(x);
             }
@@ -423,7 +427,7 @@ namespace GameServer
             if (e == null) return r.Fail(NotFound, "装备不存在");
             int lv = e.I("lv");
             if (lv >= role.I("level", 1) * 2) return r.Fail(MaxLevel, "装备等级已达上限");
-            int cost = StrengthenCost(r, e, lv);
+            int cost = StrengthenCost(r.State, e, lv);
             if (role.I("silver") < cost) return r.Fail(NoSilver, "铜币不足");
             e["lv"] = lv + 1;
             Push(r, new JsonArray(), new JsonArray(AddRole(role, "silver", -cost)));

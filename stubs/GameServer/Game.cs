@@ -151,7 +151,7 @@ namespace GameServer
         {
             JsonNode c = st.Catalog("equipment", e.I("id"));
             JsonObject o = J.O("a", e.I("uid"), "b", e.I("id"), "c", c.I("place"), "e", e.I("lv"), "f", e.I("on"),
-                "g", c.I("value") * (1 + e.I("lv")), "t", e.I("washType"), "u", c.I("suit"));
+                "g", Bag.Spent(st, e), "t", e.I("washType"), "u", c.I("suit"));
             foreach (char k in "hijklmnopqrs") o[k.ToString()] = J.V(e["wash"]?.I(k.ToString()) ?? 0);
             return o;
         }

@@ -16,11 +16,12 @@ namespace Tests
         static string Stars(GameSession s) => string.Join("_", Role(s)["astrology"]["stars"].AsArray());
 
         [Fact]
-        public void ADrawPaysTheRealmsSilverAndAddsItsSoulAndTenDrawsNeedMoreSilver()
+        public void ADrawPaysTheRealmsSilverAndAddsItsSoulAndTenDrawsAddTenSouls()
         {
             using (GameSession s = new GameSession())
             {
                 Role(s)["level"] = 36;
+                Role(s)["silver"] = 304000;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
                 s.Game.Wait(1);
@@ -33,7 +34,7 @@ namespace Tests
                 s.Game.Wait(2);
                 JsonObject soul = Role(s).Objs("souls").Last();
                 Assert.Equal(17001, soul.I("id"));
-                Assert.Equal(28000, Role(s).I("silver"));
+                Assert.Equal(300000, Role(s).I("silver"));
                 Assert.Equal(2, Role(s).I("realm"));
                 Assert.Contains("LabelRuleName label=\"[b]破军法则\"", s.Run("dump " + Hall + "/AnchorCenterTop/Group1/PanelList/Items/0/" + soul.I("uid")));
 
@@ -45,11 +46,17 @@ namespace Tests
                 s.Game.Wait(1);
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneSoulInformation"));
 
-                // Ten draws need 300000 silver.
+                // Ten draws (300000 silver needed) pay realms 2..5, 1..5 and add ten souls, each its own.
                 s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnRealizate10Times");
                 s.Game.Wait(2);
-                Assert.Equal(4, Role(s).Objs("souls").Count());
-                Assert.Equal(28000, Role(s).I("silver"));
+                Assert.Equal(14, Role(s).Objs("souls").Select(x => x.I("uid")).Distinct().Count());
+                Assert.Equal(152000, Role(s).I("silver"));
+                // The hall lists five a row: the fourteenth soul ends the third row.
+                Assert.Contains("Items/2/" + Role(s).Objs("souls").Last().I("uid") + "/BtnListRule", s.Run("dump " + Hall + "/AnchorCenterTop/Group1/PanelList/Items"));
+                s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnRealizate10Times");
+                s.Game.Wait(2);
+                Assert.Equal(14, Role(s).Objs("souls").Count());
+                Assert.Equal(152000, Role(s).I("silver"));
             }
         }
 

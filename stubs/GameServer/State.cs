@@ -149,7 +149,7 @@ namespace GameServer
         public static int NextUid(JsonObject role)
         {
             int max = 0;
-            foreach (string key in new[] { "props", "treasures", "generals", "equipment", "chips", "wuhun", "fashions" })
+            foreach (string key in new[] { "props", "treasures", "generals", "equipment", "chips", "wuhun", "fashions", "souls" })
             {
                 foreach (JsonObject o in role.Objs(key)) max = Math.Max(max, o.I("uid"));
             }

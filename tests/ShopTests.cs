@@ -34,7 +34,9 @@ namespace Tests
                 string top = s.Run("dump " + Mystery + "/PanelContent/CeterTop");
                 Assert.True(top.Contains("HaveRefreshLabel label=\"剩余刷新次数：3\"") && top.Contains("SoulOfJadeNumsLabel label=\"碎玉：50\""), top);
                 Assert.Contains("NameLabel label=\"小经验丹\"", s.Run("dump " + Mystery + "/PanelMove/Items/S0_20001"));
-                // The restock lists the table's goods in order: 5 of prop 20001 for 20 jade first, a general for 300 jade fourth.
+                // The restock lists the table's goods in order: 5 of prop 20001 for 20 jade first, a general for 300 jade
+                // fourth and last (the table's treasure is not stocked: the screen can't show one).
+                Assert.DoesNotContain("Items/S4", s.Run("dump " + Mystery + "/PanelMove/Items"));
                 const string Buy = "GameRoot/UIParent/HRSceneMysteryShopBuy/PanelMySterShopBuy";
                 s.Run("click " + Mystery + "/PanelMove/Items/S3_60003/Sprite/BtnBuyTo_4_1_300_1");
                 Assert.True(s.WaitFor(Buy + "/BtnShop_1_300", 5), s.Run("dump GameRoot/UIParent"));

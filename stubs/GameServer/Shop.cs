@@ -358,10 +358,11 @@ namespace GameServer
             return J.O("a", id, "b", FreeIn(role, 2), "c", FreeIn(role, 3), "d", role.I("godTimes"), "e", 0, "f", role.I("generalTimes"));
         }
 
-        /// <summary>b_mysteryshop_tb: item id, number, jade price, gold price (0: not sold for it).</summary>
+        /// <summary>b_mysteryshop_tb: item id, number, jade price, gold price (0: not sold for it). Its treasure row
+        /// (14001) is left out: the shop screen shows props, generals and equipment only.</summary>
         static readonly (int id, int num, int jade, int gold)[] MysteryTable =
         {
-            (20001, 5, 20, 0), (22001, 5, 50, 0), (11002, 1, 0, 20000), (60003, 1, 300, 0), (14001, 1, 200, 0),
+            (20001, 5, 20, 0), (22001, 5, 50, 0), (11002, 1, 0, 20000), (60003, 1, 300, 0),
         };
 
         /// <summary>The prop a token refresh takes, the gold a paid one costs, and the restock period.</summary>

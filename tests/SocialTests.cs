@@ -140,12 +140,13 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s).Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1";
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
                 s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
                 ClickTab(s, "系统邮件");
-                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward with 5 of prop 20001).
+                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward: 5 of prop 20001, here with a spear).
                 Assert.True(s.WaitFor(MailList + "/1/Read", 10));
                 string rows = s.Run("dump " + MailList);
                 Assert.Contains("0/Read/Label label=\"未读\"", rows);
@@ -161,6 +162,9 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
                 Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 2);
+                // The spear (equipment) is pushed into the client's equipment list.
+                int spear = Role(s).Objs("equipment").Single(e => e.I("id") == 11003).I("uid");
+                Assert.Contains(HRLogicEquipment.GetHRLogicEquipment().GetAllListEquipmentData(), e => e.EquipID == spear && e.EquipMainId == 11003);
                 // A friend's message (mail 3) read and deleted.
                 s.Game.Wait(1);
                 ClickTab(s, "留言");

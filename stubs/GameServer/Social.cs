@@ -202,10 +202,12 @@ namespace GameServer
         static bool HasAttachment(JsonObject mail) => mail.S("props", "0") != "0" && mail.S("props") != "";
 
         /// <summary>Puts the mails' attachments into the bag (props by id, equipment and treasures by piece),
-        /// removes the mails, pushes G_PROPS_UPDATE and returns "id-num_id-num" of what was given.</summary>
+        /// removes the mails, pushes G_PROPS_UPDATE and each piece of equipment (slots 1-4) as G_EQUIPMENT_UPDATE
+        /// ("a" uid, "b" id, "c" slot, "f" suit) and returns "id-num_id-num" of what was given.</summary>
         static string TakeAttachments(Req r, JsonObject role, IEnumerable<JsonObject> mails)
         {
             JsonArray pushed = new JsonArray();
+            List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
             List<string> given = new List<string>();
             foreach (JsonObject mail in mails.ToList())
             {
@@ -217,7 +219,13 @@ namespace GameServer
                     if (id >= 10000 && id < 20000)
                     {
                         string key = id < 14000 ? "equipment" : "treasures";
-                        for (int i = 0; i < num; i++) role.Arr(key).Add(J.O("uid", ServerState.NextUid(role), "id", id, "lv", 0, "on", 0));
+                        JsonNode equip = r.State.Catalog("equipment", id);
+                        for (int i = 0; i < num; i++)
+                        {
+                            int uid = ServerState.NextUid(role);
+                            role.Arr(key).Add(J.O("uid", uid, "id", id, "lv", 0, "on", 0));
+                            if (id < 14000) items.Add((SERVERMESSAGE.G_EQUIPMENT_UPDATE, J.O("a", uid, "b", id, "c", equip.I("place"), "f", equip.I("suit"))));
+                        }
                         continue;
                     }
                     JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
@@ -231,7 +239,8 @@ namespace GameServer
                 }
                 role.Arr("mails").Remove(mail);
             }
-            if (pushed.Count > 0) r.Conn?.Push((SERVERMESSAGE.G_PROPS_UPDATE, pushed));
+            if (pushed.Count > 0) items.Insert(0, (SERVERMESSAGE.G_PROPS_UPDATE, pushed));
+            if (items.Count > 0) r.Conn?.Push(items.ToArray());
             return string.Join("_", given);
         }
 

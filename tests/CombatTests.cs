@@ -324,6 +324,9 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 OpenActivities(s);
+                // Elite and activity fights left: both their tabs are marked.
+                const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)";
+                Assert.True(s.WaitFor(Tabs + "[0]/SpritePoint", 1) && s.WaitFor(Tabs + "[1]/SpritePoint", 1));
                 Assert.Contains("LabelNum label=\"今日剩余次数：2  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
                 Assert.Contains("LabelNum label=\"今日剩余次数：2\"", s.Run("dump " + Activities + "89001"));
                 s.Run("click " + Activities + "89000");

@@ -310,8 +310,8 @@ namespace Tests
 
         // The hunt lists the horse, whose saddle the role holds; its stirrup is snatched from a robot
         // (a fight to the PVP settlement), then the two chips combine into the horse, after which a
-        // second combine is refused; a truce is bought, and the saddle is snatched ten times over, with
-        // an exp pill a snatch shown among the gifts.
+        // second combine is refused; a truce is bought, and ten snatches of the saddle roll the robot's
+        // chance until it falls, with an exp pill a snatch shown among the gifts.
         [Fact]
         public void TheTreasureHuntSnatchesAChipAndCombinesTheSet()
         {
@@ -319,6 +319,7 @@ namespace Tests
             {
                 const string Hunt = UI + "HRSceneIndiana/PanelIndiana";
                 const string Rivals = UI + "HRSceneIndianaIng/PanelIndianaIng/PanelMove/Items";
+                s.Server.State.Dice = new System.Random(1);
                 OpenActivity(s, 20, 2);
                 Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 8));
                 s.Game.Wait(1);
@@ -369,7 +370,7 @@ namespace Tests
                 Assert.Contains("LabelFreeWarTime label=\"免战剩余：\n01:59:5", s.Run("dump " + Hunt));
                 Assert.Equal(480, Role(s).I("gold"));
 
-                // Ten snatches of the saddle from the first robot: it falls on the third.
+                // Ten snatches of the saddle from the first robot (a chance of 0.35 each): the seeded dice let it fall on the first.
                 s.Game.Wait(0.5f);
                 s.Run("click " + Hunt + "/AnchorList/PanelMove/ItemsChird/0/ObjType1/BtnChip");
                 Assert.True(s.WaitFor(UI + "HRSceneIndianaTips/PanelIndianaTips/PanelBack/BtnGet", 5));
@@ -378,20 +379,21 @@ namespace Tests
                 Assert.True(s.WaitFor(Rivals + "/0/BtnBattleTen", 5));
                 s.Game.Wait(0.5f);
                 s.Run("click " + Rivals + "/0/BtnBattleTen");
-                Assert.True(s.WaitFor(UI + "HRSceneIndianaTen/PanelIndianaTen/PanelMove/Items/2", 5));
+                Assert.True(s.WaitFor(UI + "HRSceneIndianaTen/PanelIndianaTen/PanelMove/Items/0", 5));
                 s.Game.Wait(0.5f);
                 string ten = s.Run("dump " + UI + "HRSceneIndianaTen");
-                Assert.Contains("LabelTips label=\"夺宝3次，获得1个赤兔马鞍\"", ten);
-                Assert.Contains("Items/2/LabelViews label=\"第3次\"", ten);
-                Assert.Contains("Items/2/LabelSiver label=\"200\"", ten);
-                Assert.Equal(22, Role(s).I("pati"));
+                Assert.Contains("LabelTips label=\"夺宝1次，获得1个赤兔马鞍\"", ten);
+                Assert.Contains("Items/0/LabelViews label=\"第1次\"", ten);
+                Assert.Contains("Items/0/LabelSiver label=\"200\"", ten);
+                Assert.DoesNotContain("Items/1", ten);
+                Assert.Equal(26, Role(s).I("pati"));
                 Assert.Equal(1, Role(s).Objs("chips").Single(c => c.I("id") == 23004).I("num"));
                 s.Run("click " + UI + "HRSceneIndianaTen/PanelIndianaTen/BtnBack1");
                 Assert.True(s.WaitFor(UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items/0", 5));
                 s.Game.Wait(0.5f);
                 string gifts = s.Run("dump " + UI + "HRSceneIndiandTenGift");
                 Assert.Contains("Items/0/LabelName label=\"小经验丹\"", gifts);
-                Assert.Contains("Items/0/LabelNum label=\"3\"", gifts);
+                Assert.Contains("Items/0/LabelNum label=\"1\"", gifts);
                 s.Run("click " + UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/BtnEnter");
                 Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 5));
             }

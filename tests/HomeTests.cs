@@ -36,7 +36,11 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                // Every open-server gift claimed, level gifts left: only the level reward icon shows.
+                s.Server.State.RoleById(100001)["openGifts"] = new JsonArray(1, 2, 3, 4, 5, 6, 7);
                 EnterHome(s);
+                string side = s.Run("dump " + SideButtons);
+                Assert.True(side.Contains("/BtnLevelReward") && !side.Contains("/BtnServerReward"), side);
                 string top = s.Run("dump " + Top);
                 Assert.Contains("LabelName label=\"赵子龙\"", top);
                 Assert.Contains("LabelLevel label=\"12\"", top);

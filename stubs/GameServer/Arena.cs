@@ -162,7 +162,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_INDIANA_LIST] = R((r, role) => J.A(r.State.Roles.Where(x => x != role && Truce(x) == 0 && HuntChips(x).Any(c => c.chip == r.N("a")))
                 .Select(x => (JsonNode)J.O("a", x.L("id"), "b", x.S("name"), "c", x.I("level", 1), "d", 1, "e", 0, "f", 0, "g", 0, "h", 1, "i", 1, "j", x.I("sex", 1)))
                 .Concat(Enumerable.Range(1, 3).Select(k => (JsonNode)J.O("a", k, "b", RobotNames[k + 9], "c", HuntRobotLevel(role, k), "d", 2,
-                    "e", RobotGenerals(k)[0], "f", RobotGenerals(k)[1], "g", 0, "h", k == 1 ? 0.35 : k == 2 ? 0.2 : 0.05, "i", 1, "j", 1)))));
+                    "e", RobotGenerals(k)[0], "f", RobotGenerals(k)[1], "g", 0, "h", HuntChance(k), "i", 1, "j", 1)))));
             // Before a snatch ("a" rival, "b" its type, "c" the chip): the rival exists and the role has 2 pati.
             // Snatching from a role ends the role's own truce.
             t[SERVERMESSAGE.G_INDIANA_LOOT] = R((r, role) =>
@@ -174,16 +174,20 @@ namespace GameServer
             });
             Combat.Kinds[COMBATTYPE_Plunder] = R(Snatch);
             // Up to ten snatches from a robot ("a", "b" the chip) without a fight, 2 pati each, until the chip
-            // falls (robot 1 on the 3rd, robot 2 on the 5th, robot 3 never): "a" each ("a" which, "b" silver,
+            // falls (each snatch with the robot's chance of the rival list): "a" each ("a" which, "b" silver,
             // "c" exp), "b" gifts ("a" id, "b" count: an exp pill a snatch), "c" how many, "d" chips got.
             t[SERVERMESSAGE.G_INDIANA_LOOT_10] = R((r, role) =>
             {
                 int robot = r.N("a");
                 if (robot < 1 || robot > 3 || !Combat.Rows("b_treasure_mix_tb").Any(m => m[1] == r.A("b"))) return r.Fail(1, "对手不存在");
                 if (role.I("pati") < 2) return r.Fail(2, "耐力不足");
-                int falls = robot == 1 ? 3 : robot == 2 ? 5 : 0, level = role.I("level", 1), n = 0;
-                while (n < 10 && role.I("pati") >= 2 && (n == 0 || n != falls)) { n++; role["pati"] = role.I("pati") - 2; }
-                int got = n == falls ? 1 : 0;
+                int level = role.I("level", 1), n = 0, got = 0;
+                while (n < 10 && role.I("pati") >= 2 && got == 0)
+                {
+                    n++;
+                    role["pati"] = role.I("pati") - 2;
+                    if (r.State.Dice.NextDouble() < HuntChance(robot)) got = 1;
+                }
                 Vip.CountTask(role, 3, n);
                 if (got == 1)
                 {
@@ -505,6 +509,9 @@ namespace GameServer
         static JsonObject Tokens(JsonObject role) => role.Objs("props").FirstOrDefault(p => p.I("id") == 20011);
 
         static int HuntRobotLevel(JsonObject role, int k) => Math.Max(1, role.I("level", 1) - 4 + k);
+
+        /// <summary>The chance a snatch from robot k takes the chip.</summary>
+        static double HuntChance(int k) => k == 1 ? 0.35 : k == 2 ? 0.2 : 0.05;
 
         /// <summary>A snatch's rival: a role holding chips (type 1) or robot 1-3 (type 2) with its generals.</summary>
         static JsonObject HuntFoe(Req r, JsonObject role, long id, int type) => type == 1 ? r.State.RoleById(id)

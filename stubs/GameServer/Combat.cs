@@ -356,7 +356,7 @@ namespace GameServer
                 "c", 0, "d", Int(a[3]), "e", "", "f", "", "g", goods)));
         }
 
-        static int TimesLeft(JsonObject role, string activity) =>
+        internal static int TimesLeft(JsonObject role, string activity) =>
             role["activityTimes"] is JsonObject left ? left.I(activity, ActivityTimes) : ActivityTimes;
 
         /// <summary>The money tree ("e" TreeMonster): the line-up strikes the tree (its wave of

@@ -23,7 +23,9 @@ namespace GameServer
             t[SERVERMESSAGE.G_GAME_LOADING] = Loading;
             // Role
             t[SERVERMESSAGE.G_GET_FIGHT] = R((r, role) => J.O("a", Fight(r.State, role)));
-            t[SERVERMESSAGE.G_ROLE_ICON] = R((r, role) => new JsonArray());
+            // The main screen's reward icons ("a" 0 level gifts, 1 open-server gifts): "b" 1 shown while one is unclaimed
+            t[SERVERMESSAGE.G_ROLE_ICON] = R((r, role) => J.A(new[] { Vip.LevelGifts.Keys.Any(k => !role.Has("levelGifts", k)),
+                Vip.OpenGifts.Keys.Any(k => !role.Has("openGifts", k)) }.Select((left, i) => (JsonNode)J.O("a", i, "b", left ? 1 : 0))));
             t[SERVERMESSAGE.G_VIPDAILYWELFARE_INIT] = R((r, role) => J.O("a", role.I("vip") > 0 ? (Today(role, "vipWelfare") ? 1 : 2) : 0));
             // Bag: counts ("a" total, "b" page size, "c" capacity), then pages from "a" (1-based), "b" items
             t[SERVERMESSAGE.G_PROPS_INIT1] = R((r, role) => Count(role.Objs("props").Count(), role.I("bagSize", 100)));
@@ -57,7 +59,13 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_STARBOX_INIT] = R((r, role) => J.A(role.Objs("duplicates").GroupBy(d => d.I("dup"))
                 .Select(g => (JsonNode)J.O("a", g.Key, "b", g.Sum(d => d.I("stars")), "c", string.Join("_",
                     role.Objs("starBoxes").Where(b => b.I("dup") == g.Key).Select(b => b.I("stars")))))));
-            t[SERVERMESSAGE.G_ACTIVITY_CAN] = R((r, role) => J.O("a", 0));
+            // The campaign's marks: "a" 0 elite fights left, 1 an open activity duplicate's, 2 both, -1 neither
+            t[SERVERMESSAGE.G_ACTIVITY_CAN] = R((r, role) =>
+            {
+                bool elite = role.I("eliteTimes", 3) > 0;
+                bool activity = Combat.Rows("b_duplicate_activity_tb").Any(a => a[3] != "1" && Combat.TimesLeft(role, a[0]) > 0);
+                return J.O("a", elite && activity ? 2 : activity ? 1 : elite ? 0 : -1);
+            });
             // Mail: unread counts ("a" system, "b" messages, "c" friends), list by menu, read, delete
             t[SERVERMESSAGE.G_MAIL_NOREAD_NUM] = R((r, role) => J.O("a", Unread(role, 12), "b", Unread(role, 11), "c", Unread(role, 13)));
             t[SERVERMESSAGE.G_Mail_INIT] = MailList;
@@ -69,10 +77,6 @@ namespace GameServer
             // Other init data the client waits for
             t[SERVERMESSAGE.G_GIFTPACK_ZX_INIT] = R((r, role) => J.O("a", role.I("onlineClaimed"), "b", Vip.OnlineWait(role)));
             t[SERVERMESSAGE.G_REGISTRATION_CAN] = R((r, role) => Today(role, "signed") ? r.Fail(1, "") : null);
-            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", 0, "b", 1, "c", 0, "d", 1, "e", 0, "f", Bag.PropNum(role, 20002),
-                "g", string.Join("_", role.Objs("props").Take(4).Select(p => p.I("id") + "-" + p.I("num"))), "h", ""));
-            t[SERVERMESSAGE.G_INDIANA_INIT1] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0, "d", 5));
-            t[SERVERMESSAGE.G_INDIANA_INIT] = R((r, role) => J.O("a", new JsonArray()));
         }
 
         const int PageSize = 10;

@@ -37,24 +37,13 @@ namespace GameServer
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
-            // The shop's init (Game.cs) with the goods: "g" "id-bought today", "h" "gift id-status" (1 on sale, 2 bought).
-            Handler init = t[SERVERMESSAGE.G_SHOP_PUB_INIT];
-            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = r =>
-            {
-                JsonNode da = init(r);
-                JsonObject role = r.Role;
-                if (da is JsonObject o && role != null)
-                {
-                    o["g"] = string.Join("_", Goods.Select(g => g.id + "-" + BoughtToday(role, g.id)));
-                    o["h"] = string.Join("_", Gifts.Select(g => g.id + "-" + (role.Has("giftsBought", g.id) ? 2 : 1)));
-                    // The free-recruit countdowns, and "f" the recruit tokens: prop 20012, the one a token recruit takes
-                    o["a"] = J.V(FreeIn(role, 2));
-                    o["c"] = J.V(FreeIn(role, 3));
-                    o["d"] = J.V(role.I("godTimes"));
-                    o["f"] = J.V(Bag.PropNum(role, RecruitToken));
-                }
-                return da;
-            };
+            // The shop's init: "a"/"c" the free-recruit countdowns, "b"/"d" general and god recruits so far (as a recruit's
+            // reply gives them), "e" 0, "f" the recruit tokens (prop 20012, the one a token recruit takes), the goods:
+            // "g" "id-bought today", "h" "gift id-status" (1 on sale, 2 bought).
+            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", FreeIn(role, 2), "b", role.I("generalTimes"), "c", FreeIn(role, 3),
+                "d", role.I("godTimes"), "e", 0, "f", Bag.PropNum(role, RecruitToken),
+                "g", string.Join("_", Goods.Select(g => g.id + "-" + BoughtToday(role, g.id))),
+                "h", string.Join("_", Gifts.Select(g => g.id + "-" + (role.Has("giftsBought", g.id) ? 2 : 1)))));
             t[SERVERMESSAGE.G_SHOP_PUB_DRAW] = Recruit;
             t[SERVERMESSAGE.G_SHOP_PUB_TEN] = R((r, role) =>
             {

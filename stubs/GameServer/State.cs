@@ -106,6 +106,9 @@ namespace GameServer
         public DateTime? Clock;
         public DateTime Now => Clock ?? DateTime.Now;
 
+        /// <summary>The dice of handlers that roll a chance: a test may seed it.</summary>
+        public Random Dice = new Random();
+
         public ServerState(JsonObject root)
         {
             Root = root;

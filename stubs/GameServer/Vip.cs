@@ -37,7 +37,7 @@ namespace GameServer
         }
 
         /// <summary>The level gifts: the rows of b_gift_level_tb, level -> goods.</summary>
-        static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>
+        internal static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>
         {
             [5] = new[] { (24001, 10000), (20001, 5) },
             [10] = new[] { (24001, 20000), (20015, 2) },
@@ -46,7 +46,7 @@ namespace GameServer
         };
 
         /// <summary>The open-server gifts: the rows of b_gift_login_tb, day -> goods.</summary>
-        static readonly Dictionary<int, (int id, int num)[]> OpenGifts = new Dictionary<int, (int, int)[]>
+        internal static readonly Dictionary<int, (int id, int num)[]> OpenGifts = new Dictionary<int, (int, int)[]>
         {
             [1] = new[] { (24001, 5000), (20001, 2) }, [2] = new[] { (24002, 20) }, [3] = new[] { (20015, 2), (24001, 10000) },
             [4] = new[] { (21001, 1) }, [5] = new[] { (24002, 50), (20002, 2) }, [6] = new[] { (22002, 5) },

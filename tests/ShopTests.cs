@@ -191,6 +191,11 @@ namespace Tests
                 const string God = "GameRoot/UIParent/HRSceneGodWill/PanelGodWill/PanelFront/CenterButtom";
                 Assert.True(s.WaitFor(God + "/BtnFree", 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1.5f);
+                // The countdown (whole seconds in an int) runs to the seed's end, hours not wrapped.
+                string end = s.Server.State.Root.Objs("activities").Single(a => a.I("id") == 93031).S("end");
+                int hours = (int)(System.DateTime.Parse(end) - System.DateTime.Now).TotalHours;
+                string count = s.Run("dump GameRoot/UIParent/HRSceneGodWill/PanelGodWill/PanelFront/CenterTop/ActivityTimeCountTitle");
+                Assert.True(count.Contains("ActivityTimeCount label=\"[b]" + hours + ":") || count.Contains("ActivityTimeCount label=\"[b]" + (hours + 1) + ":"), count);
                 s.Run("click GameRoot/UIParent/HRSceneGodWill/PanelGodWill/BtnInstructions");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneGllodWillExplain/PanelGodWillExplain/BtnCloseExplain", 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(0.5f);

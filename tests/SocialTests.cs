@@ -202,12 +202,13 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s).Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1";
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
                 s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
                 ClickTab(s, "系统邮件");
-                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward with 5 of prop 20001).
+                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward: 5 of prop 20001, here with a spear).
                 Assert.True(s.WaitFor(MailList + "/1/Read", 10));
                 string rows = s.Run("dump " + MailList);
                 Assert.Contains("0/Read/Label label=\"未读\"", rows);
@@ -223,6 +224,9 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
                 Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 2);
+                // The spear (equipment) is pushed into the client's equipment list.
+                int spear = Role(s).Objs("equipment").Single(e => e.I("id") == 11003).I("uid");
+                Assert.Contains(HRLogicEquipment.GetHRLogicEquipment().GetAllListEquipmentData(), e => e.EquipID == spear && e.EquipMainId == 11003);
                 // A friend's message (mail 3) read and deleted.
                 s.Game.Wait(1);
                 ClickTab(s, "留言");
@@ -359,11 +363,13 @@ namespace Tests
         }
 
         [Fact]
-        public void TheFreeGeneralRecruitGivesAGeneralAndStartsItsCountdown()
+        public void TheFreeGeneralRecruitGivesAGeneralAndATokenRecruitTakesOneToken()
         {
             using (GameSession s = new GameSession())
             {
                 const string Tavern = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern/Item";
+                const string Merchants = "GameRoot/UIParent/HRSceneMerchants/PanelShopGeneralWill/PanelBack/BtnClose";
+                Role(s).Arr("props").Add(J.O("uid", 30, "id", 20012, "num", 3));
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop", 10));
                 s.Run("click " + MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop");
@@ -375,8 +381,20 @@ namespace Tests
                 Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
                 Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60002, 60003 });
                 Assert.Equal(500, Role(s).I("gold"));
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
+                Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);
+                // A token recruit: the client takes the token from its bag itself, 3 had.
+                s.Run("click " + Merchants);
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tavern + "/BtnWarrior");
+                Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(2, Role(s).Objs("props").Single(p => p.I("id") == 20012).I("num"));
+                s.Game.Wait(1);
+                s.Run("click " + Merchants);
+                s.Game.Wait(0.5f);
+                ClickTab(s, "商城");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items/20001", 5));
+                Assert.Contains("Items/0/Props/LabelProp label=\"招募令：2\"", s.Run("dump GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove"));
             }
         }
 

@@ -106,6 +106,9 @@ namespace GameServer
         public DateTime? Clock;
         public DateTime Now => Clock ?? DateTime.Now;
 
+        /// <summary>The dice of handlers that roll a chance: a test may seed it.</summary>
+        public Random Dice = new Random();
+
         public ServerState(JsonObject root)
         {
             Root = root;
@@ -152,7 +155,7 @@ namespace GameServer
         public static int NextUid(JsonObject role)
         {
             int max = 0;
-            foreach (string key in new[] { "props", "treasures", "generals", "equipment", "chips", "wuhun", "fashions" })
+            foreach (string key in new[] { "props", "treasures", "generals", "equipment", "chips", "wuhun", "fashions", "souls" })
             {
                 foreach (JsonObject o in role.Objs(key)) max = Math.Max(max, o.I("uid"));
             }

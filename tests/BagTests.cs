@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Tests
 {
-    // Issues 14 and 15: the bag (use, sell, tips), equipment (strengthen, sell) and fashion (wear, strengthen).
+    // Issues 14 and 15: the bag (use, sell, tips), equipment (strengthen, sell) and fashion (wear, strengthen);
+    // issue 29: a full bag grown for gold.
     public class BagTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
@@ -269,5 +270,56 @@ namespace Tests
                 Assert.DoesNotContain("HRScenePromptBagFull", s.Run("dump GameRoot/UIParent"));
             }
         }
+    
+
+        // A bag of 30 filled (the seed's own items plus copies of the given one): using a prop opens its full
+        // prompt, whose expansion asks 25 gold for five places more. Refused while the server's gold is short
+        // (the client still shows 500), then granted.
+        static void ExpandFullBag(string list, string size, int have, JsonObject copy, string text)
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Prompt = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
+                const string Confirm = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
+                Role(s)[size] = 30;
+                for (int i = 0; i < 30 - have; i++)
+                {
+                    JsonObject x = (JsonObject)copy.DeepClone();
+                    x["uid"] = 300 + i;
+                    Role(s).Arr(list).Add(x);
+                }
+                OpenBag(s);
+                Role(s)["gold"] = 20;
+                for (int tries = 0; tries < 2; tries++)
+                {
+                    s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
+                    Assert.True(s.WaitFor(Prompt + "/BtnExpand", 5));
+                    s.Run("click " + Prompt + "/BtnExpand");
+                    Assert.True(s.WaitFor(Confirm + "/BtnEnter", 5));
+                    Assert.Contains("是否花费25元宝扩充" + text + "背包？", s.Run("dump " + Confirm));
+                    s.Run("click " + Confirm + "/BtnEnter");
+                    s.Game.Wait(1);
+                    if (tries == 0)
+                    {
+                        Assert.Contains("元宝不足", s.Run("dump GameRoot/UIParent"));
+                        Assert.Equal(30, Role(s).I(size));
+                        Role(s)["gold"] = 500;
+                        s.Game.Wait(1);
+                    }
+                }
+                Assert.Equal(35, Role(s).I(size));
+                Assert.Equal(475, Role(s).I("gold"));
+                Assert.Contains("label=\"475\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup/LabelGold"));
+            }
+        }
+
+        [Fact]
+        public void AFullPropsBagGrowsForGold() => ExpandFullBag("props", "bagSize", 7, J.O("id", 20017, "num", 1), "道具");
+
+        [Fact]
+        public void AFullTreasureBagGrowsForGold() => ExpandFullBag("treasures", "treasureSize", 5, J.O("id", 14001, "lv", 0, "on", 0, "exp", 0), "宝物");
+
+        [Fact]
+        public void AFullEquipmentBagGrowsForGold() => ExpandFullBag("equipment", "equipSize", 3, J.O("id", 12001, "lv", 0, "on", 0), "装备");
     }
 }

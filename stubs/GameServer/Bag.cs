@@ -8,6 +8,7 @@
 // breaks generals, equipment and treasures down. Equipment refining (washing) rolls its bonuses within
 // the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
 // G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
+// The bags grow for gold.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,7 +20,7 @@ namespace GameServer
     public static class Bag
     {
         // Result codes; the client shows the "dt" text of any non-zero code.
-        public const int NotFound = 1, NotEnough = 2, NotUsable = 3, NoSilver = 4, Worn = 5, MaxLevel = 6;
+        public const int NotFound = 1, NotEnough = 2, NotUsable = 3, NoSilver = 4, Worn = 5, MaxLevel = 6, NoGold = 7;
 
         /// <summary>ROLEDATATYPE of the client (G_ROLE_DATA_UPDATE "a") for the role keys that rewards change.</summary>
         static readonly Dictionary<string, int> RoleTypes = new Dictionary<string, int>
@@ -54,6 +55,10 @@ namespace GameServer
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
             t[SERVERMESSAGE.G_FASHION_TOBODY] = FashionWear;
             t[SERVERMESSAGE.G_FASHION_LEVELUP] = FashionLevelUp;
+            // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
+            t[SERVERMESSAGE.G_PROPS_BAG_EXPAND] = r => Expand(r, "bagSize", 100);
+            t[SERVERMESSAGE.G_TREASURE_EXPAND] = r => Expand(r, "treasureSize", 50);
+            t[SERVERMESSAGE.G_EQUIPMENT_EXPAND] = r => Expand(r, "equipSize", 100);
         }
 
         static JsonNode Tables(Req r) => r.State.Root["bag"] ?? new JsonObject();
@@ -313,6 +318,20 @@ namespace GameServer
             }
             Push(r, props, values);
             return J.O("a", kind, "b", reply);
+        }
+
+        /// <summary>Five more places in the bag under the role key (size until expanded: size0) for gold:
+        /// 25 for the first five above 30 (and for a bag smaller than that), 25 more for each five after, as the
+        /// client's prompts say. Empty reply; the gold is pushed.</summary>
+        static JsonNode Expand(Req r, string key, int size0)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int size = role.I(key, size0), cost = Math.Max(25, (size - 30) / 5 * 25 + 25);
+            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
+            role[key] = size + 5;
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            return null;
         }
 
         const int WashStone = 20013;

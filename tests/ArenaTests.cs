@@ -143,6 +143,41 @@ namespace Tests
             }
         }
 
+        // With the day's challenges used, the next floor's challenge offers one more for 10 gold: refused
+        // while the server's gold is short (the client still shows 500), then bought.
+        [Fact]
+        public void AChallengeOfTheTrialTowerIsBoughtForGold()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Prompt = UI + "HRScenePrompt/PanelPromptText";
+                const string Challenge = UI + "HRSceneTrialTower/PanelTrialTower/PanelShow/MoveBG/AnchorCenter/BtnChallageMain/BtnChallage";
+                Role(s)["towerLayer"] = 2;
+                Role(s)["towerTimes"] = 0;
+                Home(s, 28);
+                OpenActivity(s, 5);
+                Assert.True(s.WaitFor(UI + "HRSceneTrialTower/PanelTrialTower/PanelShow/AnchorBottom/BtnReset", 8));
+                s.Game.Wait(1);
+                Role(s)["gold"] = 5;
+                s.Run("click " + Challenge);
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
+                Assert.Contains("是否花费10元宝购买一次挑战次数？", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Contains("元宝不足", s.Run("dump " + UI));
+                Assert.Equal(0, Role(s).I("towerTimes"));
+
+                Role(s)["gold"] = 500;
+                s.Run("click " + Challenge);
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Equal(1, Role(s).I("towerTimes"));
+                Assert.Equal(1, Role(s).I("towerBuys"));
+                Assert.Contains("label=\"490\"", s.Run("dump " + Gold));
+            }
+        }
+
         [Fact]
         public void TheTrialTowerStaysShutBelowLevel28()
         {

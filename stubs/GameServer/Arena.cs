@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the arena (ranks, challenge check, fight, prestige shop), the trial tower (fights, sweep), the tournament (ranking, fights), the world boss (strikes, revives, inspiration, ranking, end), the treasure hunt (chips, snatches, truce, combining) and the treasure dig.
+// Stands in for the game's servers: the arena (ranks, challenge check, fight, prestige shop), the trial tower (fights, sweep, bought challenges), the tournament (ranking, fights), the world boss (strikes, revives, inspiration, ranking, end), the treasure hunt (chips, snatches, truce, combining) and the treasure dig.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -324,6 +324,17 @@ namespace GameServer
                 role["towerResets"] = role.I("towerResets", 1) - 1;
                 role["towerTimes"] = 3;
                 return J.O("b", 3, "c", role.I("towerResets"));
+            });
+            // Buying a challenge once the day's are used, for (times bought + 1) x 10 gold: "a" times bought.
+            t[SERVERMESSAGE.G_TRIALTOWER_BUY_CHGCOUNT] = R((r, role) =>
+            {
+                int cost = (role.I("towerBuys") + 1) * 10;
+                if (role.I("towerTimes", 3) > 0) return r.Fail(1, "还有挑战次数");
+                if (role.I("gold") < cost) return r.Fail(2, "元宝不足");
+                role["towerBuys"] = role.I("towerBuys") + 1;
+                role["towerTimes"] = 1;
+                Vip.Grant(r, role, new[] { (24002, -cost) });
+                return J.O("a", role.I("towerBuys"));
             });
         }
 

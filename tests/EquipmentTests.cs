@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 15: treasures (strengthen, advance) and equipment on a general.
+    // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined.
     public class EquipmentTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
@@ -204,6 +204,43 @@ namespace Tests
                 Assert.True(s.WaitFor(Slots + "/BtnEquipment[0]/LabelLevel", 5));
                 Assert.Contains("Label label=\"铁盔\"", s.Run("dump " + Slots + "/BtnEquipment[0]"));
                 Assert.Equal(1, Role(s).Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
+            }
+        }
+
+        // The fragments tab (the bag's fourth): ten pages of the Art of War (four stars) combine into the book,
+        // refused while the server holds nine.
+        [Fact]
+        public void TenFragmentsCombineIntoTheirTreasure()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Fragment = Treasures + "/0/GoodData/BtnUseing";
+                JsonObject pages = Role(s).Objs("chips").Single(c => c.I("uid") == 17);
+                pages["num"] = 10;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+                s.Run("click " + Home + "/BtnEquipment");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag/PanelView/Items/4/GoodDatas/LabelNum", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[2]");
+                Assert.True(s.WaitFor(Fragment, 5));
+                Assert.Contains("LabelNum label=\"数量：10\"", s.Run("dump " + Treasures + "/0"));
+                pages["num"] = 9;
+                s.Run("click " + Fragment);
+                s.Game.Wait(1);
+                Assert.Contains("碎片数量不足", s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(6, Role(s).Objs("treasures").Count());
+
+                pages["num"] = 10;
+                s.Run("click " + Fragment);
+                s.Game.Wait(1);
+                Assert.Contains("LabelName label=\"赤兔马鞍\"", s.Run("dump " + Treasures + "/0"));
+                Assert.DoesNotContain(Role(s).Objs("chips"), c => c.I("uid") == 17);
+                Assert.Equal(4, Role(s).Objs("treasures").Count(x => x.I("id") == 14001));
+
+                // The treasures tab shows the new book.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
+                Assert.True(s.WaitFor(Treasures + "/6/LabelName", 5));
+                Assert.Contains("LabelHave label=\"容量：6/50\"", s.Run("dump GameRoot/UIParent/HRSceneEquipment"));
             }
         }
     }

@@ -8,7 +8,7 @@
 // breaks generals, equipment and treasures down. Equipment refining (washing) rolls its bonuses within
 // the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
 // G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
-// The bags grow for gold.
+// The bags grow for gold; equipment fragments (b_props_tb) combine into their FinishedProductID.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,6 +55,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
             t[SERVERMESSAGE.G_FASHION_TOBODY] = FashionWear;
             t[SERVERMESSAGE.G_FASHION_LEVELUP] = FashionLevelUp;
+            t[SERVERMESSAGE.G_EQUIPMENT_MIX] = Mix;
             // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
             t[SERVERMESSAGE.G_PROPS_BAG_EXPAND] = r => Expand(r, "bagSize", 100);
             t[SERVERMESSAGE.G_TREASURE_EXPAND] = r => Expand(r, "treasureSize", 50);
@@ -331,6 +332,28 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role[key] = size + 5;
             Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            return null;
+        }
+
+        /// <summary>"a" equipment fragment uid (the role's "chips", b_props_tb rows): 5 of it (three stars or
+        /// fewer, its Quality) or 10 combine into its FinishedProductID, a new piece or treasure of the role,
+        /// pushed. The client drops the fragment from its list itself. Empty reply.</summary>
+        static JsonNode Mix(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            JsonObject chip = role.Objs("chips").FirstOrDefault(x => x.I("uid") == r.N("a"));
+            string[] row = chip == null ? null : Combat.Row("b_props_tb", chip.S("id"));
+            int product = row == null ? 0 : int.Parse(row[11], CultureInfo.InvariantCulture), need = row != null && int.Parse(row[3], CultureInfo.InvariantCulture) <= 3 ? 5 : 10;
+            if (r.State.Catalog("equipment", product) == null) return r.Fail(NotFound, "碎片不存在");
+            if (chip.I("num") < need) return r.Fail(NotEnough, "碎片数量不足");
+            chip["num"] = chip.I("num") - need;
+            if (chip.I("num") <= 0) role.Arr("chips").Remove(chip);
+            Vip.Grant(r, role, new[] { (product, 1) });
+            int place = r.State.Catalog("equipment", product).I("place");
+            JsonObject made = role.Objs("treasures").LastOrDefault(x => x.I("id") == product);
+            // Treasures (G_TREASURE_UPDATE "a": "a" uid, "b" id, "c" place, "d" experience); Vip.Grant pushes equipment.
+            if (place >= 5 && made != null) r.Conn?.Push((SERVERMESSAGE.G_TREASURE_UPDATE, J.O("a", new JsonArray(J.O("a", made.I("uid"), "b", product, "c", place, "d", 0)))));
             return null;
         }
 

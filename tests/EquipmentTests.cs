@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined.
+    // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined, the
+    // furnace's rebirth of a general.
     public class EquipmentTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
@@ -126,6 +127,74 @@ namespace Tests
                 Assert.Contains("24003/LabelNum label=\"80\"", s.Run("dump GameRoot/UIParent/HRSceneGetRewardList"));
                 Assert.Equal(280, Role(s).I("generSoul"));
                 Assert.DoesNotContain(Role(s).Objs("generals"), g => g.I("uid") == 11);
+            }
+        }
+
+        const string Furnace = "GameRoot/UIParent/HRSceneRefinFurnace/PanelRefinFurnace";
+        const string FurnaceList = "GameRoot/UIParent/HRSceneRefinFunraceListAll/PanelRefinFurnaceListAll/PanelMove/Items/0";
+        const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene";
+        const string Rewards = "GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelMove/Items/";
+
+        /// <summary>The furnace's rebirth tab, the first of the list's tab (none: generals) chosen for its slot.</summary>
+        static void ChooseRebirth(GameSession s, string tab)
+        {
+            if (Player.GamePlayer.FindPath(Furnace) == null)
+            {
+                Role(s)["level"] = 16;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
+                s.Run("click " + Home + "/BtnRefinFurnace");
+                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                s.Run("click " + Tabs + "/TopButton(Clone)");
+                Assert.True(s.WaitFor(Furnace + "/RebirthButton", 5));
+            }
+            s.Run("click " + Furnace + "/IcoButton");
+            Assert.True(s.WaitFor(FurnaceList + "/Select", 5));
+            if (tab != null)
+            {
+                s.Run("click " + Tabs + "/" + tab);
+                s.Game.Wait(1);
+            }
+            s.Run("click " + FurnaceList + "/Select");
+            s.Run("click " + Tabs + "/BottomBtnCenter");
+            s.Game.Wait(1);
+        }
+
+        /// <summary>Rebirth of the tab's first: refused by the server once refuse() has run (the client still plays
+        /// the rebirth and empties the slot), then chosen again after undo() and granted; the rewards shown.</summary>
+        static string Rebirth(GameSession s, string tab, string cost, System.Action refuse, string refused, System.Action undo, int shown)
+        {
+            const string Close = "GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelBg/BtnEnter";
+            ChooseRebirth(s, tab);
+            Assert.Contains("GoldNums label=\"" + cost + "\"", s.Run("dump " + Furnace));
+            refuse();
+            s.Run("click " + Furnace + "/RebirthButton");
+            s.Game.Wait(1);
+            Assert.Contains(refused, s.Run("dump GameRoot/UIParent"));
+            Assert.True(s.WaitFor(Close, 8));
+            s.Run("click " + Close);
+            s.Game.Wait(1);
+            undo();
+            ChooseRebirth(s, tab);
+            s.Run("click " + Furnace + "/RebirthButton");
+            Assert.True(s.WaitFor(Rewards + shown + "/LabelNum", 8));
+            return s.Run("dump GameRoot/UIParent/HRSceneGetRewardList");
+        }
+
+        // Rebirth takes 张飞 (four stars, level 5, not advanced) back to level 1 for 10 gold and gives back the
+        // soul his levels 2 to 5 took (300 x (2 + 3 + 4 + 5)); refused while the server's gold is short.
+        [Fact]
+        public void RebirthBringsAGeneralBackToLevelOneAndGivesBackHisSoul()
+        {
+            using (GameSession s = new GameSession())
+            {
+                string rewards = Rebirth(s, null, "10", () => Role(s)["gold"] = 5, "元宝不足", () => Role(s)["gold"] = 500, 24003);
+                Assert.Contains("24003/LabelNum label=\"4200\"", rewards);
+                JsonObject zhang = Role(s).Objs("generals").Single(g => g.I("id") == 60002);
+                Assert.Equal(1, zhang.I("lv"));
+                Assert.NotEqual(11, zhang.I("uid"));
+                Assert.Equal(4400, Role(s).I("generSoul"));
+                Assert.Equal(490, Role(s).I("gold"));
             }
         }
 

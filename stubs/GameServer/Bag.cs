@@ -8,7 +8,8 @@
 // breaks generals, equipment and treasures down. Equipment refining (washing) rolls its bonuses within
 // the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
 // G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
-// The bags grow for gold; equipment fragments (b_props_tb) combine into their FinishedProductID.
+// The bags grow for gold; equipment fragments (b_props_tb) combine into their FinishedProductID; the furnace
+// gives generals and equipment rebirth.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,6 +56,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
             t[SERVERMESSAGE.G_FASHION_TOBODY] = FashionWear;
             t[SERVERMESSAGE.G_FASHION_LEVELUP] = FashionLevelUp;
+            t[SERVERMESSAGE.G_REFINFURNACE_REBIRTH] = Rebirth;
             t[SERVERMESSAGE.G_EQUIPMENT_MIX] = Mix;
             // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
             t[SERVERMESSAGE.G_PROPS_BAG_EXPAND] = r => Expand(r, "bagSize", 100);
@@ -310,15 +312,53 @@ namespace GameServer
                 Gain(20062, kind == 2 ? star : kind == 3 ? 2 * star : 0);
                 role.Arr(list).Remove(x);
             }
-            JsonArray reply = new JsonArray(), props = new JsonArray(), values = new JsonArray();
-            foreach (KeyValuePair<int, int> g in gains.Where(g => g.Value > 0))
+            return J.O("a", kind, "b", Give(r, role, gains.Select(g => (g.Key, g.Value)), new JsonArray()));
+        }
+
+        /// <summary>Adds the gains (currencies to the role, the rest as props) and pushes them with the role
+        /// values already changed; returns them as the furnace's replies list them ({"a" id, "b" number}).</summary>
+        static JsonArray Give(Req r, JsonObject role, IEnumerable<(int id, int num)> gains, JsonArray values)
+        {
+            JsonArray reply = new JsonArray(), props = new JsonArray();
+            foreach (IGrouping<int, (int id, int num)> g in gains.GroupBy(g => g.id).Where(g => g.Sum(x => x.num) > 0))
             {
-                reply.Add(J.O("a", g.Key, "b", g.Value));
-                if (Currencies.TryGetValue(g.Key, out string key)) values.Add(AddRole(role, key, g.Value));
-                else props.Add(AddProp(role, g.Key, g.Value));
+                int num = g.Sum(x => x.num);
+                reply.Add(J.O("a", g.Key, "b", num));
+                if (Currencies.TryGetValue(g.Key, out string key)) values.Add(AddRole(role, key, num));
+                else props.Add(AddProp(role, g.Key, num));
             }
             Push(r, props, values);
-            return J.O("a", kind, "b", reply);
+            return reply;
+        }
+
+        /// <summary>"a" kind (1 general, 2 equipment), "b" its uid: out of the line-up and not worn, of four stars
+        /// or more (equipment five) and strengthened (a general above level 1), it is reborn for the gold the
+        /// furnace shows: a general (1 + advanced levels) x 10 at four stars, x 20 at five; equipment 50. What
+        /// its levels took comes back: a general's as Generals.Reborn says; equipment's strengthening silver,
+        /// the piece coming back new at level 0 (the client drops the old one). The furnace offers no treasures.
+        /// Reply {"b": [{"a" id, "b" number}]}; the gold and the gains are pushed.</summary>
+        static JsonNode Rebirth(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int kind = r.N("a");
+            string list = kind == 1 ? "generals" : kind == 2 ? "equipment" : null;
+            JsonObject x = list == null ? null : role.Objs(list).FirstOrDefault(o => o.I("uid") == r.N("b"));
+            if (x == null) return r.Fail(NotFound, "物品不存在");
+            if (x.I(kind == 1 ? "pos" : "on") != 0) return r.Fail(Worn, "上阵或穿戴中的不能重生");
+            int star = kind == 1 ? x.I("star", r.State.Catalog("generals", x.I("id")).I("star", 1)) : Tables(r)["equipStar"]?.I(x.S("id")) ?? 1;
+            if (star < (kind == 1 ? 4 : 5) || (kind == 1 ? x.I("lv", 1) < 2 : x.I("lv") < 1) || x.I("id") >= 99990) return r.Fail(NotUsable, "该物品无法重生");
+            int gold = kind == 1 ? (1 + x.I("adv")) * (star == 5 ? 20 : 10) : 50;
+            if (role.I("gold") < gold) return r.Fail(NoGold, "元宝不足");
+            List<(int, int)> back;
+            if (kind == 1) back = Generals.Reborn(r, role, x);
+            else
+            {
+                back = new List<(int, int)> { (24001, Enumerable.Range(0, x.I("lv")).Sum(lv => StrengthenCost(r, x, lv))) };
+                role.Arr("equipment").Remove(x);
+                Vip.Grant(r, role, new[] { (x.I("id"), 1) });
+            }
+            return J.O("b", Give(r, role, back, new JsonArray(AddRole(role, "gold", -gold))));
         }
 
         /// <summary>Five more places in the bag under the role key (size until expanded: size0) for gold:

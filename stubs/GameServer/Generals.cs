@@ -1,5 +1,5 @@
 // Stands in for the game's servers: the generals of HRLogicMilitaryGeneral (strengthen, sell, bag
-// expansion) and the line-up of HRLogicArray (a general into a seat).
+// expansion, the furnace's rebirth) and the line-up of HRLogicArray (a general into a seat).
 // Level costs follow b_military_strengthen_exp_tb as the client reads it (row quality S-1 for a star S,
 // at least 1; the cost of level L at quality Q is 100*Q*L). Sale prices (b_military_general_info_tb
 // Value) and advancing (b_military_advanced_tb) are read from the shipped tables.
@@ -165,6 +165,27 @@ namespace GameServer
         }
 
         static int Cost(int star, int level) => 100 * Math.Max(1, star - 1) * level;
+
+        /// <summary>The furnace's rebirth of a general: it comes back as a new one (a new uid, pushed; the client
+        /// drops the old) at level 1, not advanced. Returns what its levels took: the 将魂 (24003) of each level
+        /// above 1, and each advanced level's items and silver.</summary>
+        internal static List<(int, int)> Reborn(Req r, JsonObject role, JsonObject g)
+        {
+            int star = g.I("star", r.State.Catalog("generals", g.I("id")).I("star", 1));
+            List<(int, int)> back = new List<(int, int)> { (24003, Enumerable.Range(2, Math.Max(0, g.I("lv", 1) - 1)).Sum(l => Cost(star, l))) };
+            for (int a = 1; a <= g.I("adv"); a++)
+            {
+                int[] row = AdvanceRow(g.I("id"), a) ?? new int[10];
+                for (int i = 2; i <= 6; i += 2) back.Add((row[i], row[i + 1]));
+                back.Add((24001, row[9]));
+            }
+            g["uid"] = ServerState.NextUid(role);
+            g["lv"] = 1;
+            g["adv"] = 0;
+            g["exp"] = BaseExp(g.I("id"), star);
+            Push(r, role, (SERVERMESSAGE.G_MILITARY_GENERAL_SEND_TO_CLIENT, Entry(r.State, role, g)), default);
+            return back;
+        }
 
         /// <summary>The level the client's strengthen screen reads from experience (GetLevelByExp).</summary>
         static int LevelByExp(int exp, int star)

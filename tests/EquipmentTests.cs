@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined, the
-    // furnace's rebirth of a general.
+    // furnace's rebirth of a general and a fashion.
     public class EquipmentTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
@@ -195,6 +195,24 @@ namespace Tests
                 Assert.NotEqual(11, zhang.I("uid"));
                 Assert.Equal(4400, Role(s).I("generSoul"));
                 Assert.Equal(490, Role(s).I("gold"));
+            }
+        }
+
+        // A strengthened fashion (level 1) is reborn to level 0 for 20 gold, giving back its level's 10000 silver
+        // and its 5 essences as 精炼石; refused while the server has it worn.
+        [Fact]
+        public void RebirthTakesAFashionBackToLevelZero()
+        {
+            using (GameSession s = new GameSession())
+            {
+                JsonObject robe = Role(s).Objs("fashions").Single(f => f.I("uid") == 21);
+                string rewards = Rebirth(s, "TopButton(Clone)[1]", "20", () => robe["on"] = 1, "穿戴中的时装不能重生", () => robe["on"] = 0, 20062);
+                Assert.Contains("24001/LabelNum label=\"10000\"", rewards);
+                Assert.Contains("20062/LabelNum label=\"5\"", rewards);
+                Assert.Equal(0, robe.I("lv"));
+                Assert.Equal(480, Role(s).I("gold"));
+                Assert.Equal(42000, Role(s).I("silver"));
+                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
             }
         }
 

@@ -9,7 +9,7 @@
 // the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
 // G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
 // The bags grow for gold; equipment fragments (b_props_tb) combine into their FinishedProductID; the furnace
-// gives generals and equipment rebirth.
+// gives generals, equipment and fashions rebirth.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,6 +56,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
             t[SERVERMESSAGE.G_FASHION_TOBODY] = FashionWear;
             t[SERVERMESSAGE.G_FASHION_LEVELUP] = FashionLevelUp;
+            t[SERVERMESSAGE.G_FASHION_REBORN] = FashionReborn;
             t[SERVERMESSAGE.G_REFINFURNACE_REBIRTH] = Rebirth;
             t[SERVERMESSAGE.G_EQUIPMENT_MIX] = Mix;
             // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
@@ -359,6 +360,32 @@ namespace GameServer
                 Vip.Grant(r, role, new[] { (x.I("id"), 1) });
             }
             return J.O("b", Give(r, role, back, new JsonArray(AddRole(role, "gold", -gold))));
+        }
+
+        /// <summary>What a fashion's levels took, rows 1 to its level of b_1_fashion_levelup_tb: the silver
+        /// (Numb2) and the fashion essences (Numb1), which the furnace gives back as 精炼石 (20062).</summary>
+        static (int silver, int stones) FashionLevels(JsonObject f)
+        {
+            List<int[]> rows = Combat.Rows("b_1_fashion_levelup_tb").Select(x => x.Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+                .Where(x => x[0] <= f.I("lv", 1)).ToList();
+            return (rows.Sum(x => x[4]), rows.Sum(x => x[3]));
+        }
+
+        /// <summary>"a" fashion uid, not worn, above level 0: back to level 0 for 20 gold a level, its levels'
+        /// silver and 精炼石 given back. Reply "a" silver, "b" 精炼石; the gold and the gains are pushed.</summary>
+        static JsonNode FashionReborn(Req r)
+        {
+            JsonObject role = r.Role;
+            JsonObject f = role?.Objs("fashions").FirstOrDefault(x => x.I("uid") == r.N("a"));
+            if (f == null) return r.Fail(NotFound, "时装不存在");
+            if (f.I("on") != 0) return r.Fail(Worn, "穿戴中的时装不能重生");
+            if (f.I("lv", 1) <= 0) return r.Fail(NotUsable, "该时装无需重生");
+            int gold = 20 * f.I("lv", 1);
+            if (role.I("gold") < gold) return r.Fail(NoGold, "元宝不足");
+            (int silver, int stones) = FashionLevels(f);
+            f["lv"] = 0;
+            Give(r, role, new[] { (24001, silver), (20062, stones) }, new JsonArray(AddRole(role, "gold", -gold)));
+            return J.O("a", silver, "b", stones);
         }
 
         /// <summary>Five more places in the bag under the role key (size until expanded: size0) for gold:

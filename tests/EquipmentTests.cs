@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined, the
-    // furnace's rebirth of a general and a fashion.
+    // furnace's rebirth of a general and a fashion, a fashion refined.
     public class EquipmentTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
@@ -213,6 +213,40 @@ namespace Tests
                 Assert.Equal(480, Role(s).I("gold"));
                 Assert.Equal(42000, Role(s).I("silver"));
                 Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
+            }
+        }
+
+        // The refining tab's fashion button fills the slots with the fashions not worn; refining the robe
+        // (four stars, level 1) gives its level's silver and 5 + 4 精炼石. Refused once the server has it worn.
+        [Fact]
+        public void RefiningAFashionGivesItsLevelsSilverAndStones()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["level"] = 16;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
+                s.Run("click " + Home + "/BtnRefinFurnace");
+                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                s.Run("click " + Furnace + "/AddFashionButton");
+                s.Game.Wait(1);
+                Assert.Contains("IcoButton1/Name label=\"金甲战袍\"", s.Run("dump " + Furnace + "/IcoButton1"));
+                JsonObject robe = Role(s).Objs("fashions").Single(f => f.I("uid") == 21);
+                robe["on"] = 1;
+                s.Run("click " + Furnace + "/RefinFurnaceButton");
+                s.Game.Wait(1);
+                Assert.Contains("穿戴中的时装不能炼化", s.Run("dump GameRoot/UIParent"));
+
+                robe["on"] = 0;
+                s.Game.Wait(1);
+                s.Run("click " + Furnace + "/RefinFurnaceButton");
+                Assert.True(s.WaitFor(Rewards + "20062/LabelNum", 8));
+                string rewards = s.Run("dump GameRoot/UIParent/HRSceneGetRewardList");
+                Assert.Contains("24001/LabelNum label=\"10000\"", rewards);
+                Assert.Contains("20062/LabelNum label=\"9\"", rewards);
+                Assert.Empty(Role(s).Objs("fashions"));
+                Assert.Equal(42000, Role(s).I("silver"));
+                Assert.Equal(9, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
             }
         }
 

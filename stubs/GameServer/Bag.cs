@@ -9,7 +9,7 @@
 // the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
 // G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
 // The bags grow for gold; equipment fragments (b_props_tb) combine into their FinishedProductID; the furnace
-// gives generals, equipment and fashions rebirth.
+// also breaks fashions down and gives generals, equipment and fashions rebirth.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -57,6 +57,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_FASHION_TOBODY] = FashionWear;
             t[SERVERMESSAGE.G_FASHION_LEVELUP] = FashionLevelUp;
             t[SERVERMESSAGE.G_FASHION_REBORN] = FashionReborn;
+            t[SERVERMESSAGE.G_FASHION_RESOLVE] = FashionResolve;
             t[SERVERMESSAGE.G_REFINFURNACE_REBIRTH] = Rebirth;
             t[SERVERMESSAGE.G_EQUIPMENT_MIX] = Mix;
             // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
@@ -385,6 +386,34 @@ namespace GameServer
             (int silver, int stones) = FashionLevels(f);
             f["lv"] = 0;
             Give(r, role, new[] { (24001, silver), (20062, stones) }, new JsonArray(AddRole(role, "gold", -gold)));
+            return J.O("a", silver, "b", stones);
+        }
+
+        /// <summary>"a" fashion uids joined with "_", none worn: they are broken down, each giving its levels'
+        /// silver and 精炼石 (as a rebirth) and a 精炼石 a star (b_1_fashion_attr_tb Stars).
+        /// Reply "a" silver, "b" 精炼石; the gains are pushed.</summary>
+        static JsonNode FashionResolve(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            List<JsonObject> items = new List<JsonObject>();
+            foreach (string s in r.A("a").Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                JsonObject f = role.Objs("fashions").FirstOrDefault(o => o.S("uid") == s.Trim());
+                if (f == null || items.Contains(f)) return r.Fail(NotFound, "时装不存在");
+                if (f.I("on") != 0) return r.Fail(Worn, "穿戴中的时装不能炼化");
+                items.Add(f);
+            }
+            if (items.Count == 0) return r.Fail(NotFound, "请先添加要炼化的物品");
+            int silver = 0, stones = 0;
+            foreach (JsonObject f in items)
+            {
+                (int s, int n) = FashionLevels(f);
+                silver += s;
+                stones += n + int.Parse(Combat.Row("b_1_fashion_attr_tb", f.S("id"))?[19] ?? "0", CultureInfo.InvariantCulture);
+                role.Arr("fashions").Remove(f);
+            }
+            Give(r, role, new[] { (24001, silver), (20062, stones) }, new JsonArray());
             return J.O("a", silver, "b", stones);
         }
 

@@ -8,7 +8,8 @@ namespace Tests
     // The campaign and its fights (issue 17): the main UI's campaign button opens the chapters, a
     // chapter its stages with their stars and star boxes; a stage is fought from the line-up to its
     // settlement (the server stand-in computes the fight, the client plays it), a passed stage is
-    // swept, a stage out of times is reset for gold, and an open elite passes the server's check.
+    // swept, a stage out of times is reset for gold, and an open elite passes the server's check; a general
+    // fallen in an elite's wave is revived for gold (issue 29).
     public class CombatTests
     {
         const string Chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111";
@@ -243,6 +244,56 @@ namespace Tests
                 JsonObject role = Role(s);
                 Assert.Equal(2, role.I("eliteTimes"));
                 Assert.Equal(35000, role.I("silver"));
+            }
+        }
+
+        // The exp baby (1 blood) in front falls in the elite's first wave; with the auto fight off, before the
+        // second wave its card offers a revive for 200 gold: refused while the server's gold is short (the
+        // client still shows 500), then granted, the baby back for the waves to come.
+        [Fact]
+        public void AGeneralFallenInAnElitesFirstWaveIsRevivedForGold()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string UI = "GameRoot/UIParent/HRSceneCombatUI/PanelCombatUI/PanelUI/";
+                const string Baby = "GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Button/ButtonGroup/1/";
+                Role(s)["level"] = 15;
+                Role(s).Objs("generals").Single(g => g.I("uid") == 8)["pos"] = 4;
+                Role(s).Objs("generals").Single(g => g.I("uid") == 41)["pos"] = 1;
+                OpenChapter(s);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+                Assert.True(s.WaitFor(Elites + "/88000", 10));
+                s.Run("click " + Elites + "/88000");
+                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
+                s.Game.Wait(1);
+                s.Run("click " + Elite + "/PanelList/Items/88000");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                // Once the first wave is fought the auto fight is turned off: the second waits for the begin
+                // button, the fallen card's revive button on.
+                for (int i = 0; i < 60 && Role(s)["fallen"] == null; i++) s.Game.Wait(0.5f);
+                s.Run("click " + UI + "BtnTrust");
+                UnityEngine.BoxCollider revive = Player.GamePlayer.FindPath(Baby + "BackShow").GetComponent<UnityEngine.BoxCollider>();
+                SelfCombatPlayer baby = Player.GamePlayer.FindPath(Baby + "0").GetComponent<SelfCombatPlayer>();
+                for (int i = 0; i < 120 && !(revive.enabled && baby.mCombatCard.IsLive == 2); i++) s.Game.Wait(0.5f);
+
+                Role(s)["gold"] = 100;
+                s.Run("click " + Baby + "BackShow");
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
+                Assert.Contains("花费200元宝复活", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Contains("元宝不足", s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(new[] { "20016" }, Role(s).Arr("fallen").Select(v => v.ToString()));
+
+                Role(s)["gold"] = 500;
+                s.Run("click " + Baby + "BackShow");
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Equal(300, Role(s).I("gold"));
+                Assert.Empty(Role(s).Arr("fallen"));
+                Assert.Equal(1, baby.mCombatCard.IsLive);
             }
         }
 

@@ -1,6 +1,7 @@
 // Stands in for the game's servers: campaign, elite and activity duplicate fights of HRLogicCombat (G_COMBAT_BEGIN,
 // then the fight's actions page by page with G_COMBAT_UPDATE), the campaign's sweep (G_DUPLICATE_CIMMOND_MANY),
-// the activity duplicates' list (G_DUPLICATE_ACTIVITY_INIT) and the corps copy's many-player fight, its rounds and
+// the activity duplicates' list (G_DUPLICATE_ACTIVITY_INIT), the revive of a card fallen in an elite's or activity's
+// earlier waves (G_COMBAT_REVIVE) and the corps copy's many-player fight, its rounds and
 // report page by page (G_MANY_COMBAT_BEGIN_COMBATID, G_MANY_COMBAT_REPORT_LIST).
 // Stages, waves, monsters and goods come from the shipped tables (Assets/StreamingAssets/gamedata.sql);
 // the fight is computed here, turn by turn, from the role's line-up and the wave's monsters.
@@ -18,7 +19,8 @@ namespace GameServer
     public static class Combat
     {
         // Result codes; the client shows the "dt" text of any non-zero code.
-        public const int NoStage = 2, NoPhy = 3, NoTimes = 4, NotPassed = 5, Claimed = 6, NoStars = 7, NoGold = 8, CoolingDown = 9;
+        // The client takes a revive's 5 for success: NotFallen is not 5.
+        public const int NoStage = 2, NoPhy = 3, NoTimes = 4, NotPassed = 5, Claimed = 6, NoStars = 7, NoGold = 8, CoolingDown = 9, NotFallen = 10;
 
         const int PageSize = 10, MaxRounds = 20;
 
@@ -32,6 +34,7 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_RETURN_FIGHT] = ResetTimes;
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_CLEAR_MANY] = ClearCooldown;
             t[SERVERMESSAGE.G_DUPLICATE_ACTIVITY_INIT] = Activities;
+            t[SERVERMESSAGE.G_COMBAT_REVIVE] = Revive;
             t[SERVERMESSAGE.G_MANY_COMBAT_BEGIN_COMBATID] = r => PeoplePage(r, 0);
             t[SERVERMESSAGE.G_MANY_COMBAT_REPORT_LIST] = r => PeoplePage(r, 1);
             Kinds[TreeMonster] = Tree;
@@ -121,8 +124,10 @@ namespace GameServer
             JsonNode refused = EliteRefusal(r, role, elite);
             if (refused != null || r.Cd != "0") return refused;
             List<Card> cards = Cards(r.State, role, wave, 4);
-            int id = Run(cards, out bool won);
-            int lastWave = Rows("b_duplicate_elite_location_tb").Where(w => w[1] == wave[1]).Max(w => Int(w[2]));
+            List<int> waves = Rows("b_duplicate_elite_location_tb").Where(w => w[1] == wave[1]).Select(w => Int(w[2])).ToList();
+            Carry(role, cards, Int(wave[2]) == waves.Min());
+            int id = Run(cards, out bool won), lastWave = waves.Max();
+            Fell(role, cards, won && Int(wave[2]) < lastWave);
             int silver = 0, soul = 0;
             JsonArray goods = new JsonArray(), props = new JsonArray(), values = new JsonArray();
             if (won && Int(wave[2]) == lastWave)
@@ -404,7 +409,9 @@ namespace GameServer
             if (!(role["activityWave"] is JsonObject progress)) role["activityWave"] = progress = new JsonObject();
             int index = Math.Min(progress.I(key), waves.Count - 1);
             List<Card> cards = Cards(r.State, role, waves[index], 3);
+            Carry(role, cards, index == 0);
             int id = Run(cards, out bool won);
+            Fell(role, cards, won && index < waves.Count - 1);
             int exp = 0, silver = 0;
             progress[key] = won && index < waves.Count - 1 ? index + 1 : 0;
             if (won && index == waves.Count - 1)
@@ -416,6 +423,39 @@ namespace GameServer
                 Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "exp", exp), Bag.AddRole(role, "silver", silver)));
             }
             return Reply(r.State, role, cards, id, won, exp, silver, 0, new JsonArray());
+        }
+
+        /// <summary>The waves of a run (an elite's, an activity's) carry their dead: a line-up card fallen in
+        /// the run stays down in its next waves unless revived. A run's first wave starts with none fallen.</summary>
+        static void Carry(JsonObject role, List<Card> cards, bool first)
+        {
+            if (first) Fell(role, cards, false);
+            foreach (Card c in cards.Where(c => c.Camp == 1 && role.Has("fallen", c.Show))) c.Hp = 0;
+        }
+
+        /// <summary>After a wave: the run's fallen line-up cards (by general id), while the run goes on; else
+        /// the run's fallen and revives are forgotten.</summary>
+        static void Fell(JsonObject role, List<Card> cards, bool goesOn)
+        {
+            role.Remove("fallen");
+            if (goesOn) role["fallen"] = J.A(cards.Where(c => c.Camp == 1 && !c.Alive).Select(c => J.V(c.Show)));
+            else role.Remove("revives");
+        }
+
+        /// <summary>"b" a line-up card (its general id) fallen in the run: back for its next waves for 200
+        /// gold, 200 more for each revive of the run before, as the fight's prompt says. Reply "a" the card.</summary>
+        static JsonNode Revive(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            JsonNode fallen = role.Arr("fallen").FirstOrDefault(v => v.ToString() == r.N("b").ToString(CultureInfo.InvariantCulture));
+            if (fallen == null) return r.Fail(NotFallen, "该武将未阵亡");
+            int cost = (role.I("revives") + 1) * 200;
+            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
+            role.Arr("fallen").Remove(fallen);
+            role["revives"] = role.I("revives") + 1;
+            Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
+            return J.O("a", r.N("b"));
         }
 
         const int SweepCooldown = 3600;

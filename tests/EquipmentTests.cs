@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 15: treasures (strengthen, advance) and equipment on a general.
+    // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined, the
+    // furnace's rebirth of a general and a fashion, a fashion refined.
     public class EquipmentTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
@@ -134,6 +135,126 @@ namespace Tests
             }
         }
 
+        const string Furnace = "GameRoot/UIParent/HRSceneRefinFurnace/PanelRefinFurnace";
+        const string FurnaceList = "GameRoot/UIParent/HRSceneRefinFunraceListAll/PanelRefinFurnaceListAll/PanelMove/Items/0";
+        const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene";
+        const string Rewards = "GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelMove/Items/";
+
+        /// <summary>The furnace's rebirth tab, the first of the list's tab (none: generals) chosen for its slot.</summary>
+        static void ChooseRebirth(GameSession s, string tab)
+        {
+            if (Player.GamePlayer.FindPath(Furnace) == null)
+            {
+                Role(s)["level"] = 16;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
+                s.Run("click " + Home + "/BtnRefinFurnace");
+                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                s.Run("click " + Tabs + "/TopButton(Clone)");
+                Assert.True(s.WaitFor(Furnace + "/RebirthButton", 5));
+            }
+            s.Run("click " + Furnace + "/IcoButton");
+            Assert.True(s.WaitFor(FurnaceList + "/Select", 5));
+            if (tab != null)
+            {
+                s.Run("click " + Tabs + "/" + tab);
+                s.Game.Wait(1);
+            }
+            s.Run("click " + FurnaceList + "/Select");
+            s.Run("click " + Tabs + "/BottomBtnCenter");
+            s.Game.Wait(1);
+        }
+
+        /// <summary>Rebirth of the tab's first: refused by the server once refuse() has run (the client still plays
+        /// the rebirth and empties the slot), then chosen again after undo() and granted; the rewards shown.</summary>
+        static string Rebirth(GameSession s, string tab, string cost, System.Action refuse, string refused, System.Action undo, int shown)
+        {
+            const string Close = "GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelBg/BtnEnter";
+            ChooseRebirth(s, tab);
+            Assert.Contains("GoldNums label=\"" + cost + "\"", s.Run("dump " + Furnace));
+            refuse();
+            s.Run("click " + Furnace + "/RebirthButton");
+            s.Game.Wait(1);
+            Assert.Contains(refused, s.Run("dump GameRoot/UIParent"));
+            Assert.True(s.WaitFor(Close, 8));
+            s.Run("click " + Close);
+            s.Game.Wait(1);
+            undo();
+            ChooseRebirth(s, tab);
+            s.Run("click " + Furnace + "/RebirthButton");
+            Assert.True(s.WaitFor(Rewards + shown + "/LabelNum", 8));
+            return s.Run("dump GameRoot/UIParent/HRSceneGetRewardList");
+        }
+
+        // Rebirth takes 张飞 (four stars, level 5, not advanced) back to level 1 for 10 gold and gives back the
+        // soul his levels 2 to 5 took (300 x (2 + 3 + 4 + 5)); refused while the server's gold is short.
+        [Fact]
+        public void RebirthBringsAGeneralBackToLevelOneAndGivesBackHisSoul()
+        {
+            using (GameSession s = new GameSession())
+            {
+                string rewards = Rebirth(s, null, "10", () => Role(s)["gold"] = 5, "元宝不足", () => Role(s)["gold"] = 500, 24003);
+                Assert.Contains("24003/LabelNum label=\"4200\"", rewards);
+                JsonObject zhang = Role(s).Objs("generals").Single(g => g.I("id") == 60002);
+                Assert.Equal(1, zhang.I("lv"));
+                Assert.NotEqual(11, zhang.I("uid"));
+                Assert.Equal(4400, Role(s).I("generSoul"));
+                Assert.Equal(490, Role(s).I("gold"));
+            }
+        }
+
+        // A strengthened fashion (level 1) is reborn to level 0 for 20 gold, giving back its level's 10000 silver
+        // and its 5 essences as 精炼石; refused while the server has it worn.
+        [Fact]
+        public void RebirthTakesAFashionBackToLevelZero()
+        {
+            using (GameSession s = new GameSession())
+            {
+                JsonObject robe = Role(s).Objs("fashions").Single(f => f.I("uid") == 21);
+                string rewards = Rebirth(s, "TopButton(Clone)[1]", "20", () => robe["on"] = 1, "穿戴中的时装不能重生", () => robe["on"] = 0, 20062);
+                Assert.Contains("24001/LabelNum label=\"10000\"", rewards);
+                Assert.Contains("20062/LabelNum label=\"5\"", rewards);
+                Assert.Equal(0, robe.I("lv"));
+                Assert.Equal(480, Role(s).I("gold"));
+                Assert.Equal(42000, Role(s).I("silver"));
+                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
+            }
+        }
+
+        // The refining tab's fashion button fills the slots with the fashions not worn; refining the robe
+        // (four stars, level 1) gives its level's silver and 5 + 4 精炼石. Refused once the server has it worn.
+        [Fact]
+        public void RefiningAFashionGivesItsLevelsSilverAndStones()
+        {
+            using (GameSession s = new GameSession())
+            {
+                Role(s)["level"] = 16;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
+                s.Run("click " + Home + "/BtnRefinFurnace");
+                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                s.Run("click " + Furnace + "/AddFashionButton");
+                s.Game.Wait(1);
+                Assert.Contains("IcoButton1/Name label=\"金甲战袍\"", s.Run("dump " + Furnace + "/IcoButton1"));
+                JsonObject robe = Role(s).Objs("fashions").Single(f => f.I("uid") == 21);
+                robe["on"] = 1;
+                s.Run("click " + Furnace + "/RefinFurnaceButton");
+                s.Game.Wait(1);
+                Assert.Contains("穿戴中的时装不能炼化", s.Run("dump GameRoot/UIParent"));
+
+                robe["on"] = 0;
+                s.Game.Wait(1);
+                s.Run("click " + Furnace + "/RefinFurnaceButton");
+                Assert.True(s.WaitFor(Rewards + "20062/LabelNum", 8));
+                string rewards = s.Run("dump GameRoot/UIParent/HRSceneGetRewardList");
+                Assert.Contains("24001/LabelNum label=\"10000\"", rewards);
+                Assert.Contains("20062/LabelNum label=\"9\"", rewards);
+                Assert.Empty(Role(s).Objs("fashions"));
+                Assert.Equal(42000, Role(s).I("silver"));
+                Assert.Equal(9, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
+            }
+        }
+
         [Fact]
         public void RefiningEquipmentRollsBonusesThatAreKeptUntilTheStonesRunOut()
         {
@@ -230,6 +351,43 @@ namespace Tests
                 string shown = s.Run("dump " + Slots);
                 Assert.True(shown.Contains("Label label=\"铁盔\"") && shown.Contains("Label label=\"铁靴\"") && shown.Contains("Label label=\"青钢剑\""), shown);
                 Assert.Equal(new[] { 13, 14, 15, 16 }, Role(s).Objs("equipment").Where(e => e.I("on") == 1).Select(e => e.I("uid")).OrderBy(u => u));
+            }
+        }
+
+        // The fragments tab (the bag's fourth): ten pages of the Art of War (four stars) combine into the book,
+        // refused while the server holds nine.
+        [Fact]
+        public void TenFragmentsCombineIntoTheirTreasure()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Fragment = Treasures + "/0/GoodData/BtnUseing";
+                JsonObject pages = Role(s).Objs("chips").Single(c => c.I("uid") == 17);
+                pages["num"] = 10;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+                s.Run("click " + Home + "/BtnEquipment");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag/PanelView/Items/4/GoodDatas/LabelNum", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[2]");
+                Assert.True(s.WaitFor(Fragment, 5));
+                Assert.Contains("LabelNum label=\"数量：10\"", s.Run("dump " + Treasures + "/0"));
+                pages["num"] = 9;
+                s.Run("click " + Fragment);
+                s.Game.Wait(1);
+                Assert.Contains("碎片数量不足", s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(6, Role(s).Objs("treasures").Count());
+
+                pages["num"] = 10;
+                s.Run("click " + Fragment);
+                s.Game.Wait(1);
+                Assert.Contains("LabelName label=\"赤兔马鞍\"", s.Run("dump " + Treasures + "/0"));
+                Assert.DoesNotContain(Role(s).Objs("chips"), c => c.I("uid") == 17);
+                Assert.Equal(4, Role(s).Objs("treasures").Count(x => x.I("id") == 14001));
+
+                // The treasures tab shows the new book.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
+                Assert.True(s.WaitFor(Treasures + "/6/LabelName", 5));
+                Assert.Contains("LabelHave label=\"容量：6/50\"", s.Run("dump GameRoot/UIParent/HRSceneEquipment"));
             }
         }
     }

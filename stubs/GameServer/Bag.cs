@@ -8,6 +8,8 @@
 // breaks generals, equipment and treasures down. Equipment refining (washing) rolls its bonuses within
 // the limits of b_equipment_sophistication_tb; an item's "wash" holds them under the keys of
 // G_EQUIPMENT_BAG_INIT: "h".."m" kept (hp, atk, def, mdef, final damage, final reduction), "n".."s" rolled.
+// The bags grow for gold; equipment fragments (b_props_tb) combine into their FinishedProductID; the furnace
+// also breaks fashions down and gives generals, equipment and fashions rebirth.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,7 +21,7 @@ namespace GameServer
     public static class Bag
     {
         // Result codes; the client shows the "dt" text of any non-zero code.
-        public const int NotFound = 1, NotEnough = 2, NotUsable = 3, NoSilver = 4, Worn = 5, MaxLevel = 6;
+        public const int NotFound = 1, NotEnough = 2, NotUsable = 3, NoSilver = 4, Worn = 5, MaxLevel = 6, NoGold = 7;
 
         /// <summary>ROLEDATATYPE of the client (G_ROLE_DATA_UPDATE "a") for the role keys that rewards change.</summary>
         static readonly Dictionary<string, int> RoleTypes = new Dictionary<string, int>
@@ -56,6 +58,14 @@ namespace GameServer
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
             t[SERVERMESSAGE.G_FASHION_TOBODY] = FashionWear;
             t[SERVERMESSAGE.G_FASHION_LEVELUP] = FashionLevelUp;
+            t[SERVERMESSAGE.G_FASHION_REBORN] = FashionReborn;
+            t[SERVERMESSAGE.G_FASHION_RESOLVE] = FashionResolve;
+            t[SERVERMESSAGE.G_REFINFURNACE_REBIRTH] = Rebirth;
+            t[SERVERMESSAGE.G_EQUIPMENT_MIX] = Mix;
+            // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
+            t[SERVERMESSAGE.G_PROPS_BAG_EXPAND] = r => Expand(r, "bagSize", 100);
+            t[SERVERMESSAGE.G_TREASURE_EXPAND] = r => Expand(r, "treasureSize", 50);
+            t[SERVERMESSAGE.G_EQUIPMENT_EXPAND] = r => Expand(r, "equipSize", 100);
         }
 
         static JsonNode Tables(Req r) => r.State.Root["bag"] ?? new JsonObject();
@@ -329,15 +339,143 @@ namespace GameServer
                 Gain(20062, kind == 2 ? star : kind == 3 ? 2 * star : 0);
                 role.Arr(list).Remove(x);
             }
-            JsonArray reply = new JsonArray(), props = new JsonArray(), values = new JsonArray();
-            foreach (KeyValuePair<int, int> g in gains.Where(g => g.Value > 0))
+            return J.O("a", kind, "b", Give(r, role, gains.Select(g => (g.Key, g.Value)), new JsonArray()));
+        }
+
+        /// <summary>Adds the gains (currencies to the role, the rest as props) and pushes them with the role
+        /// values already changed; returns them as the furnace's replies list them ({"a" id, "b" number}).</summary>
+        static JsonArray Give(Req r, JsonObject role, IEnumerable<(int id, int num)> gains, JsonArray values)
+        {
+            JsonArray reply = new JsonArray(), props = new JsonArray();
+            foreach (IGrouping<int, (int id, int num)> g in gains.GroupBy(g => g.id).Where(g => g.Sum(x => x.num) > 0))
             {
-                reply.Add(J.O("a", g.Key, "b", g.Value));
-                if (Currencies.TryGetValue(g.Key, out string key)) values.Add(AddRole(role, key, g.Value));
-                else props.Add(AddProp(role, g.Key, g.Value));
+                int num = g.Sum(x => x.num);
+                reply.Add(J.O("a", g.Key, "b", num));
+                if (Currencies.TryGetValue(g.Key, out string key)) values.Add(AddRole(role, key, num));
+                else props.Add(AddProp(role, g.Key, num));
             }
             Push(r, props, values);
-            return J.O("a", kind, "b", reply);
+            return reply;
+        }
+
+        /// <summary>"a" kind (1 general, 2 equipment), "b" its uid: out of the line-up and not worn, of four stars
+        /// or more (equipment five) and strengthened (a general above level 1), it is reborn for the gold the
+        /// furnace shows: a general (1 + advanced levels) x 10 at four stars, x 20 at five; equipment 50. What
+        /// its levels took comes back: a general's as Generals.Reborn says; equipment's strengthening silver,
+        /// the piece coming back new at level 0 (the client drops the old one). The furnace offers no treasures.
+        /// Reply {"b": [{"a" id, "b" number}]}; the gold and the gains are pushed.</summary>
+        static JsonNode Rebirth(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int kind = r.N("a");
+            string list = kind == 1 ? "generals" : kind == 2 ? "equipment" : null;
+            JsonObject x = list == null ? null : role.Objs(list).FirstOrDefault(o => o.I("uid") == r.N("b"));
+            if (x == null) return r.Fail(NotFound, "物品不存在");
+            if (x.I(kind == 1 ? "pos" : "on") != 0) return r.Fail(Worn, "上阵或穿戴中的不能重生");
+            int star = kind == 1 ? x.I("star", r.State.Catalog("generals", x.I("id")).I("star", 1)) : Tables(r)["equipStar"]?.I(x.S("id")) ?? 1;
+            if (star < (kind == 1 ? 4 : 5) || (kind == 1 ? x.I("lv", 1) < 2 : x.I("lv") < 1) || x.I("id") >= 99990) return r.Fail(NotUsable, "该物品无法重生");
+            int gold = kind == 1 ? (1 + x.I("adv")) * (star == 5 ? 20 : 10) : 50;
+            if (role.I("gold") < gold) return r.Fail(NoGold, "元宝不足");
+            List<(int, int)> back;
+            if (kind == 1) back = Generals.Reborn(r, role, x);
+            else
+            {
+                back = new List<(int, int)> { (24001, Spent(r.State, x)) };
+                role.Arr("equipment").Remove(x);
+                Vip.Grant(r, role, new[] { (x.I("id"), 1) });
+            }
+            return J.O("b", Give(r, role, back, new JsonArray(AddRole(role, "gold", -gold))));
+        }
+
+        /// <summary>What a fashion's levels took, rows 1 to its level of b_1_fashion_levelup_tb: the silver
+        /// (Numb2) and the fashion essences (Numb1), which the furnace gives back as 精炼石 (20062).</summary>
+        static (int silver, int stones) FashionLevels(JsonObject f)
+        {
+            List<int[]> rows = Combat.Rows("b_1_fashion_levelup_tb").Select(x => x.Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+                .Where(x => x[0] <= f.I("lv", 1)).ToList();
+            return (rows.Sum(x => x[4]), rows.Sum(x => x[3]));
+        }
+
+        /// <summary>"a" fashion uid, not worn, above level 0: back to level 0 for 20 gold a level, its levels'
+        /// silver and 精炼石 given back. Reply "a" silver, "b" 精炼石; the gold and the gains are pushed.</summary>
+        static JsonNode FashionReborn(Req r)
+        {
+            JsonObject role = r.Role;
+            JsonObject f = role?.Objs("fashions").FirstOrDefault(x => x.I("uid") == r.N("a"));
+            if (f == null) return r.Fail(NotFound, "时装不存在");
+            if (f.I("on") != 0) return r.Fail(Worn, "穿戴中的时装不能重生");
+            if (f.I("lv", 1) <= 0) return r.Fail(NotUsable, "该时装无需重生");
+            int gold = 20 * f.I("lv", 1);
+            if (role.I("gold") < gold) return r.Fail(NoGold, "元宝不足");
+            (int silver, int stones) = FashionLevels(f);
+            f["lv"] = 0;
+            Give(r, role, new[] { (24001, silver), (20062, stones) }, new JsonArray(AddRole(role, "gold", -gold)));
+            return J.O("a", silver, "b", stones);
+        }
+
+        /// <summary>"a" fashion uids joined with "_", none worn: they are broken down, each giving its levels'
+        /// silver and 精炼石 (as a rebirth) and a 精炼石 a star (b_1_fashion_attr_tb Stars).
+        /// Reply "a" silver, "b" 精炼石; the gains are pushed.</summary>
+        static JsonNode FashionResolve(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            List<JsonObject> items = new List<JsonObject>();
+            foreach (string s in r.A("a").Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                JsonObject f = role.Objs("fashions").FirstOrDefault(o => o.S("uid") == s.Trim());
+                if (f == null || items.Contains(f)) return r.Fail(NotFound, "时装不存在");
+                if (f.I("on") != 0) return r.Fail(Worn, "穿戴中的时装不能炼化");
+                items.Add(f);
+            }
+            if (items.Count == 0) return r.Fail(NotFound, "请先添加要炼化的物品");
+            int silver = 0, stones = 0;
+            foreach (JsonObject f in items)
+            {
+                (int s, int n) = FashionLevels(f);
+                silver += s;
+                stones += n + int.Parse(Combat.Row("b_1_fashion_attr_tb", f.S("id"))?[19] ?? "0", CultureInfo.InvariantCulture);
+                role.Arr("fashions").Remove(f);
+            }
+            Give(r, role, new[] { (24001, silver), (20062, stones) }, new JsonArray());
+            return J.O("a", silver, "b", stones);
+        }
+
+        /// <summary>Five more places in the bag under the role key (size until expanded: size0) for gold:
+        /// 25 for the first five above 30 (and for a bag smaller than that), 25 more for each five after, as the
+        /// client's prompts say. Empty reply; the gold is pushed.</summary>
+        static JsonNode Expand(Req r, string key, int size0)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int size = role.I(key, size0), cost = Math.Max(25, (size - 30) / 5 * 25 + 25);
+            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
+            role[key] = size + 5;
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));
+            return null;
+        }
+
+        /// <summary>"a" equipment fragment uid (the role's "chips", b_props_tb rows): 5 of it (three stars or
+        /// fewer, its Quality) or 10 combine into its FinishedProductID, a new piece or treasure of the role,
+        /// pushed. The client drops the fragment from its list itself. Empty reply.</summary>
+        static JsonNode Mix(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            JsonObject chip = role.Objs("chips").FirstOrDefault(x => x.I("uid") == r.N("a"));
+            string[] row = chip == null ? null : Combat.Row("b_props_tb", chip.S("id"));
+            int product = row == null ? 0 : int.Parse(row[11], CultureInfo.InvariantCulture), need = row != null && int.Parse(row[3], CultureInfo.InvariantCulture) <= 3 ? 5 : 10;
+            if (r.State.Catalog("equipment", product) == null) return r.Fail(NotFound, "碎片不存在");
+            if (chip.I("num") < need) return r.Fail(NotEnough, "碎片数量不足");
+            chip["num"] = chip.I("num") - need;
+            if (chip.I("num") <= 0) role.Arr("chips").Remove(chip);
+            Vip.Grant(r, role, new[] { (product, 1) });
+            int place = r.State.Catalog("equipment", product).I("place");
+            JsonObject made = role.Objs("treasures").LastOrDefault(x => x.I("id") == product);
+            // Treasures (G_TREASURE_UPDATE "a": "a" uid, "b" id, "c" place, "d" experience); Vip.Grant pushes equipment.
+            if (place >= 5 && made != null) r.Conn?.Push((SERVERMESSAGE.G_TREASURE_UPDATE, J.O("a", new JsonArray(J.O("a", made.I("uid"), "b", product, "c", place, "d", 0)))));
+            return null;
         }
 
         const int WashStone = 20013;

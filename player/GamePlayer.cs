@@ -22,15 +22,21 @@ namespace Player
         /// <summary>
         /// Builds the startup scene: a root holding HRServerManager, the HRSceneManager object and
         /// its siblings UIParent, SceneParent, Camera and PanelFlash. accountUrl, when given, points
-        /// the account server (set by HRServerManager.InitServerType) at this machine.
+        /// the account server (set by HRServerManager.InitServerType) at this machine. The options
+        /// set the scene's switches on HRServerManager: --download (mDownloadAssetBundleFlag, the
+        /// resource pack), --modify-ip (mModifyIP, the test-server screen) and --active-code
+        /// (mSetActiveCode, the activation code).
         /// </summary>
-        public void Boot(string accountUrl)
+        public void Boot(string accountUrl, params string[] options)
         {
             EngineLoop.Reset();
             GameObject root = new GameObject("GameRoot");
             GameObject server = new GameObject("HRServerManager");
             server.transform.parent = root.transform;
-            server.AddComponent<HRServerManager>();
+            HRServerManager manager = server.AddComponent<HRServerManager>();
+            manager.mDownloadAssetBundleFlag = Array.IndexOf(options, "--download") >= 0;
+            manager.mModifyIP = Array.IndexOf(options, "--modify-ip") >= 0;
+            manager.mSetActiveCode = Array.IndexOf(options, "--active-code") >= 0;
             if (!string.IsNullOrEmpty(accountUrl))
             {
                 TpNetSpace.TpNetPublic.PHPLinkAccount = accountUrl;

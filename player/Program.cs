@@ -40,7 +40,7 @@ namespace Player
             reader.Start();
 
             GamePlayer player = new GamePlayer();
-            player.Boot(accountUrl);
+            player.Boot(accountUrl, args);
             while (!player.Quit)
             {
                 string line;

@@ -14,13 +14,14 @@ namespace Tests
         public readonly GameServerHost Server;
         public readonly GamePlayer Game = new GamePlayer();
 
-        public GameSession()
+        /// <summary>options are the start's, as on its command line (--download, --modify-ip, --active-code).</summary>
+        public GameSession(params string[] options)
         {
             // A new player: no saved account or settings.
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
             Server = GameServerHost.Start(0, 0, null);
             Server.Logger = null;
-            Game.Boot(Server.AccountUrl);
+            Game.Boot(Server.AccountUrl, options);
         }
 
         public string Run(string command)

@@ -9,15 +9,14 @@ namespace Tests
     {
         const string UI = "GameRoot/UIParent/";
 
-        // With the startup scene's mModifyIP set, the test-server screen opens first with the account
-        // server's address; an empty address keeps it, and Enter goes on to the usual start.
+        // Started with --modify-ip (the startup scene's mModifyIP), the test-server screen opens first with
+        // the account server's address; an empty address keeps it, and Enter goes on to the usual start.
         [Fact]
         public void TheTestServerScreenComesFirstWhenTheAddressMayBeChanged()
         {
-            using (GameSession s = new GameSession())
+            using (GameSession s = new GameSession("--modify-ip"))
             {
                 const string Panel = UI + "HRSceneTestData/PanelTestData";
-                GamePlayer.FindPath("GameRoot/HRServerManager").GetComponent<HRServerManager>().mModifyIP = true;
                 Assert.True(s.WaitFor(Panel + "/InputIP", 10));
                 Assert.Contains("input=\"" + s.Server.AccountUrl + "\"", s.Run("dump " + Panel));
                 Assert.Null(GamePlayer.FindPath(GameSession.SetAccount));

@@ -23,15 +23,14 @@ namespace Tests
             }
         }
 
-        // With the startup scene's download flag set, a first start (no GTGamePackage.xml yet) asks the
-        // file server for the pack, offers its download and unzips it (DotNetZip) before the login.
+        // Started with --download (the startup scene's download flag), a first start (no GTGamePackage.xml
+        // yet) asks the file server for the pack, offers its download and unzips it (DotNetZip) before the login.
         [Fact]
         public void AFirstStartDownloadsTheResourcePackAndUnzipsIt()
         {
-            using (GameSession s = new GameSession())
+            using (GameSession s = new GameSession("--download"))
             {
                 const string Text = "GameRoot/SceneParent/HRSceneLoadResource/PanelLoadResource/GroupText";
-                Player.GamePlayer.FindPath("GameRoot/HRServerManager").GetComponent<HRServerManager>().mDownloadAssetBundleFlag = true;
                 Assert.True(s.WaitFor(Text + "/BtnEnter", 10));
                 Assert.Contains("LabelText label=\"需要下载0.216KB更新资源\"", s.Run("dump " + Text));
                 Assert.Null(Player.GamePlayer.FindPath(GameSession.SetAccount));
@@ -40,6 +39,24 @@ namespace Tests
                 string dir = (string)typeof(HRServerManager).Assembly.GetType("ABResource").GetMethod("GetExternalAssetPath").Invoke(null, null);
                 Assert.Equal("1", File.ReadAllText(Path.Combine(dir, "Res", "version.txt")));
                 Assert.Contains("downloaded=\"true\"", File.ReadAllText(Path.Combine(dir, "GTGamePackage.xml")));
+            }
+        }
+
+        // Started with --active-code (the startup scene's mSetActiveCode), the login waits for an activation
+        // code; the stand-in refuses every code, so the box stays and the account screen never comes.
+        [Fact]
+        public void AnActivationCodeIsAskedForAndARefusedOneKeepsTheLoginShut()
+        {
+            using (GameSession s = new GameSession("--active-code"))
+            {
+                const string Box = "GameRoot/UIParent/HRSceneLoginActiveCode/PanelActiveCode";
+                Assert.True(s.WaitFor(Box + "/InputCode", 15));
+                s.Run("type " + Box + "/InputCode ABC123");
+                s.Run("click " + Box + "/BtnEnter");
+                s.Game.Wait(2);
+                Assert.Contains("PanelWarming(Clone) label=\"激活码无效\"", s.Run("dump GameRoot/UIParent"));
+                Assert.NotNull(Player.GamePlayer.FindPath(Box + "/BtnEnter"));
+                Assert.Null(Player.GamePlayer.FindPath(GameSession.SetAccount));
             }
         }
 

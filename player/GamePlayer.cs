@@ -21,11 +21,12 @@ namespace Player
 
         /// <summary>
         /// Builds the startup scene: a root holding HRServerManager, the HRSceneManager object and
-        /// its siblings UIParent, SceneParent, Camera and PanelFlash. accountUrl, when given, points
-        /// the account server (set by HRServerManager.InitServerType) at this machine. The options
-        /// set the scene's switches on HRServerManager: --download (mDownloadAssetBundleFlag, the
-        /// resource pack), --modify-ip (mModifyIP, the test-server screen) and --active-code
-        /// (mSetActiveCode, the activation code).
+        /// its siblings UIParent, SceneParent, CameraRig and PanelFlash; the Camera sits two levels
+        /// below the rig (CameraRig/CameraMount/Camera), whose Rigidbody the line-up screen removes.
+        /// accountUrl, when given, points the account server (set by HRServerManager.InitServerType)
+        /// at this machine. The options set the scene's switches on HRServerManager: --download
+        /// (mDownloadAssetBundleFlag, the resource pack), --modify-ip (mModifyIP, the test-server
+        /// screen) and --active-code (mSetActiveCode, the activation code).
         /// </summary>
         public void Boot(string accountUrl, params string[] options)
         {
@@ -45,8 +46,12 @@ namespace Player
             LogManager.flag = true;
             new GameObject("UIParent").transform.parent = root.transform;
             new GameObject("SceneParent").transform.parent = root.transform;
+            GameObject rig = new GameObject("CameraRig");
+            rig.transform.parent = root.transform;
+            rig.AddComponent<Rigidbody>();
+            new GameObject("CameraMount").transform.parent = rig.transform;
             GameObject camera = new GameObject("Camera");
-            camera.transform.parent = root.transform;
+            camera.transform.parent = rig.transform.GetChild(0);
             mCamera = camera.AddComponent<Camera>();
             GameObject flash = new GameObject("PanelFlash");
             flash.transform.parent = root.transform;

@@ -217,6 +217,9 @@ namespace Tests
                 Assert.Contains("LabelSurplusNum label=\"剩余次数：3\"", item);
                 s.Run("click " + Elite + "/PanelList/Items/88000");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                // The line-up holds the screen until its cards are loaded, then takes the elite list's place.
+                s.Game.Wait(1);
+                Assert.Null(Player.GamePlayer.FindPath(Elite));
             }
         }
 

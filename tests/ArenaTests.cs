@@ -97,8 +97,12 @@ namespace Tests
                 Assert.True(s.WaitFor(CorpList + "/GroupTop/InputName", 8));
                 s.Run("type " + CorpList + "/GroupTop/InputName 青州");
                 s.Run("click " + CorpList + "/GroupTop/BtnFind");
+                s.Game.Wait(1);
                 Assert.True(s.WaitFor(CorpList + "/PanelMove/Items/1/BtnAdd", 5));
-                Assert.Contains("Items/1/BtnLabelArmyChiefName label=\"貂蝉\"", s.Run("dump " + CorpList));
+                string found = s.Run("dump " + CorpList);
+                Assert.Contains("Items/1/BtnLabelArmyChiefName label=\"貂蝉\"", found);
+                Assert.Contains("Items/1/BtnAdd/Label label=\"申请\"", found);
+                Assert.DoesNotContain("Items/Item", found);
                 s.Run("click " + CorpList + "/PanelMove/Items/1/BtnAdd");
                 s.Game.Wait(2);
                 Assert.Contains(s.Server.State.Root.Objs("corps").Single().Arr("applies"), v => v.ToString() == "100001");

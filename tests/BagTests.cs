@@ -55,6 +55,9 @@ namespace Tests
                 s.Run("click " + Bag + "/BtnSell");
                 Assert.True(s.WaitFor(Sell + "/BtnChooseCase", 5));
                 Assert.Contains("LabelName label=\"铜锭\"", s.Run("dump " + Sell));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                Assert.Contains("PanelWarming(Clone) label=\"请先选择要出售的物品\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
                 s.Run("click " + Sell + "/BtnChooseCase");
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));
@@ -232,21 +235,23 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Sell = "GameRoot/UIParent/HRSceneEquipmentSell/PanelEquipmentSell/GroupEquipmentSell/PanelView/Items/0";
+                Role(s).Objs("equipment").Single(e => e.I("uid") == 16)["lv"] = 2;
                 OpenBag(s);
                 s.Run("click " + Tabs + "/TopButton(Clone)");
                 Assert.True(s.WaitFor(Equipment + "/0/LabelName", 5));
                 s.Run("click GameRoot/UIParent/HRSceneEquipment/PanelEquipment1/GroupEquipment/BtnSell");
-                // Worn equipment is not offered: the first row is the green steel sword (uid 16).
+                // Worn equipment is not offered: the first row is the green steel sword (uid 16): its value
+                // 1500 plus the 150 + 150 silver of strengthening it to level 2.
                 Assert.True(s.WaitFor(Sell + "/LabelGolds", 5));
                 Assert.Contains("LabelName label=\"青钢剑\"", s.Run("dump " + Sell));
-                Assert.Contains("LabelGolds label=\"3000\"", s.Run("dump " + Sell));
+                Assert.Contains("LabelGolds label=\"1800\"", s.Run("dump " + Sell));
                 s.Run("click " + Sell + "/BtnChooseCase");
                 s.Run("click " + Tabs + "/BottomBtnCenter");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/PanelBg/SpritePanelText/LabelSell2", 5));
                 s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralSellTip/PanelMainSell/BtnYes");
                 s.Game.Wait(2);
 
-                Assert.Contains("label=\"35000\"", s.Run("dump " + Silver));
+                Assert.Contains("label=\"33800\"", s.Run("dump " + Silver));
                 Assert.DoesNotContain(Role(s).Objs("equipment"), e => e.I("uid") == 16);
             }
         }
@@ -267,6 +272,36 @@ namespace Tests
                 s.Run("click " + Prompt + "/BtnSell");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBagSell/PanelBagSell/GroupBagSell/PanelView/Items/0/LabelName", 5));
                 Assert.DoesNotContain("HRScenePromptBagFull", s.Run("dump GameRoot/UIParent"));
+            }
+        }
+
+        [Fact]
+        public void AFullFragmentBagIsExpandedForGoldAndNotWithoutIt()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Full = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
+                const string Prompt = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
+                // Fifty fragment stacks fill a fragment bag of fifty: five more places cost 25 gold.
+                Role(s)["chipSize"] = 50;
+                for (int uid = 100; uid < 148; uid++) Role(s).Arr("chips").Add(J.O("uid", uid, "id", 23002, "num", 1));
+                OpenBag(s);
+                // With 10 gold it is refused; with 500 it is done.
+                foreach ((int gold, int size) in new[] { (10, 50), (500, 55) })
+                {
+                    lock (s.Server.State.Sync) Role(s)["gold"] = gold;
+                    s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
+                    Assert.True(s.WaitFor(Full + "/LabelText", 5));
+                    Assert.Contains("装备碎片背包已满", s.Run("dump " + Full));
+                    s.Run("click " + Full + "/BtnExpand");
+                    Assert.True(s.WaitFor(Prompt + "/SpritePanelText/LabelText", 5));
+                    Assert.Contains("是否花费25元宝扩充碎片背包", s.Run("dump " + Prompt));
+                    s.Run("click " + Prompt + "/BtnEnter");
+                    s.Game.Wait(1);
+                    Assert.Equal(size, Role(s).I("chipSize"));
+                }
+                Assert.Equal(475, Role(s).I("gold"));
+                Assert.Contains("LabelGold label=\"475\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI"));
             }
         }
     }

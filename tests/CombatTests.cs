@@ -78,9 +78,12 @@ namespace Tests
                 Assert.Contains("LabelLevel label=\"一星通关\"", shown);
                 Assert.Contains("LabelExp label=\"60\"", shown);
                 Assert.Contains("LabelGold label=\"600\"", shown);
+                Assert.Contains("Items/0/Label label=\"关羽碎片\"", s.Run("dump " + Settlement + "/PanelShow"));
 
                 JsonObject role = Role(s);
                 Assert.Equal(54, role.I("phy"));
+                // The stamina comes with its timers: 46 points to full, one each 6 minutes.
+                Assert.InRange(HRLogicRole.GetInstance().GetMainRoleData().PhyBackFullTime, 45 * 360 - 60, 46 * 360);
                 Assert.Equal(32600, role.I("silver"));
                 JsonObject passed = role.Objs("duplicates").First(d => d.I("pass") == 80003);
                 Assert.Equal(1, passed.I("stars"));
@@ -143,7 +146,7 @@ namespace Tests
                 Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
                 s.Run("click " + Pass + "/PanelList/Items/80001");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
-                Assert.Contains("花费10元宝", s.Run("dump " + Prompt));
+                Assert.Contains("label=\"是否花费10元宝重置挑战次数？（拥有体力丹0个）\"", s.Run("dump " + Prompt));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(3);
                 Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
@@ -242,6 +245,7 @@ namespace Tests
                 s.Game.Wait(3);
                 string shown = s.Run("dump " + Settlement + "/GroupShow");
                 Assert.Contains("LabelGold label=\"3000\"", shown);
+                Assert.Contains("Items/0/Label label=\"关羽碎片\"", s.Run("dump " + Settlement + "/PanelShow"));
 
                 JsonObject role = Role(s);
                 Assert.Equal(2, role.I("eliteTimes"));
@@ -283,7 +287,7 @@ namespace Tests
 
                 s.Run("click " + Pass + "/PanelList/Items/80002/BtnCheck");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
-                Assert.Contains("190", s.Run("dump " + Prompt));
+                Assert.Contains("label=\"是否花费190元宝清除扫荡冷却时间？\"", s.Run("dump " + Prompt));
                 Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(2);
@@ -326,8 +330,12 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s).Arr("props").Add(J.O("uid", 90, "id", 20065, "num", 1));
                 OpenActivities(s);
-                Assert.Contains("LabelNum label=\"今日剩余次数：2  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
+                // Elite and activity fights left: both their tabs are marked.
+                const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)";
+                Assert.True(s.WaitFor(Tabs + "[0]/SpritePoint", 1) && s.WaitFor(Tabs + "[1]/SpritePoint", 1));
+                Assert.Contains("LabelNum label=\"今日剩余次数：2  摇钱次数：1\"", s.Run("dump " + Activities + "89000"));
                 Assert.Contains("LabelNum label=\"今日剩余次数：2\"", s.Run("dump " + Activities + "89001"));
                 s.Run("click " + Activities + "89000");
                 Assert.True(s.WaitFor(Tree + "/5000", 10));
@@ -347,7 +355,7 @@ namespace Tests
                 s.Run("click " + Result + "/BtnOK");
                 Assert.True(s.WaitFor(Activities + "89000", 15));
                 s.Game.Wait(1);
-                Assert.Contains("LabelNum label=\"今日剩余次数：1  摇钱次数：0\"", s.Run("dump " + Activities + "89000"));
+                Assert.Contains("LabelNum label=\"今日剩余次数：1  摇钱次数：1\"", s.Run("dump " + Activities + "89000"));
             }
         }
 
@@ -380,7 +388,7 @@ namespace Tests
                 s.Run("click " + Activities + "89000");
                 s.Game.Wait(1);
                 Assert.Null(Player.GamePlayer.FindPath(Tree));
-                Assert.Contains("摇钱树", s.Run("dump GameRoot/UIParent"));
+                Assert.Contains("PanelWarming(Clone) label=\"摇钱树今日次数已用完\"", s.Run("dump GameRoot/UIParent"));
             }
         }
 

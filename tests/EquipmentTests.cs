@@ -46,6 +46,7 @@ namespace Tests
                 Assert.Contains("Items/3/LabelExp label=\"1000\"", s.Run("dump " + Choose));
                 s.Run("click " + Choose + "/PanelMove/Items/2/BtnChooseCase");
                 s.Run("click " + Choose + "/PanelMove/Items/3/BtnChooseCase");
+                Assert.Contains("LabelText1 label=\"已选2/4  获得经验2000\"", s.Run("dump " + Choose));
                 s.Run("click " + Choose + "/BtnBack");
                 s.Game.Wait(1);
                 Assert.Contains("LabelCoseGold label=\"20000\"", s.Run("dump " + Strengthen));
@@ -74,6 +75,10 @@ namespace Tests
                 const string Advance = "GameRoot/UIParent/HRSceneBagTreasureAdvanced/PanelBagTreasureAdvanced";
                 Role(s)["level"] = 34;
                 OpenTreasures(s);
+                // The Art of War's quality is too low to advance.
+                s.Run("click " + Treasures + "/3/TreasureData1/BtnRefining1");
+                Assert.Contains("PanelWarming(Clone) label=\"该宝物无法进阶\"", s.Run("dump GameRoot/UIParent"));
+                s.Game.Wait(0.5f);
                 s.Run("click " + Treasures + "/1/TreasureData1/BtnRefining1");
                 Assert.True(s.WaitFor(Advance + "/LabelCose", 5));
                 string before = s.Run("dump " + Advance);
@@ -204,6 +209,27 @@ namespace Tests
                 Assert.True(s.WaitFor(Slots + "/BtnEquipment[0]/LabelLevel", 5));
                 Assert.Contains("Label label=\"铁盔\"", s.Run("dump " + Slots + "/BtnEquipment[0]"));
                 Assert.Equal(1, Role(s).Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
+            }
+        }
+
+        [Fact]
+        public void OneKeyEquipPutsTheBestFreeEquipmentOnTheGeneral()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Slots = "GameRoot/UIParent/HRSceneTeamEquip/PanelTeamEquip/GroupButtons";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneTeam/PanelTeam/GroupButton/BtnEquipment", 10));
+                s.Run("click GameRoot/UIParent/HRSceneTeam/PanelTeam/GroupButton/BtnEquipment");
+                Assert.True(s.WaitFor(Slots + "/BtnEquipment[0]/Label", 10));
+                s.Run("click GameRoot/UIParent/HRSceneTeamEquip/PanelTeamEquip/AnchorCenterBottom/GroupBottom/BtnEquip");
+                s.Game.Wait(2);
+                // The free helmet and boots fill the empty slots; the better sword replaces the worn one.
+                string shown = s.Run("dump " + Slots);
+                Assert.True(shown.Contains("Label label=\"铁盔\"") && shown.Contains("Label label=\"铁靴\"") && shown.Contains("Label label=\"青钢剑\""), shown);
+                Assert.Equal(new[] { 13, 14, 15, 16 }, Role(s).Objs("equipment").Where(e => e.I("on") == 1).Select(e => e.I("uid")).OrderBy(u => u));
             }
         }
     }

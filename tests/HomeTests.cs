@@ -36,13 +36,17 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                // Every open-server gift claimed, level gifts left: only the level reward icon shows.
+                s.Server.State.RoleById(100001)["openGifts"] = new JsonArray(1, 2, 3, 4, 5, 6, 7);
                 EnterHome(s);
+                string side = s.Run("dump " + SideButtons);
+                Assert.True(side.Contains("/BtnLevelReward") && !side.Contains("/BtnServerReward"), side);
                 string top = s.Run("dump " + Top);
                 Assert.Contains("LabelName label=\"赵子龙\"", top);
                 Assert.Contains("LabelLevel label=\"12\"", top);
                 Assert.Contains("LabelSilver label=\"32000\"", top);
                 Assert.Contains("LabelGold label=\"500\"", top);
-                Assert.Contains("LabelVIP label=\"[b]1\"", top);
+                Assert.Contains("LabelVIP label=\"[b]0\"", top);
 
                 // The role's details: the next level's experience comes from the level table.
                 s.Run("click " + Top + "/BtnMainRoleTips");
@@ -181,6 +185,7 @@ namespace Tests
                 Assert.NotNull(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneCombatSettlementCopy/PanelCombatSettlementCopy/GroupShow/BtnOK"));
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneRoleUpLevel"));
                 Assert.Equal(13, HRLogicRole.GetInstance().GetMainRoleData().Level);
+                Assert.Equal(10, HRLogicRole.GetInstance().GetMainRoleData().Exp);
             }
         }
 

@@ -57,6 +57,68 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void FeedbackSentToTheStaffIsListedAwaitingItsAnswer()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string GM = Chat + "/AnchorTop0/ContactGM";
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button4", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Button4");
+                s.Game.Wait(0.5f);
+                s.Run("click " + GM + "/ConsultingList/GMType2");
+                s.Run("type " + GM + "/ConsultingList/InputMessageGM 体力没有恢复");
+                s.Game.Wait(0.5f);
+                s.Run("click " + GM + "/GMYes");
+                s.Game.Wait(1);
+                JsonObject sent = s.Server.State.RoleById(100001).Objs("feedback").Single();
+                Assert.Equal("体力没有恢复", sent.S("text"));
+                Assert.Equal(2, sent.I("type"));
+
+                s.Run("click " + GM + "/GMButton2");
+                s.Game.Wait(1);
+                string list = s.Run("dump " + Chat);
+                Assert.True(list.Contains("label=\"体力没有恢复\"") && list.Contains("label=\"您的问题已提交，请耐心等待回复。\""), list);
+            }
+        }
+
+        [Fact]
+        public void AVoiceMessageHeldInTheWorldChannelPlaysBackAndTheCorpsChannelRefusesOneWithoutACorps()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Speak = Chat + "/AnchorTop0/Radio/BtnHoldDownSpeak";
+                s.Server.State.RoleById(100001)["level"] = 15;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Message/BtnHoldDown", 10));
+                s.Run("click " + Chat + "/AnchorTop0/Message/BtnHoldDown");
+                // The talk button held three seconds, as a finger would: in the corps channel (no corps), then the world's.
+                foreach (string tab in new[] { "Button3", "Button1" })
+                {
+                    s.Game.Wait(0.5f);
+                    s.Run("click " + Chat + "/AnchorTop0/" + tab);
+                    s.Game.Wait(0.5f);
+                    GameObject speak = GamePlayer.FindPath(Speak);
+                    UIEventListener.Get(speak).onPress(speak, true);
+                    s.Game.Wait(3.5f);
+                    UIEventListener.Get(speak).onPress(speak, false);
+                    s.Game.Wait(1);
+                }
+                Assert.Empty(s.Server.State.Root.Objs("legionChat"));
+                JsonObject sent = s.Server.State.Root.Objs("worldChat").Single();
+                Assert.Equal(3, sent.I("seconds"));
+                s.Run("click " + Chat + "/PanelMove/Grid/S1(Clone)/Radio_" + sent.I("voice"));
+                s.Game.Wait(1);
+                Assert.Equal(System.Convert.FromBase64String(s.Server.State.Root.Objs("voices").Single().S("clip")), HRLogicChat.GetInstance().mNowRecordingData);
+                Assert.NotEmpty(HRLogicChat.GetInstance().mNowRecordingData);
+            }
+        }
+
         const string ShopList = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items";
         const string Gold = MainUI + "/AnchorTop/MoveTopGroup/LabelGold";
 
@@ -78,7 +140,7 @@ namespace Tests
                 Assert.True(s.EnterHome("tester01", "123456"));
                 OpenShopProps(s);
                 string row = s.Run("dump " + ShopList + "/20002");
-                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：6\""), row);
+                Assert.True(row.Contains("LabelPrice label=\"50\"") && row.Contains("LabelProp label=\"今日可购买：5\""), row);
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 const string Buy = "GameRoot/UIParent/HRSceneShopping/PanelBuyProps";
                 Assert.True(s.WaitFor(Buy + "/BtnEnter", 10));
@@ -90,7 +152,7 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Null(GamePlayer.FindPath(Buy));
                 Assert.Contains("label=\"400\"", s.Run("dump " + Gold));
-                Assert.Contains("LabelProp label=\"今日可购买：4\"", s.Run("dump " + ShopList + "/20002"));
+                Assert.Contains("LabelProp label=\"今日可购买：3\"", s.Run("dump " + ShopList + "/20002"));
                 // The bag the dialog reads now holds the two bought.
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 Assert.True(s.WaitFor(Buy + "/LabelHave", 10));
@@ -140,12 +202,13 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s).Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1";
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
                 s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
                 ClickTab(s, "系统邮件");
-                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward with 5 of prop 20001).
+                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward: 5 of prop 20001, here with a spear).
                 Assert.True(s.WaitFor(MailList + "/1/Read", 10));
                 string rows = s.Run("dump " + MailList);
                 Assert.Contains("0/Read/Label label=\"未读\"", rows);
@@ -161,6 +224,9 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
                 Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 2);
+                // The spear (equipment) is pushed into the client's equipment list.
+                int spear = Role(s).Objs("equipment").Single(e => e.I("id") == 11003).I("uid");
+                Assert.Contains(HRLogicEquipment.GetHRLogicEquipment().GetAllListEquipmentData(), e => e.EquipID == spear && e.EquipMainId == 11003);
                 // A friend's message (mail 3) read and deleted.
                 s.Game.Wait(1);
                 ClickTab(s, "留言");
@@ -297,11 +363,13 @@ namespace Tests
         }
 
         [Fact]
-        public void TheFreeGeneralRecruitGivesAGeneralAndStartsItsCountdown()
+        public void TheFreeGeneralRecruitGivesAGeneralAndATokenRecruitTakesOneToken()
         {
             using (GameSession s = new GameSession())
             {
                 const string Tavern = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern/Item";
+                const string Merchants = "GameRoot/UIParent/HRSceneMerchants/PanelShopGeneralWill/PanelBack/BtnClose";
+                Role(s).Arr("props").Add(J.O("uid", 30, "id", 20012, "num", 3));
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop", 10));
                 s.Run("click " + MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop");
@@ -313,8 +381,20 @@ namespace Tests
                 Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
                 Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60002, 60003 });
                 Assert.Equal(500, Role(s).I("gold"));
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
+                Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);
+                // A token recruit: the client takes the token from its bag itself, 3 had.
+                s.Run("click " + Merchants);
+                s.Game.Wait(0.5f);
+                s.Run("click " + Tavern + "/BtnWarrior");
+                Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(2, Role(s).Objs("props").Single(p => p.I("id") == 20012).I("num"));
+                s.Game.Wait(1);
+                s.Run("click " + Merchants);
+                s.Game.Wait(0.5f);
+                ClickTab(s, "商城");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items/20001", 5));
+                Assert.Contains("Items/0/Props/LabelProp label=\"招募令：2\"", s.Run("dump GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove"));
             }
         }
 

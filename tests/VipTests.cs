@@ -23,6 +23,19 @@ namespace Tests
             return role;
         }
 
+        /// <summary>The seed's tester01 role as paid: VIP 1 at vipExp (if any), topUp gold topped up.</summary>
+        static JsonObject Paid(GameSession s, int vipExp, int topUp)
+        {
+            lock (s.Server.State.Sync)
+            {
+                JsonObject role = s.Server.State.RoleById(100001);
+                role["vip"] = vipExp > 0 ? 1 : 0;
+                role["vipExp"] = vipExp;
+                role["topUp"] = topUp;
+                return role;
+            }
+        }
+
         /// <summary>Enters the home screen and waits for its loading to end.</summary>
         static void EnterHome(GameSession s)
         {
@@ -234,7 +247,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = Paid(s, 100, 0);
                 EnterHome(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
                 s.Game.Wait(3);
@@ -254,7 +267,15 @@ namespace Tests
                 JsonObject order = Assert.Single(role.Objs("orders"));
                 Assert.Equal("unpaid", order.S("state"));
                 Assert.Equal(60, order.I("gold"));
+                // The store's receipt goes to the pay address, which refuses it as unpaid; so does a top-up.
+                NotificationCenter.DefaultCenter().PostNotification(GTSdkInformation.GetInstance(), "ReturnGameSDKRechargeCallBack", "{\"receipt\":\"" + order.S("id") + "\"}");
+                s.Game.Wait(2);
+                Assert.Contains("label=\"充值失败\"", s.Run("dump GameRoot/UIParent"));
+                HRLogicVip.GetInstance().SendRecharcePay("ReturnAPPRechargeByOnlyBack", "60");
+                s.Game.Wait(2);
+                Assert.Contains("label=\"未付款\"", s.Run("dump GameRoot/UIParent"));
                 Assert.Equal(500, role.I("gold"));
+                Assert.Equal(100, role.I("vipExp"));
                 Assert.Equal(1, HRLogicVip.GetInstance().GetVIPLevel());
             }
         }
@@ -266,7 +287,7 @@ namespace Tests
             const string Rward = "GameRoot/UIParent/HRSceneVipRward/PanelRward";
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = Paid(s, 100, 0);
                 EnterHome(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
                 s.Game.Wait(3);
@@ -304,7 +325,7 @@ namespace Tests
             const string Hub = "GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items";
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = Paid(s, 0, 100);
                 EnterHome(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
                 Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));
@@ -429,6 +450,10 @@ namespace Tests
                 string shown = s.Run("dump " + show);
                 Assert.Contains("LabelEctypeStarAmount label=\"[b]x4[/b]\"", shown);
                 Assert.Contains("LabelLife label=\"+100\"", shown);
+                Assert.Contains("LabelLeftNextAttributeValue label=\"物防  [b][00FF00]+20[-][/b]\"", shown);
+                Assert.Contains("LabelRightNextAttributeValue label=\"法防  [b][00FF00]+20[-][/b]\"", shown);
+                Assert.Contains("LabelNeedStarAmount label=\"x2\"", shown);
+                Assert.Contains("LabelNeedSilverCoins label=\"10000\"", shown);
             }
         }
     }

@@ -142,11 +142,11 @@ INSERT INTO b_topup_prize_tb VALUES
 (1000,60003,1,14001,1,20062,10,0,0,0,0,0,0,0,0);
 CREATE TABLE b_destiny_tb (Num INTEGER, DesID INTEGER, Name TEXT, HP INTEGER, Atk INTEGER, Def INTEGER, MagDef INTEGER, Command INTEGER, Str INTEGER, Int INTEGER, Stars INTEGER, Silver INTEGER);
 INSERT INTO b_destiny_tb VALUES
-(1,1,'天枢',100,20,10,10,2,2,2,1,5000),
-(2,2,'天璇',200,40,20,20,4,4,4,2,10000),
-(3,3,'天玑',300,60,30,30,6,6,6,3,15000),
-(4,4,'天权',400,80,40,40,8,8,8,4,20000),
-(5,5,'玉衡',500,100,50,50,10,10,10,5,25000);
+(1,1,'天枢',100,20,0,0,0,0,0,1,5000),
+(2,2,'天璇',0,0,20,20,0,0,0,2,10000),
+(3,3,'天玑',0,0,0,0,6,6,0,3,15000),
+(4,4,'天权',0,0,0,0,0,0,8,4,20000),
+(5,5,'玉衡',500,100,0,0,0,0,0,5,25000);
 CREATE TABLE b_equipment_tb (EquipID INTEGER, EquipName TEXT, Depict TEXT, Place INTEGER, Quality INTEGER, StarLevel INTEGER, QuaLevel INTEGER, Suit INTEGER, Atk INTEGER, Def INTEGER, MagDef INTEGER, HP INTEGER, AppAtk1 REAL, AppHP1 REAL, ApHeal REAL, Block REAL, DeBlock REAL, Crit REAL, DeCrit REAL, HIT REAL, Dod REAL, ReDMG REAL, AppHP2 REAL, AppAtk2 REAL, AppAtk INTEGER, AppDef INTEGER, AppMagDef INTEGER, AppHP INTEGER, FinDMG INTEGER, FinReDMG INTEGER, PileLimit INTEGER, Vaule INTEGER, Exp INTEGER, ImageID INTEGER, IconID INTEGER);
 INSERT INTO b_equipment_tb VALUES
 (10001,'铁甲','寻常的铁甲',4,2,2,1,1,0,30,0,100,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0.0,0,3,0,10,0,0,1,500,100,320001,330001),
@@ -671,3 +671,7 @@ INSERT INTO b_props_tb VALUES
 (20013,'洗练石',2,3,'装备洗练所需材料','装备洗练',0,500,999,340013,350013,0);
 INSERT INTO b_props_tb VALUES
 (20031,'新手礼包',1,2,'VIP0及以上可在商城购买的礼包','礼包',0,0,999,340031,350031,0),(20032,'VIP1礼包',1,3,'VIP1及以上可在商城购买的礼包','礼包',0,0,999,340032,350032,0),(20033,'VIP2礼包',1,4,'VIP2及以上可在商城购买的礼包','礼包',0,0,999,340033,350033,0);
+INSERT INTO b_props_tb VALUES
+(20003,'中经验丹',1,3,'使用后武将获得2000经验','武将经验+2000',1,1000,999,340003,350003,0),(20005,'大经验丹',1,4,'使用后武将获得5000经验','武将经验+5000',1,2000,999,340005,350005,0),(20006,'特级经验丹',1,5,'使用后武将获得10000经验','武将经验+10000',1,4000,999,340006,350006,0),
+(20011,'免战牌',1,3,'夺宝中使用可免战2小时','免战',0,0,999,340011,350011,0),(20063,'水晶球',1,3,'观星时用于刷新星象','刷新星象',0,0,999,340063,350063,0),(20065,'摇钱令',1,3,'可多摇一次摇钱树','摇钱树',0,0,999,340065,350065,0),
+(21021,'指路令',1,4,'证道时仙人指路所需，免去元宝','仙人指路',0,0,999,341021,351021,0);

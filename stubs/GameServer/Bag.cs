@@ -38,8 +38,8 @@ namespace GameServer
             t[SERVERMESSAGE.G_PROPS_USE] = Use;
             t[SERVERMESSAGE.G_PROPS_SELL] = r => Sell(r, "props", r.A("a"), (role, p) => PropValue(r, p.I("id")) * p.I("num", 1));
             t[SERVERMESSAGE.G_TREASURE_SELL] = r => Sell(r, "treasures", r.A("a"), (role, x) => r.State.Catalog("equipment", x.I("id")).I("value"));
-            // Equipment: what the list showed ("g" of G_EQUIPMENT_BAG_INIT, value x (1 + level)) plus the value.
-            t[SERVERMESSAGE.G_EQUIPMENT_SELL] = r => Sell(r, "equipment", r.A("b"), (role, e) => r.State.Catalog("equipment", e.I("id")).I("value") * (2 + e.I("lv")));
+            // Equipment: what the sell screen shows, the value plus the silver spent strengthening ("g" of G_EQUIPMENT_BAG_INIT).
+            t[SERVERMESSAGE.G_EQUIPMENT_SELL] = r => Sell(r, "equipment", r.A("b"), (role, e) => r.State.Catalog("equipment", e.I("id")).I("value") + Spent(r.State, e));
             t[SERVERMESSAGE.G_EQUIPMENT_STRENG] = Strengthen;
             t[SERVERMESSAGE.G_EQUIPMENT_AU_STRENG] = StrengthenAll;
             t[SERVERMESSAGE.G_TREASURE_STRENG] = TreasureStrengthen;
@@ -49,6 +49,8 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_WASH_CH] = r => WashEnd(r, "b", true);
             t[SERVERMESSAGE.G_EQUIPMENT_WASH_CANCEL] = r => WashEnd(r, "a", false);
             t[SERVERMESSAGE.G_EQUIPMENT_CHANGE] = r => Wear(r, "equipment");
+            t[SERVERMESSAGE.G_EQUIPMENT_KEY] = r => Wear(r, "equipment");
+            t[SERVERMESSAGE.G_EQUIPMENT_SD_EXPAND] = ChipBagExpand;
             t[SERVERMESSAGE.G_TREASURE_CHANGE] = r => Wear(r, "treasures");
             t[SERVERMESSAGE.G_EQUIPMENT_OFF] = r => TakeOff(r, "equipment");
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
@@ -124,9 +126,11 @@ namespace GameServer
         /// <summary>How many of that prop the role holds, over all its stacks.</summary>
         internal static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
 
-        /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry.</summary>
+        /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry (stamina
+        /// regained so far is counted first, so its timer runs from now once it falls below full).</summary>
         internal static JsonObject AddRole(JsonObject role, string key, int delta)
         {
+            if (key == "phy") Login.Regen(role, key, 360);
             role[key] = role.I(key) + delta;
             return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
         }
@@ -134,6 +138,7 @@ namespace GameServer
         internal static void Push(Req r, JsonArray props, JsonArray values)
         {
             if (r.Conn == null) return;
+            Login.PhyTimers(r.Role, values);
             List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
             if (props.Count > 0) items.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
             if (values.Count > 0) items.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
@@ -163,18 +168,34 @@ namespace GameServer
 
         static int Place(Req r, JsonObject item) => r.State.Catalog("equipment", item.I("id")).I("place");
 
-        /// <summary>"a" item uid, "b" line-up slot (1..): worn there ("on"), replacing what was worn
-        /// in the same place at that slot. Empty reply.</summary>
+        /// <summary>"a" item uid (the one-key equip: uids joined by "_"), "b" line-up slot (1..): each worn
+        /// there ("on"), replacing what was worn in the same place at that slot. Empty reply.</summary>
         static JsonNode Wear(Req r, string list)
         {
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
-            JsonObject item = role.Objs(list).FirstOrDefault(x => x.I("uid") == r.N("a"));
-            if (item == null) return r.Fail(NotFound, "物品不存在");
+            List<JsonObject> items = r.A("a").Split('_').Select(s => role.Objs(list).FirstOrDefault(x => x.S("uid") == s)).ToList();
+            if (items.Contains(null)) return r.Fail(NotFound, "物品不存在");
             int slot = r.N("b");
             if (slot < 1 || !role.Objs("generals").Any(g => g.I("pos") == slot)) return r.Fail(NotFound, "该位置没有武将");
-            foreach (JsonObject worn in role.Objs(list).Where(x => x.I("on") == slot && Place(r, x) == Place(r, item)).ToList()) worn["on"] = 0;
-            item["on"] = slot;
+            foreach (JsonObject item in items)
+            {
+                foreach (JsonObject worn in role.Objs(list).Where(x => x.I("on") == slot && Place(r, x) == Place(r, item)).ToList()) worn["on"] = 0;
+                item["on"] = slot;
+            }
+            return null;
+        }
+
+        /// <summary>The fragment bag's 5 more places ("chipSize", at first 100) for the gold the screen
+        /// asks: ((size - 50) / 5) x 25 + 25, at least 25. Empty reply; the gold is pushed.</summary>
+        static JsonNode ChipBagExpand(Req r)
+        {
+            JsonObject role = r.Role;
+            if (role == null) return r.Fail(1, "角色未登录");
+            int size = role.I("chipSize", 100), gold = Math.Max(0, size - 50) / 5 * 25 + 25;
+            if (role.I("gold") < gold) return r.Fail(NotEnough, "元宝不足");
+            role["chipSize"] = size + 5;
+            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -gold)));
             return null;
         }
 
@@ -188,11 +209,15 @@ namespace GameServer
         }
 
         /// <summary>Silver for one level of the equipment at level lv.</summary>
-        static int StrengthenCost(Req r, JsonObject e, int lv)
+        static int StrengthenCost(ServerState st, JsonObject e, int lv)
         {
-            string star = (Tables(r)["equipStar"]?.I(e.S("id")) ?? 2).ToString(CultureInfo.InvariantCulture);
-            return (Tables(r)["strengthenPay"]?.I(star) ?? 100) * Math.Max(1, lv);
+            JsonNode tables = st.Root["bag"] ?? new JsonObject();
+            string star = (tables["equipStar"]?.I(e.S("id")) ?? 2).ToString(CultureInfo.InvariantCulture);
+            return (tables["strengthenPay"]?.I(star) ?? 100) * Math.Max(1, lv);
         }
+
+        /// <summary>Silver spent strengthening the equipment from level 0 to its level.</summary>
+        internal static int Spent(ServerState st, JsonObject e) => Enumerable.Range(0, Math.Max(0, e.I("lv"))).Sum(lv => StrengthenCost(st, e, lv));
 
         /// <summary>"b" equipment uid: level after level while the silver lasts, at most 5 and up to the
         /// cap. Reply {"a": [{"a" level reached, "b" levels gained}], "b" silver spent}.</summary>
@@ -203,12 +228,12 @@ namespace GameServer
             JsonObject e = role.Objs("equipment").FirstOrDefault(x => x.I("uid") == r.N("b"));
             if (e == null) return r.Fail(NotFound, "装备不存在");
             if (e.I("lv") >= role.I("level", 1) * 2) return r.Fail(MaxLevel, "装备等级已达上限");
-            if (role.I("silver") < StrengthenCost(r, e, e.I("lv"))) return r.Fail(NoSilver, "铜币不足");
+            if (role.I("silver") < StrengthenCost(r.State, e, e.I("lv"))) return r.Fail(NoSilver, "铜币不足");
             JsonArray steps = new JsonArray();
             int spent = 0;
             for (int i = 0; i < 5 && e.I("lv") < role.I("level", 1) * 2; i++)
             {
-                int cost = StrengthenCost(r, e, e.I("lv"));
+                int cost = StrengthenCost(r.State, e, e.I("lv"));
                 if (role.I("silver") - spent < cost) break;
                 spent += cost;
                 e["lv"] = e.I("lv") + 1;
@@ -300,7 +325,7 @@ namespace GameServer
             {
                 int star = kind == 1 ? x.I("star", r.State.Catalog("generals", x.I("id")).I("star", 1)) : Tables(r)["equipStar"]?.I(x.S("id")) ?? 1;
                 if (kind == 1) Gain(24003, 20 * star);
-                if (kind == 2) Gain(24001, r.State.Catalog("equipment", x.I("id")).I("value") * (2 + x.I("lv")));
+                if (kind == 2) Gain(24001, r.State.Catalog("equipment", x.I("id")).I("value") + Spent(r.State, x));
                 Gain(20062, kind == 2 ? star : kind == 3 ? 2 * star : 0);
                 role.Arr(list).Remove(x);
             }
@@ -423,7 +448,7 @@ namespace GameServer
             if (e == null) return r.Fail(NotFound, "装备不存在");
             int lv = e.I("lv");
             if (lv >= role.I("level", 1) * 2) return r.Fail(MaxLevel, "装备等级已达上限");
-            int cost = StrengthenCost(r, e, lv);
+            int cost = StrengthenCost(r.State, e, lv);
             if (role.I("silver") < cost) return r.Fail(NoSilver, "铜币不足");
             e["lv"] = lv + 1;
             Push(r, new JsonArray(), new JsonArray(AddRole(role, "silver", -cost)));

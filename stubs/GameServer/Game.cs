@@ -23,7 +23,9 @@ namespace GameServer
             t[SERVERMESSAGE.G_GAME_LOADING] = Loading;
             // Role
             t[SERVERMESSAGE.G_GET_FIGHT] = R((r, role) => J.O("a", Fight(r.State, role)));
-            t[SERVERMESSAGE.G_ROLE_ICON] = R((r, role) => new JsonArray());
+            // The main screen's reward icons ("a" 0 level gifts, 1 open-server gifts): "b" 1 shown while one is unclaimed
+            t[SERVERMESSAGE.G_ROLE_ICON] = R((r, role) => J.A(new[] { Vip.LevelGifts.Keys.Any(k => !role.Has("levelGifts", k)),
+                Vip.OpenGifts.Keys.Any(k => !role.Has("openGifts", k)) }.Select((left, i) => (JsonNode)J.O("a", i, "b", left ? 1 : 0))));
             t[SERVERMESSAGE.G_VIPDAILYWELFARE_INIT] = R((r, role) => J.O("a", role.I("vip") > 0 ? (Today(role, "vipWelfare") ? 1 : 2) : 0));
             // Bag: counts ("a" total, "b" page size, "c" capacity), then pages from "a" (1-based), "b" items
             t[SERVERMESSAGE.G_PROPS_INIT1] = R((r, role) => Count(role.Objs("props").Count(), role.I("bagSize", 100)));
@@ -43,9 +45,12 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_SHRED_INIT] = Page("chips", 1, c => J.O("a", c.I("uid"), "b", c.I("id"), "c", c.I("num", 1)));
             // Fashions: all of them ("a" of the request is the role id, not a page start)
             t[SERVERMESSAGE.G_FASHION_LIST_INIT] = R((r, role) => J.O("a", J.A(role.Objs("fashions").Select(f => (JsonNode)J.O("a", f.I("uid"), "b", f.I("id"), "c", f.I("lv", 1), "d", f.I("on"))))));
-            // Line-up: {"a" slot, "b" general id, "c" level}; replacing sets the slots from "p1".."pN"
-            t[SERVERMESSAGE.G_ARRAY_LINEUP_INIT] = R((r, role) => J.A(role.Objs("generals").Where(g => g.I("pos") > 0).OrderBy(g => g.I("pos"))
-                .Select(g => (JsonNode)J.O("a", g.I("pos"), "b", g.I("id"), "c", g.I("lv", 1)))));
+            // Line-up: every seat open at the role's level or taken, {"a" slot, "b" general id (0 empty, as the
+            // client sends an empty seat back), "c" level}; replacing sets the slots from "p1".."pN"
+            t[SERVERMESSAGE.G_ARRAY_LINEUP_INIT] = R((r, role) => J.A(Enumerable.Range(1, 6)
+                .Select(seat => (seat, g: role.Objs("generals").FirstOrDefault(g => g.I("pos") == seat)))
+                .Where(x => x.g != null || role.I("level", 1) >= Generals.SeatLevel[x.seat])
+                .Select(x => (JsonNode)J.O("a", x.seat, "b", x.g?.I("id") ?? 0, "c", x.g?.I("lv", 1) ?? 0))));
             t[SERVERMESSAGE.G_ARRAY_LINEUP_REPLACE_ALL] = LineupReplace;
             // Duplicates (campaign): page count, pages of passes, elites, star boxes
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_INIT_TIME] = R((r, role) => J.O("a", (role.Objs("duplicates").Count() + PageSize - 1) / PageSize));
@@ -57,7 +62,13 @@ namespace GameServer
             t[SERVERMESSAGE.G_DUPLICATE_CIMMOND_STARBOX_INIT] = R((r, role) => J.A(role.Objs("duplicates").GroupBy(d => d.I("dup"))
                 .Select(g => (JsonNode)J.O("a", g.Key, "b", g.Sum(d => d.I("stars")), "c", string.Join("_",
                     role.Objs("starBoxes").Where(b => b.I("dup") == g.Key).Select(b => b.I("stars")))))));
-            t[SERVERMESSAGE.G_ACTIVITY_CAN] = R((r, role) => J.O("a", 0));
+            // The campaign's marks: "a" 0 elite fights left, 1 an open activity duplicate's, 2 both, -1 neither
+            t[SERVERMESSAGE.G_ACTIVITY_CAN] = R((r, role) =>
+            {
+                bool elite = role.I("eliteTimes", 3) > 0;
+                bool activity = Combat.Rows("b_duplicate_activity_tb").Any(a => a[3] != "1" && Combat.TimesLeft(role, a[0]) > 0);
+                return J.O("a", elite && activity ? 2 : activity ? 1 : elite ? 0 : -1);
+            });
             // Mail: unread counts ("a" system, "b" messages, "c" friends), list by menu, read, delete
             t[SERVERMESSAGE.G_MAIL_NOREAD_NUM] = R((r, role) => J.O("a", Unread(role, 12), "b", Unread(role, 11), "c", Unread(role, 13)));
             t[SERVERMESSAGE.G_Mail_INIT] = MailList;
@@ -69,10 +80,6 @@ namespace GameServer
             // Other init data the client waits for
             t[SERVERMESSAGE.G_GIFTPACK_ZX_INIT] = R((r, role) => J.O("a", role.I("onlineClaimed"), "b", Vip.OnlineWait(role)));
             t[SERVERMESSAGE.G_REGISTRATION_CAN] = R((r, role) => Today(role, "signed") ? r.Fail(1, "") : null);
-            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", 0, "b", 1, "c", 0, "d", 1, "e", 0, "f", Bag.PropNum(role, 20002),
-                "g", string.Join("_", role.Objs("props").Take(4).Select(p => p.I("id") + "-" + p.I("num"))), "h", ""));
-            t[SERVERMESSAGE.G_INDIANA_INIT1] = R((r, role) => J.O("a", 0, "b", PageSize, "c", 0, "d", 5));
-            t[SERVERMESSAGE.G_INDIANA_INIT] = R((r, role) => J.O("a", new JsonArray()));
         }
 
         const int PageSize = 10;
@@ -136,7 +143,7 @@ namespace GameServer
             JsonNode c = st.Catalog("generals", id) ?? new JsonObject();
             Func<string, int> stat = k => (int)(c.D(k) + c.D("g" + k) * (lv - 1));
             return J.O("b", id, "c", id >= 99990 ? role.S("name") : c.S("name"), "d", g.I("uid"), "e", g.I("pos"),
-                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", id,
+                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", Generals.Aptitude(id),
                 "k", c.I("cmd"), "l", c.I("str"), "m", c.I("int"), "n", stat("hp"), "r", stat("atk"), "s", stat("def"),
                 "t", stat("mdef"), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
         }
@@ -151,12 +158,13 @@ namespace GameServer
         {
             JsonNode c = st.Catalog("equipment", e.I("id"));
             JsonObject o = J.O("a", e.I("uid"), "b", e.I("id"), "c", c.I("place"), "e", e.I("lv"), "f", e.I("on"),
-                "g", c.I("value") * (1 + e.I("lv")), "t", e.I("washType"), "u", c.I("suit"));
+                "g", Bag.Spent(st, e), "t", e.I("washType"), "u", c.I("suit"));
             foreach (char k in "hijklmnopqrs") o[k.ToString()] = J.V(e["wash"]?.I(k.ToString()) ?? 0);
             return o;
         }
 
-        /// <summary>"p1".."pN" are general ids for slots 1..N; all must be the role's generals.</summary>
+        /// <summary>"p1".."pN" are general ids for slots 1..N (0 empty); all must be the role's generals. The
+        /// generals whose seat changed are pushed (G_MILITARY_CHANG_SEND_TO_CLIENT).</summary>
         static JsonNode LineupReplace(Req r)
         {
             JsonObject role = r.Role;
@@ -172,7 +180,9 @@ namespace GameServer
                 slots[g] = slot;
             }
             if (slots.Count == 0) return r.Fail(1, "阵容不能为空");
-            foreach (JsonObject g in generals) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
+            List<JsonObject> moved = generals.Where(g => g.I("pos") != (slots.TryGetValue(g, out int s) ? s : 0)).ToList();
+            foreach (JsonObject g in moved) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
+            if (moved.Count > 0) Generals.Push(r, role, (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, J.A(moved.Select(g => (JsonNode)Generals.Entry(r.State, role, g)))), default);
             return null;
         }
 

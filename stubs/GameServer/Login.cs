@@ -68,7 +68,7 @@ namespace GameServer
                 J.O("a", 1, "b", r.Host.FilesUrl),
                 J.O("a", 2, "b", b + "gm?content="),
                 J.O("a", 3, "b", b + "notice?content="),
-                J.O("a", 4, "b", b + "pay?content="),
+                J.O("a", 4, "b", b + "pay"),
                 J.O("a", 5, "b", r.State.Config("account").I("showAd")),
                 J.O("a", 8, "b", b + "token?content="));
         }
@@ -191,6 +191,16 @@ namespace GameServer
             role[key] = value;
             role[key + "Tick"] = value >= max ? now : tick;
             return value >= max ? -1 : (int)Math.Max(1, interval - (now - tick));
+        }
+
+        /// <summary>Values that change the stamina (G_ROLE_DATA_UPDATE type 2) get its timers, which the
+        /// client counts down itself: 12 the seconds to the next point, 14 to full (-1 when full), as "p" and "r" above.</summary>
+        public static void PhyTimers(JsonObject role, JsonArray values)
+        {
+            if (role == null || !values.OfType<JsonObject>().Any(e => e.I("a") == 2)) return;
+            int next = Regen(role, "phy", 360), left = role.I("phyMax", 100) - role.I("phy");
+            values.Add(J.O("a", 12, "b", next, "c", 0));
+            values.Add(J.O("a", 14, "b", left > 0 ? next + (left - 1) * 360 : -1, "c", 0));
         }
 
         /// <summary>"a" account, "b" name, "c" sex (0 girl, 1 boy), "d" server id, "e" server index.

@@ -37,24 +37,13 @@ namespace GameServer
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
-            // The shop's init (Game.cs) with the goods: "g" "id-bought today", "h" "gift id-status" (1 on sale, 2 bought).
-            Handler init = t[SERVERMESSAGE.G_SHOP_PUB_INIT];
-            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = r =>
-            {
-                JsonNode da = init(r);
-                JsonObject role = r.Role;
-                if (da is JsonObject o && role != null)
-                {
-                    o["g"] = string.Join("_", Goods.Select(g => g.id + "-" + BoughtToday(role, g.id)));
-                    o["h"] = string.Join("_", Gifts.Select(g => g.id + "-" + (role.Has("giftsBought", g.id) ? 2 : 1)));
-                    // The free-recruit countdowns, and "f" the recruit tokens: prop 20012, the one a token recruit takes
-                    o["a"] = J.V(FreeIn(role, 2));
-                    o["c"] = J.V(FreeIn(role, 3));
-                    o["d"] = J.V(role.I("godTimes"));
-                    o["f"] = J.V(Bag.PropNum(role, RecruitToken));
-                }
-                return da;
-            };
+            // The shop's init: "a"/"c" the free-recruit countdowns, "b"/"d" general and god recruits so far (as a recruit's
+            // reply gives them), "e" 0, "f" the recruit tokens (prop 20012, the one a token recruit takes), the goods:
+            // "g" "id-bought today", "h" "gift id-status" (1 on sale, 2 bought).
+            t[SERVERMESSAGE.G_SHOP_PUB_INIT] = R((r, role) => J.O("a", FreeIn(role, 2), "b", role.I("generalTimes"), "c", FreeIn(role, 3),
+                "d", role.I("godTimes"), "e", 0, "f", Bag.PropNum(role, RecruitToken),
+                "g", string.Join("_", Goods.Select(g => g.id + "-" + BoughtToday(role, g.id))),
+                "h", string.Join("_", Gifts.Select(g => g.id + "-" + (role.Has("giftsBought", g.id) ? 2 : 1)))));
             t[SERVERMESSAGE.G_SHOP_PUB_DRAW] = Recruit;
             t[SERVERMESSAGE.G_SHOP_PUB_TEN] = R((r, role) =>
             {
@@ -146,7 +135,7 @@ namespace GameServer
                 if (Meal(r) == null) return r.Fail(1, "现在不是领取时间");
                 if (role.S("chickenEaten") == Meal(r)) return r.Fail(Bought, "已领取");
                 role["chickenEaten"] = Meal(r);
-                r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "phy", MealPhy))));
+                Bag.Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "phy", MealPhy)));
                 return null;
             });
         }
@@ -337,8 +326,8 @@ namespace GameServer
             {
                 JsonObject token = role.Objs("props").FirstOrDefault(p => p.I("id") == RecruitToken);
                 if (token == null) return r.Fail(1, "招募令不足");
+                // The client takes the token from its bag itself.
                 token["num"] = token.I("num") - 1;
-                props.Add(J.O("a", token.I("uid"), "b", RecruitToken, "c", token.I("num")));
                 if (token.I("num") <= 0) role.Arr("props").Remove(token);
             }
             else if (FreeIn(role, type) == 0) role["freeAt" + type] = J.Now();
@@ -358,10 +347,11 @@ namespace GameServer
             return J.O("a", id, "b", FreeIn(role, 2), "c", FreeIn(role, 3), "d", role.I("godTimes"), "e", 0, "f", role.I("generalTimes"));
         }
 
-        /// <summary>b_mysteryshop_tb: item id, number, jade price, gold price (0: not sold for it).</summary>
+        /// <summary>b_mysteryshop_tb: item id, number, jade price, gold price (0: not sold for it). Its treasure row
+        /// (14001) is left out: the shop screen shows props, generals and equipment only.</summary>
         static readonly (int id, int num, int jade, int gold)[] MysteryTable =
         {
-            (20001, 5, 20, 0), (22001, 5, 50, 0), (11002, 1, 0, 20000), (60003, 1, 300, 0), (14001, 1, 200, 0),
+            (20001, 5, 20, 0), (22001, 5, 50, 0), (11002, 1, 0, 20000), (60003, 1, 300, 0),
         };
 
         /// <summary>The prop a token refresh takes, the gold a paid one costs, and the restock period.</summary>

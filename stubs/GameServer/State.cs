@@ -106,6 +106,9 @@ namespace GameServer
         public DateTime? Clock;
         public DateTime Now => Clock ?? DateTime.Now;
 
+        /// <summary>The dice of handlers that roll a chance: a test may seed it.</summary>
+        public Random Dice = new Random();
+
         public ServerState(JsonObject root)
         {
             Root = root;
@@ -121,6 +124,9 @@ namespace GameServer
                 JsonDocumentOptions docOptions = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
                 root = JsonNode.Parse(File.ReadAllText(path), nodeOptions, docOptions).AsObject();
             }
+            // Paid state (top-up totals, VIP from top-ups, the month card) comes from payments only: none is taken from a seed.
+            foreach (JsonObject role in root.Objs("roles").Append(root["newRole"] as JsonObject).Where(o => o != null))
+                foreach (string key in new[] { "vip", "vipExp", "topUp", "topUpToday", "monthCardUntil" }) role.Remove(key);
             return new ServerState(root);
         }
 
@@ -149,7 +155,7 @@ namespace GameServer
         public static int NextUid(JsonObject role)
         {
             int max = 0;
-            foreach (string key in new[] { "props", "treasures", "generals", "equipment", "chips", "wuhun", "fashions" })
+            foreach (string key in new[] { "props", "treasures", "generals", "equipment", "chips", "wuhun", "fashions", "souls" })
             {
                 foreach (JsonObject o in role.Objs(key)) max = Math.Max(max, o.I("uid"));
             }

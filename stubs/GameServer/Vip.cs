@@ -37,7 +37,7 @@ namespace GameServer
         }
 
         /// <summary>The level gifts: the rows of b_gift_level_tb, level -> goods.</summary>
-        static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>
+        internal static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>
         {
             [5] = new[] { (24001, 10000), (20001, 5) },
             [10] = new[] { (24001, 20000), (20015, 2) },
@@ -46,7 +46,7 @@ namespace GameServer
         };
 
         /// <summary>The open-server gifts: the rows of b_gift_login_tb, day -> goods.</summary>
-        static readonly Dictionary<int, (int id, int num)[]> OpenGifts = new Dictionary<int, (int, int)[]>
+        internal static readonly Dictionary<int, (int id, int num)[]> OpenGifts = new Dictionary<int, (int, int)[]>
         {
             [1] = new[] { (24001, 5000), (20001, 2) }, [2] = new[] { (24002, 20) }, [3] = new[] { (20015, 2), (24001, 10000) },
             [4] = new[] { (21001, 1) }, [5] = new[] { (24002, 50), (20002, 2) }, [6] = new[] { (22002, 5) },
@@ -76,9 +76,9 @@ namespace GameServer
         /// gained, then the stars (of the campaign) and silver the level needs.</summary>
         static readonly int[][] Destiny =
         {
-            new[] { 100, 20, 10, 10, 2, 2, 2, 1, 5000 }, new[] { 200, 40, 20, 20, 4, 4, 4, 2, 10000 },
-            new[] { 300, 60, 30, 30, 6, 6, 6, 3, 15000 }, new[] { 400, 80, 40, 40, 8, 8, 8, 4, 20000 },
-            new[] { 500, 100, 50, 50, 10, 10, 10, 5, 25000 },
+            new[] { 100, 20, 0, 0, 0, 0, 0, 1, 5000 }, new[] { 0, 0, 20, 20, 0, 0, 0, 2, 10000 },
+            new[] { 0, 0, 0, 0, 6, 6, 0, 3, 15000 }, new[] { 0, 0, 0, 0, 0, 0, 8, 4, 20000 },
+            new[] { 500, 100, 0, 0, 0, 0, 0, 5, 25000 },
         };
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
@@ -172,6 +172,8 @@ namespace GameServer
             });
             // The month card is a purchase: no payment ever reaches this stand-in, so it is refused.
             t[SERVERMESSAGE.G_RECHARGE_BUY_CARD] = R((r, role) => r.Fail(1, "未付款"));
+            // A top-up is a payment too: refused as unpaid.
+            t[SERVERMESSAGE.G_RECHARGE_PAY] = R((r, role) => r.Fail(1, "未付款"));
             // Operating activities (the state's "activities": "id", "start"/"end" "yyyy-MM-dd HH:mm",
             // "tiers" of "gold" and "goods" "id-num_..."): those open now, "a" the id.
             t[SERVERMESSAGE.G_OPTACTVT_INIT] = R((r, role) => J.A(r.State.Root.Objs("activities").Where(Open).Select(a => (JsonNode)J.O("a", a.I("id")))));
@@ -471,6 +473,7 @@ namespace GameServer
             }
             Home.LevelUp(role, values);
             if (r.Conn == null) return;
+            Login.PhyTimers(role, values);
             List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
             if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));

@@ -364,15 +364,9 @@ namespace Tests
                 Assert.True(s.WaitFor(Stage, 10));
                 s.Game.Wait(1);
                 s.Run("click " + Stage);
-                // The line-up holds the screen (the stage list stays) until its cards' pictures are loaded.
-                for (int f = 0; f < 300 && Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneNormalDuplicatePass") != null; f++)
-                {
-                    s.Game.Frame();
-                }
-                foreach (string card in new[] { "1/99999", "2/60001", "3/60003" })
-                {
-                    Assert.NotNull(Player.GamePlayer.FindPath(Front + "/BtnLocation" + card)?.GetComponent<UITexture>().mainTexture);
-                }
+                Assert.True(s.WaitFor(Front + "/BtnLocation3/60003", 10));
+                // The line-up's start takes the Rigidbody off the camera rig (the camera's grandparent).
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/CameraRig").GetComponent<UnityEngine.Rigidbody>());
                 s.Game.Wait(1);
 
                 // 赵云 (seat 3) dropped on the role's seat 1: the two cards change places.

@@ -365,6 +365,8 @@ namespace Tests
                 s.Game.Wait(1);
                 s.Run("click " + Stage);
                 Assert.True(s.WaitFor(Front + "/BtnLocation3/60003", 10));
+                // The line-up's start takes the Rigidbody off the camera rig (the camera's grandparent).
+                Assert.Null(Player.GamePlayer.FindPath("GameRoot/CameraRig").GetComponent<UnityEngine.Rigidbody>());
                 s.Game.Wait(1);
 
                 // 赵云 (seat 3) dropped on the role's seat 1: the two cards change places.

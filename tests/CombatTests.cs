@@ -39,6 +39,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s)["vip"] = 1; // sweeping needs VIP1 or level 30: the test's own paid role
                 OpenChapter(s);
                 Assert.Contains("LabelCurrentNum label=\"5/9\"", s.Run("dump " + Pass + "/PanelReward"));
                 Assert.Contains("LabelNum label=\"剩余次数：5\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
@@ -275,6 +276,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                Role(s)["vip"] = 1; // sweeping needs VIP1 or level 30: the test's own paid role
                 OpenChapter(s);
                 s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
                 Assert.True(s.WaitFor(Sweep + "/4", 10));
@@ -395,6 +397,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 Role(s)["phy"] = 20;
+                Role(s)["vip"] = 1; // sweeping needs VIP1 or level 30: the test's own paid role
                 OpenChapter(s);
                 s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
                 s.Game.Wait(2);
@@ -413,6 +416,7 @@ namespace Tests
                 const string Tips = "GameRoot/UIParent/HRSceneBagTipsGoods/PanelBagTipGoods/PanelBg";
                 Role(s)["phy"] = 20;
                 int gold = Role(s).I("gold");
+                Role(s)["vip"] = 1; // sweeping needs VIP1 or level 30: the test's own paid role
                 OpenChapter(s);
                 s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
                 Assert.True(s.WaitFor(Tips + "/BtnUse", 5));

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The campaign and VIP readers return the rows shipped in Assets/StreamingAssets/gamedata.sql.
+    // The campaign, VIP and trial tower readers return the rows shipped in Assets/StreamingAssets/gamedata.sql.
     public class TableReadersTests
     {
         [Fact]
@@ -33,6 +33,14 @@ namespace Tests
             Assert.Equal(3600, HRXmlGiftPack.GetInstance().GetRwardDataeDicnums(7).Time);
             Assert.Equal(3, HRXmlFamousGeneral.GetInstance().GetPropertyByGeneralID(60001).Count);
             Assert.Equal(2, HRXmlNoviceGuide.GetInstance().GetNoviceGuideDataByEventId(1001).ListBaseData.Count);
+
+            XmlTrialTowerData floor = HRXmlTrialTower.GetInstance().GetXmlTrialTowerData(5);
+            Assert.Equal("张角", floor.BossName);
+            Assert.Equal(30, floor.JadeSoulRew);
+            Assert.Equal(4, floor.Quality);
+            Assert.Equal(2, floor.DicTrialTowerReward[21001]);
+            Assert.Equal(5000, floor.DicTrialTowerReward[24001]);
+            Assert.Equal(5, floor.DicTrialTowerReward[22001]);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
 using GameServer;
 using Player;
 using Xunit;
@@ -223,16 +222,7 @@ namespace Tests
 
         static void SendFrame(NetworkStream stream, short protoId, string body)
         {
-            byte[] data = Encoding.UTF8.GetBytes(body);
-            int length = data.Length + 2;
-            byte[] frame = new byte[length + 4];
-            frame[0] = (byte)(length >> 24);
-            frame[1] = (byte)(length >> 16);
-            frame[2] = (byte)(length >> 8);
-            frame[3] = (byte)length;
-            frame[4] = (byte)(protoId >> 8);
-            frame[5] = (byte)protoId;
-            data.CopyTo(frame, 6);
+            byte[] frame = SocketFramingTests.Frame(protoId, body);
             stream.Write(frame, 0, frame.Length);
         }
 

@@ -10,28 +10,18 @@ namespace Tests
     public class ArenaTests
     {
         const string UI = "GameRoot/UIParent/";
-        const string Activity = UI + "HRSceneActivity/PanelActivity/PanelMove/Items/";
         const string Arena = UI + "HRSceneArena/PanelArenaMain";
         const string CorpList = UI + "HRSceneArmyCorpList/PanelArmycorpList";
         const string Create = UI + "HRSceneArmyCorpCreate/PanelArmyCorpCreate";
         const string Center = UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter";
         const string Gold = UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup/LabelGold";
 
-        static System.Text.Json.Nodes.JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
         /// <summary>The seed's tester01 raised to the given level, then at home.</summary>
         static void Home(GameSession s, int level)
         {
-            Role(s)["level"] = level;
+            s.Role["level"] = level;
             Assert.True(s.EnterHome("tester01", "123456"));
             s.Game.Wait(1);
-        }
-
-        static void OpenActivity(GameSession s, int row)
-        {
-            s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
-            Assert.True(s.WaitFor(Activity + row + "/BtnActivity", 5));
-            s.Run("click " + Activity + row + "/BtnActivity");
         }
 
         [Fact]
@@ -39,15 +29,14 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Home(s, 20);
-                OpenActivity(s, 3);
+                Assert.True(s.OpenActivity(20, 3));
                 Assert.True(s.WaitFor(Arena + "/PanelMove/Items/100001", 8));
                 string arena = s.Run("dump " + Arena);
                 Assert.Contains("LabelRankingNum label=\"20\"", arena);
                 Assert.Contains("Items/100001/LabelName label=\"赵子龙\"", arena);
                 Assert.Contains("Items/16/LabelRanking label=\"排名：16\"", arena);
                 Assert.Contains("Items/19/LabelName label=\"周泰\"", arena);
-                Assert.Equal(20, Role(s).I("arenaRank"));
+                Assert.Equal(20, s.Role.I("arenaRank"));
 
                 // The ranking tab lists the top ten.
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
@@ -67,7 +56,7 @@ namespace Tests
                 // A challenge of the rank above is accepted and starts the cooldown.
                 s.Run("click " + Arena + "/PanelMove/Items/19/BtnChallenge");
                 s.Game.Wait(2);
-                Assert.True(Role(s).L("arenaCdUntil") > System.DateTimeOffset.Now.ToUnixTimeSeconds());
+                Assert.True(s.Role.L("arenaCdUntil") > System.DateTimeOffset.Now.ToUnixTimeSeconds());
             }
         }
 
@@ -76,9 +65,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["arenaCdUntil"] = System.DateTimeOffset.Now.ToUnixTimeSeconds() + 300;
-                Home(s, 20);
-                OpenActivity(s, 3);
+                s.Role["arenaCdUntil"] = System.DateTimeOffset.Now.ToUnixTimeSeconds() + 300;
+                Assert.True(s.OpenActivity(20, 3));
                 Assert.True(s.WaitFor(Arena + "/PanelMove/Items/19/BtnChallenge", 8));
                 Assert.Contains("LabelTime label=\"挑战冷却：00:0", s.Run("dump " + Arena));
                 s.Run("click " + Arena + "/PanelMove/Items/19/BtnChallenge");
@@ -116,9 +104,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["towerLayer"] = 5;
-                Home(s, 28);
-                OpenActivity(s, 5);
+                s.Role["towerLayer"] = 5;
+                Assert.True(s.OpenActivity(28, 5));
                 const string Tower = UI + "HRSceneTrialTower/PanelTrialTower/PanelShow";
                 Assert.True(s.WaitFor(Tower + "/AnchorBottom/BtnReset", 8));
                 s.Game.Wait(1);
@@ -142,8 +129,8 @@ namespace Tests
                 Assert.Contains("LabelVictoryCondition label=\"击败所有敌人\"", tower);
                 Assert.Contains("LabelRewardSilverCoins label=\"1000\"", tower);
                 Assert.Contains("LabelRemainAgainTimes label=\"剩余重置次数：0\"", tower);
-                Assert.Equal(0, Role(s).I("towerLayer"));
-                Assert.Equal(5, Role(s).I("towerBest"));
+                Assert.Equal(0, s.Role.I("towerLayer"));
+                Assert.Equal(5, s.Role.I("towerBest"));
             }
         }
 
@@ -156,28 +143,27 @@ namespace Tests
             {
                 const string Prompt = UI + "HRScenePrompt/PanelPromptText";
                 const string Challenge = UI + "HRSceneTrialTower/PanelTrialTower/PanelShow/MoveBG/AnchorCenter/BtnChallageMain/BtnChallage";
-                Role(s)["towerLayer"] = 2;
-                Role(s)["towerTimes"] = 0;
-                Home(s, 28);
-                OpenActivity(s, 5);
+                s.Role["towerLayer"] = 2;
+                s.Role["towerTimes"] = 0;
+                Assert.True(s.OpenActivity(28, 5));
                 Assert.True(s.WaitFor(UI + "HRSceneTrialTower/PanelTrialTower/PanelShow/AnchorBottom/BtnReset", 8));
                 s.Game.Wait(1);
-                Role(s)["gold"] = 5;
+                s.Role["gold"] = 5;
                 s.Run("click " + Challenge);
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
                 Assert.Contains("是否花费10元宝购买一次挑战次数？", s.Run("dump " + Prompt));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(1);
                 Assert.Contains("元宝不足", s.Run("dump " + UI));
-                Assert.Equal(0, Role(s).I("towerTimes"));
+                Assert.Equal(0, s.Role.I("towerTimes"));
 
-                Role(s)["gold"] = 500;
+                s.Role["gold"] = 500;
                 s.Run("click " + Challenge);
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(1);
-                Assert.Equal(1, Role(s).I("towerTimes"));
-                Assert.Equal(1, Role(s).I("towerBuys"));
+                Assert.Equal(1, s.Role.I("towerTimes"));
+                Assert.Equal(1, s.Role.I("towerBuys"));
                 Assert.Contains("label=\"490\"", s.Run("dump " + Gold));
             }
         }
@@ -187,8 +173,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Home(s, 27);
-                OpenActivity(s, 5);
+                Assert.True(s.OpenActivity(27, 5));
                 s.Game.Wait(2);
                 Assert.Contains("PanelWarming(Clone) label=\"主角28级开启\"", s.Run("dump GameRoot/UIParent"));
                 Assert.Null(GamePlayer.FindPath(UI + "HRSceneTrialTower"));
@@ -240,8 +225,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Contest = UI + "HRSceneContest/PanelContest/ContestGroup";
-                Home(s, 30);
-                OpenActivity(s, 6);
+                Assert.True(s.OpenActivity(30, 6));
                 Assert.True(s.WaitFor(Contest + "/NotClosetGroup/BtnRival3/LabelName3", 8));
                 s.Game.Wait(1);
                 string contest = s.Run("dump " + Contest);
@@ -259,8 +243,7 @@ namespace Tests
             {
                 const string Boss = UI + "HRSceneWordBoss/PanelWordBoss/PanelBg/AnchorBottm/Group1";
                 s.Server.State.Clock = System.DateTime.Today.AddHours(11);
-                Home(s, 27);
-                OpenActivity(s, 4);
+                Assert.True(s.OpenActivity(27, 4));
                 Assert.True(s.WaitFor(Boss + "/LabelKill", 8));
                 string boss = s.Run("dump " + Boss);
                 Assert.Contains("LabelKill label=\"击杀者：暂无\"", boss);
@@ -289,7 +272,7 @@ namespace Tests
                 s.Run("click " + Members + "/100001_0/GroupApply/BtnAgree");
                 s.Game.Wait(2);
                 Assert.DoesNotContain("赵子龙", s.Run("dump " + Members));
-                Assert.Equal(1, Role(s).I("corp"));
+                Assert.Equal(1, s.Role.I("corp"));
                 Assert.Equal(2, s.Server.State.Root.Objs("corps").Single().Arr("members").Count);
             }
         }
@@ -301,7 +284,7 @@ namespace Tests
             {
                 const string Members = UI + "HRSceneArmyMember/PanelArmycorpMember/PanelMove/Items";
                 s.Server.State.Root.Objs("corps").Single().Arr("members").Add(100001);
-                Role(s)["corp"] = 1;
+                s.Role["corp"] = 1;
                 Home(s, 30);
                 s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnArmyCorp");
                 Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneArmyCorpMainScene/PanelArmyCorpMainScene/AnchorTop", 8));
@@ -318,7 +301,7 @@ namespace Tests
                 Assert.Contains("label=\"确定退出军团吗？\"", s.Run("dump " + UI + "HRScenePrompt"));
                 s.Run("click " + UI + "HRScenePrompt/PanelPromptText/BtnEnter");
                 s.Game.Wait(2);
-                Assert.Equal(0, Role(s).I("corp"));
+                Assert.Equal(0, s.Role.I("corp"));
                 Assert.Single(s.Server.State.Root.Objs("corps").Single().Arr("members"));
             }
         }
@@ -401,8 +384,8 @@ namespace Tests
                 s.Game.Wait(1);
                 Assert.Contains("LabelName label=\"虎豹骑营\"", s.Run("dump GameRoot/SceneParent/HRSceneArmyCorpMainScene"));
                 Assert.Contains("label=\"0\"", s.Run("dump " + Gold));
-                Assert.Equal(0, Role(s).I("gold"));
-                Assert.Equal("虎豹骑营", s.Server.State.Root.Objs("corps").Single(c => c.L("id") == Role(s).L("corp")).S("name"));
+                Assert.Equal(0, s.Role.I("gold"));
+                Assert.Equal("虎豹骑营", s.Server.State.Root.Objs("corps").Single(c => c.L("id") == s.Role.L("corp")).S("name"));
             }
         }
 
@@ -419,7 +402,7 @@ namespace Tests
                 s.Game.Wait(2);
                 // The server refuses the taken name: the create box stays open.
                 Assert.NotNull(GamePlayer.FindPath(Create + "/InputName"));
-                Assert.Equal(500, Role(s).I("gold"));
+                Assert.Equal(500, s.Role.I("gold"));
                 Assert.Single(s.Server.State.Root.Objs("corps"));
             }
         }

@@ -13,23 +13,12 @@ namespace Tests
         const string Bag = "GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag";
         const string Silver = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup/LabelSilver";
 
-        static void OpenBag(GameSession s)
-        {
-            Assert.True(s.EnterHome("tester01", "123456"));
-            Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
-            s.Run("click " + Home + "/BtnEquipment");
-            // Rows are named after the prop's uid: 4 is the seed's copper box (2 of them).
-            Assert.True(s.WaitFor(Bag + "/PanelView/Items/4/GoodDatas/LabelNum", 5));
-        }
-
-        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
         [Fact]
         public void OpeningABoxTakesOneAndShowsWhatItGave()
         {
             using (GameSession s = new GameSession())
             {
-                OpenBag(s);
+                Assert.True(s.OpenBag());
                 Assert.Contains("LabelNum label=\"数量：2\"", s.Run("dump " + Bag + "/PanelView/Items/4"));
                 s.Run("click " + Bag + "/PanelView/Items/4/GoodDatas/BtnUseing");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBagUseGoods/PanelBagUseGoods/PanelBg/LabelMainNum", 5));
@@ -42,7 +31,7 @@ namespace Tests
                 Assert.Contains("LabelNum label=\"数量：1\"", s.Run("dump " + Bag + "/PanelView/Items/4"));
                 Assert.Contains("LabelNum label=\"数量：6\"", s.Run("dump " + Bag + "/PanelView/Items/20"));
                 Assert.Contains("label=\"32500\"", s.Run("dump " + Silver));
-                Assert.Equal(1, Role(s).Objs("props").Single(p => p.I("id") == 21001).I("num"));
+                Assert.Equal(1, s.Role.Objs("props").Single(p => p.I("id") == 21001).I("num"));
             }
         }
 
@@ -52,7 +41,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Sell = "GameRoot/UIParent/HRSceneBagSell/PanelBagSell/GroupBagSell/PanelView/Items/0";
-                OpenBag(s);
+                Assert.True(s.OpenBag());
                 s.Run("click " + Bag + "/BtnSell");
                 Assert.True(s.WaitFor(Sell + "/BtnChooseCase", 5));
                 Assert.Contains("LabelName label=\"铜锭\"", s.Run("dump " + Sell));
@@ -67,7 +56,7 @@ namespace Tests
 
                 // 4 copper ingots at 300 each.
                 Assert.Contains("label=\"33200\"", s.Run("dump " + Silver));
-                Assert.DoesNotContain(Role(s).Objs("props"), p => p.I("id") == 20017);
+                Assert.DoesNotContain(s.Role.Objs("props"), p => p.I("id") == 20017);
                 Assert.DoesNotContain("铜锭", s.Run("dump GameRoot/UIParent/HRSceneBagSell"));
             }
         }
@@ -79,7 +68,7 @@ namespace Tests
         // The bag's second top tab lists the equipment; row 4 is the iron helmet (uid 14, level 1, 2 stars).
         static void OpenHelmetStrengthen(GameSession s)
         {
-            OpenBag(s);
+            Assert.True(s.OpenBag());
             s.Run("click " + Tabs + "/TopButton(Clone)");
             Assert.True(s.WaitFor(Equipment + "/4/TreasureData/LabelLv", 5));
             Assert.Contains("LabelName label=\"铁盔\"", s.Run("dump " + Equipment + "/4"));
@@ -88,7 +77,7 @@ namespace Tests
             Assert.Contains("LabelCose label=\"100\"", s.Run("dump " + Strengthen));
         }
 
-        static JsonObject Helmet(GameSession s) => Role(s).Objs("equipment").Single(e => e.I("uid") == 14);
+        static JsonObject Helmet(GameSession s) => s.Role.Objs("equipment").Single(e => e.I("uid") == 14);
 
         [Fact]
         public void StrengtheningEquipmentCostsSilverAndRaisesItsLevel()
@@ -112,7 +101,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["silver"] = 50;
+                s.Role["silver"] = 50;
                 OpenHelmetStrengthen(s);
                 s.Run("click " + Strengthen + "/BtnStrengthen");
                 s.Game.Wait(2);
@@ -120,7 +109,7 @@ namespace Tests
                 Assert.Contains("铜币不足", s.Run("dump GameRoot/UIParent"));
                 Assert.Contains("LabelLvUp label=\"Lv.1\"", s.Run("dump " + Strengthen));
                 Assert.Equal(1, Helmet(s).I("lv"));
-                Assert.Equal(50, Role(s).I("silver"));
+                Assert.Equal(50, s.Role.I("silver"));
             }
         }
 
@@ -150,7 +139,7 @@ namespace Tests
                 string shown = s.Run("dump " + Fashion);
                 Assert.Contains("Fashion/LabelName label=\"金甲战袍\"", shown);
                 Assert.Contains("GroupAttribute/LabelAttack label=\"+25\"", shown);
-                Assert.Equal(1, Role(s).Objs("fashions").Single().I("on"));
+                Assert.Equal(1, s.Role.Objs("fashions").Single().I("on"));
             }
         }
 
@@ -181,7 +170,7 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Contains("材料不足", s.Run("dump GameRoot/UIParent"));
                 Assert.Contains("Labellevel2 label=\"Lv.2\"", s.Run("dump " + FashionStrengthen));
-                Assert.Equal(2, Role(s).Objs("fashions").Single().I("lv"));
+                Assert.Equal(2, s.Role.Objs("fashions").Single().I("lv"));
             }
         }
 
@@ -193,7 +182,7 @@ namespace Tests
                 const string Select = "GameRoot/UIParent/HRSceneSelectFashion/PanelSelectFashion/PanelList/Items/22/";
                 const string Worn = Fashion + "/PanelShow/AnchorButtom/GroupButtom/Fashion/LabelName";
                 const string Center = "click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter";
-                Role(s)["fashions"] = JsonNode.Parse("[{\"uid\":21,\"id\":25001,\"lv\":1,\"on\":1},{\"uid\":22,\"id\":25002,\"lv\":1,\"on\":0}]");
+                s.Role["fashions"] = JsonNode.Parse("[{\"uid\":21,\"id\":25001,\"lv\":1,\"on\":1},{\"uid\":22,\"id\":25002,\"lv\":1,\"on\":0}]");
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
                 s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/BtnFashion");
@@ -209,9 +198,9 @@ namespace Tests
                     s.Run(Center);
                     s.Game.Wait(1);
                     Assert.Contains("Fashion/LabelName label=\"" + (pick == 0 ? "金甲战袍" : "银翼战甲") + "\"", s.Run("dump " + Fashion));
-                    Assert.Equal(pick, Role(s).Objs("fashions").Single(f => f.I("uid") == 22).I("on"));
+                    Assert.Equal(pick, s.Role.Objs("fashions").Single(f => f.I("uid") == 22).I("on"));
                 }
-                Assert.Equal(0, Role(s).Objs("fashions").Single(f => f.I("uid") == 21).I("on"));
+                Assert.Equal(0, s.Role.Objs("fashions").Single(f => f.I("uid") == 21).I("on"));
             }
         }
 
@@ -220,7 +209,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                OpenBag(s);
+                Assert.True(s.OpenBag());
                 s.Run("click " + Bag + "/PanelView/Items/4/GoodDatas/BtnSpriteGoods");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRScenePropsTips/PanelPropsTips/PanelBg/LabelPropsName", 5));
                 string tips = s.Run("dump GameRoot/UIParent/HRScenePropsTips");
@@ -236,8 +225,8 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Sell = "GameRoot/UIParent/HRSceneEquipmentSell/PanelEquipmentSell/GroupEquipmentSell/PanelView/Items/0";
-                Role(s).Objs("equipment").Single(e => e.I("uid") == 16)["lv"] = 2;
-                OpenBag(s);
+                s.Role.Objs("equipment").Single(e => e.I("uid") == 16)["lv"] = 2;
+                Assert.True(s.OpenBag());
                 s.Run("click " + Tabs + "/TopButton(Clone)");
                 Assert.True(s.WaitFor(Equipment + "/0/LabelName", 5));
                 s.Run("click GameRoot/UIParent/HRSceneEquipment/PanelEquipment1/GroupEquipment/BtnSell");
@@ -253,7 +242,7 @@ namespace Tests
                 s.Game.Wait(2);
 
                 Assert.Contains("label=\"33800\"", s.Run("dump " + Silver));
-                Assert.DoesNotContain(Role(s).Objs("equipment"), e => e.I("uid") == 16);
+                Assert.DoesNotContain(s.Role.Objs("equipment"), e => e.I("uid") == 16);
             }
         }
         [Fact]
@@ -263,12 +252,12 @@ namespace Tests
             {
                 const string Prompt = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
                 // The seed's seven prop stacks fill a bag of seven.
-                Role(s)["bagSize"] = 7;
-                OpenBag(s);
+                s.Role["bagSize"] = 7;
+                Assert.True(s.OpenBag());
                 s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
                 Assert.True(s.WaitFor(Prompt + "/LabelText", 5));
                 Assert.Contains("道具背包已满", s.Run("dump " + Prompt));
-                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("uid") == 1).I("num"));
+                Assert.Equal(5, s.Role.Objs("props").Single(p => p.I("uid") == 1).I("num"));
 
                 s.Run("click " + Prompt + "/BtnSell");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBagSell/PanelBagSell/GroupBagSell/PanelView/Items/0/LabelName", 5));
@@ -276,59 +265,30 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void AFullFragmentBagIsExpandedForGoldAndNotWithoutIt()
-        {
-            using (GameSession s = new GameSession())
-            {
-                const string Full = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
-                const string Prompt = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
-                // Fifty fragment stacks fill a fragment bag of fifty: five more places cost 25 gold.
-                Role(s)["chipSize"] = 50;
-                for (int uid = 100; uid < 148; uid++) Role(s).Arr("chips").Add(J.O("uid", uid, "id", 23002, "num", 1));
-                OpenBag(s);
-                // With 10 gold it is refused; with 500 it is done.
-                foreach ((int gold, int size) in new[] { (10, 50), (500, 55) })
-                {
-                    lock (s.Server.State.Sync) Role(s)["gold"] = gold;
-                    s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
-                    Assert.True(s.WaitFor(Full + "/LabelText", 5));
-                    Assert.Contains("装备碎片背包已满", s.Run("dump " + Full));
-                    s.Run("click " + Full + "/BtnExpand");
-                    Assert.True(s.WaitFor(Prompt + "/SpritePanelText/LabelText", 5));
-                    Assert.Contains("是否花费25元宝扩充碎片背包", s.Run("dump " + Prompt));
-                    s.Run("click " + Prompt + "/BtnEnter");
-                    s.Game.Wait(1);
-                    Assert.Equal(size, Role(s).I("chipSize"));
-                }
-                Assert.Equal(475, Role(s).I("gold"));
-                Assert.Contains("LabelGold label=\"475\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI"));
-            }
-        }
-    
-
-        // A bag of 30 filled (the seed's own items plus copies of the given one): using a prop opens its full
-        // prompt, whose expansion asks 25 gold for five places more. Refused while the server's gold is short
-        // (the client still shows 500), then granted.
-        static void ExpandFullBag(string list, string size, int have, JsonObject copy, string text)
+        // A bag of places filled (the seed's own items plus copies of the given one): using a prop opens its full
+        // prompt, whose expansion asks 25 gold for five places more (the fragment bag's price counts from 50
+        // places, the others' from 30). Refused while the server's gold is short (the client still shows 500),
+        // then granted.
+        static void ExpandFullBag(string list, string size, int places, int have, JsonObject copy, string text)
         {
             using (GameSession s = new GameSession())
             {
                 const string Prompt = "GameRoot/UIParent/HRScenePromptBagFull/PanelPromptBagFull";
                 const string Confirm = "GameRoot/UIParent/HRScenePrompt/PanelPromptText";
-                Role(s)[size] = 30;
-                for (int i = 0; i < 30 - have; i++)
+                s.Role[size] = places;
+                for (int i = 0; i < places - have; i++)
                 {
                     JsonObject x = (JsonObject)copy.DeepClone();
                     x["uid"] = 300 + i;
-                    Role(s).Arr(list).Add(x);
+                    s.Role.Arr(list).Add(x);
                 }
-                OpenBag(s);
-                Role(s)["gold"] = 20;
+                Assert.True(s.OpenBag());
+                s.Role["gold"] = 20;
                 for (int tries = 0; tries < 2; tries++)
                 {
                     s.Run("click " + Bag + "/PanelView/Items/1/GoodDatas/BtnUseing");
                     Assert.True(s.WaitFor(Prompt + "/BtnExpand", 5));
+                    Assert.Contains(text + "背包已满", s.Run("dump " + Prompt));
                     s.Run("click " + Prompt + "/BtnExpand");
                     Assert.True(s.WaitFor(Confirm + "/BtnEnter", 5));
                     Assert.Contains("是否花费25元宝扩充" + text + "背包？", s.Run("dump " + Confirm));
@@ -337,24 +297,27 @@ namespace Tests
                     if (tries == 0)
                     {
                         Assert.Contains("元宝不足", s.Run("dump GameRoot/UIParent"));
-                        Assert.Equal(30, Role(s).I(size));
-                        Role(s)["gold"] = 500;
+                        Assert.Equal(places, s.Role.I(size));
+                        s.Role["gold"] = 500;
                         s.Game.Wait(1);
                     }
                 }
-                Assert.Equal(35, Role(s).I(size));
-                Assert.Equal(475, Role(s).I("gold"));
+                Assert.Equal(places + 5, s.Role.I(size));
+                Assert.Equal(475, s.Role.I("gold"));
                 Assert.Contains("label=\"475\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup/LabelGold"));
             }
         }
 
         [Fact]
-        public void AFullPropsBagGrowsForGold() => ExpandFullBag("props", "bagSize", 7, J.O("id", 20017, "num", 1), "道具");
+        public void AFullPropsBagGrowsForGold() => ExpandFullBag("props", "bagSize", 30, 7, J.O("id", 20017, "num", 1), "道具");
 
         [Fact]
-        public void AFullTreasureBagGrowsForGold() => ExpandFullBag("treasures", "treasureSize", 5, J.O("id", 14001, "lv", 0, "on", 0, "exp", 0), "宝物");
+        public void AFullTreasureBagGrowsForGold() => ExpandFullBag("treasures", "treasureSize", 30, 5, J.O("id", 14001, "lv", 0, "on", 0, "exp", 0), "宝物");
 
         [Fact]
-        public void AFullEquipmentBagGrowsForGold() => ExpandFullBag("equipment", "equipSize", 3, J.O("id", 12001, "lv", 0, "on", 0), "装备");
+        public void AFullEquipmentBagGrowsForGold() => ExpandFullBag("equipment", "equipSize", 30, 3, J.O("id", 12001, "lv", 0, "on", 0), "装备");
+
+        [Fact]
+        public void AFullFragmentBagIsExpandedForGoldAndNotWithoutIt() => ExpandFullBag("chips", "chipSize", 50, 2, J.O("id", 23002, "num", 1), "碎片");
     }
 }

@@ -33,8 +33,6 @@ namespace Tests
             s.Game.Wait(1);
         }
 
-        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
         [Fact]
         public void SweepingAPassedStageSpendsVigorAndShowsEachFightsRewards()
         {
@@ -54,7 +52,7 @@ namespace Tests
                 Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
                 Assert.Contains("LabelEndurance label=\"30/100\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop"));
 
-                JsonObject role = Role(s);
+                JsonObject role = s.Role;
                 Assert.Equal(30, role.I("phy"));
                 Assert.Equal(35000, role.I("silver"));
                 Assert.Equal(0, role.Objs("duplicates").First(d => d.I("pass") == 80001).I("times"));
@@ -81,7 +79,7 @@ namespace Tests
                 Assert.Contains("LabelGold label=\"600\"", shown);
                 Assert.Contains("Items/0/Label label=\"关羽碎片\"", s.Run("dump " + Settlement + "/PanelShow"));
 
-                JsonObject role = Role(s);
+                JsonObject role = s.Role;
                 Assert.Equal(54, role.I("phy"));
                 // The stamina comes with its timers: 46 points to full, one each 6 minutes.
                 Assert.InRange(HRLogicRole.GetInstance().GetMainRoleData().PhyBackFullTime, 45 * 360 - 60, 46 * 360);
@@ -113,7 +111,7 @@ namespace Tests
                 Assert.Contains("LabelName label=\"黄巾前哨\"", shown);
                 Assert.Contains("LabelGold label=\"600\"", shown);
 
-                JsonObject role = Role(s);
+                JsonObject role = s.Role;
                 Assert.Equal(54, role.I("phy"));
                 JsonObject passed = role.Objs("duplicates").First(d => d.I("pass") == 80001);
                 Assert.Equal(3, passed.I("stars"));
@@ -126,14 +124,14 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["phy"] = 5;
+                s.Role["phy"] = 5;
                 OpenChapter(s);
                 s.Run("click " + Pass + "/PanelList/Items/80003");
                 s.Game.Wait(2);
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneEmbattle"));
                 Assert.NotNull(Player.GamePlayer.FindPath(Pass + "/PanelList/Items/80003"));
-                Assert.Equal(5, Role(s).I("phy"));
-                Assert.DoesNotContain(Role(s).Objs("duplicates"), d => d.I("pass") == 80003);
+                Assert.Equal(5, s.Role.I("phy"));
+                Assert.DoesNotContain(s.Role.Objs("duplicates"), d => d.I("pass") == 80003);
             }
         }
 
@@ -142,7 +140,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s).Objs("duplicates").First(d => d.I("pass") == 80001)["times"] = 0;
+                s.Role.Objs("duplicates").First(d => d.I("pass") == 80001)["times"] = 0;
                 OpenChapter(s);
                 Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
                 s.Run("click " + Pass + "/PanelList/Items/80001");
@@ -153,7 +151,7 @@ namespace Tests
                 Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneEmbattle"));
 
-                JsonObject role = Role(s);
+                JsonObject role = s.Role;
                 Assert.Equal(490, role.I("gold"));
                 JsonObject pass = role.Objs("duplicates").First(d => d.I("pass") == 80001);
                 Assert.Equal(10, pass.I("times"));
@@ -166,7 +164,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s).Arr("duplicates").Add(J.O("dup", 87000, "pass", 80003, "stars", 1, "times", 5));
+                s.Role.Arr("duplicates").Add(J.O("dup", 87000, "pass", 80003, "stars", 1, "times", 5));
                 OpenChapter(s);
                 Assert.Contains("LabelCurrentNum label=\"6/9\"", s.Run("dump " + Pass + "/PanelReward"));
                 s.Run("click " + Pass + "/PanelReward/Anchor/Item0/StarGroup2/BtnReward2");
@@ -177,7 +175,7 @@ namespace Tests
                 s.Game.Wait(3);
                 Assert.Null(Player.GamePlayer.FindPath(Box));
 
-                JsonObject role = Role(s);
+                JsonObject role = s.Role;
                 Assert.Equal(42000, role.I("silver"));
                 Assert.Equal(510, role.I("gold"));
                 Assert.Equal(3, role.Objs("props").First(p => p.I("id") == 21001).I("num"));
@@ -197,8 +195,8 @@ namespace Tests
                 s.Run("click " + Box + "/BtnReceive");
                 s.Game.Wait(2);
                 Assert.NotNull(Player.GamePlayer.FindPath(Box));
-                Assert.Equal(32000, Role(s).I("silver"));
-                Assert.DoesNotContain(Role(s).Objs("starBoxes"), b => b.I("stars") == 6);
+                Assert.Equal(32000, s.Role.I("silver"));
+                Assert.DoesNotContain(s.Role.Objs("starBoxes"), b => b.I("stars") == 6);
             }
         }
 
@@ -207,7 +205,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["level"] = 15;
+                s.Role["level"] = 15;
                 OpenChapter(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
                 Assert.True(s.WaitFor(Elites + "/88000", 10));
@@ -232,7 +230,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["level"] = 15;
+                s.Role["level"] = 15;
                 OpenChapter(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
                 Assert.True(s.WaitFor(Elites + "/88000", 10));
@@ -248,7 +246,7 @@ namespace Tests
                 Assert.Contains("LabelGold label=\"3000\"", shown);
                 Assert.Contains("Items/0/Label label=\"关羽碎片\"", s.Run("dump " + Settlement + "/PanelShow"));
 
-                JsonObject role = Role(s);
+                JsonObject role = s.Role;
                 Assert.Equal(2, role.I("eliteTimes"));
                 Assert.Equal(35000, role.I("silver"));
             }
@@ -264,9 +262,9 @@ namespace Tests
             {
                 const string UI = "GameRoot/UIParent/HRSceneCombatUI/PanelCombatUI/PanelUI/";
                 const string Baby = "GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Button/ButtonGroup/1/";
-                Role(s)["level"] = 15;
-                Role(s).Objs("generals").Single(g => g.I("uid") == 8)["pos"] = 4;
-                Role(s).Objs("generals").Single(g => g.I("uid") == 41)["pos"] = 1;
+                s.Role["level"] = 15;
+                s.Role.Objs("generals").Single(g => g.I("uid") == 8)["pos"] = 4;
+                s.Role.Objs("generals").Single(g => g.I("uid") == 41)["pos"] = 1;
                 OpenChapter(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
                 Assert.True(s.WaitFor(Elites + "/88000", 10));
@@ -278,28 +276,28 @@ namespace Tests
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
                 // Once the first wave is fought the auto fight is turned off: the second waits for the begin
                 // button, the fallen card's revive button on.
-                for (int i = 0; i < 60 && Role(s)["fallen"] == null; i++) s.Game.Wait(0.5f);
+                for (int i = 0; i < 60 && s.Role["fallen"] == null; i++) s.Game.Wait(0.5f);
                 s.Run("click " + UI + "BtnTrust");
                 UnityEngine.BoxCollider revive = Player.GamePlayer.FindPath(Baby + "BackShow").GetComponent<UnityEngine.BoxCollider>();
                 SelfCombatPlayer baby = Player.GamePlayer.FindPath(Baby + "0").GetComponent<SelfCombatPlayer>();
                 for (int i = 0; i < 120 && !(revive.enabled && baby.mCombatCard.IsLive == 2); i++) s.Game.Wait(0.5f);
 
-                Role(s)["gold"] = 100;
+                s.Role["gold"] = 100;
                 s.Run("click " + Baby + "BackShow");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
                 Assert.Contains("花费200元宝复活", s.Run("dump " + Prompt));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(1);
                 Assert.Contains("元宝不足", s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(new[] { "20016" }, Role(s).Arr("fallen").Select(v => v.ToString()));
+                Assert.Equal(new[] { "20016" }, s.Role.Arr("fallen").Select(v => v.ToString()));
 
-                Role(s)["gold"] = 500;
+                s.Role["gold"] = 500;
                 s.Run("click " + Baby + "BackShow");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(1);
-                Assert.Equal(300, Role(s).I("gold"));
-                Assert.Empty(Role(s).Arr("fallen"));
+                Assert.Equal(300, s.Role.I("gold"));
+                Assert.Empty(s.Role.Arr("fallen"));
                 Assert.Equal(1, baby.mCombatCard.IsLive);
             }
         }
@@ -309,8 +307,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["level"] = 15;
-                Role(s)["eliteTimes"] = 0;
+                s.Role["level"] = 15;
+                s.Role["eliteTimes"] = 0;
                 OpenChapter(s);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
                 Assert.True(s.WaitFor(Elites + "/88000", 10));
@@ -339,16 +337,16 @@ namespace Tests
                 s.Run("click " + Pass + "/PanelList/Items/80002/BtnCheck");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
                 Assert.Contains("label=\"是否花费190元宝清除扫荡冷却时间？\"", s.Run("dump " + Prompt));
-                Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
+                Assert.Equal(5, s.Role.Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
                 s.Run("click " + Prompt + "/BtnEnter");
                 s.Game.Wait(2);
-                Assert.Equal(310, Role(s).I("gold"));
-                Assert.Equal(19, Role(s).I("challenges"));
+                Assert.Equal(310, s.Role.I("gold"));
+                Assert.Equal(19, s.Role.I("challenges"));
 
                 s.Run("click " + Pass + "/PanelList/Items/80002/BtnCheck");
                 s.Game.Wait(3);
-                Assert.Equal(0, Role(s).I("phy"));
-                Assert.Equal(0, Role(s).Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
+                Assert.Equal(0, s.Role.I("phy"));
+                Assert.Equal(0, s.Role.Objs("duplicates").First(d => d.I("pass") == 80002).I("times"));
 
                 // The pass's second goods come as the sweep's surprise, shown once its rewards close.
                 s.Run("click GameRoot/UIParent/HRSceneContinuousCombatReward/PanelContinuousCombatReward/BtnSpriteBlack");
@@ -357,7 +355,7 @@ namespace Tests
                 string shown = s.Run("dump " + Surprise);
                 Assert.Contains("LabelName label=\"铜宝箱\"", shown);
                 Assert.Contains("LabelNum label=\"x1\"", shown);
-                Assert.Equal(3, Role(s).Objs("props").First(p => p.I("id") == 21001).I("num"));
+                Assert.Equal(3, s.Role.Objs("props").First(p => p.I("id") == 21001).I("num"));
                 s.Run("click " + Surprise + "/BtnCenter");
                 s.Game.Wait(1);
                 Assert.Null(Player.GamePlayer.FindPath(Surprise));
@@ -369,7 +367,7 @@ namespace Tests
 
         static void OpenActivities(GameSession s, int level = 25)
         {
-            Role(s)["level"] = level;
+            s.Role["level"] = level;
             OpenChapter(s);
             s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
             Assert.True(s.WaitFor(Activities + "89000", 10));
@@ -381,7 +379,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s).Arr("props").Add(J.O("uid", 90, "id", 20065, "num", 1));
+                s.Role.Arr("props").Add(J.O("uid", 90, "id", 20065, "num", 1));
                 OpenActivities(s);
                 // Elite and activity fights left: both their tabs are marked.
                 const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)";
@@ -401,7 +399,7 @@ namespace Tests
                 string shown = s.Run("dump " + Result);
                 Assert.Contains("Label1 label=\"2500\"", shown);
                 Assert.Contains("Label2 label=\"300\"", shown);
-                Assert.Equal(32300, Role(s).I("silver"));
+                Assert.Equal(32300, s.Role.I("silver"));
 
                 s.Run("click " + Result + "/BtnOK");
                 Assert.True(s.WaitFor(Activities + "89000", 15));
@@ -424,8 +422,8 @@ namespace Tests
                 string shown = s.Run("dump " + Settlement + "/GroupShow");
                 Assert.Contains("LabelExp label=\"3000\"", shown);
                 Assert.Contains("LabelGold label=\"3000\"", shown);
-                Assert.Equal(35000, Role(s).I("silver"));
-                Assert.Equal(1, Role(s)["activityTimes"].I("89001"));
+                Assert.Equal(35000, s.Role.I("silver"));
+                Assert.Equal(1, s.Role["activityTimes"].I("89001"));
             }
         }
 
@@ -434,7 +432,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["activityTimes"] = J.O("89000", 0);
+                s.Role["activityTimes"] = J.O("89000", 0);
                 OpenActivities(s);
                 s.Run("click " + Activities + "89000");
                 s.Game.Wait(1);
@@ -448,14 +446,14 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["phy"] = 20;
+                s.Role["phy"] = 20;
                 OpenChapter(s);
                 s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
                 s.Game.Wait(2);
                 Assert.Null(Player.GamePlayer.FindPath(Sweep));
                 Assert.Contains("LabelNum label=\"剩余次数：5\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
-                Assert.Equal(20, Role(s).I("phy"));
-                Assert.Equal(5, Role(s).Objs("duplicates").First(d => d.I("pass") == 80001).I("times"));
+                Assert.Equal(20, s.Role.I("phy"));
+                Assert.Equal(5, s.Role.Objs("duplicates").First(d => d.I("pass") == 80001).I("times"));
             }
         }
 
@@ -465,8 +463,8 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Tips = "GameRoot/UIParent/HRSceneBagTipsGoods/PanelBagTipGoods/PanelBg";
-                Role(s)["phy"] = 20;
-                int gold = Role(s).I("gold");
+                s.Role["phy"] = 20;
+                int gold = s.Role.I("gold");
                 OpenChapter(s);
                 s.Run("click " + Pass + "/PanelList/Items/80001/BtnCheck");
                 Assert.True(s.WaitFor(Tips + "/BtnUse", 5));
@@ -479,11 +477,11 @@ namespace Tests
                 string bought = s.Run("dump " + Tips);
                 Assert.Contains("LabelTextAdd3 label=\"拥有：1\"", bought);
                 Assert.Contains("LabelTextAdd2 label=\"30\"", bought);
-                Assert.Equal(gold - 20, Role(s).I("gold"));
+                Assert.Equal(gold - 20, s.Role.I("gold"));
                 s.Run("click " + Tips + "/BtnUse");
                 s.Game.Wait(1);
                 Assert.Null(Player.GamePlayer.FindPath(Tips));
-                Assert.Equal(80, Role(s).I("phy"));
+                Assert.Equal(80, s.Role.I("phy"));
             }
         }
     }

@@ -13,18 +13,6 @@ namespace Tests
         const string Pvp = UI + "HRSceneCombatSettlementPVP/PanelCombatSettlementPVP/GroupShow";
         const string Center = UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter";
 
-        static System.Text.Json.Nodes.JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
-        static void OpenActivity(GameSession s, int level, int row)
-        {
-            Role(s)["level"] = level;
-            Assert.True(s.EnterHome("tester01", "123456"));
-            s.Game.Wait(1);
-            s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
-            Assert.True(s.WaitFor(Activity + row + "/BtnActivity", 5));
-            s.Run("click " + Activity + row + "/BtnActivity");
-        }
-
         // At 12:10 by the stand-in's clock the boss is up: a silver inspiration, a strike in a fight (its harm
         // off the health, a revive wait after), a revive for 10 gold; at 1 health left the auto attack (VIP 5)
         // deals the last blow, and the end shows the rewards.
@@ -36,8 +24,8 @@ namespace Tests
                 const string Boss = UI + "HRSceneWordBoss/PanelWordBoss/PanelBg";
                 const string Result = UI + "HRSceneCombatSettlementResult/PanelCombatSettlementResult";
                 s.Server.State.Clock = System.DateTime.Today.AddHours(12).AddMinutes(10);
-                Role(s)["vip"] = 5;
-                OpenActivity(s, 27, 4);
+                s.Role["vip"] = 5;
+                Assert.True(s.OpenActivity(27, 4));
                 Assert.True(s.WaitFor(Boss + "/AnchorTopUp/Group3/LabelBlood", 8));
                 s.Game.Wait(1);
                 Assert.Contains("Group3/LabelBlood label=\"100000/100000\"", s.Run("dump " + Boss));
@@ -61,7 +49,7 @@ namespace Tests
                 shown = s.Run("dump " + Boss);
                 Assert.Contains("BtnAttack/LabelAttack label=\"攻击\"", shown);
                 Assert.Contains("LabelResurrection label=\"复活（20元宝）\"", shown);
-                Assert.Equal(490, Role(s).I("gold"));
+                Assert.Equal(490, s.Role.I("gold"));
 
                 ((System.Text.Json.Nodes.JsonObject)s.Server.State.Root["worldBoss"])["hp"] = 1;
                 s.Run("click " + Boss + "/AnchorBottm/Group2/BtnAutoAttack");
@@ -96,8 +84,8 @@ namespace Tests
             {
                 const string Dig = UI + "HRScenUnchartenTreaure/PanelUnchartedTreasure/PanelBg";
                 const string Gifts = UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items";
-                Role(s)["level"] = 30;
-                int gold = Role(s).I("gold");
+                s.Role["level"] = 30;
+                int gold = s.Role.I("gold");
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
@@ -115,7 +103,7 @@ namespace Tests
                 Assert.Contains("Items/0/LabelName label=\"青钢剑\"", gifts);
                 Assert.Contains("Items/3/LabelName label=\"太平要术\"", gifts);
                 Assert.Contains("Items/4/LabelName label=\"青钢剑\"", gifts);
-                Assert.Equal(gold - 80, Role(s).I("gold"));
+                Assert.Equal(gold - 80, s.Role.I("gold"));
                 s.Run("click " + UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/BtnEnter");
                 Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
                 s.Game.Wait(0.5f);
@@ -137,7 +125,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                OpenActivity(s, 20, 3);
+                Assert.True(s.OpenActivity(20, 3));
                 Assert.True(s.WaitFor(Arena + "/PanelMove/Items/19/BtnChallenge", 8));
                 s.Run("click " + Arena + "/PanelMove/Items/19/BtnChallenge");
                 Assert.True(s.WaitFor(Pvp + "/Group1/Btn1", 90));
@@ -154,9 +142,9 @@ namespace Tests
                 s.Game.Wait(1);
                 Assert.Contains("PanelWarming(Clone) label=\"排名上升至19\"", s.Run("dump " + UI));
                 Assert.Contains("Items/100001/LabelRanking label=\"排名：19\"", s.Run("dump " + Arena));
-                Assert.Equal(19, Role(s).I("arenaRank"));
-                Assert.Equal(60000, Role(s).I("silver"));
-                Assert.Equal(134, Role(s).I("popular"));
+                Assert.Equal(19, s.Role.I("arenaRank"));
+                Assert.Equal(60000, s.Role.I("silver"));
+                Assert.Equal(134, s.Role.I("popular"));
             }
         }
 
@@ -168,7 +156,7 @@ namespace Tests
             {
                 const string Shop = UI + "HRSceneArenaShop/PanelArenaShop";
                 const string Buy = UI + "HRSceneArenaBuy/PanelBuyArena";
-                OpenActivity(s, 20, 3);
+                Assert.True(s.OpenActivity(20, 3));
                 Assert.True(s.WaitFor(Arena + "/PanelMove/Items/19/BtnChallenge", 8));
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
                 Assert.True(s.WaitFor(Shop + "/PanelMove/Items/20002_1/BtnBuy", 5));
@@ -186,8 +174,8 @@ namespace Tests
                 s.Run("click " + Buy + "/BtnEnter");
                 s.Game.Wait(2);
                 Assert.Contains("LabelPrestige label=\"当前声望：20\"", s.Run("dump " + Shop));
-                Assert.Equal(20, Role(s).I("popular"));
-                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.Equal(20, s.Role.I("popular"));
+                Assert.Equal(10, s.Role.Objs("props").Single(p => p.I("id") == 20001).I("num"));
             }
         }
 
@@ -202,7 +190,7 @@ namespace Tests
                 const string Contest = UI + "HRSceneContest/PanelContest/ContestGroup";
                 const string Rank = UI + "HRSceneContestRank/PanelContestRank";
                 const string Reward = UI + "HRSceneContestReward/PanelContestReward";
-                OpenActivity(s, 30, 6);
+                Assert.True(s.OpenActivity(30, 6));
                 Assert.True(s.WaitFor(Contest + "/NotClosetGroup/BtnRival3/LabelName3", 8));
                 s.Game.Wait(1);
                 // The rivals' points (1050, 1150) against the role's 1000.
@@ -240,11 +228,11 @@ namespace Tests
                 string contest = s.Run("dump " + Contest);
                 Assert.Contains("LabelEndurance label=\"[ff0000]9/10\"", contest);
                 Assert.Contains("LabelIntegration label=\"[00ff00]1030\"", contest);
-                Assert.Equal(1030, Role(s).I("contestPoints"));
-                Assert.Equal(28, Role(s).I("pati"));
+                Assert.Equal(1030, s.Role.I("contestPoints"));
+                Assert.Equal(28, s.Role.I("pati"));
 
                 // Other rivals drawn; the enemies tab lists 貂蝉, who beat the role.
-                Role(s)["contestEnemies"] = new System.Text.Json.Nodes.JsonArray("100002");
+                s.Role["contestEnemies"] = new System.Text.Json.Nodes.JsonArray("100002");
                 s.Run("click " + Contest + "/BtnRefresh");
                 s.Game.Wait(1);
                 Assert.Contains("BtnRival1/LabelName1 label=\"徐晃\"", s.Run("dump " + Contest));
@@ -265,8 +253,8 @@ namespace Tests
                 const string Settlement = UI + "HRSceneCombatSettlementCopy/PanelCombatSettlementCopy/GroupShow";
                 const string Sweep = UI + "HRSceneSweenpRequest/PanelSweenpRequest/PanelPromptText";
                 const string Preview = UI + "HRSceneClimbTowerReward1/PanelClimbTowerReward";
-                Role(s)["towerBest"] = 3;
-                OpenActivity(s, 28, 5);
+                s.Role["towerBest"] = 3;
+                Assert.True(s.OpenActivity(28, 5));
                 Assert.True(s.WaitFor(Tower + "/AnchorBottom/BtnReset", 8));
                 s.Game.Wait(1);
                 // The boxes of every fifth floor.
@@ -285,8 +273,8 @@ namespace Tests
                 Assert.True(s.WaitFor(Tower + "/AnchorBottom/BtnSweep", 10));
                 s.Game.Wait(2);
                 Assert.Contains("LabelMonterOdd1 label=\"第2层\"", s.Run("dump " + Tower));
-                Assert.Equal(1, Role(s).I("towerLayer"));
-                Assert.Equal(60, Role(s).I("jadeSoul"));
+                Assert.Equal(1, s.Role.I("towerLayer"));
+                Assert.Equal(60, s.Role.I("jadeSoul"));
 
                 s.Run("click " + Tower + "/AnchorBottom/BtnSweep");
                 Assert.True(s.WaitFor(Sweep + "/InputSweepLayers", 5));
@@ -300,15 +288,15 @@ namespace Tests
                 Assert.Contains("LabelSweepTime label=\"00:01:0", s.Run("dump " + Tower));
 
                 // The sweep's minute passes; the tower opened again finds it over.
-                Role(s)["towerSweepStart"] = Role(s).L("towerSweepStart") - 60;
+                s.Role["towerSweepStart"] = s.Role.L("towerSweepStart") - 60;
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
                 Assert.True(s.WaitFor(Activity + "5/BtnActivity", 5));
                 s.Run("click " + Activity + "5/BtnActivity");
                 s.Game.Wait(4);
                 Assert.Contains("LabelRewardSilverCoins label=\"1800\"", s.Run("dump " + Tower));
-                Assert.Equal(3, Role(s).I("towerLayer"));
-                Assert.Equal(32000 + 1000 + 1200 + 1500, Role(s).I("silver"));
-                Assert.Equal(0, Role(s).L("towerSweepStart"));
+                Assert.Equal(3, s.Role.I("towerLayer"));
+                Assert.Equal(32000 + 1000 + 1200 + 1500, s.Role.I("silver"));
+                Assert.Equal(0, s.Role.L("towerSweepStart"));
             }
         }
 
@@ -324,7 +312,7 @@ namespace Tests
                 const string Hunt = UI + "HRSceneIndiana/PanelIndiana";
                 const string Rivals = UI + "HRSceneIndianaIng/PanelIndianaIng/PanelMove/Items";
                 s.Server.State.Dice = new System.Random(1);
-                OpenActivity(s, 20, 2);
+                Assert.True(s.OpenActivity(20, 2));
                 Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 8));
                 s.Game.Wait(1);
                 Assert.Contains("ItemsChird/0/LabelType label=\"赤兔马\"", s.Run("dump " + Hunt));
@@ -352,13 +340,13 @@ namespace Tests
                 s.Run("click " + Pvp + "/BtnOK2");
                 Assert.True(s.WaitFor(Hunt + "/AnchorList/PanelMove/ItemsChird/0/LabelType", 10));
                 s.Game.Wait(2);
-                Assert.Equal(28, Role(s).I("pati"));
-                Assert.Equal(1, Role(s).Objs("chips").Single(c => c.I("id") == 23005).I("num"));
+                Assert.Equal(28, s.Role.I("pati"));
+                Assert.Equal(1, s.Role.Objs("chips").Single(c => c.I("id") == 23005).I("num"));
 
                 s.Run("click " + Center);
                 s.Game.Wait(4);
-                Assert.Equal(2, Role(s).Objs("treasures").Count(t => t.I("id") == 15001));
-                Assert.Equal(0, Role(s).Objs("chips").Single(c => c.I("id") == 23005).I("num"));
+                Assert.Equal(2, s.Role.Objs("treasures").Count(t => t.I("id") == 15001));
+                Assert.Equal(0, s.Role.Objs("chips").Single(c => c.I("id") == 23005).I("num"));
                 s.Run("click " + Center);
                 Assert.Contains("PanelWarming(Clone) label=\"碎片不足，无法合成\"", s.Run("dump " + UI));
 
@@ -373,7 +361,7 @@ namespace Tests
                 s.Run("click " + UI + "HRSceneIndianaFreeWar/PanelIndianaFreeWar/PanelBack/BtnGet2");
                 s.Game.Wait(2);
                 Assert.Contains("LabelFreeWarTime label=\"免战剩余：\n01:59:5", s.Run("dump " + Hunt));
-                Assert.Equal(480, Role(s).I("gold"));
+                Assert.Equal(480, s.Role.I("gold"));
 
                 // Ten snatches of the saddle from the first robot (a chance of 0.35 each): the seeded dice let it fall on the first.
                 s.Game.Wait(0.5f);
@@ -391,8 +379,8 @@ namespace Tests
                 Assert.Contains("Items/0/LabelViews label=\"第1次\"", ten);
                 Assert.Contains("Items/0/LabelSiver label=\"200\"", ten);
                 Assert.DoesNotContain("Items/1", ten);
-                Assert.Equal(26, Role(s).I("pati"));
-                Assert.Equal(1, Role(s).Objs("chips").Single(c => c.I("id") == 23004).I("num"));
+                Assert.Equal(26, s.Role.I("pati"));
+                Assert.Equal(1, s.Role.Objs("chips").Single(c => c.I("id") == 23004).I("num"));
                 s.Run("click " + UI + "HRSceneIndianaTen/PanelIndianaTen/BtnBack1");
                 Assert.True(s.WaitFor(UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items/0", 5));
                 s.Game.Wait(0.5f);

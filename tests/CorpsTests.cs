@@ -105,7 +105,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 Corps(s).Arr("members").Add(100001);
-                s.Server.State.RoleById(100001)["corp"] = 1;
+                s.Role["corp"] = 1;
                 OpenCorps(s);
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomGroupArmyCorp/BtnMember");
                 Assert.True(s.WaitFor(Members + "/100001_1/GroupMember/BtnItem", 5));
@@ -114,7 +114,7 @@ namespace Tests
                 s.Run("click " + Affairs + "/BtnPostUp");
                 s.Game.Wait(2);
                 Assert.Contains("100001_1/GroupMember/LabelTitle label=\"副会长\"", s.Run("dump " + Members));
-                Assert.Equal(1, s.Server.State.RoleById(100001).I("corpPost"));
+                Assert.Equal(1, s.Role.I("corpPost"));
 
                 s.Run("click " + Members + "/100001_1/GroupMember/BtnItem");
                 Assert.True(s.WaitFor(Affairs + "/BtnPostDown", 5));
@@ -124,7 +124,7 @@ namespace Tests
                 s.Run("click " + UI + "HRSceneArmyCorpMembersAdministration/PanelArmyCorpAdministrationExpelMembers/BtnDetermine");
                 s.Game.Wait(2);
                 Assert.DoesNotContain("赵子龙", s.Run("dump " + Members));
-                Assert.Equal(0, s.Server.State.RoleById(100001).I("corp"));
+                Assert.Equal(0, s.Role.I("corp"));
                 Assert.Single(Corps(s).Arr("members"));
             }
         }
@@ -180,7 +180,7 @@ namespace Tests
                 const string Invite = UI + "HRSceneInvitedPlayers/PanelInvitedPlayers/PanelBg/PanelMove/Items";
                 Corps(s)["fbLevel"] = 1;
                 Corps(s).Arr("members").Add(100001);
-                s.Server.State.RoleById(100001)["corp"] = 1;
+                s.Role["corp"] = 1;
                 OpenCorps(s);
                 s.Run("click " + Main + "/BtnFB");
                 Assert.True(s.WaitFor(Copies + "/1/BtnSpritePanel/LabelDuplicate", 5));
@@ -208,7 +208,7 @@ namespace Tests
                 s.Run("click " + Invite + "/100001/BtnInvited");
                 s.Game.Wait(1);
                 Assert.DoesNotContain("赵子龙", s.Run("dump " + Invite));
-                Assert.Equal(Corps(s).Objs("teams").Single().I("id"), s.Server.State.RoleById(100001).Arr("corpInvites").Single().GetValue<int>());
+                Assert.Equal(Corps(s).Objs("teams").Single().I("id"), s.Role.Arr("corpInvites").Single().GetValue<int>());
                 s.Run("click " + UI + "HRSceneInvitedPlayers/PanelInvitedPlayers/BtnClose");
                 s.Game.Wait(1);
                 s.Run("click " + Troops + "/PanelMove/Items/0/BtnBegin");
@@ -226,15 +226,15 @@ namespace Tests
             {
                 const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
                 const string Troops = UI + "HRSceneTroops/Paneltroops";
-                JsonObject other = (JsonObject)JsonNode.Parse(s.Server.State.RoleById(100001).ToJsonString());
+                JsonObject other = (JsonObject)JsonNode.Parse(s.Role.ToJsonString());
                 other["id"] = 100003;
                 other["account"] = 0;
                 other["name"] = "张辽";
                 s.Server.State.Root.Arr("roles").Add(other);
-                s.Server.State.RoleById(100001)["corp"] = 1;
+                s.Role["corp"] = 1;
                 other["corp"] = 1;
                 // Only the leader's one general fights, to keep the fight short.
-                s.Server.State.RoleById(100001)["generals"] = new JsonArray();
+                s.Role["generals"] = new JsonArray();
                 other["generals"] = new JsonArray();
                 Corps(s)["fbLevel"] = 1;
                 Corps(s).Arr("members").Add(100001);
@@ -306,7 +306,7 @@ namespace Tests
                 const string Troops = UI + "HRSceneTroops/Paneltroops";
                 Corps(s)["fbLevel"] = 1;
                 Corps(s).Arr("members").Add(100001);
-                s.Server.State.RoleById(100001)["corp"] = 1;
+                s.Role["corp"] = 1;
                 OpenCorps(s);
                 s.Run("click " + Main + "/BtnFB");
                 Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
@@ -339,7 +339,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject other = (JsonObject)JsonNode.Parse(s.Server.State.RoleById(100001).ToJsonString());
+                JsonObject other = (JsonObject)JsonNode.Parse(s.Role.ToJsonString());
                 other["id"] = 100003;
                 other["account"] = 0;
                 other["name"] = "张辽";

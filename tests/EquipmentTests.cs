@@ -14,16 +14,11 @@ namespace Tests
         const string Strengthen = "GameRoot/UIParent/HRSceneBagTreasureStrengthen/PanelBagTreasureStrengthen/PanelBg2";
         const string Choose = "GameRoot/UIParent/HRSceneBagTreasureStrengthenChoose/PanelBagTreasureStrengthenChoose";
 
-        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
         // The bag's third top tab lists the treasures by star: row 1 is 太平要术 (uid 25, level 1), row 3
         // the Art of War (uid 6, level 1).
         static void OpenTreasures(GameSession s)
         {
-            Assert.True(s.EnterHome("tester01", "123456"));
-            Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
-            s.Run("click " + Home + "/BtnEquipment");
-            Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag/PanelView/Items/4/GoodDatas/LabelNum", 5));
+            Assert.True(s.OpenBag());
             s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");
             Assert.True(s.WaitFor(Treasures + "/3/TreasureData1/LabelLv1", 5));
             Assert.Contains("LabelName label=\"孙子兵法\"", s.Run("dump " + Treasures + "/3"));
@@ -52,20 +47,20 @@ namespace Tests
                 s.Game.Wait(1);
                 Assert.Contains("LabelCoseGold label=\"20000\"", s.Run("dump " + Strengthen));
 
-                Role(s)["silver"] = 19999;
+                s.Role["silver"] = 19999;
                 s.Run("click " + Strengthen + "/BtnCardStrengthen");
                 s.Game.Wait(1);
                 Assert.Contains("铜币不足", s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(6, Role(s).Objs("treasures").Count());
+                Assert.Equal(6, s.Role.Objs("treasures").Count());
 
-                Role(s)["silver"] = 32000;
+                s.Role["silver"] = 32000;
                 s.Run("click " + Strengthen + "/BtnCardStrengthen");
                 s.Game.Wait(3);
                 string screen = s.Run("dump " + Strengthen);
                 Assert.Contains("LabelLevel1 label=\"Lv.2\"", screen);
                 Assert.Contains("LabelCoseGold label=\"0\"", screen);
-                Assert.Equal(12000, Role(s).I("silver"));
-                Assert.Equal(new[] { 6, 7, 25, 26 }, Role(s).Objs("treasures").Select(x => x.I("uid")).OrderBy(u => u));
+                Assert.Equal(12000, s.Role.I("silver"));
+                Assert.Equal(new[] { 6, 7, 25, 26 }, s.Role.Objs("treasures").Select(x => x.I("uid")).OrderBy(u => u));
             }
         }
         [Fact]
@@ -74,7 +69,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Advance = "GameRoot/UIParent/HRSceneBagTreasureAdvanced/PanelBagTreasureAdvanced";
-                Role(s)["level"] = 34;
+                s.Role["level"] = 34;
                 OpenTreasures(s);
                 // The Art of War's quality is too low to advance.
                 s.Run("click " + Treasures + "/3/TreasureData1/BtnRefining1");
@@ -92,14 +87,14 @@ namespace Tests
                 string after = s.Run("dump " + Advance);
                 Assert.Contains("SpriteCardQulityFirst/LabelName label=\"太平要术[00FF00]+1\"", after);
                 Assert.Contains("LabelIcon label=\"[FF0000]0/2[-]\"", after);
-                Assert.Equal(24000, Role(s).I("silver"));
-                Assert.DoesNotContain(Role(s).Objs("treasures"), x => x.I("uid") == 26);
+                Assert.Equal(24000, s.Role.I("silver"));
+                Assert.DoesNotContain(s.Role.Objs("treasures"), x => x.I("uid") == 26);
 
                 // The next level takes two more copies: refused.
                 s.Run("click " + Advance + "/BtnAdvanced");
                 s.Game.Wait(1);
                 Assert.Contains("材料不足", s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(1, Role(s).Objs("treasures").Single(x => x.I("uid") == 25).I("refine"));
+                Assert.Equal(1, s.Role.Objs("treasures").Single(x => x.I("uid") == 25).I("refine"));
             }
         }
 
@@ -108,12 +103,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Furnace = "GameRoot/UIParent/HRSceneRefinFurnace/PanelRefinFurnace";
-                Role(s)["level"] = 16;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
-                s.Run("click " + Home + "/BtnRefinFurnace");
-                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                OpenFurnace(s);
                 s.Run("click " + Furnace + "/RefinFurnaceButton");
                 Assert.Contains("请先添加要炼化的物品", s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(0.5f);
@@ -130,8 +120,8 @@ namespace Tests
                 s.Run("click " + Furnace + "/RefinFurnaceButton");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelMove/Items/24003/LabelNum", 5));
                 Assert.Contains("24003/LabelNum label=\"80\"", s.Run("dump GameRoot/UIParent/HRSceneGetRewardList"));
-                Assert.Equal(280, Role(s).I("generSoul"));
-                Assert.DoesNotContain(Role(s).Objs("generals"), g => g.I("uid") == 11);
+                Assert.Equal(280, s.Role.I("generSoul"));
+                Assert.DoesNotContain(s.Role.Objs("generals"), g => g.I("uid") == 11);
             }
         }
 
@@ -140,16 +130,22 @@ namespace Tests
         const string Tabs = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene";
         const string Rewards = "GameRoot/UIParent/HRSceneGetRewardList/PanelGetRewardList/PanelMove/Items/";
 
+        /// <summary>tester01, at level 16 where it opens, at the refining furnace from home.</summary>
+        static void OpenFurnace(GameSession s)
+        {
+            s.Role["level"] = 16;
+            Assert.True(s.EnterHome("tester01", "123456"));
+            Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
+            s.Run("click " + Home + "/BtnRefinFurnace");
+            Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+        }
+
         /// <summary>The furnace's rebirth tab, the first of the list's tab (none: generals) chosen for its slot.</summary>
         static void ChooseRebirth(GameSession s, string tab)
         {
             if (Player.GamePlayer.FindPath(Furnace) == null)
             {
-                Role(s)["level"] = 16;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
-                s.Run("click " + Home + "/BtnRefinFurnace");
-                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                OpenFurnace(s);
                 s.Run("click " + Tabs + "/TopButton(Clone)");
                 Assert.True(s.WaitFor(Furnace + "/RebirthButton", 5));
             }
@@ -193,13 +189,13 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                string rewards = Rebirth(s, null, "10", () => Role(s)["gold"] = 5, "元宝不足", () => Role(s)["gold"] = 500, 24003);
+                string rewards = Rebirth(s, null, "10", () => s.Role["gold"] = 5, "元宝不足", () => s.Role["gold"] = 500, 24003);
                 Assert.Contains("24003/LabelNum label=\"4200\"", rewards);
-                JsonObject zhang = Role(s).Objs("generals").Single(g => g.I("id") == 60002);
+                JsonObject zhang = s.Role.Objs("generals").Single(g => g.I("id") == 60002);
                 Assert.Equal(1, zhang.I("lv"));
                 Assert.NotEqual(11, zhang.I("uid"));
-                Assert.Equal(4400, Role(s).I("generSoul"));
-                Assert.Equal(490, Role(s).I("gold"));
+                Assert.Equal(4400, s.Role.I("generSoul"));
+                Assert.Equal(490, s.Role.I("gold"));
             }
         }
 
@@ -210,14 +206,14 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject robe = Role(s).Objs("fashions").Single(f => f.I("uid") == 21);
+                JsonObject robe = s.Role.Objs("fashions").Single(f => f.I("uid") == 21);
                 string rewards = Rebirth(s, "TopButton(Clone)[1]", "20", () => robe["on"] = 1, "穿戴中的时装不能重生", () => robe["on"] = 0, 20062);
                 Assert.Contains("24001/LabelNum label=\"10000\"", rewards);
                 Assert.Contains("20062/LabelNum label=\"5\"", rewards);
                 Assert.Equal(0, robe.I("lv"));
-                Assert.Equal(480, Role(s).I("gold"));
-                Assert.Equal(42000, Role(s).I("silver"));
-                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
+                Assert.Equal(480, s.Role.I("gold"));
+                Assert.Equal(42000, s.Role.I("silver"));
+                Assert.Equal(5, s.Role.Objs("props").Single(p => p.I("id") == 20062).I("num"));
             }
         }
 
@@ -228,15 +224,11 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["level"] = 16;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home + "/BtnRefinFurnace", 5));
-                s.Run("click " + Home + "/BtnRefinFurnace");
-                Assert.True(s.WaitFor(Furnace + "/IcoButton1/Name", 5));
+                OpenFurnace(s);
                 s.Run("click " + Furnace + "/AddFashionButton");
                 s.Game.Wait(1);
                 Assert.Contains("IcoButton1/Name label=\"金甲战袍\"", s.Run("dump " + Furnace + "/IcoButton1"));
-                JsonObject robe = Role(s).Objs("fashions").Single(f => f.I("uid") == 21);
+                JsonObject robe = s.Role.Objs("fashions").Single(f => f.I("uid") == 21);
                 robe["on"] = 1;
                 s.Run("click " + Furnace + "/RefinFurnaceButton");
                 s.Game.Wait(1);
@@ -249,9 +241,9 @@ namespace Tests
                 string rewards = s.Run("dump GameRoot/UIParent/HRSceneGetRewardList");
                 Assert.Contains("24001/LabelNum label=\"10000\"", rewards);
                 Assert.Contains("20062/LabelNum label=\"9\"", rewards);
-                Assert.Empty(Role(s).Objs("fashions"));
-                Assert.Equal(42000, Role(s).I("silver"));
-                Assert.Equal(9, Role(s).Objs("props").Single(p => p.I("id") == 20062).I("num"));
+                Assert.Empty(s.Role.Objs("fashions"));
+                Assert.Equal(42000, s.Role.I("silver"));
+                Assert.Equal(9, s.Role.Objs("props").Single(p => p.I("id") == 20062).I("num"));
             }
         }
 
@@ -263,13 +255,10 @@ namespace Tests
                 const string Bag = "GameRoot/UIParent/HRSceneEquipment/PanelEquipment1/GroupEquipment/PanelView/Items";
                 const string Wash = "GameRoot/UIParent/HRSceneEquipmentSuccinct/PanelEquipmentSuccinct";
                 // Refining opens at level 26 for equipment of four stars: a spear and three stones.
-                Role(s)["level"] = 26;
-                Role(s).Arr("equipment").Add(J.O("uid", 27, "id", 11003, "lv", 10, "on", 0));
-                Role(s).Arr("props").Add(J.O("uid", 28, "id", 20013, "num", 3));
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
-                s.Run("click " + Home + "/BtnEquipment");
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag/PanelView/Items/4/GoodDatas/LabelNum", 5));
+                s.Role["level"] = 26;
+                s.Role.Arr("equipment").Add(J.O("uid", 27, "id", 11003, "lv", 10, "on", 0));
+                s.Role.Arr("props").Add(J.O("uid", 28, "id", 20013, "num", 3));
+                Assert.True(s.OpenBag());
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
                 Assert.True(s.WaitFor(Bag + "/2/LabelName", 5));
                 Assert.Contains("LabelName label=\"龙胆枪\"", s.Run("dump " + Bag + "/2"));
@@ -279,11 +268,11 @@ namespace Tests
 
                 s.Run("click " + Wash + "/BtnSuccinct1");
                 s.Game.Wait(1);
-                JsonObject wash = (JsonObject)Role(s).Objs("equipment").Single(e => e.I("uid") == 27)["wash"];
+                JsonObject wash = (JsonObject)s.Role.Objs("equipment").Single(e => e.I("uid") == 27)["wash"];
                 string rolled = s.Run("dump " + Wash);
                 Assert.Contains("LabelNum label=\"×1\"", rolled);
                 Assert.Contains("LabelPropertyWill2 label=\"[00FF02](+0   [00FF01]+" + wash.I("o") + ")\"", rolled);
-                Assert.Equal(29000, Role(s).I("silver"));
+                Assert.Equal(29000, s.Role.I("silver"));
 
                 s.Run("click " + Wash + "/BtnSuccinctDo");
                 s.Game.Wait(1);
@@ -294,7 +283,7 @@ namespace Tests
                 s.Run("click " + Wash + "/BtnSuccinct1");
                 s.Game.Wait(1);
                 Assert.Contains("洗练石不足", s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(1, Role(s).Objs("props").Single(p => p.I("uid") == 28).I("num"));
+                Assert.Equal(1, s.Role.Objs("props").Single(p => p.I("uid") == 28).I("num"));
             }
         }
 
@@ -322,14 +311,14 @@ namespace Tests
                 s.Run("click " + Send);
                 s.Game.Wait(1);
                 Assert.Contains("请先选择武将", s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(0, Role(s).Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
+                Assert.Equal(0, s.Role.Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
 
                 s.Run("click " + Select + "/14/BtnToggle");
                 s.Game.Wait(0.5f);
                 s.Run("click " + Send);
                 Assert.True(s.WaitFor(Slots + "/BtnEquipment[0]/LabelLevel", 5));
                 Assert.Contains("Label label=\"铁盔\"", s.Run("dump " + Slots + "/BtnEquipment[0]"));
-                Assert.Equal(1, Role(s).Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
+                Assert.Equal(1, s.Role.Objs("equipment").Single(e => e.I("uid") == 14).I("on"));
             }
         }
 
@@ -350,7 +339,7 @@ namespace Tests
                 // The free helmet and boots fill the empty slots; the better sword replaces the worn one.
                 string shown = s.Run("dump " + Slots);
                 Assert.True(shown.Contains("Label label=\"铁盔\"") && shown.Contains("Label label=\"铁靴\"") && shown.Contains("Label label=\"青钢剑\""), shown);
-                Assert.Equal(new[] { 13, 14, 15, 16 }, Role(s).Objs("equipment").Where(e => e.I("on") == 1).Select(e => e.I("uid")).OrderBy(u => u));
+                Assert.Equal(new[] { 13, 14, 15, 16 }, s.Role.Objs("equipment").Where(e => e.I("on") == 1).Select(e => e.I("uid")).OrderBy(u => u));
             }
         }
 
@@ -362,12 +351,9 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Fragment = Treasures + "/0/GoodData/BtnUseing";
-                JsonObject pages = Role(s).Objs("chips").Single(c => c.I("uid") == 17);
+                JsonObject pages = s.Role.Objs("chips").Single(c => c.I("uid") == 17);
                 pages["num"] = 10;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home + "/BtnEquipment", 5));
-                s.Run("click " + Home + "/BtnEquipment");
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag/PanelView/Items/4/GoodDatas/LabelNum", 5));
+                Assert.True(s.OpenBag());
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[2]");
                 Assert.True(s.WaitFor(Fragment, 5));
                 Assert.Contains("LabelNum label=\"数量：10\"", s.Run("dump " + Treasures + "/0"));
@@ -375,14 +361,14 @@ namespace Tests
                 s.Run("click " + Fragment);
                 s.Game.Wait(1);
                 Assert.Contains("碎片数量不足", s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(6, Role(s).Objs("treasures").Count());
+                Assert.Equal(6, s.Role.Objs("treasures").Count());
 
                 pages["num"] = 10;
                 s.Run("click " + Fragment);
                 s.Game.Wait(1);
                 Assert.Contains("LabelName label=\"赤兔马鞍\"", s.Run("dump " + Treasures + "/0"));
-                Assert.DoesNotContain(Role(s).Objs("chips"), c => c.I("uid") == 17);
-                Assert.Equal(4, Role(s).Objs("treasures").Count(x => x.I("id") == 14001));
+                Assert.DoesNotContain(s.Role.Objs("chips"), c => c.I("uid") == 17);
+                Assert.Equal(4, s.Role.Objs("treasures").Count(x => x.I("id") == 14001));
 
                 // The treasures tab shows the new book.
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[1]");

@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -68,6 +69,40 @@ namespace Tests
             }
             Run("click " + LoginMain + "/BtnEnter");
             return WaitFor("GameRoot/UIParent/HRSceneMainUI", 20);
+        }
+
+        /// <summary>The seed's tester01 role as the server stand-in holds it.</summary>
+        public JsonObject Role => Server.State.RoleById(100001);
+
+        /// <summary>Enters tester01's home, waits for the home screen, then settle seconds for its loading to end.</summary>
+        public bool EnterHome(float settle)
+        {
+            bool shown = EnterHome("tester01", "123456") && WaitFor("GameRoot/SceneParent/HRSceneHome/PanelHome", 15);
+            Game.Wait(settle);
+            return shown;
+        }
+
+        /// <summary>tester01, raised to level, enters home and opens the activity list's row.</summary>
+        public bool OpenActivity(int level, int row)
+        {
+            const string Items = "GameRoot/UIParent/HRSceneActivity/PanelActivity/PanelMove/Items/";
+            Role["level"] = level;
+            bool home = EnterHome("tester01", "123456");
+            Game.Wait(1);
+            Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
+            bool listed = home && WaitFor(Items + row + "/BtnActivity", 5);
+            Run("click " + Items + row + "/BtnActivity");
+            return listed;
+        }
+
+        /// <summary>Enters tester01's home and opens the bag from its equipment building; its rows are named
+        /// after the prop's uid (4: the seed's copper box).</summary>
+        public bool OpenBag()
+        {
+            const string Building = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnEquipment";
+            bool home = EnterHome("tester01", "123456") && WaitFor(Building, 5);
+            Run("click " + Building);
+            return home && WaitFor("GameRoot/UIParent/HRSceneBag/UI/PanelMilitaryGeneral1/GroupBag/PanelView/Items/4/GoodDatas/LabelNum", 5);
         }
 
         public void Dispose()

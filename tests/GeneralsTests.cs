@@ -14,9 +14,7 @@ namespace Tests
         const string Strengthen = "GameRoot/UIParent/HRSceneMilitaryGeneralStrengthen/PanelMilitaryGeneralStrengthen/PanelBg2";
         const string Choose = "GameRoot/UIParent/HRSceneMilitaryGeneralChoose1/PanelMilitaryGeneraChoose/PanelMove/Items";
 
-        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
-        static JsonObject General(GameSession s, int uid) => Role(s).Objs("generals").FirstOrDefault(g => g.I("uid") == uid);
+        static JsonObject General(GameSession s, int uid) => s.Role.Objs("generals").FirstOrDefault(g => g.I("uid") == uid);
 
         static void OpenTeam(GameSession s)
         {
@@ -76,7 +74,7 @@ namespace Tests
 
                 Assert.Contains("LabelLevel label=\"Lv.5\"", s.Run("dump " + Strengthen + "/SpriteCardQulityLast"));
                 Assert.Equal(5, General(s, 11).I("lv"));
-                Assert.Equal(200, Role(s).I("generSoul"));
+                Assert.Equal(200, s.Role.I("generSoul"));
             }
         }
 
@@ -167,8 +165,8 @@ namespace Tests
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip/PanelMilitaryGeneralAdvancedTip/Label2Hps", 10));
                 Assert.Contains("Label2Hps label=\"1785\"", s.Run("dump GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip"));
                 Assert.Equal(1, General(s, 9).I("adv"));
-                Assert.Equal(22000, Role(s).I("silver"));
-                Assert.Equal(7, Role(s).Objs("props").Single(p => p.I("id") == 22001).I("num"));
+                Assert.Equal(22000, s.Role.I("silver"));
+                Assert.Equal(7, s.Role.Objs("props").Single(p => p.I("id") == 22001).I("num"));
 
                 // +2 needs 10 of each: refused, nothing taken.
                 s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip/PanelMilitaryGeneralAdvancedTip/BtnBack");
@@ -177,8 +175,8 @@ namespace Tests
                 s.Run("click " + Advanced + "/BtnAdvanced");
                 s.Game.Wait(2);
                 Assert.Equal(1, General(s, 9).I("adv"));
-                Assert.Equal(22000, Role(s).I("silver"));
-                Assert.Equal(5, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                Assert.Equal(22000, s.Role.I("silver"));
+                Assert.Equal(5, s.Role.Objs("props").Single(p => p.I("id") == 20002).I("num"));
                 Assert.Contains("LabelName label=\"关羽[00FF00]+1\"", s.Run("dump " + Advanced + "/SpriteCardQulityFirst"));
             }
         }
@@ -191,7 +189,7 @@ namespace Tests
                 const string Famous = "GameRoot/UIParent/HRSceneFamousGeneral/PanelFamousMain";
                 const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
                 // The famous generals open at level 18.
-                Role(s)["level"] = 18;
+                s.Role["level"] = 18;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(Home + "/BtnFamousGeneral", 5));
                 s.Game.Wait(1);
@@ -209,8 +207,8 @@ namespace Tests
                 shown = s.Run("dump " + Famous);
                 Assert.Contains("LabelExp label=\"10/100\"", shown);
                 Assert.Contains("Items/20002/LabelNum label=\"x9\"", shown);
-                Assert.Equal(10, Role(s).Objs("famous").Single(f => f.I("id") == 60001).I("exp"));
-                Assert.Equal(9, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                Assert.Equal(10, s.Role.Objs("famous").Single(f => f.I("id") == 60001).I("exp"));
+                Assert.Equal(9, s.Role.Objs("props").Single(p => p.I("id") == 20002).I("num"));
 
                 // The achievements count all goodwill given (b_famous_achievement_tb: the first needs 100).
                 s.Run("click " + Famous + "/BtnAchievement");
@@ -230,7 +228,7 @@ namespace Tests
             {
                 const string Famous = "GameRoot/UIParent/HRSceneFamousGeneral/PanelFamousMain";
                 const string Items = "GameRoot/UIParent/HRSceneRoster/PanelFamousGeneral/PanelMove/Items";
-                Role(s)["level"] = 18;
+                s.Role["level"] = 18;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnFamousGeneral", 5));
                 s.Game.Wait(1);
@@ -264,12 +262,7 @@ namespace Tests
                 const string Ranking = "GameRoot/UIParent/HRSceneArena/PanelArenaMain/PanelMove/Items/100002";
                 const string Other = "GameRoot/UIParent/HRSceneOtherArray/PanelOtherArray";
                 s.Server.State.RoleById(100002)["arenaRank"] = 3;
-                Role(s)["level"] = 20;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                s.Game.Wait(1);
-                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnActivity");
-                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneActivity/PanelActivity/PanelMove/Items/3/BtnActivity", 5));
-                s.Run("click GameRoot/UIParent/HRSceneActivity/PanelActivity/PanelMove/Items/3/BtnActivity");
+                Assert.True(s.OpenActivity(20, 3));
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneArena/PanelArenaMain/PanelMove/Items/100001", 8));
                 s.Run("click " + Public + "/TopButton(Clone)");
                 Assert.True(s.WaitFor(Ranking + "/BtnArray", 5));
@@ -296,7 +289,7 @@ namespace Tests
             {
                 const string List = "GameRoot/UIParent/HRSceneMilitaryGeneral/PanelMilitaryGeneral/PanelMove/Items";
                 // The seed's 关羽 soul (uid 19) gathered to the 30 a 5-star general needs.
-                Role(s).Objs("wuhun").Single(w => w.I("uid") == 19)["progress"] = 30;
+                s.Role.Objs("wuhun").Single(w => w.I("uid") == 19)["progress"] = 30;
                 OpenTeam(s);
                 s.Run("click " + Team + "/GroupButton/BtnDaimon");
                 Assert.True(s.WaitFor(List + "/0/BtnMilitaryData/LabelName", 10));
@@ -307,8 +300,8 @@ namespace Tests
                 s.Run("click " + List + "/0/BtnMilitaryData/GoodData/BtnUseing");
                 s.Game.Wait(2);
 
-                Assert.Empty(Role(s).Objs("wuhun"));
-                Assert.Equal(2, Role(s).Objs("generals").Count(g => g.I("id") == 60001));
+                Assert.Empty(s.Role.Objs("wuhun"));
+                Assert.Equal(2, s.Role.Objs("generals").Count(g => g.I("id") == 60001));
                 s.Run("click " + Public + "/TopButton");
                 s.Game.Wait(1);
                 string list = s.Run("dump " + List);
@@ -324,7 +317,7 @@ namespace Tests
                 const string Fatter = "GameRoot/UIParent/HRSceneFatter/PanelFatter/AnchorCenterTop/GroupTop/GroupAvatar";
                 const string Row = "GameRoot/UIParent/HRSceneMembers/PanelMembers/PanelList/Items/11_60002";
                 // One partner seat opens at level 25.
-                Role(s)["level"] = 25;
+                s.Role["level"] = 25;
                 OpenTeam(s);
                 s.Run("click " + Team + "/AnchorCenterTop/BtnPartners");
                 Assert.True(s.WaitFor(Fatter + "/BtnSpriteAvatar1/SpriteAdd", 10));

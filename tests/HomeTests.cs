@@ -12,13 +12,6 @@ namespace Tests
         const string SideButtons = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/GroupMail/MoveGroupMail";
         const string Setting = "GameRoot/UIParent/HRSceneSetting/PanelSetting";
 
-        static void EnterHome(GameSession s)
-        {
-            Assert.True(s.EnterHome("tester01", "123456"));
-            Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneHome/PanelHome", 15));
-            s.Game.Wait(1);
-        }
-
         /// <summary>Runs frames until the dump of path holds text (for at most seconds); returns the last dump.</summary>
         static string WaitForText(GameSession s, string path, string text, float seconds)
         {
@@ -37,8 +30,8 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 // Every open-server gift claimed, level gifts left: only the level reward icon shows.
-                s.Server.State.RoleById(100001)["openGifts"] = new JsonArray(1, 2, 3, 4, 5, 6, 7);
-                EnterHome(s);
+                s.Role["openGifts"] = new JsonArray(1, 2, 3, 4, 5, 6, 7);
+                Assert.True(s.EnterHome(1));
                 string side = s.Run("dump " + SideButtons);
                 Assert.True(side.Contains("/BtnLevelReward") && !side.Contains("/BtnServerReward"), side);
                 string top = s.Run("dump " + Top);
@@ -66,7 +59,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                EnterHome(s);
+                Assert.True(s.EnterHome(1));
                 s.Run("click " + SideButtons + "/BtnSetting");
                 Assert.True(s.WaitFor(Setting + "/PanelMove1/Items/0/BtnMusic", 15));
                 Assert.Contains("BtnMusic/Label label=\"开\"", s.Run("dump " + Setting + "/PanelMove1/Items/0"));
@@ -108,7 +101,7 @@ namespace Tests
             const string Gift = "GameRoot/UIParent/HRSceneGiftExchange/PanelGiftExchange";
             using (GameSession s = new GameSession())
             {
-                EnterHome(s);
+                Assert.True(s.EnterHome(1));
                 s.Run("click " + SideButtons + "/BtnSetting");
                 Assert.True(s.WaitFor(Setting + "/PanelMove1/Items/2/BtnGiftExchange", 15));
                 s.Run("click " + Setting + "/PanelMove1/Items/2/BtnGiftExchange");
@@ -158,9 +151,9 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 // Level 12 to 13 takes 16900; the stage gives 60.
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = s.Role;
                 role["exp"] = 16850;
-                EnterHome(s);
+                Assert.True(s.EnterHome(1));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000", 10));
                 s.Run("click GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000");
@@ -195,9 +188,9 @@ namespace Tests
             const string Items = "GameRoot/UIParent/HRSceneRegistration/PanelRegistration/PanelList/Items";
             using (GameSession s = new GameSession())
             {
-                EnterHome(s);
+                Assert.True(s.EnterHome(1));
                 // Online for ten minutes: the first gift's five are over.
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = s.Role;
                 role["lastLogin"] = System.DateTime.Now.AddMinutes(-10).ToString("yyyy-MM-dd HH:mm:ss");
                 s.Run("click " + SideButtons + "/BtnDayTask");
                 Assert.True(s.WaitFor(Items + "/0/BtnSpritePanel", 15));

@@ -12,25 +12,21 @@ namespace Tests
         const string Mystery = "GameRoot/UIParent/HRSceneMysteryShop/PanelMySterShop";
         const string Bottom = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup";
 
-        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
         [Fact]
         public void ARefreshOfTheMysteryShopTakesATokenAndJadeBuysItsGoods()
         {
             using (GameSession s = new GameSession())
             {
                 // At level 12 the novice guide holds the home screen's buttons.
-                Role(s)["level"] = 36;
-                Role(s)["topUp"] = 300;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home, 10));
-                s.Game.Wait(5);
+                s.Role["level"] = 36;
+                s.Role["topUp"] = 300;
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + Home + "/BtnMysteryShop");
                 Assert.True(s.WaitFor(Mystery + "/PanelMove/Items/S0_20001", 10), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);
                 s.Run("click " + Mystery + "/PanelContent/CeterTop/BtnRefreshGo");
                 s.Game.Wait(2);
-                Assert.Equal(3, Role(s).Objs("props").Single(p => p.I("id") == 20017).I("num"));
+                Assert.Equal(3, s.Role.Objs("props").Single(p => p.I("id") == 20017).I("num"));
                 string top = s.Run("dump " + Mystery + "/PanelContent/CeterTop");
                 Assert.True(top.Contains("HaveRefreshLabel label=\"剩余刷新次数：3\"") && top.Contains("SoulOfJadeNumsLabel label=\"碎玉：50\""), top);
                 Assert.Contains("NameLabel label=\"小经验丹\"", s.Run("dump " + Mystery + "/PanelMove/Items/S0_20001"));
@@ -49,8 +45,8 @@ namespace Tests
                 Assert.True(s.WaitFor(Buy + "/BtnShop_1_20", 5));
                 s.Run("click " + Buy + "/BtnShop_1_20");
                 s.Game.Wait(2);
-                Assert.Equal(30, Role(s).I("jadeSoul"));
-                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.Equal(30, s.Role.I("jadeSoul"));
+                Assert.Equal(10, s.Role.Objs("props").Single(p => p.I("id") == 20001).I("num"));
                 Assert.Contains("SoulOfJadeNumsLabel label=\"碎玉：30\"", s.Run("dump " + Mystery + "/PanelContent/CeterTop"));
             }
         }
@@ -84,20 +80,20 @@ namespace Tests
                 // Ten recruits cost 2680 gold, 500 had: the recharge box opens, nothing is sent.
                 s.Run("click " + God + "/BtnGod");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneVipRward", 5));
-                Assert.Equal(0, Role(s).I("godTimes"));
+                Assert.Equal(0, s.Role.I("godTimes"));
                 s.Run("click GameRoot/UIParent/HRSceneVipRward/PanelRward/PanelBack/BtnClose");
                 s.Game.Wait(0.5f);
-                int generals = Role(s).Objs("generals").Count();
+                int generals = s.Role.Objs("generals").Count();
                 s.Run("click " + God + "/BtnGeneral");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMerchants", 5), s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
-                int drawn = Role(s).Objs("generals").Last().I("id");
+                Assert.Equal(generals + 1, s.Role.Objs("generals").Count());
+                int drawn = s.Role.Objs("generals").Last().I("id");
                 Assert.Contains(drawn, new[] { 60001, 60004 });
                 const string Once = "GameRoot/UIParent/HRSceneMerchants/PanelShopGeneralWill/PanelOnce";
                 Assert.True(s.WaitFor(Once + "/LabelName", 5));
                 Assert.Contains("LabelName label=\"" + s.Server.State.Catalog("generals", drawn)["name"] + "\"", s.Run("dump " + Once));
-                Assert.Equal(1, Role(s).I("godTimes"));
-                Assert.Equal(500, Role(s).I("gold"));
+                Assert.Equal(1, s.Role.I("godTimes"));
+                Assert.Equal(500, s.Role.I("gold"));
             }
         }
 
@@ -109,9 +105,7 @@ namespace Tests
                 s.Server.State.Clock = System.DateTime.Today.AddHours(12.5);
                 const string Items = "GameRoot/UIParent/HRSceneRegistration/PanelRegistration/PanelList/Items";
                 const string Chicken = "GameRoot/UIParent/HRSceneRoastChicken/PanelRoastChicken";
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home, 10));
-                s.Game.Wait(1);
+                Assert.True(s.EnterHome(1));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/GroupMail/MoveGroupMail/BtnDayTask");
                 Assert.True(s.WaitFor(Items + "/0/BtnSpritePanel", 10));
                 s.Game.Wait(1);
@@ -123,7 +117,7 @@ namespace Tests
                 Assert.True(before.Contains("Instructions label=\"12:00-14:00_18:00-20:00\"") && before.Contains("BtnRkoastChicenYes"), before);
                 s.Run("click " + Chicken + "/BtnRkoastChicenYes");
                 s.Game.Wait(1.5f);
-                Assert.Equal(110, Role(s).I("phy"));
+                Assert.Equal(110, s.Role.I("phy"));
                 string shown = s.Run("dump GameRoot/UIParent");
                 Assert.True(shown.Contains("label=\"领取成功，体力+50\"") && !shown.Contains("BtnRkoastChicenYes"), shown);
             }
@@ -134,9 +128,9 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["gold"] = 1500;
-                Role(s)["level"] = 36;
-                Role(s)["topUp"] = 300;
+                s.Role["gold"] = 1500;
+                s.Role["level"] = 36;
+                s.Role["topUp"] = 300;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 const string Hub = "GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items";
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
@@ -148,14 +142,14 @@ namespace Tests
                 // Not bought yet: the level-10 plan is refused.
                 s.Run("click " + Growth + "/PanelMove/Items/0/BtnBuyTo");
                 s.Game.Wait(1);
-                Assert.Equal(1500, Role(s).I("gold"));
+                Assert.Equal(1500, s.Role.I("gold"));
                 s.Run("click " + Growth + "/BtnBuy");
                 s.Game.Wait(1);
-                Assert.Equal(500, Role(s).I("gold"));
+                Assert.Equal(500, s.Role.I("gold"));
                 Assert.Contains("BtnBuy/Label label=\"已购买\"", s.Run("dump " + Growth));
                 s.Run("click " + Growth + "/PanelMove/Items/0/BtnBuyTo");
                 s.Game.Wait(1);
-                Assert.Equal(600, Role(s).I("gold"));
+                Assert.Equal(600, s.Role.I("gold"));
                 Assert.Contains("BtnBuyToLabel label=\"已领取\"", s.Run("dump " + Growth + "/PanelMove/Items/0"));
                 // Level 36: the level-40 plan's button stays off.
                 Assert.StartsWith("not clickable", s.Run("click " + Growth + "/PanelMove/Items/3/BtnBuyTo"));
@@ -180,7 +174,7 @@ namespace Tests
                 Assert.True(s.WaitFor(Cards + "/Group-2", 5));
                 s.Run("click " + Cards + "/Group-2");
                 s.Game.Wait(3);
-                Assert.Equal(1, Role(s).I("flipsUsed"));
+                Assert.Equal(1, s.Role.I("flipsUsed"));
                 Assert.True(s.WaitFor(Cards + "/Group-2/Light", 2));
                 Assert.Contains("LabelNums label=\"剩余翻牌次数：0\"", s.Run("dump " + Cards));
                 s.Run("click " + Cards + "/BtnReturn");
@@ -201,11 +195,11 @@ namespace Tests
                 s.Game.Wait(0.5f);
                 s.Run("click GameRoot/UIParent/HRSceneGllodWillExplain/PanelGodWillExplain/BtnCloseExplain");
                 s.Game.Wait(0.5f);
-                int generals = Role(s).Objs("generals").Count();
+                int generals = s.Role.Objs("generals").Count();
                 s.Run("click " + God + "/BtnFree");
                 s.Game.Wait(2);
-                Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
-                Assert.Equal(10, ((JsonObject)Role(s)["godWill"]).I("points"));
+                Assert.Equal(generals + 1, s.Role.Objs("generals").Count());
+                Assert.Equal(10, ((JsonObject)s.Role["godWill"]).I("points"));
                 const string Drawn = "GameRoot/UIParent/HRSceneGodWillRecruitReturn/PanelGodWillRecruitReturn";
                 Assert.True(s.WaitFor(Drawn + "/PanelMain2/LabelNowPoints", 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);

@@ -16,8 +16,6 @@ namespace Tests
         const string MailList = "GameRoot/UIParent/HRSceneMailMailSystem/PanelMailVit/PanelMove/Items";
         const string MailRead = "GameRoot/UIParent/HRSceneMailMessageAll/PanelMailMeaagesAll";
 
-        static JsonObject Role(GameSession s, long id = 100001) => s.Server.State.RoleById(id);
-
         /// <summary>Clicks the top tab with that text (the tabs are clones of one button, all named alike).</summary>
         static void ClickTab(GameSession s, string text)
         {
@@ -74,7 +72,7 @@ namespace Tests
                 s.Game.Wait(0.5f);
                 s.Run("click " + GM + "/GMYes");
                 s.Game.Wait(1);
-                JsonObject sent = s.Server.State.RoleById(100001).Objs("feedback").Single();
+                JsonObject sent = s.Role.Objs("feedback").Single();
                 Assert.Equal("体力没有恢复", sent.S("text"));
                 Assert.Equal(2, sent.I("type"));
 
@@ -91,7 +89,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Speak = Chat + "/AnchorTop0/Radio/BtnHoldDownSpeak";
-                s.Server.State.RoleById(100001)["level"] = 15;
+                s.Role["level"] = 15;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
                 s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
@@ -169,10 +167,10 @@ namespace Tests
                 s.Run("click " + Gift + "/BtnEnter");
                 s.Game.Wait(2);
                 Assert.Contains("label=\"300\"", s.Run("dump " + Gold));
-                Assert.Equal(15, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
-                Assert.Equal(82000, Role(s).I("silver"));
-                Assert.Equal(12, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
-                Assert.Equal(300, Role(s).I("gold"));
+                Assert.Equal(15, s.Role.Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.Equal(82000, s.Role.I("silver"));
+                Assert.Equal(12, s.Role.Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                Assert.Equal(300, s.Role.I("gold"));
                 s.Game.Wait(1);
             }
         }
@@ -182,7 +180,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["gold"] = 30;
+                s.Role["gold"] = 30;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 OpenShopProps(s);
                 s.Run("click " + ShopList + "/20002/BtnBuy");
@@ -191,8 +189,8 @@ namespace Tests
                 s.Run("click " + Buy + "/BtnEnter");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneVipRward", 5));
                 Assert.NotNull(GamePlayer.FindPath(Buy));
-                Assert.Equal(30, Role(s).I("gold"));
-                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20002).I("num"));
+                Assert.Equal(30, s.Role.I("gold"));
+                Assert.Equal(10, s.Role.Objs("props").Single(p => p.I("id") == 20002).I("num"));
                 s.Game.Wait(1);
             }
         }
@@ -202,7 +200,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s).Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1";
+                s.Role.Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1";
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
                 s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
@@ -222,10 +220,10 @@ namespace Tests
                 Assert.Contains("BtnReturn/LabelText label=\"领取\"", mail);
                 s.Run("click " + MailRead + "/Bottom/BtnReturn");
                 s.Game.Wait(2);
-                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
-                Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 2);
+                Assert.Equal(10, s.Role.Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.DoesNotContain(s.Role.Objs("mails"), m => m.I("id") == 2);
                 // The spear (equipment) is pushed into the client's equipment list.
-                int spear = Role(s).Objs("equipment").Single(e => e.I("id") == 11003).I("uid");
+                int spear = s.Role.Objs("equipment").Single(e => e.I("id") == 11003).I("uid");
                 Assert.Contains(HRLogicEquipment.GetHRLogicEquipment().GetAllListEquipmentData(), e => e.EquipID == spear && e.EquipMainId == 11003);
                 // A friend's message (mail 3) read and deleted.
                 s.Game.Wait(1);
@@ -238,7 +236,7 @@ namespace Tests
                 Assert.Contains("一起去打黄巾吧", s.Run("dump " + MailRead));
                 s.Run("click " + MailRead + "/Bottom/BtnDelete");
                 s.Game.Wait(2);
-                Assert.DoesNotContain(Role(s).Objs("mails"), m => m.I("id") == 3);
+                Assert.DoesNotContain(s.Role.Objs("mails"), m => m.I("id") == 3);
                 Assert.Contains("ErrorSprite/Label label=\"暂无留言\"", s.Run("dump GameRoot/UIParent/HRSceneMailMessage"));
             }
         }
@@ -270,8 +268,8 @@ namespace Tests
                 s.Game.Wait(1);
                 s.Run("click " + Info + "/BtnDelate");
                 s.Game.Wait(2);
-                Assert.Empty(Role(s).Arr("friends"));
-                Assert.Empty(Role(s, 100002).Arr("friends"));
+                Assert.Empty(s.Role.Arr("friends"));
+                Assert.Empty(s.Server.State.RoleById(100002).Arr("friends"));
                 Assert.True(s.WaitFor(Friends + "/PanelMenu/AnchorTop/BtnFriend2", 5));
                 s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend2");
                 s.Game.Wait(1);
@@ -282,7 +280,7 @@ namespace Tests
                 Assert.True(found.Contains("0/RoldInfo/Name label=\"貂蝉\""), found);
                 s.Run("click " + Friends + "/PanelList/Items/0/BtnSmall3");
                 s.Game.Wait(1);
-                Assert.Equal(20, Role(s, 100002).Objs("mails").Single().I("type"));
+                Assert.Equal(20, s.Server.State.RoleById(100002).Objs("mails").Single().I("type"));
                 Assert.Equal(JALTENORImageButton.BTNTYPE.Disabled, GamePlayer.FindPath(Friends + "/PanelList/Items/0/BtnSmall3").GetComponent<JALTENORImageButton>().currentType);
                 s.Game.Wait(1);
             }
@@ -309,7 +307,7 @@ namespace Tests
                 s.Run("type " + Write + "/InputMessage 明天一起打副本");
                 s.Run("click " + Write + "/BtnFriendMessageYes");
                 s.Game.Wait(1);
-                Assert.Equal("赵子龙：明天一起打副本", Role(s, 100002).Objs("mails").Single().S("detail"));
+                Assert.Equal("赵子龙：明天一起打副本", s.Server.State.RoleById(100002).Objs("mails").Single().S("detail"));
                 Assert.Null(GamePlayer.FindPath(Write));
             }
         }
@@ -319,9 +317,9 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["friends"] = new JsonArray();
-                Role(s, 100002)["friends"] = new JsonArray();
-                Role(s, 100002)["mails"] = new JsonArray(new JsonObject { ["id"] = 9, ["menu"] = 13, ["type"] = 20, ["detail"] = "赵子龙", ["from"] = 100001 });
+                s.Role["friends"] = new JsonArray();
+                s.Server.State.RoleById(100002)["friends"] = new JsonArray();
+                s.Server.State.RoleById(100002)["mails"] = new JsonArray(new JsonObject { ["id"] = 9, ["menu"] = 13, ["type"] = 20, ["detail"] = "赵子龙", ["from"] = 100001 });
                 Assert.True(s.EnterHome("tester02", "654321"));
                 Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
                 s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
@@ -332,8 +330,8 @@ namespace Tests
                 Assert.Contains("0/RoldInfo/Name label=\"[b]赵子龙\"", s.Run("dump " + Friends + "/PanelMove/Items"));
                 s.Run("click " + Friends + "/PanelMove/Items/0/BtnSmall1");
                 s.Game.Wait(1);
-                Assert.Equal(100001, Role(s, 100002).Arr("friends").Single().GetValue<long>());
-                Assert.Equal(21, Role(s, 100002).Objs("mails").Single().I("type"));
+                Assert.Equal(100001, s.Server.State.RoleById(100002).Arr("friends").Single().GetValue<long>());
+                Assert.Equal(21, s.Server.State.RoleById(100002).Objs("mails").Single().I("type"));
                 string row = s.Run("dump " + Friends + "/PanelMove/Items/0");
                 Assert.True(row.Contains("BtnSmall3/Label label=\"已同意\"") && !row.Contains("BtnSmall1"), row);
                 s.Game.Wait(1);
@@ -354,8 +352,8 @@ namespace Tests
                 Assert.Contains("LabelBottomText label=\"今日已领取：0/30\"", s.Run("dump " + Public));
                 s.Run("click " + Gifts + "/0/BtnAll");
                 s.Game.Wait(2);
-                Assert.Equal(31, Role(s).I("pati"));
-                Assert.Empty(Role(s).Objs("staminaGifts"));
+                Assert.Equal(31, s.Role.I("pati"));
+                Assert.Empty(s.Role.Objs("staminaGifts"));
                 Assert.DoesNotContain("Items/0", s.Run("dump " + Gifts));
                 Assert.Contains("LabelBottomText label=\"今日已领取：1/30\"", s.Run("dump " + Public));
                 s.Game.Wait(1);
@@ -369,18 +367,18 @@ namespace Tests
             {
                 const string Tavern = "GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern/Item";
                 const string Merchants = "GameRoot/UIParent/HRSceneMerchants/PanelShopGeneralWill/PanelBack/BtnClose";
-                Role(s).Arr("props").Add(J.O("uid", 30, "id", 20012, "num", 3));
+                s.Role.Arr("props").Add(J.O("uid", 30, "id", 20012, "num", 3));
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop", 10));
                 s.Run("click " + MainUI + "/AnchorBottom/BottomBtnGroup/BtnShop");
                 Assert.True(s.WaitFor(Tavern + "/BtnGeneral", 10));
                 Assert.Contains("LabelGeneralTime label=\"[00ff00]本次免费\"", s.Run("dump " + Tavern));
-                int generals = Role(s).Objs("generals").Count();
+                int generals = s.Role.Objs("generals").Count();
                 s.Run("click " + Tavern + "/BtnGeneral");
                 s.Game.Wait(3);
-                Assert.Equal(generals + 1, Role(s).Objs("generals").Count());
-                Assert.Contains(Role(s).Objs("generals").Last().I("id"), new[] { 60002, 60003 });
-                Assert.Equal(500, Role(s).I("gold"));
+                Assert.Equal(generals + 1, s.Role.Objs("generals").Count());
+                Assert.Contains(s.Role.Objs("generals").Last().I("id"), new[] { 60002, 60003 });
+                Assert.Equal(500, s.Role.I("gold"));
                 Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1);
                 // A token recruit: the client takes the token from its bag itself, 3 had.
@@ -388,7 +386,7 @@ namespace Tests
                 s.Game.Wait(0.5f);
                 s.Run("click " + Tavern + "/BtnWarrior");
                 Assert.True(s.WaitFor(Merchants, 5), s.Run("dump GameRoot/UIParent"));
-                Assert.Equal(2, Role(s).Objs("props").Single(p => p.I("id") == 20012).I("num"));
+                Assert.Equal(2, s.Role.Objs("props").Single(p => p.I("id") == 20012).I("num"));
                 s.Game.Wait(1);
                 s.Run("click " + Merchants);
                 s.Game.Wait(0.5f);

@@ -13,7 +13,7 @@ namespace Tests
     // protocol id, then the body.
     public class SocketFramingTests
     {
-        static byte[] Frame(short protoId, string body)
+        internal static byte[] Frame(short protoId, string body)
         {
             byte[] data = Encoding.UTF8.GetBytes(body);
             int length = data.Length + 2;

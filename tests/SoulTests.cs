@@ -11,31 +11,23 @@ namespace Tests
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";
         const string Forum = "GameRoot/UIParent/HRSceneAstrologyForum/PanelAstrologyForum/AnchorCenter";
 
-        static JsonObject Role(GameSession s) => s.Server.State.RoleById(100001);
-
-        static string Stars(GameSession s) => string.Join("_", Role(s)["astrology"]["stars"].AsArray());
+        static string Stars(GameSession s) => string.Join("_", s.Role["astrology"]["stars"].AsArray());
 
         [Fact]
         public void ADrawPaysTheRealmsSilverAndAddsItsSoulAndTenDrawsAddTenSouls()
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["level"] = 36;
-                Role(s)["silver"] = 304000;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
-                s.Game.Wait(1);
-                s.Run("click " + Home + "/BtnSermon");
-                Assert.True(s.WaitFor(Hall + "/AnchorCenterTop/Group1/PanelList/Items/0/103", 10));
-                s.Game.Wait(1);
+                s.Role["silver"] = 304000;
+                OpenHall(s);
 
                 // Realm 1 (4000 silver) gives its first soul, 破军法则, and moves on to realm 2.
                 s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnClifford1");
                 s.Game.Wait(2);
-                JsonObject soul = Role(s).Objs("souls").Last();
+                JsonObject soul = s.Role.Objs("souls").Last();
                 Assert.Equal(17001, soul.I("id"));
-                Assert.Equal(300000, Role(s).I("silver"));
-                Assert.Equal(2, Role(s).I("realm"));
+                Assert.Equal(300000, s.Role.I("silver"));
+                Assert.Equal(2, s.Role.I("realm"));
                 Assert.Contains("LabelRuleName label=\"[b]破军法则\"", s.Run("dump " + Hall + "/AnchorCenterTop/Group1/PanelList/Items/0/" + soul.I("uid")));
 
                 // The soul's details open from its cell.
@@ -49,14 +41,14 @@ namespace Tests
                 // Ten draws (300000 silver needed) pay realms 2..5, 1..5 and add ten souls, each its own.
                 s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnRealizate10Times");
                 s.Game.Wait(2);
-                Assert.Equal(14, Role(s).Objs("souls").Select(x => x.I("uid")).Distinct().Count());
-                Assert.Equal(152000, Role(s).I("silver"));
+                Assert.Equal(14, s.Role.Objs("souls").Select(x => x.I("uid")).Distinct().Count());
+                Assert.Equal(152000, s.Role.I("silver"));
                 // The hall lists five a row: the fourteenth soul ends the third row.
-                Assert.Contains("Items/2/" + Role(s).Objs("souls").Last().I("uid") + "/BtnListRule", s.Run("dump " + Hall + "/AnchorCenterTop/Group1/PanelList/Items"));
+                Assert.Contains("Items/2/" + s.Role.Objs("souls").Last().I("uid") + "/BtnListRule", s.Run("dump " + Hall + "/AnchorCenterTop/Group1/PanelList/Items"));
                 s.Run("click " + Hall + "/AnchorCenterBottom/GroupBack/BtnRealizate10Times");
                 s.Game.Wait(2);
-                Assert.Equal(14, Role(s).Objs("souls").Count());
-                Assert.Equal(152000, Role(s).I("silver"));
+                Assert.Equal(14, s.Role.Objs("souls").Count());
+                Assert.Equal(152000, s.Role.I("silver"));
             }
         }
 
@@ -67,7 +59,7 @@ namespace Tests
             {
                 const string Slots = "GameRoot/UIParent/HRSceneSoulReplacing/PanelReplacingSoul/AnchorCenter/GroupSoul";
                 const string Choice = "GameRoot/UIParent/HRSceneSoulReplace/PanelSoulReplace/PanelList/Items";
-                Role(s)["level"] = 40;
+                s.Role["level"] = 40;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
                 s.Game.Wait(1);
@@ -93,7 +85,7 @@ namespace Tests
                 // One soul a kind: 破军法则 (attack) goes to the second slot.
                 s.Run("click GameRoot/UIParent/HRSceneSoulReplacing/PanelReplacingSoul/AnchorCenter/BtnEquip");
                 s.Game.Wait(2);
-                JsonObject[] souls = Role(s).Objs("souls").OrderBy(x => x.I("uid")).ToArray();
+                JsonObject[] souls = s.Role.Objs("souls").OrderBy(x => x.I("uid")).ToArray();
                 Assert.Equal(new[] { 2, 0, 1 }, souls.Select(x => x.I("place")));
                 Assert.Equal(new[] { 1, 0, 1 }, souls.Select(x => x.I("general")));
                 Assert.Contains("破军法则", s.Run("dump " + Slots + "/BtnSoul[1]"));
@@ -102,7 +94,7 @@ namespace Tests
 
         static void OpenHall(GameSession s, string cell = "0/103")
         {
-            Role(s)["level"] = 36;
+            s.Role["level"] = 36;
             Assert.True(s.EnterHome("tester01", "123456"));
             Assert.True(s.WaitFor(Home + "/BtnSermon", 5));
             s.Game.Wait(1);
@@ -145,7 +137,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Prompt = "GameRoot/UIParent/HRScenePromptSoulSystem/PanelPromptSoulSystem";
-                JsonArray souls = Role(s).Arr("souls");
+                JsonArray souls = s.Role.Arr("souls");
                 for (int uid = 1000; souls.Count < 150; uid++) souls.Add(new JsonObject { ["uid"] = uid, ["id"] = 17017, ["lv"] = 1 });
                 // The list opens on its last rows.
                 OpenHall(s, "28/1137");
@@ -153,7 +145,7 @@ namespace Tests
                 Assert.True(s.WaitFor(Prompt + "/LabelText", 5));
                 Assert.Contains("label=\"魄包已满，请先清理\"", s.Run("dump " + Prompt));
                 Assert.Equal(150, souls.Count);
-                Assert.Equal(32000, Role(s).I("silver"));
+                Assert.Equal(32000, s.Role.I("silver"));
                 s.Game.Wait(0.5f);
                 s.Run("click " + Prompt + "/BtnArrange");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSoulBag/PanelSoulBag/PanelList/Items/101/BtnUpgrade", 5));
@@ -167,7 +159,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Role(s)["level"] = 35;
+                s.Role["level"] = 35;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(Home + "/BtnAstrologyForum", 5));
                 s.Game.Wait(1);
@@ -196,7 +188,7 @@ namespace Tests
                 s.Game.Wait(2);
                 Assert.Equal("92009_92010_92011_92012_92001", Stars(s));
                 Assert.Contains("LabelFreeRefreshNum label=\"免费刷新：0\"", s.Run("dump " + Forum));
-                Assert.Equal(500, Role(s).I("gold"));
+                Assert.Equal(500, s.Role.I("gold"));
 
                 // The first chest (10 stars) gives 5 小经验丹.
                 const string Award = "GameRoot/UIParent/HRSceneAstrologyForumAward/PanelAstrologyForumAward/AnchorCenter";
@@ -206,7 +198,7 @@ namespace Tests
                 s.Run("click " + Award + "/BtnAwards");
                 s.Game.Wait(2);
                 Assert.Contains("LabelHaveReceived1 label=\"已领取\"", s.Run("dump " + Award + "/GroupAwards/20001"));
-                Assert.Equal(10, Role(s).Objs("props").Single(p => p.I("id") == 20001).I("num"));
+                Assert.Equal(10, s.Role.Objs("props").Single(p => p.I("id") == 20001).I("num"));
 
                 // With no reading left a star is not read.
                 s.Run("click " + Award + "/BtnClose");
@@ -216,7 +208,7 @@ namespace Tests
                 Assert.Contains("label=\"观星说明\"", s.Run("dump GameRoot/UIParent/HrSceneAstrologyForumExplanation"));
                 s.Run("click GameRoot/UIParent/HrSceneAstrologyForumExplanation/PanelAstrologyForumSay/AnchorCenter/BtnClose");
                 s.Game.Wait(1);
-                Role(s)["astrology"]["readings"] = 0;
+                s.Role["astrology"]["readings"] = 0;
                 s.Run("click " + Forum + "/GroupStar/BtnStar2");
                 s.Game.Wait(2);
                 Assert.Equal("92009_92010_92011_92012_92001", Stars(s));

@@ -17,7 +17,7 @@ namespace Tests
         /// <summary>The seed's tester01 role, raised to the level where daily tasks open, with activity points.</summary>
         static JsonObject Role(GameSession s, int level, int activity)
         {
-            JsonObject role = s.Server.State.RoleById(100001);
+            JsonObject role = s.Role;
             role["level"] = level;
             role["activity"] = activity;
             return role;
@@ -28,20 +28,12 @@ namespace Tests
         {
             lock (s.Server.State.Sync)
             {
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = s.Role;
                 role["vip"] = vipExp > 0 ? 1 : 0;
                 role["vipExp"] = vipExp;
                 role["topUp"] = topUp;
                 return role;
             }
-        }
-
-        /// <summary>Enters the home screen and waits for its loading to end.</summary>
-        static void EnterHome(GameSession s)
-        {
-            Assert.True(s.EnterHome("tester01", "123456"));
-            Assert.True(s.WaitFor(Home, 10));
-            s.Game.Wait(5);
         }
 
         static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
@@ -52,7 +44,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Role(s, 36, 40);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + Home + "/BtnEveryDay");
                 Assert.True(s.WaitFor(DailyTasks + "/PanelList/Items/0/BtnSpritePanel/LabelSchedule", 5));
                 string list = s.Run("dump " + DailyTasks);
@@ -80,7 +72,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Role(s, 36, 40);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + Home + "/BtnEveryDay");
                 Assert.True(s.WaitFor(DailyTasks + "/PanelBack/AchorTop/BtnPointsReceived1", 5));
                 s.Run("click " + DailyTasks + "/PanelBack/AchorTop/BtnPointsReceived1");
@@ -102,7 +94,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Role(s, 36, 20);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
                 string chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111/87000";
                 string pass = "GameRoot/UIParent/HRSceneNormalDuplicatePass/PanelDuplicatePass/PanelList/Items/80001";
@@ -141,8 +133,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
-                EnterHome(s);
+                JsonObject role = s.Role;
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + MailGroup + "/BtnLevelReward");
                 Assert.True(s.WaitFor(RankGift + "/0/BtnSpritePanel/LabelName", 5));
                 Assert.Contains("LabelName label=\"10级礼包\"", s.Run("dump " + RankGift + "/0"));
@@ -163,8 +155,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
-                EnterHome(s);
+                JsonObject role = s.Role;
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + MailGroup + "/BtnLevelReward");
                 Assert.True(s.WaitFor(RankGift + "/1/BtnSpritePanel/LabelName", 5));
                 Assert.Contains("LabelName label=\"15级礼包\"", s.Run("dump " + RankGift + "/1"));
@@ -183,8 +175,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
-                EnterHome(s);
+                JsonObject role = s.Role;
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + MailGroup + "/BtnServerReward");
                 string list = "GameRoot/UIParent/HRSceneOpenGift/PanelRegistration/PanelList/Items";
                 Assert.True(s.WaitFor(list + "/0/BtnSpritePanel/LabelName", 5));
@@ -218,7 +210,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Role(s, 36, 0);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + Home + "/BtnSermon");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneSoulClifford/PanelSoulClifford/AnchorCenterTop/Group1/PanelList/Items/0/101", 5));
                 ClickTopButton(s, 2);
@@ -248,7 +240,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Paid(s, 100, 0);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
                 s.Game.Wait(3);
                 ClickTopButton(s, 3);
@@ -288,7 +280,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Paid(s, 100, 0);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
                 s.Game.Wait(3);
                 ClickTopButton(s, 2);
@@ -326,7 +318,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Paid(s, 0, 100);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
                 Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));
                 s.Run("click " + Hub + "/7/BtnSpritePanel");
@@ -386,10 +378,10 @@ namespace Tests
                 JsonObject daily = s.Server.State.Root.Objs("activities").First(a => a.I("id") == 93043);
                 daily["start"] = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd 00:00");
                 daily["end"] = System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd 23:59");
-                JsonObject role = s.Server.State.RoleById(100001);
+                JsonObject role = s.Role;
                 role["today"] = System.DateTime.Now.ToString("yyyy-MM-dd");
                 role["topUpToday"] = 60;
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items/11/BtnSpritePanel", 5));
                 s.Run("click GameRoot/UIParent/HRSceneReward/PanelRward/PanelList/Items/11/BtnSpritePanel");
@@ -412,8 +404,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                JsonObject role = s.Server.State.RoleById(100001);
-                EnterHome(s);
+                JsonObject role = s.Role;
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + MailGroup + "/BtnDayTask");
                 string list = "GameRoot/UIParent/HRSceneRegistration/PanelRegistration/PanelList/Items";
                 Assert.True(s.WaitFor(list + "/0/BtnSpritePanel/LabelName", 5));
@@ -437,7 +429,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Role(s, 36, 0);
-                EnterHome(s);
+                Assert.True(s.EnterHome(5));
                 s.Run("click " + Home + "/BtnDestiny");
                 string show = "GameRoot/UIParent/HRSceneDestiny/PanelDestiny/PanelShow";
                 Assert.True(s.WaitFor(show + "/BtnActivateStar1", 5));

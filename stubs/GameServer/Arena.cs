@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -341,12 +342,6 @@ namespace GameServer
                 return J.O("a", role.I("towerBuys"));
             });
         }
-
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
-        };
 
         /// <summary>The role's rank; a role new to the arena takes the lowest rank no role holds.</summary>
         public static int RankOf(ServerState st, JsonObject role)

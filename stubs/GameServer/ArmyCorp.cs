@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -411,12 +412,6 @@ namespace GameServer
                 return J.O("a", corp != null && role.I("corpPost") > 0 ? corp.Arr("applies").Count : 0);
             });
         }
-
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
-        };
 
         static IEnumerable<JsonObject> Corps(ServerState st) => st.Root.Objs("corps");
 

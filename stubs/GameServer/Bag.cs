@@ -145,14 +145,18 @@ namespace GameServer
             return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
         }
 
-        internal static void Push(Req r, JsonArray props, JsonArray values)
+        /// <summary>Pushes to the caller's socket (or the role's, for a request over HTTP) the other messages, then the
+        /// changed props (G_PROPS_UPDATE) and role values (G_ROLE_DATA_UPDATE, with the stamina timers where stamina changed).</summary>
+        internal static void Push(Req r, JsonArray props, JsonArray values, params (SERVERMESSAGE, JsonNode)[] others)
         {
-            if (r.Conn == null) return;
-            Login.PhyTimers(r.Role, values);
-            List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
+            JsonObject role = r.Role;
+            Session s = r.Conn ?? r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == role?.L("id"));
+            if (s == null) return;
+            Login.PhyTimers(role, values);
+            List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>(others);
             if (props.Count > 0) items.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
             if (values.Count > 0) items.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            if (items.Count > 0) r.Conn.Push(items.ToArray());
+            if (items.Count > 0) s.Push(items.ToArray());
         }
 
         /// <summary>Sells the items of the role list whose uids are joined with "-": each must be there

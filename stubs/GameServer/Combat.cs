@@ -109,7 +109,7 @@ namespace GameServer
                     goods.Add(J.O("a", 0, "b", g, "c", 1));
                     props.Add(Bag.AddProp(role, g, 1));
                 }
-                Push(r, props, values);
+                Bag.Push(r, props, Home.LevelUp(role, values));
             }
             return Reply(r.State, role, cards, id, won, exp, silver, 0, goods);
         }
@@ -145,7 +145,7 @@ namespace GameServer
                     goods.Add(J.O("a", 0, "b", g, "c", 1));
                     props.Add(Bag.AddProp(role, g, 1));
                 }
-                Push(r, props, values);
+                Bag.Push(r, props, Home.LevelUp(role, values));
             }
             return Reply(r.State, role, cards, id, won, 0, silver, soul, goods);
         }
@@ -289,7 +289,7 @@ namespace GameServer
                 surprise.Add(J.O("a", g, "b", 1));
                 props.Add(Bag.AddProp(role, g, 1));
             }
-            Push(r, props, new JsonArray(Bag.AddRole(role, "phy", -consume * n), Bag.AddRole(role, "exp", consume * 10 * n), Bag.AddRole(role, "silver", consume * 100 * n)));
+            Bag.Push(r, props, Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "phy", -consume * n), Bag.AddRole(role, "exp", consume * 10 * n), Bag.AddRole(role, "silver", consume * 100 * n))));
             return J.O("d", list, "e", surprise);
         }
 
@@ -313,7 +313,7 @@ namespace GameServer
             {
                 if (Int(box[i]) > 0 && Int(box[i + 1]) > 0) props.Add(Bag.AddProp(role, Int(box[i]), Int(box[i + 1])));
             }
-            Push(r, props, values);
+            Bag.Push(r, props, Home.LevelUp(role, values));
             return null;
         }
 
@@ -330,7 +330,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             done["cd"] = done.I("cd") + 1;
             done["times"] = Int(pass[4]);
-            Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
+            Bag.Push(r, new JsonArray(), Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "gold", -cost))));
             return J.O("a", 1);
         }
 
@@ -343,7 +343,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role["challenges"] = role.I("challenges") + 1;
             role["sweepUntil"] = 0;
-            Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
+            Bag.Push(r, new JsonArray(), Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "gold", -cost))));
             return null;
         }
 
@@ -390,7 +390,7 @@ namespace GameServer
                 role["activityTimes"][key] = left - 1;
             }
             else props.Add(Bag.AddProp(role, MoneyTreeGoods, -1));
-            Push(r, props, new JsonArray(Bag.AddRole(role, "silver", silver)));
+            Bag.Push(r, props, Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "silver", silver))));
             JsonObject reply = Reply(r.State, role, cards, id, won, 0, silver, 0, new JsonArray());
             reply["o"] = harm.ToString(CultureInfo.InvariantCulture);
             return reply;
@@ -421,7 +421,7 @@ namespace GameServer
                 if (!(role["activityTimes"] is JsonObject)) role["activityTimes"] = new JsonObject();
                 role["activityTimes"][key] = left - 1;
                 Vip.CountTask(role, 5);
-                Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "exp", exp), Bag.AddRole(role, "silver", silver)));
+                Bag.Push(r, new JsonArray(), Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "exp", exp), Bag.AddRole(role, "silver", silver))));
             }
             return Reply(r.State, role, cards, id, won, exp, silver, 0, new JsonArray());
         }
@@ -455,7 +455,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role.Arr("fallen").Remove(fallen);
             role["revives"] = role.I("revives") + 1;
-            Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
+            Bag.Push(r, new JsonArray(), Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "gold", -cost))));
             return J.O("a", r.N("b"));
         }
 
@@ -609,13 +609,7 @@ namespace GameServer
         static IEnumerable<int> Goods(string list) =>
             list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Int).Where(g => g > 0);
 
-        static void Push(Req r, JsonArray props, JsonArray values)
-        {
-            Home.LevelUp(r.Role, values);
-            Bag.Push(r, props, values);
-        }
-
-        static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
+        internal static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
 
         // ---- the shipped tables: the rows of gamedata.sql's INSERTs, each field as text ----
 

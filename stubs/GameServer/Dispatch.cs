@@ -1,4 +1,5 @@
-// Stands in for the game's servers: one request, the handler table keyed by SERVERMESSAGE, and the reply envelopes.
+// Stands in for the game's servers: one request, the handler table keyed by SERVERMESSAGE (with the wrapper of handlers that
+// need the caller's role), and the reply envelopes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -79,6 +80,15 @@ namespace GameServer
             Guide.Register(Table);
             Generals.Register(Table);
             Souls.Register(Table);
+        }
+
+        /// <summary>A handler that needs the caller's logged-in role (none: code 1).</summary>
+        public static Handler R(Func<Req, JsonObject, JsonNode> f) => r => WithRole(r, role => f(r, role));
+
+        public static JsonNode WithRole(Req r, Func<JsonObject, JsonNode> f)
+        {
+            JsonObject role = r.Role;
+            return role == null ? r.Fail(1, "角色未登录") : f(role);
         }
 
         /// <summary>Runs the handler (unknown ids: refused, a log line) and

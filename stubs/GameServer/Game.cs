@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -83,15 +84,6 @@ namespace GameServer
         }
 
         const int PageSize = 10;
-
-        /// <summary>A handler that needs the caller's logged-in role (none: code 1).</summary>
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r => WithRole(r, role => f(r, role));
-
-        static JsonNode WithRole(Req r, Func<JsonObject, JsonNode> f)
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(role);
-        }
 
         static JsonObject Count(int total, int capacity) => J.O("a", total, "b", PageSize, "c", capacity);
 
@@ -182,7 +174,7 @@ namespace GameServer
             if (slots.Count == 0) return r.Fail(1, "阵容不能为空");
             List<JsonObject> moved = generals.Where(g => g.I("pos") != (slots.TryGetValue(g, out int s) ? s : 0)).ToList();
             foreach (JsonObject g in moved) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
-            if (moved.Count > 0) Generals.Push(r, role, (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, J.A(moved.Select(g => (JsonNode)Generals.Entry(r.State, role, g)))), default);
+            if (moved.Count > 0) Bag.Push(r, new JsonArray(), new JsonArray(), (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, J.A(moved.Select(g => (JsonNode)Generals.Entry(r.State, role, g)))));
             return null;
         }
 

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -41,12 +42,6 @@ namespace GameServer
             t[SERVERMESSAGE.G_FAMOUS_GENERAL_GOODLEVLE_UP] = Gift;
         }
 
-        static JsonNode WithRole(Req r, Func<JsonObject, JsonNode> f)
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(role);
-        }
-
         static int Goodwill(JsonObject role) => role.Objs("famous").Sum(f => f.I("exp"));
 
         /// <summary>"a" famous general id, "b" a gift prop (b_famous_gift_tb): one of it is given, its
@@ -59,14 +54,14 @@ namespace GameServer
             if (role == null) return r.Fail(1, "角色未登录");
             JsonObject f = role.Objs("famous").FirstOrDefault(x => x.I("id") == r.N("a"));
             if (f == null) return r.Fail(NotFound, "名将不存在");
-            string[] gift = Rows("b_famous_gift_tb").FirstOrDefault(x => Int(x[0]) == r.N("b"));
+            string[] gift = Rows("b_famous_gift_tb").FirstOrDefault(x => Combat.Int(x[0]) == r.N("b"));
             if (gift == null) return r.Fail(NotAllowed, "该道具不能赠送");
             JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == r.N("b") && x.I("num") > 0);
             if (p == null) return r.Fail(NoItems, "道具不足");
             p["num"] = p.I("num") - 1;
-            f["exp"] = f.I("exp") + Int(gift[1]);
-            for (string[] next; (next = Rows("b_famous_general_tb").FirstOrDefault(x => Int(x[0]) == f.I("id") && Int(x[1]) == f.I("lv") + 1)) != null
-                && f.I("exp") >= Int(next[4]);)
+            f["exp"] = f.I("exp") + Combat.Int(gift[1]);
+            for (string[] next; (next = Rows("b_famous_general_tb").FirstOrDefault(x => Combat.Int(x[0]) == f.I("id") && Combat.Int(x[1]) == f.I("lv") + 1)) != null
+                && f.I("exp") >= Combat.Int(next[4]);)
             {
                 f["lv"] = f.I("lv") + 1;
             }
@@ -99,7 +94,7 @@ namespace GameServer
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
             IEnumerable<int> ids = role.Objs("generals").Where(g => g.I("id") < 99990).Concat(role.Objs("equipment")).Concat(role.Objs("treasures"))
-                .Select(x => x.I("id")).Concat(role.Arr("collected").Select(x => Int(x.ToString())));
+                .Select(x => x.I("id")).Concat(role.Arr("collected").Select(x => Combat.Int(x.ToString())));
             return J.O("a", string.Join(",", ids.Where(i => i > 0).Distinct()));
         }
 
@@ -107,16 +102,16 @@ namespace GameServer
         static int Worth(int id)
         {
             string[] row = Rows("b_military_general_info_tb").FirstOrDefault(x => x[0] == id.ToString(CultureInfo.InvariantCulture));
-            return row != null ? Int(row[row.Length - 1]) : 0;
+            return row != null ? Combat.Int(row[row.Length - 1]) : 0;
         }
 
         /// <summary>A general's aptitude (b_military_general_info_tb Aptitude), as the client's table has it.</summary>
-        internal static int Aptitude(int id) => Int(Combat.Row("b_military_general_info_tb", id.ToString(CultureInfo.InvariantCulture))?[10]);
+        internal static int Aptitude(int id) => Combat.Int(Combat.Row("b_military_general_info_tb", id.ToString(CultureInfo.InvariantCulture))?[10]);
 
         /// <summary>b_military_advanced_tb's row for advancing the general to level adv: HeroID, AdvancedLevel,
         /// ItemID1, Number1, ItemID2, Number2, ItemID3, Number3, AdvLevelCond, ConsSilver, HPAdd, AtkAdd, DefAdd, MagDefAdd.</summary>
         static int[] AdvanceRow(int id, int adv) =>
-            Rows("b_military_advanced_tb").Select(x => x.Select(Int).ToArray()).FirstOrDefault(x => x[0] == id && x[1] == adv);
+            Rows("b_military_advanced_tb").Select(x => x.Select(Combat.Int).ToArray()).FirstOrDefault(x => x[0] == id && x[1] == adv);
 
         /// <summary>"b" soul uid, "c" its general: a soul gathered to 30 (5 stars) or 15 (fewer) becomes the
         /// general (level 1, out of the line-up), pushed as a new general. Empty reply.</summary>
@@ -132,7 +127,7 @@ namespace GameServer
             JsonObject g = J.O("uid", ServerState.NextUid(role), "id", soul.I("general"), "lv", 1, "star", star, "pos", 0, "exp", BaseExp(soul.I("general"), star));
             role.Arr("wuhun").Remove(soul);
             role.Arr("generals").Add(g);
-            Push(r, role, (SERVERMESSAGE.G_MILITARY_GENERAL_SEND_TO_CLIENT, Entry(r.State, role, g)), default);
+            Bag.Push(r, new JsonArray(), new JsonArray(), (SERVERMESSAGE.G_MILITARY_GENERAL_SEND_TO_CLIENT, Entry(r.State, role, g)));
             return null;
         }
 
@@ -162,8 +157,8 @@ namespace GameServer
             }
             g["adv"] = g.I("adv") + 1;
             role["silver"] = role.I("silver") - row[9];
-            Push(r, role, (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, new JsonArray(Entry(r.State, role, g))),
-                (SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 5, "b", role.I("silver"), "c", -row[9]))));
+            Bag.Push(r, new JsonArray(), new JsonArray(J.O("a", 5, "b", role.I("silver"), "c", -row[9])),
+                (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, new JsonArray(Entry(r.State, role, g))));
             return J.O("a", new JsonArray(), "b", new JsonArray());
         }
 
@@ -186,7 +181,7 @@ namespace GameServer
             g["lv"] = 1;
             g["adv"] = 0;
             g["exp"] = BaseExp(g.I("id"), star);
-            Push(r, role, (SERVERMESSAGE.G_MILITARY_GENERAL_SEND_TO_CLIENT, Entry(r.State, role, g)), default);
+            Bag.Push(r, new JsonArray(), new JsonArray(), (SERVERMESSAGE.G_MILITARY_GENERAL_SEND_TO_CLIENT, Entry(r.State, role, g)));
             return back;
         }
 
@@ -262,8 +257,7 @@ namespace GameServer
                 role["generSoul"] = role.I("generSoul") - soul;
                 values.Add(J.O("a", 6, "b", role.I("generSoul"), "c", -soul));
             }
-            Push(r, role, (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, new JsonArray(Entry(r.State, role, g))),
-                values.Count > 0 ? (SERVERMESSAGE.G_ROLE_DATA_UPDATE, values) : default);
+            Bag.Push(r, new JsonArray(), values, (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, new JsonArray(Entry(r.State, role, g))));
             return null;
         }
 
@@ -286,7 +280,7 @@ namespace GameServer
             int silver = sold.Sum(g => Worth(g.I("id")));
             foreach (JsonObject g in sold) role.Arr("generals").Remove(g);
             role["silver"] = role.I("silver") + silver;
-            Push(r, role, (SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 5, "b", role.I("silver"), "c", silver))), default);
+            Bag.Push(r, new JsonArray(), new JsonArray(J.O("a", 5, "b", role.I("silver"), "c", silver)));
             return null;
         }
 
@@ -300,7 +294,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role["generalSize"] = size + 5;
             role["gold"] = role.I("gold") - cost;
-            Push(r, role, (SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 4, "b", role.I("gold"), "c", -cost))), default);
+            Bag.Push(r, new JsonArray(), new JsonArray(J.O("a", 4, "b", role.I("gold"), "c", -cost)));
             return null;
         }
 
@@ -365,18 +359,7 @@ namespace GameServer
                 "s", stat("def", adds[2]), "t", stat("mdef", adds[3]), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
         }
 
-        static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
-
         /// <summary>The rows of a table's INSERTs in the shipped gamedata.sql, each field as text (quotes removed).</summary>
         static List<string[]> Rows(string table) => Combat.Rows(table);
-
-        /// <summary>Pushes to the caller's socket (or the role's, for a request over HTTP).</summary>
-        internal static void Push(Req r, JsonObject role, (SERVERMESSAGE, JsonNode) first, (SERVERMESSAGE, JsonNode) second)
-        {
-            Session s = r.Conn ?? r.Host.Sessions.Keys.FirstOrDefault(x => x.RoleId == role.L("id"));
-            if (s == null) return;
-            if (second.Item2 == null) s.Push(first);
-            else s.Push(first, second);
-        }
     }
 }

@@ -3,7 +3,6 @@
 // (COMBATTYPE.Player) and "c" that wave (b_duplicate_location_tb), and the guided fight is won.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -32,17 +31,16 @@ namespace GameServer
             if (wave == null || pass == null || wave[1] != pass[0] || pass[1] != r.A("f") || wave[2] != r.A("h"))
                 return r.Fail(Combat.NoStage, "关卡不存在");
             if (role.Objs("duplicates").Any(d => d.S("pass") == pass[0])) return r.Fail(Combat.NoStage, "关卡不存在");
-            int consume = Int(pass[3]), exp = consume * 10, silver = consume * 100;
-            role.Arr("duplicates").Add(J.O("dup", Int(pass[1]), "pass", Int(pass[0]), "stars", Int(wave[2]), "times", Int(pass[4]) - 1));
+            int consume = Combat.Int(pass[3]), exp = consume * 10, silver = consume * 100;
+            role.Arr("duplicates").Add(J.O("dup", Combat.Int(pass[1]), "pass", Combat.Int(pass[0]), "stars", Combat.Int(wave[2]), "times", Combat.Int(pass[4]) - 1));
             JsonArray values = new JsonArray(Bag.AddRole(role, "phy", -consume), Bag.AddRole(role, "exp", exp), Bag.AddRole(role, "silver", silver));
             JsonArray goods = new JsonArray(), props = new JsonArray();
-            foreach (int g in pass[6].Split(',').Select(Int).Where(g => g > 0).Take(1))
+            foreach (int g in pass[6].Split(',').Select(Combat.Int).Where(g => g > 0).Take(1))
             {
                 goods.Add(J.O("a", 0, "b", g, "c", 1));
                 props.Add(Bag.AddProp(role, g, 1));
             }
-            Home.LevelUp(role, values);
-            Bag.Push(r, props, values);
+            Bag.Push(r, props, Home.LevelUp(role, values));
 
             JsonArray cards = new JsonArray();
             foreach (JsonObject g in role.Objs("generals").Where(g => g.I("pos") is >= 1 and <= 6))
@@ -50,12 +48,10 @@ namespace GameServer
             for (int i = 0; i < 6; i++)
             {
                 string[] m = Combat.Row("b_monster_attr_tb", wave[7 + i]);
-                if (m != null) cards.Add(J.O("a", i + 1, "b", 2, "c", Int(m[5]), "d", 0, "e", Int(m[0]), "g", Int(m[0]), "h", 1, "i", Int(m[3]), "j", 0, "k", 0));
+                if (m != null) cards.Add(J.O("a", i + 1, "b", 2, "c", Combat.Int(m[5]), "d", 0, "e", Combat.Int(m[0]), "g", Combat.Int(m[0]), "h", 1, "i", Combat.Int(m[3]), "j", 0, "k", 0));
             }
             return J.O("a", cards, "b", 0, "c", 10, "d", 0, "e", goods.Count, "f", 0, "g", exp, "i", 0,
                 "j", Game.Fight(r.State, role), "k", 0, "l", silver, "n", 1, "o", 0, "h", goods);
         }
-
-        static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
     }
 }

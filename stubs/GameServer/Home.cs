@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -22,12 +23,6 @@ namespace GameServer
             // announcement server's, "a" the activity type): the state's "notices" and "raiders" lines.
             t[SERVERMESSAGE.G_SYSTEM_ANNOUNCEMENT] = r => J.A(r.State.Root.Arr("notices").Select(n => (JsonNode)J.O("a", n.ToString())));
             t[SERVERMESSAGE.G_SYSTEM_RAIDERS] = r => J.A(r.State.Root.Arr("raiders").Select(n => (JsonNode)J.O("a", n.ToString())));
-        }
-
-        static JsonNode WithRole(Req r, System.Func<JsonObject, JsonNode> f)
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(role);
         }
 
         static bool SignedToday(JsonObject role) =>
@@ -59,10 +54,10 @@ namespace GameServer
         /// <summary>The role's level rises while its experience (kept within the level) reaches the next
         /// level's NeedExp (b_role_uplevel_tb); each level reached adds its row's GoldAdd gold and PatiAdd
         /// breath (pati), as HRSceneRoleUpLevel shows them. The experience entry of values (pushed as
-        /// G_ROLE_DATA_UPDATE) gets the experience left; the level (ROLEDATATYPE 0), gold and pati are added.</summary>
-        public static void LevelUp(JsonObject role, JsonArray values)
+        /// G_ROLE_DATA_UPDATE) gets the experience left; the level (ROLEDATATYPE 0), gold and pati are added. Returns values.</summary>
+        public static JsonArray LevelUp(JsonObject role, JsonArray values)
         {
-            if (role == null) return;
+            if (role == null) return values;
             int old = role.I("level", 1), level = old, exp = role.I("exp"), gold = 0, pati = 0;
             for (string[] next = Combat.Row("b_role_uplevel_tb", (level + 1).ToString()); next != null && exp >= int.Parse(next[1]);
                 next = Combat.Row("b_role_uplevel_tb", (level + 1).ToString()))
@@ -72,7 +67,7 @@ namespace GameServer
                 gold += int.Parse(next[2]);
                 pati += int.Parse(next[3]);
             }
-            if (level == old) return;
+            if (level == old) return values;
             role["exp"] = exp;
             role["level"] = level;
             role["gold"] = role.I("gold") + gold;
@@ -81,6 +76,7 @@ namespace GameServer
             values.Add(J.O("a", 0, "b", level, "c", level - old));
             values.Add(J.O("a", 4, "b", role.I("gold"), "c", gold));
             values.Add(J.O("a", 3, "b", role.I("pati"), "c", pati));
+            return values;
         }
 
         /// <summary>A gift code ("a"): the seed's "giftCodes" map a code to its rewards

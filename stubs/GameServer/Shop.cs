@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -52,10 +53,7 @@ namespace GameServer
                 List<int> drawn = Enumerable.Range(0, 10).Select(i => Draw(i == 0 ? 1 : 2)).ToList();
                 foreach (int id in drawn) Give(role, id, 1, props, values);
                 role["godTimes"] = role.I("godTimes") + 10;
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-                push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-                r.Conn?.Push(push.ToArray());
+                Bag.Push(r, props, values);
                 return J.O("a", J.A(drawn.Select(id => (JsonNode)J.O("a", id))), "b", role.I("godTimes"));
             });
             t[SERVERMESSAGE.G_SHOP_PROPS_BUY] = BuyProps;
@@ -75,7 +73,7 @@ namespace GameServer
             // "a" 1: a token pays, 2: gold pays. Reply "a" the new goods, "b" tokens left.
             t[SERVERMESSAGE.G_MYSHOP_REFRESH] = R((r, role) =>
             {
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+                JsonArray values = new JsonArray();
                 if (r.N("a") == 1)
                 {
                     JsonObject token = role.Objs("props").FirstOrDefault(p => p.I("id") == RefreshToken);
@@ -86,10 +84,10 @@ namespace GameServer
                 else
                 {
                     if (role.I("gold") < RefreshGold) return r.Fail(NoGold, "元宝不足");
-                    push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "gold", -RefreshGold))));
+                    values.Add(Bag.AddRole(role, "gold", -RefreshGold));
                 }
                 JsonObject shop = Restock(role);
-                if (push.Count > 0) r.Conn?.Push(push.ToArray());
+                Bag.Push(r, new JsonArray(), values);
                 return J.O("a", MysteryGoods(shop), "b", Bag.PropNum(role, RefreshToken));
             });
             // "a" the goods' place: pays its jade or gold once and puts it in the bag; reply "a" jade left.
@@ -104,10 +102,7 @@ namespace GameServer
                 item["bought"] = 1;
                 JsonArray values = new JsonArray(Bag.AddRole(role, key, -item.I("price"))), props = new JsonArray();
                 Give(role, item.I("id"), item.I("num"), props, values);
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-                push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-                r.Conn?.Push(push.ToArray());
+                Bag.Push(r, props, values);
                 return J.O("a", role.I("jadeSoul"));
             });
         }
@@ -152,7 +147,8 @@ namespace GameServer
                 "e", J.A(a.Arr("lines").Select(l => (JsonNode)J.O("b", l.ToString()))));
         }
 
-        static DateTime Stamp(JsonObject a, string key) =>
+        /// <summary>An activity's "start" or "end" (key) as a time; unreadable: DateTime.MinValue.</summary>
+        internal static DateTime Stamp(JsonObject a, string key) =>
             DateTime.TryParse(a.S(key), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? t : DateTime.MinValue;
 
         /// <summary>The time-limited god recruit: an open activity of ids 93031..93038 ("generals" "id_id", the first the one every
@@ -195,10 +191,7 @@ namespace GameServer
             will["points"] = will.I("points") + GodPoints;
             int id = will.I("draws") % GodSure == 0 ? ids[0] : ids[Rnd.Next(ids.Length)];
             Give(role, id, 1, props, values);
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            if (push.Count > 0) r.Conn?.Push(push.ToArray());
+            Bag.Push(r, props, values);
             return J.O("a", id, "b", will.I("points"), "c", GodRank(r, role), "d", GodSure - will.I("draws") % GodSure, "e", 0);
         }
 
@@ -252,10 +245,7 @@ namespace GameServer
                 role["flipPoints"] = role.I("flipPoints") + FlipPoints;
                 JsonArray values = new JsonArray(), props = new JsonArray();
                 Give(role, cards[pick].id, cards[pick].num, props, values);
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-                if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-                if (push.Count > 0) r.Conn?.Push(push.ToArray());
+                Bag.Push(r, props, values);
                 return J.A(cards.Select((c, i) => (i, c)).OrderBy(x => x.i == pick ? 0 : 1)
                     .Select(x => (JsonNode)J.O("a", x.c.id, "b", x.c.num, "c", x.i == pick ? 1 : 0)));
             });
@@ -340,10 +330,7 @@ namespace GameServer
             Give(role, id, 1, props, values);
             string times = type == 3 ? "godTimes" : "generalTimes";
             role[times] = role.I(times) + 1;
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            if (push.Count > 0) r.Conn?.Push(push.ToArray());
+            Bag.Push(r, props, values);
             return J.O("a", id, "b", FreeIn(role, 2), "c", FreeIn(role, 3), "d", role.I("godTimes"), "e", 0, "f", role.I("generalTimes"));
         }
 
@@ -356,12 +343,6 @@ namespace GameServer
 
         /// <summary>The prop a token refresh takes, the gold a paid one costs, and the restock period.</summary>
         const int RefreshToken = 20017, RefreshGold = 20, RestockSeconds = 3 * 3600;
-
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
-        };
 
         /// <summary>The role's mystery shop ("myShop": "goods", "stocked"), restocked when its period is over.</summary>
         static JsonObject MysteryShop(JsonObject role)
@@ -421,11 +402,8 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             if (!(role["shopBought"] is JsonObject b) || b.S("date") != Today) role["shopBought"] = b = J.O("date", Today);
             b[goods.id.ToString(CultureInfo.InvariantCulture)] = bought + num;
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             JsonArray values = new JsonArray(Bag.AddRole(role, "gold", -cost));
-            push.Add((SERVERMESSAGE.G_PROPS_UPDATE, new JsonArray(Bag.AddProp(role, goods.id, num))));
-            push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            r.Conn?.Push(push.ToArray());
+            Bag.Push(r, new JsonArray(Bag.AddProp(role, goods.id, num)), values);
             r.Dt = "购买成功";
             return J.O("a", bought + num);
         }
@@ -443,10 +421,7 @@ namespace GameServer
             role.Arr("giftsBought").Add(gift.id);
             JsonArray props = new JsonArray(), values = new JsonArray(Bag.AddRole(role, "gold", -gift.gold));
             foreach ((int id, int num) in gift.items) Give(role, id, num, props, values);
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            r.Conn?.Push(push.ToArray());
+            Bag.Push(r, props, values);
             r.Dt = "购买成功";
             return null;
         }

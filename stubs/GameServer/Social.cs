@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -249,14 +250,7 @@ namespace GameServer
                         }
                         continue;
                     }
-                    JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
-                    if (p == null)
-                    {
-                        p = J.O("uid", ServerState.NextUid(role), "id", id, "num", 0);
-                        role.Arr("props").Add(p);
-                    }
-                    p["num"] = p.I("num") + num;
-                    pushed.Add(J.O("a", p.I("uid"), "b", id, "c", p.I("num")));
+                    pushed.Add(Bag.AddProp(role, id, num));
                 }
                 role.Arr("mails").Remove(mail);
             }
@@ -264,12 +258,6 @@ namespace GameServer
             if (items.Count > 0) r.Conn?.Push(items.ToArray());
             return string.Join("_", given);
         }
-
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
-        };
 
         static int Sex(JsonObject role) => role?.I("sex") == 1 ? 1 : 2;
 

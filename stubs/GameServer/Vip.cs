@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -293,9 +294,6 @@ namespace GameServer
             && DateTime.TryParse(activity.S("end"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime end)
             && DateTime.Now >= start && DateTime.Now <= end;
 
-        static string Stamp(JsonObject activity, string key) =>
-            DateTime.Parse(activity.S(key), CultureInfo.InvariantCulture).ToString("yyyy-MM-dd_HH-mm", CultureInfo.InvariantCulture);
-
         static bool RebateClaimed(JsonObject role, int id, int gold) => role.Arr("rebates").Any(v => v.ToString() == id + "-" + gold);
 
         /// <summary>A rebate while it is open: "a"/"b" its start and end ("yyyy-MM-dd_HH-mm"), "c" the
@@ -305,7 +303,8 @@ namespace GameServer
             JsonObject a = r.State.Root.Objs("activities").FirstOrDefault(x => x.I("id") == id);
             if (a == null || !Open(a)) return r.Fail(1, "活动未开启");
             List<JsonObject> tiers = a.Objs("tiers").ToList();
-            return J.O("a", Stamp(a, "start"), "b", Stamp(a, "end"), "c", role.I(total),
+            return J.O("a", Shop.Stamp(a, "start").ToString("yyyy-MM-dd_HH-mm", CultureInfo.InvariantCulture),
+                "b", Shop.Stamp(a, "end").ToString("yyyy-MM-dd_HH-mm", CultureInfo.InvariantCulture), "c", role.I(total),
                 "d", J.A(tiers.Select(x => (JsonNode)J.O("a", x.I("gold"), "b", RebateClaimed(role, id, x.I("gold")) ? 1 : 0))),
                 "h", J.A(tiers.Select(x => (JsonNode)J.O("BaseGolds", x.I("gold"), "PrizeStr", x.S("goods")))));
         }
@@ -324,12 +323,6 @@ namespace GameServer
                 .Select(g => (int.Parse(g[0], CultureInfo.InvariantCulture), int.Parse(g[1], CultureInfo.InvariantCulture))));
             return null;
         }
-
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
-        };
 
         /// <summary>"a" the soul to raise, "b" the souls it eats ('_'-joined uids, not itself, none worn):
         /// each gives its start experience and all it had; levels follow b_soul_up_exp_tb (cap 50).
@@ -462,14 +455,7 @@ namespace GameServer
                     }
                     continue;
                 }
-                JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == id);
-                if (p == null)
-                {
-                    p = new JsonObject { ["uid"] = ServerState.NextUid(role), ["id"] = id, ["num"] = 0 };
-                    role.Arr("props").Add(p);
-                }
-                p["num"] = p.I("num") + num;
-                props.Add(J.O("a", p.I("uid"), "b", id, "c", p.I("num")));
+                props.Add(Bag.AddProp(role, id, num));
             }
             Home.LevelUp(role, values);
             if (r.Conn == null) return;

@@ -21,10 +21,8 @@ namespace GameServer
 
         /// <summary>The prestige shop: the rows of b_arena_exchange_tb (gamedata.sql),
         /// (id, count, daily limit, prestige per exchange).</summary>
-        static readonly (int id, int num, int daily, int prestige)[] Shop =
-        {
-            (20001, 5, 2, 100), (20002, 1, 1, 200), (22001, 5, 1, 500), (24001, 10000, 5, 50),
-        };
+        static readonly (int id, int num, int daily, int prestige)[] Shop = Combat.Rows("b_arena_exchange_tb")
+            .Select(x => (Combat.Int(x[0]), Combat.Int(x[1]), Combat.Int(x[2]), Combat.Int(x[4]))).ToArray();
 
         /// <summary>Lucky ranks of the day and their gold.</summary>
         static readonly (int rank, int gold)[] Lucky = { (3, 100), (7, 50), (15, 30) };

@@ -497,9 +497,11 @@ namespace GameServer
         }
 
         /// <summary>The shop's stock: the rows of b_army_shop_treasure_tb and b_army_shop_props_tb
-        /// (gamedata.sql): item, count, contribution; goods also their daily stock and shop level.</summary>
-        static readonly (int id, int num, int cost)[] Treasures = { (23001, 1, 200), (23004, 1, 300), (14001, 1, 1000) };
-        static readonly (int id, int num, int cost, int stock, int level)[] Goods = { (20001, 5, 50, 5, 1), (20002, 1, 100, 5, 2), (22001, 5, 300, 5, 3) };
+        /// (gamedata.sql): item, count, contribution; goods also their daily stock (5) and shop level.</summary>
+        static readonly (int id, int num, int cost)[] Treasures = Combat.Rows("b_army_shop_treasure_tb")
+            .Select(x => (Combat.Int(x[0]), Combat.Int(x[1]), Combat.Int(x[2]))).ToArray();
+        static readonly (int id, int num, int cost, int stock, int level)[] Goods = Combat.Rows("b_army_shop_props_tb")
+            .Select(x => (Combat.Int(x[0]), Combat.Int(x[1]), Combat.Int(x[3]), 5, Combat.Int(x[2]))).ToArray();
 
         static JsonObject ShopBuys(JsonObject role)
         {
@@ -540,7 +542,8 @@ namespace GameServer
 
         /// <summary>Construction spent to raise a building ("a" 1 corps, 2 shop, 3 temple, 4 duplicate) to a
         /// level: the rows of b_army_upgrade_tb (gamedata.sql).</summary>
-        static int UpCost(int id, int level) => id >= 1 && id <= 4 && level >= 1 && level <= 5 ? new[] { 0, 1000, 2000, 3000, 2000 }[id] * level : 0;
+        static int UpCost(int id, int level) =>
+            Combat.Int(Combat.Rows("b_army_upgrade_tb").FirstOrDefault(x => Combat.Int(x[0]) == id && Combat.Int(x[1]) == level)?[2]);
 
         static readonly string[] UpKeys = { "", "level", "shopLevel", "templeLevel", "fbLevel" };
 

@@ -29,12 +29,8 @@ namespace GameServer
         };
 
         /// <summary>b_shop_gift_tb: id (a prop id, 20031 + VIP level as HRSceneVipRward reads them), VIP level needed, gold (the "Value" the client charges), contents (id, number).</summary>
-        static readonly (int id, int vip, int gold, (int id, int num)[] items)[] Gifts =
-        {
-            (20031, 0, 100, new[] { (20001, 10), (24001, 50000) }),
-            (20032, 1, 500, new[] { (22001, 10), (20002, 5), (24001, 100000) }),
-            (20033, 2, 1000, new[] { (60003, 1), (14001, 1), (20062, 10), (24001, 200000) }),
-        };
+        static readonly (int id, int vip, int gold, (int id, int num)[] items)[] Gifts = Combat.Rows("b_shop_gift_tb").Select(x => (Combat.Int(x[0]), Combat.Int(x[2]),
+            Combat.Int(x[4]), Enumerable.Range(0, 6).Select(i => (id: Combat.Int(x[5 + 2 * i]), num: Combat.Int(x[6 + 2 * i]))).Where(g => g.id > 0).ToArray())).ToArray();
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
@@ -252,7 +248,7 @@ namespace GameServer
         }
 
         /// <summary>b_growth_plan_tb: plan id, the level it opens at, the gold it gives; the plan costs <see cref="GrowthGold"/> once.</summary>
-        static readonly (int id, int level, int gold)[] GrowthPlan = { (1, 10, 100), (2, 20, 200), (3, 30, 300), (4, 40, 500) };
+        static readonly (int id, int level, int gold)[] GrowthPlan = Combat.Rows("b_growth_plan_tb").Select(x => (Combat.Int(x[2]), Combat.Int(x[0]), Combat.Int(x[1]))).ToArray();
         const int GrowthGold = 1000;
 
         /// <summary>The growth plan ("growthPlan" 1 once bought, "growthClaimed" the plan ids taken): init "a" the plans

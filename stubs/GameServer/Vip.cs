@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using static GameServer.Handlers;
 
 namespace GameServer
@@ -11,16 +12,12 @@ namespace GameServer
     public static class Vip
     {
         /// <summary>The activity chests: the rows of b_daily_tasks_reward_tb (gamedata.sql), tier -> (item, count).</summary>
-        static readonly Dictionary<int, (int id, int num)[]> TaskChests = new Dictionary<int, (int, int)[]>
-        {
-            [30] = new[] { (24001, 20000), (20001, 2) },
-            [60] = new[] { (24001, 40000), (20015, 1) },
-            [100] = new[] { (24002, 50), (21001, 1) },
-        };
+        static readonly Dictionary<int, (int id, int num)[]> TaskChests = Combat.Rows("b_daily_tasks_reward_tb").GroupBy(x => Combat.Int(x[0]))
+            .ToDictionary(g => g.Key, g => g.Select(x => (Combat.Int(x[1]), Combat.Int(x[3]))).ToArray());
 
-        /// <summary>The daily tasks' targets (b_daily_tasks_tb's "Types" text): each is reported, at the
+        /// <summary>The daily tasks' targets (the number in b_daily_tasks_tb's "Types" text): each is reported, at the
         /// role's progress (none yet: 0).</summary>
-        static readonly Dictionary<int, int> TaskTargets = new Dictionary<int, int> { [1] = 2, [2] = 3, [3] = 2, [4] = 3, [5] = 1 };
+        static readonly Dictionary<int, int> TaskTargets = Combat.Rows("b_daily_tasks_tb").ToDictionary(x => Combat.Int(x[0]), x => Combat.Int(Regex.Match(x[2], @"\d+").Value));
 
         /// <summary>Counts <paramref name="times"/> more of daily task <paramref name="id"/>'s action (as the task
         /// list's buttons lead: 1 elite fights, 2 campaign fights and sweeps, 3 snatches, 4 arena fights,
@@ -38,21 +35,14 @@ namespace GameServer
         }
 
         /// <summary>The level gifts: the rows of b_gift_level_tb, level -> goods.</summary>
-        internal static readonly Dictionary<int, (int id, int num)[]> LevelGifts = new Dictionary<int, (int, int)[]>
-        {
-            [5] = new[] { (24001, 10000), (20001, 5) },
-            [10] = new[] { (24001, 20000), (20015, 2) },
-            [15] = new[] { (24002, 50), (21001, 1) },
-            [20] = new[] { (24002, 100), (22001, 5), (11002, 1) },
-        };
+        internal static readonly Dictionary<int, (int id, int num)[]> LevelGifts = Gifts("b_gift_level_tb");
 
         /// <summary>The open-server gifts: the rows of b_gift_login_tb, day -> goods.</summary>
-        internal static readonly Dictionary<int, (int id, int num)[]> OpenGifts = new Dictionary<int, (int, int)[]>
-        {
-            [1] = new[] { (24001, 5000), (20001, 2) }, [2] = new[] { (24002, 20) }, [3] = new[] { (20015, 2), (24001, 10000) },
-            [4] = new[] { (21001, 1) }, [5] = new[] { (24002, 50), (20002, 2) }, [6] = new[] { (22002, 5) },
-            [7] = new[] { (60003, 1), (24002, 100) },
-        };
+        internal static readonly Dictionary<int, (int id, int num)[]> OpenGifts = Gifts("b_gift_login_tb");
+
+        /// <summary>A gift table's rows: the key (level or day), then three goods (ID, Numb; ID 0 none).</summary>
+        static Dictionary<int, (int id, int num)[]> Gifts(string table) => Combat.Rows(table).ToDictionary(x => Combat.Int(x[0]),
+            x => Enumerable.Range(0, 3).Select(i => (id: Combat.Int(x[1 + 2 * i]), num: Combat.Int(x[2 + 2 * i]))).Where(g => g.id > 0).ToArray());
 
         /// <summary>The souls (b_soul_attribute_tb): id -> (type, star); the experience a soul gives when
         /// eaten (b_soul_start_exp_tb: by star, the experience souls 17017-17019 by id); the experience
@@ -73,14 +63,9 @@ namespace GameServer
             return row[star <= 2 ? 0 : Math.Min(star, 5) - 2] * level;
         }
 
-        /// <summary>The destiny levels (b_destiny_tb): hp, atk, def, mdef, command, strength, intelligence
+        /// <summary>The destiny levels (b_destiny_tb, from its HP column): hp, atk, def, mdef, command, strength, intelligence
         /// gained, then the stars (of the campaign) and silver the level needs.</summary>
-        static readonly int[][] Destiny =
-        {
-            new[] { 100, 20, 0, 0, 0, 0, 0, 1, 5000 }, new[] { 0, 0, 20, 20, 0, 0, 0, 2, 10000 },
-            new[] { 0, 0, 0, 0, 6, 6, 0, 3, 15000 }, new[] { 0, 0, 0, 0, 0, 0, 8, 4, 20000 },
-            new[] { 500, 100, 0, 0, 0, 0, 0, 5, 25000 },
-        };
+        static readonly int[][] Destiny = Combat.Rows("b_destiny_tb").Select(x => x.Skip(3).Select(Combat.Int).ToArray()).ToArray();
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {

@@ -10,8 +10,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Text;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -611,7 +609,7 @@ namespace GameServer
 
         internal static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
 
-        // ---- the shipped tables: the rows of gamedata.sql's INSERTs, each field as text ----
+        // ---- the shipped tables: gamedata.sql in StreamingAssets, loaded into SQLite as the game loads it; each row's fields as text ----
 
         static Dictionary<string, List<string[]>> sTables;
 
@@ -626,60 +624,30 @@ namespace GameServer
             return sTables.TryGetValue(table, out List<string[]> rows) ? rows : new List<string[]>();
         }
 
-        static Dictionary<string, List<string[]>> ReadTables([CallerFilePath] string source = "")
+        static Dictionary<string, List<string[]>> ReadTables()
         {
             Dictionary<string, List<string[]>> tables = new Dictionary<string, List<string[]>>();
-            string file = FindTables(source);
-            if (file == null) return tables;
-            string text = File.ReadAllText(file);
-            const string insert = "INSERT INTO ";
-            for (int at = text.IndexOf(insert, StringComparison.Ordinal); at >= 0; at = text.IndexOf(insert, at + 1, StringComparison.Ordinal))
+            string file = Path.Combine(UnityEngine.Application.streamingAssetsPath, "gamedata.sql");
+            if (!File.Exists(file)) return tables;
+            SQLiteDB db = new SQLiteDB();
+            db.Open(":memory:");
+            SQLiteQuery q = new SQLiteQuery(db, File.ReadAllText(file));
+            q.Step();
+            q.Release();
+            List<string> names = new List<string>();
+            q = new SQLiteQuery(db, "SELECT name FROM sqlite_master WHERE type = 'table';");
+            while (q.Step()) names.Add(q.GetString("name"));
+            foreach (string name in names)
             {
-                int nameEnd = text.IndexOf(' ', at + insert.Length);
-                string name = text.Substring(at + insert.Length, nameEnd - at - insert.Length);
-                if (!tables.TryGetValue(name, out List<string[]> rows)) tables[name] = rows = new List<string[]>();
-                int i = text.IndexOf("VALUES", nameEnd, StringComparison.Ordinal) + 6;
-                List<string> fields = null;
-                StringBuilder field = new StringBuilder();
-                for (; i < text.Length; i++)
-                {
-                    char ch = text[i];
-                    if (ch == '\'')
-                    {
-                        for (i++; i < text.Length; i++)
-                        {
-                            if (text[i] == '\'' && i + 1 < text.Length && text[i + 1] == '\'') { field.Append('\''); i++; }
-                            else if (text[i] == '\'') break;
-                            else field.Append(text[i]);
-                        }
-                    }
-                    else if (ch == '(' && fields == null) fields = new List<string>();
-                    else if ((ch == ',' || ch == ')') && fields != null)
-                    {
-                        fields.Add(field.ToString().Trim());
-                        field.Clear();
-                        if (ch == ')') { rows.Add(fields.ToArray()); fields = null; }
-                    }
-                    else if (ch == ';' && fields == null) break;
-                    else if (fields != null) field.Append(ch);
-                }
+                List<string> columns = new List<string>();
+                q = new SQLiteQuery(db, "PRAGMA table_info(" + name + ");");
+                while (q.Step()) columns.Add(q.GetString("name"));
+                List<string[]> rows = tables[name] = new List<string[]>();
+                q = new SQLiteQuery(db, "SELECT * FROM " + name + ";");
+                while (q.Step()) rows.Add(columns.Select(q.GetString).ToArray());
             }
+            db.Close();
             return tables;
-        }
-
-        /// <summary>GAME_ROOT, else the first folder up from the current or the program's folder with
-        /// Assets (as the game finds it), else the repository this file was built from.</summary>
-        static string FindTables(string source)
-        {
-            const string rel = "Assets/StreamingAssets/gamedata.sql";
-            List<string> starts = new List<string> { Directory.GetCurrentDirectory(), AppContext.BaseDirectory };
-            if (!string.IsNullOrEmpty(source)) starts.Add(Path.GetDirectoryName(source));
-            string env = Environment.GetEnvironmentVariable("GAME_ROOT");
-            if (!string.IsNullOrEmpty(env) && File.Exists(Path.Combine(env, rel))) return Path.Combine(env, rel);
-            foreach (string start in starts)
-                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-                    if (File.Exists(Path.Combine(d.FullName, rel))) return Path.Combine(d.FullName, rel);
-            return null;
         }
     }
 }

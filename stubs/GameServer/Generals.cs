@@ -6,11 +6,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using static GameServer.Handlers;
 
 namespace GameServer
@@ -54,13 +51,13 @@ namespace GameServer
             if (role == null) return r.Fail(1, "角色未登录");
             JsonObject f = role.Objs("famous").FirstOrDefault(x => x.I("id") == r.N("a"));
             if (f == null) return r.Fail(NotFound, "名将不存在");
-            string[] gift = Rows("b_famous_gift_tb").FirstOrDefault(x => Combat.Int(x[0]) == r.N("b"));
+            string[] gift = Combat.Rows("b_famous_gift_tb").FirstOrDefault(x => Combat.Int(x[0]) == r.N("b"));
             if (gift == null) return r.Fail(NotAllowed, "该道具不能赠送");
             JsonObject p = role.Objs("props").FirstOrDefault(x => x.I("id") == r.N("b") && x.I("num") > 0);
             if (p == null) return r.Fail(NoItems, "道具不足");
             p["num"] = p.I("num") - 1;
             f["exp"] = f.I("exp") + Combat.Int(gift[1]);
-            for (string[] next; (next = Rows("b_famous_general_tb").FirstOrDefault(x => Combat.Int(x[0]) == f.I("id") && Combat.Int(x[1]) == f.I("lv") + 1)) != null
+            for (string[] next; (next = Combat.Rows("b_famous_general_tb").FirstOrDefault(x => Combat.Int(x[0]) == f.I("id") && Combat.Int(x[1]) == f.I("lv") + 1)) != null
                 && f.I("exp") >= Combat.Int(next[4]);)
             {
                 f["lv"] = f.I("lv") + 1;
@@ -101,7 +98,7 @@ namespace GameServer
         /// <summary>What a general sells for (b_military_general_info_tb: HeroID first, Value last).</summary>
         static int Worth(int id)
         {
-            string[] row = Rows("b_military_general_info_tb").FirstOrDefault(x => x[0] == id.ToString(CultureInfo.InvariantCulture));
+            string[] row = Combat.Rows("b_military_general_info_tb").FirstOrDefault(x => x[0] == id.ToString(CultureInfo.InvariantCulture));
             return row != null ? Combat.Int(row[row.Length - 1]) : 0;
         }
 
@@ -111,7 +108,7 @@ namespace GameServer
         /// <summary>b_military_advanced_tb's row for advancing the general to level adv: HeroID, AdvancedLevel,
         /// ItemID1, Number1, ItemID2, Number2, ItemID3, Number3, AdvLevelCond, ConsSilver, HPAdd, AtkAdd, DefAdd, MagDefAdd.</summary>
         static int[] AdvanceRow(int id, int adv) =>
-            Rows("b_military_advanced_tb").Select(x => x.Select(Combat.Int).ToArray()).FirstOrDefault(x => x[0] == id && x[1] == adv);
+            Combat.Rows("b_military_advanced_tb").Select(x => x.Select(Combat.Int).ToArray()).FirstOrDefault(x => x[0] == id && x[1] == adv);
 
         /// <summary>"b" soul uid, "c" its general: a soul gathered to 30 (5 stars) or 15 (fewer) becomes the
         /// general (level 1, out of the line-up), pushed as a new general. Empty reply.</summary>
@@ -358,8 +355,5 @@ namespace GameServer
                 "k", c.I("cmd"), "l", c.I("str"), "m", c.I("int"), "n", stat("hp", adds[0]), "r", stat("atk", adds[1]),
                 "s", stat("def", adds[2]), "t", stat("mdef", adds[3]), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
         }
-
-        /// <summary>The rows of a table's INSERTs in the shipped gamedata.sql, each field as text (quotes removed).</summary>
-        static List<string[]> Rows(string table) => Combat.Rows(table);
     }
 }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using static GameServer.Handlers;
 
 namespace GameServer
 {
@@ -28,12 +29,8 @@ namespace GameServer
         };
 
         /// <summary>b_shop_gift_tb: id (a prop id, 20031 + VIP level as HRSceneVipRward reads them), VIP level needed, gold (the "Value" the client charges), contents (id, number).</summary>
-        static readonly (int id, int vip, int gold, (int id, int num)[] items)[] Gifts =
-        {
-            (20031, 0, 100, new[] { (20001, 10), (24001, 50000) }),
-            (20032, 1, 500, new[] { (22001, 10), (20002, 5), (24001, 100000) }),
-            (20033, 2, 1000, new[] { (60003, 1), (14001, 1), (20062, 10), (24001, 200000) }),
-        };
+        static readonly (int id, int vip, int gold, (int id, int num)[] items)[] Gifts = Combat.Rows("b_shop_gift_tb").Select(x => (Combat.Int(x[0]), Combat.Int(x[2]),
+            Combat.Int(x[4]), Enumerable.Range(0, 6).Select(i => (id: Combat.Int(x[5 + 2 * i]), num: Combat.Int(x[6 + 2 * i]))).Where(g => g.id > 0).ToArray())).ToArray();
 
         public static void Register(Dictionary<SERVERMESSAGE, Handler> t)
         {
@@ -52,10 +49,7 @@ namespace GameServer
                 List<int> drawn = Enumerable.Range(0, 10).Select(i => Draw(i == 0 ? 1 : 2)).ToList();
                 foreach (int id in drawn) Give(role, id, 1, props, values);
                 role["godTimes"] = role.I("godTimes") + 10;
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-                push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-                r.Conn?.Push(push.ToArray());
+                Bag.Push(r, props, values);
                 return J.O("a", J.A(drawn.Select(id => (JsonNode)J.O("a", id))), "b", role.I("godTimes"));
             });
             t[SERVERMESSAGE.G_SHOP_PROPS_BUY] = BuyProps;
@@ -75,7 +69,7 @@ namespace GameServer
             // "a" 1: a token pays, 2: gold pays. Reply "a" the new goods, "b" tokens left.
             t[SERVERMESSAGE.G_MYSHOP_REFRESH] = R((r, role) =>
             {
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
+                JsonArray values = new JsonArray();
                 if (r.N("a") == 1)
                 {
                     JsonObject token = role.Objs("props").FirstOrDefault(p => p.I("id") == RefreshToken);
@@ -86,10 +80,10 @@ namespace GameServer
                 else
                 {
                     if (role.I("gold") < RefreshGold) return r.Fail(NoGold, "元宝不足");
-                    push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "gold", -RefreshGold))));
+                    values.Add(Bag.AddRole(role, "gold", -RefreshGold));
                 }
                 JsonObject shop = Restock(role);
-                if (push.Count > 0) r.Conn?.Push(push.ToArray());
+                Bag.Push(r, new JsonArray(), values);
                 return J.O("a", MysteryGoods(shop), "b", Bag.PropNum(role, RefreshToken));
             });
             // "a" the goods' place: pays its jade or gold once and puts it in the bag; reply "a" jade left.
@@ -104,10 +98,7 @@ namespace GameServer
                 item["bought"] = 1;
                 JsonArray values = new JsonArray(Bag.AddRole(role, key, -item.I("price"))), props = new JsonArray();
                 Give(role, item.I("id"), item.I("num"), props, values);
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-                push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-                r.Conn?.Push(push.ToArray());
+                Bag.Push(r, props, values);
                 return J.O("a", role.I("jadeSoul"));
             });
         }
@@ -152,7 +143,8 @@ namespace GameServer
                 "e", J.A(a.Arr("lines").Select(l => (JsonNode)J.O("b", l.ToString()))));
         }
 
-        static DateTime Stamp(JsonObject a, string key) =>
+        /// <summary>An activity's "start" or "end" (key) as a time; unreadable: DateTime.MinValue.</summary>
+        internal static DateTime Stamp(JsonObject a, string key) =>
             DateTime.TryParse(a.S(key), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? t : DateTime.MinValue;
 
         /// <summary>The time-limited god recruit: an open activity of ids 93031..93038 ("generals" "id_id", the first the one every
@@ -195,10 +187,7 @@ namespace GameServer
             will["points"] = will.I("points") + GodPoints;
             int id = will.I("draws") % GodSure == 0 ? ids[0] : ids[Rnd.Next(ids.Length)];
             Give(role, id, 1, props, values);
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            if (push.Count > 0) r.Conn?.Push(push.ToArray());
+            Bag.Push(r, props, values);
             return J.O("a", id, "b", will.I("points"), "c", GodRank(r, role), "d", GodSure - will.I("draws") % GodSure, "e", 0);
         }
 
@@ -252,17 +241,14 @@ namespace GameServer
                 role["flipPoints"] = role.I("flipPoints") + FlipPoints;
                 JsonArray values = new JsonArray(), props = new JsonArray();
                 Give(role, cards[pick].id, cards[pick].num, props, values);
-                List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-                if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-                if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-                if (push.Count > 0) r.Conn?.Push(push.ToArray());
+                Bag.Push(r, props, values);
                 return J.A(cards.Select((c, i) => (i, c)).OrderBy(x => x.i == pick ? 0 : 1)
                     .Select(x => (JsonNode)J.O("a", x.c.id, "b", x.c.num, "c", x.i == pick ? 1 : 0)));
             });
         }
 
         /// <summary>b_growth_plan_tb: plan id, the level it opens at, the gold it gives; the plan costs <see cref="GrowthGold"/> once.</summary>
-        static readonly (int id, int level, int gold)[] GrowthPlan = { (1, 10, 100), (2, 20, 200), (3, 30, 300), (4, 40, 500) };
+        static readonly (int id, int level, int gold)[] GrowthPlan = Combat.Rows("b_growth_plan_tb").Select(x => (Combat.Int(x[2]), Combat.Int(x[0]), Combat.Int(x[1]))).ToArray();
         const int GrowthGold = 1000;
 
         /// <summary>The growth plan ("growthPlan" 1 once bought, "growthClaimed" the plan ids taken): init "a" the plans
@@ -340,10 +326,7 @@ namespace GameServer
             Give(role, id, 1, props, values);
             string times = type == 3 ? "godTimes" : "generalTimes";
             role[times] = role.I(times) + 1;
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            if (values.Count > 0) push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            if (push.Count > 0) r.Conn?.Push(push.ToArray());
+            Bag.Push(r, props, values);
             return J.O("a", id, "b", FreeIn(role, 2), "c", FreeIn(role, 3), "d", role.I("godTimes"), "e", 0, "f", role.I("generalTimes"));
         }
 
@@ -356,12 +339,6 @@ namespace GameServer
 
         /// <summary>The prop a token refresh takes, the gold a paid one costs, and the restock period.</summary>
         const int RefreshToken = 20017, RefreshGold = 20, RestockSeconds = 3 * 3600;
-
-        static Handler R(Func<Req, JsonObject, JsonNode> f) => r =>
-        {
-            JsonObject role = r.Role;
-            return role == null ? r.Fail(1, "角色未登录") : f(r, role);
-        };
 
         /// <summary>The role's mystery shop ("myShop": "goods", "stocked"), restocked when its period is over.</summary>
         static JsonObject MysteryShop(JsonObject role)
@@ -421,11 +398,8 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             if (!(role["shopBought"] is JsonObject b) || b.S("date") != Today) role["shopBought"] = b = J.O("date", Today);
             b[goods.id.ToString(CultureInfo.InvariantCulture)] = bought + num;
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
             JsonArray values = new JsonArray(Bag.AddRole(role, "gold", -cost));
-            push.Add((SERVERMESSAGE.G_PROPS_UPDATE, new JsonArray(Bag.AddProp(role, goods.id, num))));
-            push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            r.Conn?.Push(push.ToArray());
+            Bag.Push(r, new JsonArray(Bag.AddProp(role, goods.id, num)), values);
             r.Dt = "购买成功";
             return J.O("a", bought + num);
         }
@@ -443,10 +417,7 @@ namespace GameServer
             role.Arr("giftsBought").Add(gift.id);
             JsonArray props = new JsonArray(), values = new JsonArray(Bag.AddRole(role, "gold", -gift.gold));
             foreach ((int id, int num) in gift.items) Give(role, id, num, props, values);
-            List<(SERVERMESSAGE, JsonNode)> push = new List<(SERVERMESSAGE, JsonNode)>();
-            if (props.Count > 0) push.Add((SERVERMESSAGE.G_PROPS_UPDATE, props));
-            push.Add((SERVERMESSAGE.G_ROLE_DATA_UPDATE, values));
-            r.Conn?.Push(push.ToArray());
+            Bag.Push(r, props, values);
             r.Dt = "购买成功";
             return null;
         }

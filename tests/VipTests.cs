@@ -36,8 +36,6 @@ namespace Tests
             }
         }
 
-        static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
-
         [Fact]
         public void ClaimingTheThirtyPointChestGivesItsSilverAndProps()
         {
@@ -60,7 +58,7 @@ namespace Tests
                 s.Game.Wait(1);
 
                 Assert.Equal(52000, role.I("silver"));
-                Assert.Equal(7, PropNum(role, 20001));
+                Assert.Equal(7, Bag.PropNum(role, 20001));
                 Assert.Equal(52000, HRLogicRole.GetInstance().GetMainRoleData().Silver);
                 Assert.Contains("LabelSilver label=\"52000\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI"));
             }
@@ -143,7 +141,7 @@ namespace Tests
                 s.Game.Wait(1);
 
                 Assert.Equal(52000, role.I("silver"));
-                Assert.Equal(5, PropNum(role, 20015));
+                Assert.Equal(5, Bag.PropNum(role, 20015));
                 Assert.Contains("LabelSilver label=\"52000\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI"));
                 // The claimed gift leaves the list: the level 15 gift comes first.
                 Assert.Contains("LabelName label=\"15级礼包\"", s.Run("dump " + RankGift + "/0"));
@@ -185,7 +183,7 @@ namespace Tests
                 s.Game.Wait(1);
 
                 Assert.Equal(37000, role.I("silver"));
-                Assert.Equal(7, PropNum(role, 20001));
+                Assert.Equal(7, Bag.PropNum(role, 20001));
                 Assert.Contains(role.Arr("openGifts"), v => v.ToString() == "1");
             }
         }
@@ -335,8 +333,8 @@ namespace Tests
                 s.Run("click " + tiers + "/1/BtnBuyTo");
                 s.Game.Wait(1);
                 Assert.Equal(530, role.I("gold"));
-                Assert.Equal(7, PropNum(role, 20001));
-                Assert.Equal(3, PropNum(role, 20015));
+                Assert.Equal(7, Bag.PropNum(role, 20001));
+                Assert.Equal(3, Bag.PropNum(role, 20015));
                 Assert.Equal(new[] { "93013-60" }, role.Arr("rebates").Select(v => v.ToString()));
 
                 // The spending rebate, back through the hub: spent 150, the 100 tier.
@@ -395,7 +393,7 @@ namespace Tests
                 Assert.True(s.WaitFor(RewardList + "/24001", 5));
                 Assert.Contains("BtnEnter/Label label=\"[b]已领取\"", s.Run("dump " + Days + "/1"));
                 Assert.Equal(42000, role.I("silver"));
-                Assert.Equal(4, PropNum(role, 20015));
+                Assert.Equal(4, Bag.PropNum(role, 20015));
             }
         }
 
@@ -418,7 +416,7 @@ namespace Tests
 
                 Assert.Empty(role.Arr("awards"));
                 Assert.Equal(42000, role.I("silver"));
-                Assert.Equal(6, PropNum(role, 20001));
+                Assert.Equal(6, Bag.PropNum(role, 20001));
                 Assert.Contains("LabelSilver label=\"42000\"", s.Run("dump GameRoot/UIParent/HRSceneMainUI"));
             }
         }

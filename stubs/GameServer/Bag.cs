@@ -134,7 +134,7 @@ namespace GameServer
         }
 
         /// <summary>How many of that prop the role holds, over all its stacks.</summary>
-        internal static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
+        public static int PropNum(JsonObject role, int id) => role.Objs("props").Where(p => p.I("id") == id).Sum(p => p.I("num"));
 
         /// <summary>Adds delta to a role value and returns its G_ROLE_DATA_UPDATE entry (stamina
         /// regained so far is counted first, so its timer runs from now once it falls below full).</summary>

@@ -33,6 +33,18 @@ namespace Tests
             s.Game.Wait(1);
         }
 
+        /// <summary>Logs in at level 15 and opens the elite 88000's stage list from the campaign's elite tab.</summary>
+        static void OpenElite(GameSession s)
+        {
+            s.Role["level"] = 15;
+            OpenChapter(s);
+            s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
+            Assert.True(s.WaitFor(Elites + "/88000", 10));
+            s.Run("click " + Elites + "/88000");
+            Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
+            s.Game.Wait(1);
+        }
+
         [Fact]
         public void SweepingAPassedStageSpendsVigorAndShowsEachFightsRewards()
         {
@@ -231,13 +243,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                s.Role["level"] = 15;
-                OpenChapter(s);
-                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
-                Assert.True(s.WaitFor(Elites + "/88000", 10));
-                s.Run("click " + Elites + "/88000");
-                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
-                s.Game.Wait(1);
+                OpenElite(s);
                 s.Run("click " + Elite + "/PanelList/Items/88000");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
@@ -263,15 +269,9 @@ namespace Tests
             {
                 const string UI = "GameRoot/UIParent/HRSceneCombatUI/PanelCombatUI/PanelUI/";
                 const string Baby = "GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Button/ButtonGroup/1/";
-                s.Role["level"] = 15;
                 s.Role.Objs("generals").Single(g => g.I("uid") == 8)["pos"] = 4;
                 s.Role.Objs("generals").Single(g => g.I("uid") == 41)["pos"] = 1;
-                OpenChapter(s);
-                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
-                Assert.True(s.WaitFor(Elites + "/88000", 10));
-                s.Run("click " + Elites + "/88000");
-                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
-                s.Game.Wait(1);
+                OpenElite(s);
                 s.Run("click " + Elite + "/PanelList/Items/88000");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
@@ -308,14 +308,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                s.Role["level"] = 15;
                 s.Role["eliteTimes"] = 0;
-                OpenChapter(s);
-                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)");
-                Assert.True(s.WaitFor(Elites + "/88000", 10));
-                s.Run("click " + Elites + "/88000");
-                Assert.True(s.WaitFor(Elite + "/PanelList/Items/88000", 10));
-                s.Game.Wait(1);
+                OpenElite(s);
                 Assert.Contains("LabelSurplusNum label=\"剩余次数：0\"", s.Run("dump " + Elite + "/PanelList/Items/88000"));
                 s.Run("click " + Elite + "/PanelList/Items/88000");
                 s.Game.Wait(2);

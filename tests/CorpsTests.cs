@@ -13,6 +13,8 @@ namespace Tests
         const string Main = "GameRoot/SceneParent/HRSceneArmyCorpMainScene/PanelArmyCorpMainScene";
         const string Members = UI + "HRSceneArmyMember/PanelArmycorpMember/PanelMove/Items";
         const string Affairs = UI + "HRSceneArmyMilitaryAffairs/PanelArmyCorpMilitaryAffairs";
+        const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
+        const string Troops = UI + "HRSceneTroops/Paneltroops";
 
         static JsonObject Corps(GameSession s) => s.Server.State.Root.Objs("corps").Single();
 
@@ -23,6 +25,26 @@ namespace Tests
             s.Game.Wait(1);
             s.Run("click GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild/BtnArmyCorp");
             Assert.True(s.WaitFor(Main + "/AnchorBottom/GroupBg/LabelName", 8));
+        }
+
+        /// <summary>The head opens a team for the corps' first copy.</summary>
+        static void OpenTeam(GameSession s)
+        {
+            OpenCorps(s);
+            s.Run("click " + Main + "/BtnFB");
+            Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
+            s.Run("click " + Copies + "/0/BtnSpritePanel");
+            Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
+            s.Run("click " + Troops + "/PanelBack/BtnEnter");
+            Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+        }
+
+        /// <summary>A request of another member's client (role id), answered by the server stand-in's handler.</summary>
+        static Req Ask(GameSession s, long id, string msg, JsonObject args)
+        {
+            Req r = new Req { Host = s.Server, Env = new JsonObject { ["rd"] = id }, Args = args };
+            lock (s.Server.State.Sync) Handlers.Table.Single(h => h.Key.ToString() == msg).Value(r);
+            return r;
         }
 
         [Fact]
@@ -175,8 +197,6 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
-                const string Troops = UI + "HRSceneTroops/Paneltroops";
                 const string Invite = UI + "HRSceneInvitedPlayers/PanelInvitedPlayers/PanelBg/PanelMove/Items";
                 Corps(s)["fbLevel"] = 1;
                 Corps(s).Arr("members").Add(100001);
@@ -224,8 +244,6 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
-                const string Troops = UI + "HRSceneTroops/Paneltroops";
                 JsonObject other = (JsonObject)JsonNode.Parse(s.Role.ToJsonString());
                 other["id"] = 100003;
                 other["account"] = 0;
@@ -239,17 +257,10 @@ namespace Tests
                 Corps(s)["fbLevel"] = 1;
                 Corps(s).Arr("members").Add(100001);
                 Corps(s).Arr("members").Add(100003);
-                OpenCorps(s);
-                s.Run("click " + Main + "/BtnFB");
-                Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
-                s.Run("click " + Copies + "/0/BtnSpritePanel");
-                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
-                s.Run("click " + Troops + "/PanelBack/BtnEnter");
-                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+                OpenTeam(s);
                 // The two others join, as their clients would.
                 foreach (int id in new[] { 100001, 100003 })
-                    Handlers.Table.Single(h => h.Key.ToString() == "G_ARMYCORPDUPLICATE_JOINTEAM").Value(new Req { Host = s.Server, Env = new JsonObject { ["rd"] = id },
-                        Args = new JsonObject { ["b"] = Corps(s).Objs("teams").Single().I("id"), ["c"] = 1 } });
+                    Ask(s, id, "G_ARMYCORPDUPLICATE_JOINTEAM", new JsonObject { ["b"] = Corps(s).Objs("teams").Single().I("id"), ["c"] = 1 });
                 s.Game.Wait(1);
                 // The leader puts 张辽 before 赵子龙.
                 const string Order = UI + "HRSceneSequencePlayers/PanelSequencePlayers/PanelBg/PanelMove/Items";
@@ -302,28 +313,14 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Copies = UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelList/Items";
-                const string Troops = UI + "HRSceneTroops/Paneltroops";
                 Corps(s)["fbLevel"] = 1;
                 Corps(s).Arr("members").Add(100001);
                 s.Role["corp"] = 1;
-                OpenCorps(s);
-                s.Run("click " + Main + "/BtnFB");
-                Assert.True(s.WaitFor(Copies + "/0/BtnSpritePanel", 5));
-                s.Run("click " + Copies + "/0/BtnSpritePanel");
-                Assert.True(s.WaitFor(Troops + "/PanelBack/BtnEnter", 5));
-                s.Run("click " + Troops + "/PanelBack/BtnEnter");
-                Assert.True(s.WaitFor(Troops + "/PanelMove/Items/0/BtnBegin", 5));
+                OpenTeam(s);
                 JsonObject team = Corps(s).Objs("teams").Single();
                 // 赵子龙 joins, as his client would ask, and would kick the leader: only the leader kicks.
-                Req Ask(string msg, JsonObject args)
-                {
-                    Req r = new Req { Host = s.Server, Env = new JsonObject { ["rd"] = 100001 }, Args = args };
-                    lock (s.Server.State.Sync) Handlers.Table.Single(h => h.Key.ToString() == msg).Value(r);
-                    return r;
-                }
-                Ask("G_ARMYCORPDUPLICATE_JOINTEAM", new JsonObject { ["b"] = team.I("id"), ["c"] = 1 });
-                Assert.Equal("2", Ask("G_ARMYCORPDUPLICATE_KICK", new JsonObject { ["a"] = team.I("id"), ["b"] = 100002, ["c"] = 1 }).Cd);
+                Ask(s, 100001, "G_ARMYCORPDUPLICATE_JOINTEAM", new JsonObject { ["b"] = team.I("id"), ["c"] = 1 });
+                Assert.Equal("2", Ask(s, 100001, "G_ARMYCORPDUPLICATE_KICK", new JsonObject { ["a"] = team.I("id"), ["b"] = 100002, ["c"] = 1 }).Cd);
                 Assert.True(s.WaitFor(Troops + "/PanelMove/Items/1/BtnShot", 5));
                 Assert.Contains("Items/1/LabelRankName label=\"赵子龙\"", s.Run("dump " + Troops));
 

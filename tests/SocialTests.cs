@@ -16,6 +16,15 @@ namespace Tests
         const string MailList = "GameRoot/UIParent/HRSceneMailMailSystem/PanelMailVit/PanelMove/Items";
         const string MailRead = "GameRoot/UIParent/HRSceneMailMessageAll/PanelMailMeaagesAll";
 
+        /// <summary>Logs in and opens the chat from the home screen, until the object at path (below the chat's panel) shows.</summary>
+        static void OpenChat(GameSession s, string account, string password, string path)
+        {
+            Assert.True(s.EnterHome(account, password));
+            Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
+            s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
+            Assert.True(s.WaitFor(Chat + path, 10));
+        }
+
         /// <summary>Clicks the top tab with that text (the tabs are clones of one button, all named alike).</summary>
         static void ClickTab(GameSession s, string text)
         {
@@ -61,10 +70,7 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string GM = Chat + "/AnchorTop0/ContactGM";
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
-                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
-                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button4", 10));
+                OpenChat(s, "tester01", "123456", "/AnchorTop0/Button4");
                 s.Run("click " + Chat + "/AnchorTop0/Button4");
                 s.Game.Wait(0.5f);
                 s.Run("click " + GM + "/ConsultingList/GMType2");
@@ -90,10 +96,7 @@ namespace Tests
             {
                 const string Speak = Chat + "/AnchorTop0/Radio/BtnHoldDownSpeak";
                 s.Role["level"] = 15;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
-                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
-                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Message/BtnHoldDown", 10));
+                OpenChat(s, "tester01", "123456", "/AnchorTop0/Message/BtnHoldDown");
                 s.Run("click " + Chat + "/AnchorTop0/Message/BtnHoldDown");
                 // The talk button held three seconds, as a finger would: in the corps channel (no corps), then the world's.
                 foreach (string tab in new[] { "Button3", "Button1" })
@@ -401,10 +404,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Assert.True(s.EnterHome("tester02", "654321"));
-                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
-                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
-                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button3", 10));
+                OpenChat(s, "tester02", "654321", "/AnchorTop0/Button3");
                 s.Run("click " + Chat + "/AnchorTop0/Button3");
                 s.Game.Wait(1);
                 s.Run("type " + Chat + "/AnchorTop0/Message/InputMessage 今晚攻城");
@@ -423,10 +423,7 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                Assert.True(s.EnterHome("tester02", "654321"));
-                Assert.True(s.WaitFor(MainUI + "/GroupChat/MoveGroupChat/BtnChat", 10));
-                s.Run("click " + MainUI + "/GroupChat/MoveGroupChat/BtnChat");
-                Assert.True(s.WaitFor(Chat + "/AnchorTop0/Button2", 10));
+                OpenChat(s, "tester02", "654321", "/AnchorTop0/Button2");
                 s.Run("click " + Chat + "/AnchorTop0/Button2");
                 Assert.True(s.WaitFor(Chat + "/AnchorTop0/Private/InputName", 5));
                 s.Run("type " + Chat + "/AnchorTop0/Private/InputName 赵子龙");

@@ -52,7 +52,6 @@ namespace GameServer
             t[SERVERMESSAGE.G_EQUIPMENT_WASH_CANCEL] = r => WashEnd(r, "a", false);
             t[SERVERMESSAGE.G_EQUIPMENT_CHANGE] = r => Wear(r, "equipment");
             t[SERVERMESSAGE.G_EQUIPMENT_KEY] = r => Wear(r, "equipment");
-            t[SERVERMESSAGE.G_EQUIPMENT_SD_EXPAND] = ChipBagExpand;
             t[SERVERMESSAGE.G_TREASURE_CHANGE] = r => Wear(r, "treasures");
             t[SERVERMESSAGE.G_EQUIPMENT_OFF] = r => TakeOff(r, "equipment");
             t[SERVERMESSAGE.G_TREASURE_OFF] = r => TakeOff(r, "treasures");
@@ -62,13 +61,15 @@ namespace GameServer
             t[SERVERMESSAGE.G_FASHION_RESOLVE] = FashionResolve;
             t[SERVERMESSAGE.G_REFINFURNACE_REBIRTH] = Rebirth;
             t[SERVERMESSAGE.G_EQUIPMENT_MIX] = Mix;
-            // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1 and G_EQUIPMENT_BAG_INIT1 give them.
-            t[SERVERMESSAGE.G_PROPS_BAG_EXPAND] = r => Expand(r, "bagSize", 100);
-            t[SERVERMESSAGE.G_TREASURE_EXPAND] = r => Expand(r, "treasureSize", 50);
-            t[SERVERMESSAGE.G_EQUIPMENT_EXPAND] = r => Expand(r, "equipSize", 100);
+            // The bags' sizes as G_PROPS_INIT1, G_TREASURE_BAG_INIT1, G_EQUIPMENT_BAG_INIT1 and G_EQUIPMENT_SHRED_INIT1 give them.
+            t[SERVERMESSAGE.G_PROPS_BAG_EXPAND] = r => Expand(r, "bagSize", 100, 30);
+            t[SERVERMESSAGE.G_TREASURE_EXPAND] = r => Expand(r, "treasureSize", 50, 30);
+            t[SERVERMESSAGE.G_EQUIPMENT_EXPAND] = r => Expand(r, "equipSize", 100, 30);
+            t[SERVERMESSAGE.G_EQUIPMENT_SD_EXPAND] = r => Expand(r, "chipSize", 100, 50);
         }
 
-        static JsonNode Tables(Req r) => r.State.Root["bag"] ?? new JsonObject();
+        static JsonNode Tables(Req r) => Tables(r.State);
+        static JsonNode Tables(ServerState st) => st.Root["bag"] ?? new JsonObject();
 
         static int PropValue(Req r, int id) => Tables(r)["value"]?.I(id.ToString(CultureInfo.InvariantCulture)) ?? 0;
 
@@ -200,19 +201,6 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>The fragment bag's 5 more places ("chipSize", at first 100) for the gold the screen
-        /// asks: ((size - 50) / 5) x 25 + 25, at least 25. Empty reply; the gold is pushed.</summary>
-        static JsonNode ChipBagExpand(Req r)
-        {
-            JsonObject role = r.Role;
-            if (role == null) return r.Fail(1, "角色未登录");
-            int size = role.I("chipSize", 100), gold = Math.Max(0, size - 50) / 5 * 25 + 25;
-            if (role.I("gold") < gold) return r.Fail(NotEnough, "元宝不足");
-            role["chipSize"] = size + 5;
-            Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -gold)));
-            return null;
-        }
-
         /// <summary>"a" item uid: no longer worn. Empty reply.</summary>
         static JsonNode TakeOff(Req r, string list)
         {
@@ -225,7 +213,7 @@ namespace GameServer
         /// <summary>Silver for one level of the equipment at level lv.</summary>
         static int StrengthenCost(ServerState st, JsonObject e, int lv)
         {
-            JsonNode tables = st.Root["bag"] ?? new JsonObject();
+            JsonNode tables = Tables(st);
             string star = (tables["equipStar"]?.I(e.S("id")) ?? 2).ToString(CultureInfo.InvariantCulture);
             return (tables["strengthenPay"]?.I(star) ?? 100) * Math.Max(1, lv);
         }
@@ -447,13 +435,13 @@ namespace GameServer
         }
 
         /// <summary>Five more places in the bag under the role key (size until expanded: size0) for gold:
-        /// 25 for the first five above 30 (and for a bag smaller than that), 25 more for each five after, as the
-        /// client's prompts say. Empty reply; the gold is pushed.</summary>
-        static JsonNode Expand(Req r, string key, int size0)
+        /// 25 for the first five above size1 (30; the fragment bag 50) and for a bag smaller than that, 25 more
+        /// for each five after, as the client's prompts say. Empty reply; the gold is pushed.</summary>
+        static JsonNode Expand(Req r, string key, int size0, int size1)
         {
             JsonObject role = r.Role;
             if (role == null) return r.Fail(1, "角色未登录");
-            int size = role.I(key, size0), cost = Math.Max(25, (size - 30) / 5 * 25 + 25);
+            int size = role.I(key, size0), cost = Math.Max(25, (size - size1) / 5 * 25 + 25);
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role[key] = size + 5;
             Push(r, new JsonArray(), new JsonArray(AddRole(role, "gold", -cost)));

@@ -453,7 +453,7 @@ namespace GameServer
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role.Arr("fallen").Remove(fallen);
             role["revives"] = role.I("revives") + 1;
-            Bag.Push(r, new JsonArray(), Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "gold", -cost))));
+            Bag.Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
             return J.O("a", r.N("b"));
         }
 

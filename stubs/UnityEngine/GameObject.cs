@@ -120,16 +120,10 @@ namespace UnityEngine
                 if (field != null) field.SetValue(c, target); else property.SetValue(c, target);
                 return;
             }
-            // Art the inspector names ("mainTexture=card_back") isn't in this repository: a blank placeholder of that name.
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                object art = Resources.Placeholder(type, text);
-                if (field != null) field.SetValue(c, art); else property.SetValue(c, art);
-                return;
-            }
-            // A vector is written with its parts joined by ";": "localPosition=-250;80;0".
+            // A vector is written with its parts joined by ";": "localPosition=-250;80;0". Art the inspector names
+            // ("mainTexture=card_back") isn't in this repository: a blank placeholder of that name.
             string[] v = text.Split(';');
-            object value = type.IsEnum ? Enum.Parse(type, text) : type == typeof(Vector3) ? new Vector3(float.Parse(v[0], System.Globalization.CultureInfo.InvariantCulture),
+            object value = typeof(Object).IsAssignableFrom(type) ? Resources.Placeholder(type, text) : type.IsEnum ? Enum.Parse(type, text) : type == typeof(Vector3) ? new Vector3(float.Parse(v[0], System.Globalization.CultureInfo.InvariantCulture),
                 float.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(v[2], System.Globalization.CultureInfo.InvariantCulture))
                 : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
             if (field != null) field.SetValue(c, value); else property.SetValue(c, value);

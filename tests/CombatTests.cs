@@ -8,7 +8,7 @@ namespace Tests
     // The campaign and its fights (issue 17): the main UI's campaign button opens the chapters, a
     // chapter its stages with their stars and star boxes; a stage is fought from the line-up to its
     // settlement (the server stand-in computes the fight, the client plays it), a passed stage is
-    // swept, a stage out of times is reset for gold, and an open elite passes the server's check; a general
+    // swept, a stage out of times is reset for a 体力丹 or gold, and an open elite passes the server's check; a general
     // fallen in an elite's wave is revived for gold (issue 29).
     public class CombatTests
     {
@@ -149,12 +149,23 @@ namespace Tests
         }
 
         [Fact]
-        public void AStageWithoutTimesLeftIsResetForGold()
+        public void AStageWithoutTimesLeftIsResetForAVigorPillThenForGold()
         {
             using (GameSession s = new GameSession())
             {
                 s.Role.Objs("duplicates").First(d => d.I("pass") == 80001)["times"] = 0;
+                s.Role.Objs("duplicates").First(d => d.I("pass") == 80002)["times"] = 0;
+                s.Role.Arr("props").Add(J.O("uid", 90, "id", 20007, "num", 1));
                 OpenChapter(s);
+                // The 体力丹 held pays the first reset instead of gold.
+                s.Run("click " + Pass + "/PanelList/Items/80002");
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
+                Assert.Contains("label=\"是否花费10元宝重置挑战次数？（拥有体力丹1个）\"", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(3);
+                Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80002"));
+                Assert.Equal(0, Bag.PropNum(s.Role, 20007));
+                Assert.Equal(500, s.Role.I("gold"));
                 Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
                 s.Run("click " + Pass + "/PanelList/Items/80001");
                 Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));

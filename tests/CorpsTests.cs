@@ -128,9 +128,11 @@ namespace Tests
             {
                 Corps(s).Arr("members").Add(100001);
                 s.Role["corp"] = 1;
+                s.Role["corpBuilt"] = System.DateTime.Now.AddDays(-3).AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss");
                 OpenCorps(s);
                 s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomGroupArmyCorp/BtnMember");
                 Assert.True(s.WaitFor(Members + "/100001_1/GroupMember/BtnItem", 5));
+                Assert.Contains("100001_1/GroupMember/LabelBulid label=\"3天前建设\"", s.Run("dump " + Members));
                 s.Run("click " + Members + "/100001_1/GroupMember/BtnItem");
                 Assert.True(s.WaitFor(Affairs + "/BtnPostUp", 5));
                 s.Run("click " + Affairs + "/BtnPostUp");
@@ -328,6 +330,8 @@ namespace Tests
                 s.Game.Wait(1);
                 Assert.Equal("[100002]", team.Arr("members").ToJsonString());
                 Assert.DoesNotContain("赵子龙", s.Run("dump " + Troops + "/PanelMove"));
+                // The leader's headcount falls with the kick.
+                Assert.Contains("LabelRanNums label=\"1/3\"", s.Run("dump " + Troops + "/PanelBack"));
             }
         }
 

@@ -347,6 +347,9 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Front = "GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront";
+                // 张飞 is the role's partner (one seat open at level 25).
+                s.Role["level"] = 25;
+                General(s, 11)["pos"] = -1;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 s.Game.Wait(3);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
@@ -379,11 +382,15 @@ namespace Tests
                 Assert.Equal(1, General(s, 10).I("pos"));
                 Assert.Equal(3, General(s, 8).I("pos"));
                 Assert.Equal(4, General(s, 9).I("pos"));
-                // The team screen has the new seats at once.
+                Assert.Equal(-1, General(s, 11).I("pos"));
+                // The team screen has the new seats at once; the partner keeps his seat and bond.
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
                 Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard4/LabelLvevl", 10));
                 s.Game.Wait(1);
                 Assert.Contains("LabelLvevl label=\"Lv.10\"", s.Run("dump " + Team + "/GroupCard/BtnSpriteCard4"));
+                s.Run("click " + Team + "/AnchorCenterTop/BtnPartners");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneFatter/PanelFatter/AnchorCenterTop/GroupTop/GroupAvatar/BtnSpriteAvatar1/SpriteFatter", 10));
+                Assert.Contains("label=\"桃园结义\"", s.Run("dump GameRoot/UIParent/HRSceneFatter/PanelFatter/PanelMove/Items"));
             }
         }
 

@@ -185,6 +185,9 @@ namespace Tests
                 const string God = "GameRoot/UIParent/HRSceneGodWill/PanelGodWill/PanelFront/CenterButtom";
                 Assert.True(s.WaitFor(God + "/BtnFree", 5), s.Run("dump GameRoot/UIParent"));
                 s.Game.Wait(1.5f);
+                // The rank rewards of the seed, one line a tier.
+                string tiers = s.Run("dump " + God);
+                Assert.True(tiers.Contains("N03 label=\"第3名：曹操\"") && tiers.Contains("N04 label=\"第4-10名：张飞\""), tiers);
                 // The countdown (whole seconds in an int) runs to the seed's end, hours not wrapped.
                 string end = s.Server.State.Root.Objs("activities").Single(a => a.I("id") == 93031).S("end");
                 int hours = (int)(System.DateTime.Parse(end) - System.DateTime.Now).TotalHours;

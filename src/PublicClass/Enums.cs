@@ -246,9 +246,10 @@ namespace PublicClass
 		GuildWarEmbattle, Illustrations, Indiana, TrialTower, TIPS_OTHER,
 	}
 
+	// Item ids of b_props_tb: VIGOR is 体力丹.
 	public enum MATERIAID
 	{
-		VIGOR,
+		VIGOR = 20007,
 	}
 
 	// Monster column of the general table.

@@ -45,7 +45,7 @@ namespace GameServer
             });
             t[SERVERMESSAGE.G_ARMY_CONSTRUCT] = R(Construct);
             // Members: "a" [{"a" id, "b" name, "c" level, "d" fight, "e" 0 online / 1 offline, "f" rank,
-            // "g" contribution, "h" post, "i" inscription, "j" 1 when built today, "k" joined, "l" seconds offline, "m" seconds since the last build, "n" sex, "o" star}].
+            // "g" contribution, "h" post, "i" inscription, "j" 1 when built today, "k" joined, "l" seconds offline, "m" seconds since the last build (0 if none), "n" sex, "o" star}].
             t[SERVERMESSAGE.G_ARMY_MEMBER_LIST] = R((r, role) =>
             {
                 JsonObject corp = Own(r.State, role);
@@ -55,9 +55,10 @@ namespace GameServer
                 {
                     bool online = r.Host.Sessions.Keys.Any(x => x.RoleId == m.L("id"));
                     DateTime.TryParse(m.S("lastLogin"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime last);
+                    bool built = DateTime.TryParse(m.S("corpBuilt"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime build);
                     return (JsonNode)J.O("a", m.L("id"), "b", m.S("name"), "c", m.I("level", 1), "d", Game.Fight(r.State, m), "e", online ? 0 : 1,
                         "f", i + 1, "g", m.I("legionContr"), "h", m.I("corpPost"), "i", 0, "j", m.S("corpBuildDay") == DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) ? 1 : 0, "k", m.S("corpJoined", corp.S("created")),
-                        "l", online ? 0 : (long)Math.Max(0, (DateTime.Now - last).TotalSeconds), "m", 0, "n", m.I("sex", 1), "o", Star(m));
+                        "l", online ? 0 : (long)Math.Max(0, (DateTime.Now - last).TotalSeconds), "m", built ? (long)Math.Max(0, (DateTime.Now - build).TotalSeconds) : 0, "n", m.I("sex", 1), "o", Star(m));
                 })));
             });
             // Applications to the role's corps: [{"a" id, "b" level, "c" applied, "d" name, "e" fight, "f" rank, "g" sex, "h" star}].
@@ -307,7 +308,7 @@ namespace GameServer
                 Remove(team.Arr("members"), role.L("id"));
                 return null;
             });
-            // The leader kicks "b" out of team "a" (of copy "c"): pushed to the others of the team online, the one
+            // The leader kicks "b" out of team "a" (of copy "c"): pushed to the team online, the leader and the one
             // kicked too (G_ARMYCORPDUPLICATE_KICK_UPDATE "a" the one kicked, "b" team, "c" members left).
             t[SERVERMESSAGE.G_ARMYCORPDUPLICATE_KICK] = R((r, role) =>
             {
@@ -317,7 +318,7 @@ namespace GameServer
                 if (team == null) return r.Fail(1, "队伍不存在");
                 if (team.L("leader") != role.L("id")) return r.Fail(2, "只有队长可以踢人");
                 if (who == role.L("id") || !team.Has("members", who)) return r.Fail(3, "该成员不在队伍中");
-                List<Session> to = r.Host.Sessions.Keys.Where(x => x.RoleId != role.L("id") && team.Has("members", x.RoleId)).ToList();
+                List<Session> to = r.Host.Sessions.Keys.Where(x => team.Has("members", x.RoleId)).ToList();
                 Remove(team.Arr("members"), who);
                 foreach (Session x in to)
                     x.Push((SERVERMESSAGE.G_ARMYCORPDUPLICATE_KICK_UPDATE, J.O("a", who, "b", team.I("id"), "c", team.Arr("members").Count)));
@@ -487,6 +488,7 @@ namespace GameServer
             if (role.I(b.key) < b.cost) return r.Fail(4, b.key == "gold" ? "元宝不足" : "银币不足");
             role[b.key] = role.I(b.key) - b.cost;
             role["corpBuildDay"] = today;
+            role["corpBuilt"] = J.Now();
             role["legionContr"] = role.I("legionContr") + b.gain;
             corp["build"] = corp.I("build") + b.gain;
             corp.Arr("builds").Add(J.O("id", role.L("id"), "name", role.S("name"), "c", b.gain));

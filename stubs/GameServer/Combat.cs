@@ -315,8 +315,12 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>"a" duplicate, "b" pass: refills the pass's times to its Time for (resets so far "cd")
-        /// * 10 + 10 gold. Reply "a" 1 (the client counts the reset).</summary>
+        /// <summary>体力丹 (MATERIAID.VIGOR of the client).</summary>
+        const int Vigor = 20007;
+
+        /// <summary>"a" duplicate, "b" pass: refills the pass's times to its Time for one 体力丹 if the role holds one
+        /// (reply "a" 0, FIGHTTYPEENUM.CLEAR: the client takes the 体力丹 off itself), else for (resets so far "cd")
+        /// * 10 + 10 gold (reply "a" 1: the client counts the reset).</summary>
         static JsonNode ResetTimes(Req r)
         {
             JsonObject role = r.Role;
@@ -325,9 +329,16 @@ namespace GameServer
             JsonObject done = role.Objs("duplicates").FirstOrDefault(d => d.I("pass") == r.N("b"));
             if (pass == null || pass[1] != r.A("a") || done == null) return r.Fail(NoStage, "关卡不存在");
             int cost = done.I("cd") * 10 + 10;
-            if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
-            done["cd"] = done.I("cd") + 1;
+            JsonObject vigor = role.Objs("props").FirstOrDefault(p => p.I("id") == Vigor && p.I("num") > 0);
+            if (vigor == null && role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             done["times"] = Int(pass[4]);
+            if (vigor != null)
+            {
+                vigor["num"] = vigor.I("num") - 1;
+                if (vigor.I("num") <= 0) role.Arr("props").Remove(vigor);
+                return J.O("a", 0);
+            }
+            done["cd"] = done.I("cd") + 1;
             Bag.Push(r, new JsonArray(), Home.LevelUp(role, new JsonArray(Bag.AddRole(role, "gold", -cost))));
             return J.O("a", 1);
         }

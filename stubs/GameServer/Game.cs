@@ -155,8 +155,9 @@ namespace GameServer
             return o;
         }
 
-        /// <summary>"p1".."pN" are general ids for slots 1..N (0 empty); all must be the role's generals. The
-        /// generals whose seat changed are pushed (G_MILITARY_CHANG_SEND_TO_CLIENT).</summary>
+        /// <summary>"p1".."pN" are general ids for slots 1..N (0 empty); all must be the role's generals. Partners
+        /// (seats below 0) not among them keep their seats. The generals whose seat changed are pushed
+        /// (G_MILITARY_CHANG_SEND_TO_CLIENT).</summary>
         static JsonNode LineupReplace(Req r)
         {
             JsonObject role = r.Role;
@@ -172,7 +173,7 @@ namespace GameServer
                 slots[g] = slot;
             }
             if (slots.Count == 0) return r.Fail(1, "阵容不能为空");
-            List<JsonObject> moved = generals.Where(g => g.I("pos") != (slots.TryGetValue(g, out int s) ? s : 0)).ToList();
+            List<JsonObject> moved = generals.Where(g => g.I("pos") != (slots.TryGetValue(g, out int s) ? s : Math.Min(g.I("pos"), 0))).ToList();
             foreach (JsonObject g in moved) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
             if (moved.Count > 0) Bag.Push(r, new JsonArray(), new JsonArray(), (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, J.A(moved.Select(g => (JsonNode)Generals.Entry(r.State, role, g)))));
             return null;

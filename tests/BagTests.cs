@@ -69,12 +69,17 @@ namespace Tests
         static void OpenHelmetStrengthen(GameSession s)
         {
             Assert.True(s.OpenBag());
+            OpenStrengthen(s, 4, "铁盔", 100);
+        }
+
+        static void OpenStrengthen(GameSession s, int row, string name, int cost)
+        {
             s.Run("click " + Tabs + "/TopButton(Clone)");
-            Assert.True(s.WaitFor(Equipment + "/4/TreasureData/LabelLv", 5));
-            Assert.Contains("LabelName label=\"铁盔\"", s.Run("dump " + Equipment + "/4"));
-            s.Run("click " + Equipment + "/4/TreasureData/BtnStrengthen");
+            Assert.True(s.WaitFor(Equipment + "/" + row + "/TreasureData/LabelLv", 5));
+            Assert.Contains("LabelName label=\"" + name + "\"", s.Run("dump " + Equipment + "/" + row));
+            s.Run("click " + Equipment + "/" + row + "/TreasureData/BtnStrengthen");
             Assert.True(s.WaitFor(Strengthen + "/LabelCose", 5));
-            Assert.Contains("LabelCose label=\"100\"", s.Run("dump " + Strengthen));
+            Assert.Contains("LabelCose label=\"" + cost + "\"", s.Run("dump " + Strengthen));
         }
 
         static JsonObject Helmet(GameSession s) => s.Role.Objs("equipment").Single(e => e.I("uid") == 14);
@@ -93,6 +98,18 @@ namespace Tests
                 Assert.Contains("LabelCose label=\"200\"", screen);
                 Assert.Contains("label=\"31900\"", s.Run("dump " + Silver));
                 Assert.Equal(2, Helmet(s).I("lv"));
+
+                // The green steel sword (row 2, 3 stars) is at level 0, as every piece is made: 150 to level 1.
+                s.Run("click " + Strengthen + "/BtnClose");
+                s.Game.Wait(1);
+                s.Run("click " + Home + "/BtnEquipment");
+                Assert.True(s.WaitFor(Bag + "/PanelView/Items/4/GoodDatas/LabelNum", 5));
+                OpenStrengthen(s, 2, "青钢剑", 150);
+                s.Run("click " + Strengthen + "/BtnStrengthen");
+                s.Game.Wait(2);
+                Assert.Contains("LabelLvUp label=\"Lv.1\"", s.Run("dump " + Strengthen));
+                Assert.Contains("label=\"31750\"", s.Run("dump " + Silver));
+                Assert.Equal(1, s.Role.Objs("equipment").Single(e => e.I("uid") == 16).I("lv"));
             }
         }
 

@@ -114,6 +114,8 @@ namespace Tests
                 string list = s.Run("dump " + List + "/PanelMove/Items");
                 foreach (string name in new[] { "赵子龙", "关羽", "赵云", "张飞", "经验宝宝" }) Assert.Contains("label=\"" + name + "\"", list);
                 Assert.True(list.Contains("label=\"Lv.10\""), list);
+                // The row's text is the aptitude (b_military_general_info_tb Aptitude).
+                Assert.Contains("Items/1/BtnMilitaryData/GoodData/LabelText label=\"资质：18\"", list);
 
                 // A row opens the general's tips: 关羽's skills, talents and bonds from the tables.
                 const string Tips = "GameRoot/UIParent/HRSceneMilitaryGeneraTips/PanelMilitaryGeneralTips";
@@ -150,14 +152,15 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 const string Advanced = "GameRoot/UIParent/HRSceneMilitaryGeneralAdvanced/PanelMilitaryGeneralAdvanced";
-                const string Pick = "GameRoot/UIParent/HRSceneMilitaryGeneralChoose/PanelMilitaryGeneraChoose/PanelMove/Items/1";
+                const string Pick = "GameRoot/UIParent/HRSceneMilitaryGeneralChoose/PanelMilitaryGeneraChoose/PanelMove/Items/";
+                General(s, 10)["lv"] = 10;
                 OpenTeam(s);
                 s.Run("click " + Team + "/GroupButton/BtnReincarnate");
                 Assert.True(s.WaitFor(Advanced + "/BtnTagSwitch1", 10));
                 s.Run("click " + Advanced + "/BtnTagSwitch1");
-                Assert.True(s.WaitFor(Pick + "/BtnMilitaryData/LabelName", 10));
-                Assert.Contains("LabelName label=\"关羽\"", s.Run("dump " + Pick));
-                s.Run("click " + Pick + "/BtnMilitaryData");
+                Assert.True(s.WaitFor(Pick + "1/BtnMilitaryData/LabelName", 10));
+                Assert.Contains("LabelName label=\"关羽\"", s.Run("dump " + Pick + "1"));
+                s.Run("click " + Pick + "1/BtnMilitaryData");
                 s.Game.Wait(1);
                 // 关羽 +1 (b_military_advanced_tb): 5 进阶丹 of 10, 5 关羽碎片 of 12, 10000 silver.
                 Assert.Contains("label=\"[00FF00]10/5[-]\"", s.Run("dump " + Advanced + "/BtnSpritePanelIcon1"));
@@ -178,6 +181,21 @@ namespace Tests
                 Assert.Equal(22000, s.Role.I("silver"));
                 Assert.Equal(5, s.Role.Objs("props").Single(p => p.I("id") == 20002).I("num"));
                 Assert.Contains("LabelName label=\"关羽[00FF00]+1\"", s.Run("dump " + Advanced + "/SpriteCardQulityFirst"));
+
+                // 赵云 (level 10) +1 for the other 5 进阶丹 and 10000 silver; the screen then shows his +2 row.
+                s.Run("click " + Advanced + "/BtnTagSwitch1");
+                Assert.True(s.WaitFor(Pick + "2/BtnMilitaryData/LabelName", 10));
+                s.Run("click " + Pick + "2/BtnMilitaryData");
+                s.Game.Wait(1);
+                s.Run("click " + Advanced + "/BtnAdvanced");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip/PanelMilitaryGeneralAdvancedTip/Label2Hps", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMilitaryGeneralAdvancedTip/PanelMilitaryGeneralAdvancedTip/BtnBack");
+                s.Game.Wait(1);
+                string shown = s.Run("dump " + Advanced);
+                Assert.Contains("SpriteCardQulityLast/LabelName label=\"赵云[00FF00]+2\"", shown);
+                Assert.Contains("LabelCose label=\"消耗银币：20000\"", shown);
+                Assert.Contains("LabelIcon label=\"[FF0000]0/10[-]\"", shown);
+                Assert.Equal(12000, s.Role.I("silver"));
             }
         }
 

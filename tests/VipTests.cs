@@ -75,7 +75,10 @@ namespace Tests
                 Assert.True(s.WaitFor(DailyTasks + "/PanelBack/AchorTop/BtnPointsReceived1", 5));
                 s.Run("click " + DailyTasks + "/PanelBack/AchorTop/BtnPointsReceived1");
                 Assert.True(s.WaitFor(TaskRward + "/PanelBack/BtnGetTask", 5));
-                Assert.Contains("label=\"积分达到60可领取\"", s.Run("dump " + TaskRward));
+                string chest = s.Run("dump " + TaskRward);
+                Assert.Contains("label=\"积分达到60可领取\"", chest);
+                // Its 20015 is the 小体力丹 (b_props_tb).
+                Assert.Contains("Items/1/Group1/Group/LabelGoodsName label=\"小体力丹\"", chest);
                 // Below the tier the claim button stays disabled: no request goes out.
                 Assert.StartsWith("not clickable", s.Run("click " + TaskRward + "/PanelBack/BtnGetTask"));
                 s.Game.Wait(1);

@@ -264,7 +264,9 @@ namespace Tests
                 OpenFriends(s);
                 s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend3");
                 Assert.True(s.WaitFor(Friends + "/PanelMove/Items/0/BtnMessage", 5));
-                Assert.Contains("0/RoldInfo/Name label=\"貂蝉\"", s.Run("dump " + Friends + "/PanelMove/Items"));
+                string rows = s.Run("dump " + Friends + "/PanelMove");
+                Assert.Contains("0/RoldInfo/Name label=\"貂蝉\"", rows);
+                Assert.DoesNotContain("Item(Clone)", rows);
                 s.Run("click " + Friends + "/PanelMove/Items/0/BtnMessage");
                 const string Info = "GameRoot/UIParent/HRSceneChatInfo/PanelChatInfo";
                 Assert.True(s.WaitFor(Info, 5), s.Run("dump GameRoot/UIParent"));

@@ -63,6 +63,7 @@ namespace UnityEngine
         // holds after a colon ("LabelName: UILabel"), each with the values its inspector would give
         // it in brackets. The objects are blank placeholders like the rest, but for one whose list ends
         // with "only" ("LabelName: UILabel only"): it holds just those, as the prefab's object would.
+        // One marked "inactive" ("Item: inactive") starts inactive, as a prefab's row template does.
         static void AddLayout(GameObject root, string name)
         {
             string file = System.IO.Path.Combine(Application.dataPath, "Layouts", name + ".txt");
@@ -80,6 +81,7 @@ namespace UnityEngine
                 parents.RemoveRange(Math.Min(depth + 1, parents.Count), parents.Count - Math.Min(depth + 1, parents.Count));
                 parents.Add(go.transform);
                 if (parts.Length < 2) continue;
+                if (parts[1].Trim() == "inactive") { go.mActiveSelf = false; continue; }
                 if (parts[1].EndsWith(" only"))
                 {
                     go.isPlaceholder = false;

@@ -148,7 +148,7 @@ namespace GameServer
             DateTime.TryParse(a.S(key), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t) ? t : DateTime.MinValue;
 
         /// <summary>The time-limited god recruit: an open activity of ids 93031..93038 ("generals" "id_id", the first the one every
-        /// <see cref="GodSure"/>th draw gives, "gold" a draw's price, "rewards" the rank rewards "rank:ids,rank:ids"); the role's
+        /// <see cref="GodSure"/>th draw gives, "gold" a draw's price, "rewards" the rank rewards "key:ids,key:ids", keys 1, 2, 4 and 21 for ranks 1, 2, 3 and 4-10 as the screen reads them); the role's
         /// "godWill" ("points", "draws", "freeAt").</summary>
         const int GodSure = 10, GodPoints = 10, GodFreeSeconds = 86400;
 

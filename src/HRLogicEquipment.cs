@@ -864,7 +864,8 @@ public class HRLogicEquipment : GTLogic
 
 
     /// <summary>
-    /// A successful combination removes the used fragment entry locally. The caller is notified
+    /// A successful combination removes the fragment entry locally once the count pushed before
+    /// the reply (G_EQUIPMENT_SD_UPDATE) left none. The caller is notified
     /// only on success, and on failure only the overlay is cleared.
     /// </summary>
     private void ProcessEquipmentSynthesis(Notification ev)
@@ -874,7 +875,7 @@ public class HRLogicEquipment : GTLogic
         {
             for (int i = 0; i < mListEquipmentData.Count; i++)
             {
-                if (mListEquipmentData[i].EquipID == mReturnEquipmentSynthesisId)
+                if (mListEquipmentData[i].EquipID == mReturnEquipmentSynthesisId && mListEquipmentData[i].GoodsNum < 1)
                 {
                     mListEquipmentData.Remove(mListEquipmentData[i]);
                 }

@@ -343,8 +343,8 @@ namespace Tests
             }
         }
 
-        // The fragments tab (the bag's fourth): ten pages of the Art of War (four stars) combine into the book,
-        // refused while the server holds nine.
+        // The fragments tab (the bag's fourth): ten of thirteen pages of the Art of War (four stars) combine into
+        // the book, the three left still listed; refused while the server holds nine.
         [Fact]
         public void TenFragmentsCombineIntoTheirTreasure()
         {
@@ -352,22 +352,23 @@ namespace Tests
             {
                 const string Fragment = Treasures + "/0/GoodData/BtnUseing";
                 JsonObject pages = s.Role.Objs("chips").Single(c => c.I("uid") == 17);
-                pages["num"] = 10;
+                pages["num"] = 13;
                 Assert.True(s.OpenBag());
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton(Clone)[2]");
                 Assert.True(s.WaitFor(Fragment, 5));
-                Assert.Contains("LabelNum label=\"数量：10\"", s.Run("dump " + Treasures + "/0"));
+                Assert.Contains("LabelNum label=\"数量：13\"", s.Run("dump " + Treasures + "/0"));
                 pages["num"] = 9;
                 s.Run("click " + Fragment);
                 s.Game.Wait(1);
                 Assert.Contains("碎片数量不足", s.Run("dump GameRoot/UIParent"));
                 Assert.Equal(6, s.Role.Objs("treasures").Count());
 
-                pages["num"] = 10;
+                pages["num"] = 13;
                 s.Run("click " + Fragment);
                 s.Game.Wait(1);
                 Assert.Contains("LabelName label=\"赤兔马鞍\"", s.Run("dump " + Treasures + "/0"));
-                Assert.DoesNotContain(s.Role.Objs("chips"), c => c.I("uid") == 17);
+                Assert.Contains("LabelNum label=\"数量：3\"", s.Run("dump " + Treasures + "/1"));
+                Assert.Equal(3, pages.I("num"));
                 Assert.Equal(4, s.Role.Objs("treasures").Count(x => x.I("id") == 14001));
 
                 // The treasures tab shows the new book.

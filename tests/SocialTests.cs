@@ -203,13 +203,14 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                s.Role.Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1";
+                s.Role.Objs("mails").Single(m => m.I("id") == 2)["props"] = "20001-5_11003-1_24001-15000_24002-30_14002-1";
                 Assert.True(s.EnterHome("tester01", "123456"));
                 Assert.True(s.WaitFor(MainUI + "/GroupMail/MoveGroupMail/BtnMail", 10));
                 s.Run("click " + MainUI + "/GroupMail/MoveGroupMail/BtnMail");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneMailFriend/PanelMailVit/PanelMove/Items/0", 10));
                 ClickTab(s, "系统邮件");
-                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward: 5 of prop 20001, here with a spear).
+                // Unread first: mail 1 (the welcome), then mail 2 (the arena reward: 5 of prop 20001, here with a spear,
+                // silver, gold and a treasure).
                 Assert.True(s.WaitFor(MailList + "/1/Read", 10));
                 string rows = s.Run("dump " + MailList);
                 Assert.Contains("0/Read/Label label=\"未读\"", rows);
@@ -228,6 +229,11 @@ namespace Tests
                 // The spear (equipment) is pushed into the client's equipment list.
                 int spear = s.Role.Objs("equipment").Single(e => e.I("id") == 11003).I("uid");
                 Assert.Contains(HRLogicEquipment.GetHRLogicEquipment().GetAllListEquipmentData(), e => e.EquipID == spear && e.EquipMainId == 11003);
+                // The silver and gold go to the top bar, not the bag; the treasure is pushed into the client's treasures.
+                string bar = s.Run("dump " + MainUI + "/AnchorTop/MoveTopGroup");
+                Assert.True(bar.Contains("LabelSilver label=\"47000\"") && bar.Contains("LabelGold label=\"530\""), bar);
+                Assert.DoesNotContain(HRLogicBag.GetHRLogicBag().GetListBagData(), b => b.GoodsId == 24001 || b.GoodsId == 24002);
+                Assert.Equal(14002, HRLogicBag.GetHRLogicBag().GetOneBag2Data(s.Role.Objs("treasures").Last().I("uid"))?.GoodsId);
                 // A friend's message (mail 3) read and deleted.
                 s.Game.Wait(1);
                 ClickTab(s, "留言");

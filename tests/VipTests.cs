@@ -316,7 +316,22 @@ namespace Tests
             using (GameSession s = new GameSession())
             {
                 JsonObject role = Paid(s, 0, 100);
+                // The daily spending rebate, open from today: 150 gold a day.
+                s.Server.State.Root.Arr("activities").Add(J.O("id", 93042, "start", System.DateTime.Now.ToString("yyyy-MM-dd 00:00"), "end", "2099-12-31 23:59",
+                    "days", new JsonArray(J.O("day", 1, "gold", 150, "goods", "24002-20_20001-2"))));
                 Assert.True(s.EnterHome(5));
+                // 100 gold spent in the shop on two 进阶丹.
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnShop");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneShop/PanelMall/PanelTavern", 5));
+                ClickTopButton(s, 1);
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items/20002/BtnBuy", 5));
+                s.Run("click GameRoot/UIParent/HRSceneShop/PanelMall/PanelMove/Items/20002/BtnBuy");
+                const string Buy = "GameRoot/UIParent/HRSceneShopping/PanelBuyProps";
+                Assert.True(s.WaitFor(Buy + "/BtnUp", 5));
+                s.Run("click " + Buy + "/BtnUp");
+                s.Game.Wait(1);
+                s.Run("click " + Buy + "/BtnEnter");
+                s.Game.Wait(1);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
                 Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));
                 s.Run("click " + Hub + "/7/BtnSpritePanel");
@@ -332,22 +347,30 @@ namespace Tests
                 Assert.StartsWith("not clickable", s.Run("click " + tiers + "/0/BtnBuyTo"));
                 s.Run("click " + tiers + "/1/BtnBuyTo");
                 s.Game.Wait(1);
-                Assert.Equal(530, role.I("gold"));
+                Assert.Equal(430, role.I("gold"));
                 Assert.Equal(7, Bag.PropNum(role, 20001));
                 Assert.Equal(3, Bag.PropNum(role, 20015));
                 Assert.Equal(new[] { "93013-60" }, role.Arr("rebates").Select(v => v.ToString()));
 
-                // The spending rebate, back through the hub: spent 150, the 100 tier.
+                // The spending rebate, back through the hub: spent 150 and the shop's 100, the 100 tier.
                 s.Run("click " + PublicScene + "/BottomBtnLeft");
                 Assert.True(s.WaitFor(Hub + "/8/BtnSpritePanel", 5));
                 s.Run("click " + Hub + "/8/BtnSpritePanel");
                 tiers = "GameRoot/UIParent/HRSceneCumulative/PanelCumulative/PanelMove/Items";
                 Assert.True(s.WaitFor(tiers + "/0/BtnBuyTo", 5));
-                Assert.Contains("ItemTiele label=\"累计消费100元宝（150/100）\"", s.Run("dump " + tiers + "/0"));
+                Assert.Contains("ItemTiele label=\"累计消费100元宝（250/100）\"", s.Run("dump " + tiers + "/0"));
                 s.Run("click " + tiers + "/0/BtnBuyTo");
                 s.Game.Wait(1);
                 Assert.Equal(52000, role.I("silver"));
                 Assert.Contains("93012-100", role.Arr("rebates").Select(v => v.ToString()));
+
+                // The daily spending rebate counts the shop's 100 for today.
+                s.Run("click " + PublicScene + "/BottomBtnLeft");
+                Assert.True(s.WaitFor(Hub + "/12/BtnSpritePanel", 5));
+                s.Run("click " + Hub + "/12/BtnSpritePanel");
+                string today = "GameRoot/UIParent/HRSceneContinuousRecharge/PanelContinuousRecharge/PanelMove/Items/0/LabelContent";
+                Assert.True(s.WaitFor(today, 5));
+                Assert.Contains("今日已消费100/150", s.Run("dump " + today));
 
                 // The repeat rebate: each 50 of the 100 topped up claims its prizes once.
                 s.Run("click " + PublicScene + "/BottomBtnLeft");

@@ -137,8 +137,7 @@ namespace GameServer
                 if (r.N("a") == 2) Tokens(role)["num"] = Tokens(role).I("num") - 1;
                 else
                 {
-                    role["gold"] = role.I("gold") - 20;
-                    r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(J.O("a", 4, "b", role.I("gold"), "c", -20))));
+                    r.Conn?.Push((SERVERMESSAGE.G_ROLE_DATA_UPDATE, new JsonArray(Bag.AddRole(role, "gold", -20))));
                 }
                 role["huntTruceUntil"] = DateTimeOffset.Now.ToUnixTimeSeconds() + TruceSeconds;
                 return J.O("a", Truce(role));

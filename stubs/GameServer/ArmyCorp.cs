@@ -485,7 +485,7 @@ namespace GameServer
             if (role.S("corpBuildDay") == today) return r.Fail(3, "今日已建设");
             var b = Builds[kind - 1];
             if (role.I(b.key) < b.cost) return r.Fail(4, b.key == "gold" ? "元宝不足" : "银币不足");
-            role[b.key] = role.I(b.key) - b.cost;
+            Bag.AddRole(role, b.key, -b.cost);
             role["corpBuildDay"] = today;
             role["legionContr"] = role.I("legionContr") + b.gain;
             corp["build"] = corp.I("build") + b.gain;
@@ -717,7 +717,7 @@ namespace GameServer
             string key = gold ? "gold" : "silver";
             int cost = gold ? GoldCost : SilverCost;
             if (role.I(key) < cost) return r.Fail(5, gold ? "元宝不足" : "铜币不足");
-            role[key] = role.I(key) - cost;
+            Bag.AddRole(role, key, -cost);
             long id = r.State.NextId("corps", 1);
             JsonArray members = new JsonArray { role.L("id") };
             r.State.Root.Arr("corps").Add(new JsonObject

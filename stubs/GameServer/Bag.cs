@@ -142,8 +142,24 @@ namespace GameServer
         internal static JsonObject AddRole(JsonObject role, string key, int delta)
         {
             if (key == "phy") Login.Regen(role, key, 360);
+            if (key == "gold" && delta < 0) Spend(role, -delta);
             role[key] = role.I(key) + delta;
             return J.O("a", RoleTypes[key], "b", role.I(key), "c", delta);
+        }
+
+        /// <summary>Counts gold spent into the role's "spent" and today's "spentToday" (on the date "today"; a new day
+        /// starts its daily totals at 0).</summary>
+        internal static void Spend(JsonObject role, int gold)
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            if (role.S("today") != today)
+            {
+                role["today"] = today;
+                role["topUpToday"] = 0;
+                role["spentToday"] = 0;
+            }
+            role["spent"] = role.I("spent") + gold;
+            role["spentToday"] = role.I("spentToday") + gold;
         }
 
         /// <summary>Pushes to the caller's socket (or the role's, for a request over HTTP) the other messages, then the
@@ -450,7 +466,7 @@ namespace GameServer
 
         /// <summary>"a" equipment fragment uid (the role's "chips", b_props_tb rows): 5 of it (three stars or
         /// fewer, its Quality) or 10 combine into its FinishedProductID, a new piece or treasure of the role,
-        /// pushed. The client drops the fragment from its list itself. Empty reply.</summary>
+        /// pushed, as are the fragments left (G_EQUIPMENT_SD_UPDATE "a" uid, "b" id, "c" number, 0 when none). Empty reply.</summary>
         static JsonNode Mix(Req r)
         {
             JsonObject role = r.Role;
@@ -462,11 +478,8 @@ namespace GameServer
             if (chip.I("num") < need) return r.Fail(NotEnough, "碎片数量不足");
             chip["num"] = chip.I("num") - need;
             if (chip.I("num") <= 0) role.Arr("chips").Remove(chip);
+            r.Conn?.Push((SERVERMESSAGE.G_EQUIPMENT_SD_UPDATE, new JsonArray(J.O("a", chip.I("uid"), "b", chip.I("id"), "c", chip.I("num")))));
             Vip.Grant(r, role, new[] { (product, 1) });
-            int place = r.State.Catalog("equipment", product).I("place");
-            JsonObject made = role.Objs("treasures").LastOrDefault(x => x.I("id") == product);
-            // Treasures (G_TREASURE_UPDATE "a": "a" uid, "b" id, "c" place, "d" experience); Vip.Grant pushes equipment.
-            if (place >= 5 && made != null) r.Conn?.Push((SERVERMESSAGE.G_TREASURE_UPDATE, J.O("a", new JsonArray(J.O("a", made.I("uid"), "b", product, "c", place, "d", 0)))));
             return null;
         }
 

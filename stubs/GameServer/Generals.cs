@@ -290,8 +290,7 @@ namespace GameServer
             int size = role.I("generalSize", 50), cost = (size - 100) / 5 * 25 + 25;
             if (role.I("gold") < cost) return r.Fail(NoGold, "元宝不足");
             role["generalSize"] = size + 5;
-            role["gold"] = role.I("gold") - cost;
-            Bag.Push(r, new JsonArray(), new JsonArray(J.O("a", 4, "b", role.I("gold"), "c", -cost)));
+            Bag.Push(r, new JsonArray(), new JsonArray(Bag.AddRole(role, "gold", -cost)));
             return null;
         }
 

@@ -223,9 +223,10 @@ namespace GameServer
 
         static bool HasAttachment(JsonObject mail) => mail.S("props", "0") != "0" && mail.S("props") != "";
 
-        /// <summary>Puts the mails' attachments into the bag (props by id, equipment and treasures by piece),
-        /// removes the mails, pushes G_PROPS_UPDATE and each piece of equipment (slots 1-4) as G_EQUIPMENT_UPDATE
-        /// ("a" uid, "b" id, "c" slot, "f" suit) and returns "id-num_id-num" of what was given.</summary>
+        /// <summary>Puts the mails' attachments into the bag (props by id, equipment and treasures by piece; currencies
+        /// to the role, given and pushed by Vip.Grant), removes the mails, pushes G_PROPS_UPDATE, each piece of equipment
+        /// (slots 1-4) as G_EQUIPMENT_UPDATE ("a" uid, "b" id, "c" slot, "f" suit) and each treasure as G_TREASURE_UPDATE
+        /// ("a": "a" uid, "b" id, "c" place, "d" experience) and returns "id-num_id-num" of what was given.</summary>
         static string TakeAttachments(Req r, JsonObject role, IEnumerable<JsonObject> mails)
         {
             JsonArray pushed = new JsonArray();
@@ -238,6 +239,11 @@ namespace GameServer
                     string[] idNum = part.Split('-');
                     if (!int.TryParse(idNum[0], out int id) || idNum.Length < 2 || !int.TryParse(idNum[1], out int num)) continue;
                     given.Add(id + "-" + num);
+                    if (Bag.Currencies.ContainsKey(id))
+                    {
+                        Vip.Grant(r, role, new[] { (id, num) });
+                        continue;
+                    }
                     if (id >= 10000 && id < 20000)
                     {
                         string key = id < 14000 ? "equipment" : "treasures";
@@ -247,6 +253,7 @@ namespace GameServer
                             int uid = ServerState.NextUid(role);
                             role.Arr(key).Add(J.O("uid", uid, "id", id, "lv", 0, "on", 0));
                             if (id < 14000) items.Add((SERVERMESSAGE.G_EQUIPMENT_UPDATE, J.O("a", uid, "b", id, "c", equip.I("place"), "f", equip.I("suit"))));
+                            else items.Add((SERVERMESSAGE.G_TREASURE_UPDATE, J.O("a", new JsonArray(J.O("a", uid, "b", id, "c", equip.I("place"), "d", 0)))));
                         }
                         continue;
                     }

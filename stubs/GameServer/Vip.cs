@@ -420,6 +420,7 @@ namespace GameServer
                 };
                 if (key != null)
                 {
+                    if (id == 24002 && num < 0) Bag.Spend(role, -num);
                     role[key] = role.I(key) + num;
                     values.Add(J.O("a", type, "b", role.I(key), "c", num));
                     continue;
@@ -428,7 +429,8 @@ namespace GameServer
                 if (equip != null || r.State.Catalog("generals", id) != null)
                 {
                     // Equipment (slots 1-4 pushed one by one as G_EQUIPMENT_UPDATE "a" uid, "b" id,
-                    // "c" slot, "f" suit), treasures and generals: new entries of the role.
+                    // "c" slot, "f" suit), treasures (as G_TREASURE_UPDATE "a": "a" uid, "b" id, "c" place,
+                    // "d" experience) and generals: new entries of the role.
                     int place = equip?.I("place") ?? 0;
                     for (int i = 0; i < num; i++)
                     {
@@ -437,6 +439,7 @@ namespace GameServer
                             ? new JsonObject { ["uid"] = uid, ["id"] = id, ["lv"] = 1, ["pos"] = 0, ["exp"] = 0 }
                             : new JsonObject { ["uid"] = uid, ["id"] = id, ["lv"] = 0, ["on"] = 0 });
                         if (equip != null && place <= 4) items.Add((SERVERMESSAGE.G_EQUIPMENT_UPDATE, J.O("a", uid, "b", id, "c", place, "f", equip.I("suit"))));
+                        else if (equip != null) items.Add((SERVERMESSAGE.G_TREASURE_UPDATE, J.O("a", new JsonArray(J.O("a", uid, "b", id, "c", place, "d", 0)))));
                     }
                     continue;
                 }

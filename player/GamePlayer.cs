@@ -1,5 +1,5 @@
 // The start: does the host's part. It builds what the startup scene holds, runs the Unity
-// stand-in's frames, and carries out typed commands (click, drag, type, dump, wait, quit).
+// stand-in's frames, and carries out typed commands (click, drag, hold, type, dump, wait, quit).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -126,6 +126,23 @@ namespace Player
                             mCamera.WorldToScreenPoint(to.transform.position), to, 5, Frame);
                         return dragged ? "dragged " + arg + " to " + parts[2] : "not draggable " + arg;
                     }
+                case "hold":
+                    {
+                        // A finger down on PATH, held there while frames run for the seconds and lifted:
+                        // press and release as NGUI delivers them, as drag does without moving.
+                        GameObject go = FindClickTarget(arg);
+                        float seconds;
+                        if (parts.Length < 3 || !float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                        {
+                            return "usage: hold PATH SECONDS";
+                        }
+                        if (go == null)
+                        {
+                            return "no object " + arg;
+                        }
+                        Vector3 at = mCamera.WorldToScreenPoint(go.transform.position);
+                        return UICamera.Drag(go, at, at, null, 0, () => Wait(seconds)) ? "held " + arg : "not holdable " + arg;
+                    }
                 case "type":
                     {
                         GameObject go = FindPath(arg);
@@ -155,7 +172,7 @@ namespace Player
                     Application.Quit();
                     return string.Empty;
                 default:
-                    return "commands: click PATH | drag FROM TO | type PATH TEXT | dump [PATH] | wait SECONDS | quit";
+                    return "commands: click PATH | drag FROM TO | hold PATH SECONDS | type PATH TEXT | dump [PATH] | wait SECONDS | quit";
             }
         }
 

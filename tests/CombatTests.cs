@@ -9,7 +9,7 @@ namespace Tests
     // chapter its stages with their stars and star boxes; a stage is fought from the line-up to its
     // settlement (the server stand-in computes the fight, the client plays it), a passed stage is
     // swept, a stage out of times is reset for gold, and an open elite passes the server's check; a general
-    // fallen in an elite's wave is revived for gold (issue 29).
+    // fallen in an elite's wave is revived for gold (issue 29), as is one fallen in a panda activity's (issue 38).
     public class CombatTests
     {
         const string Chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111";
@@ -259,6 +259,9 @@ namespace Tests
             }
         }
 
+        const string UI = "GameRoot/UIParent/HRSceneCombatUI/PanelCombatUI/PanelUI/";
+        const string Baby = "GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Button/ButtonGroup/1/";
+
         // The exp baby (1 blood) in front falls in the elite's first wave; with the auto fight off, before the
         // second wave its card offers a revive for 200 gold: refused while the server's gold is short (the
         // client still shows 500), then granted, the baby back for the waves to come.
@@ -267,8 +270,6 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string UI = "GameRoot/UIParent/HRSceneCombatUI/PanelCombatUI/PanelUI/";
-                const string Baby = "GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Button/ButtonGroup/1/";
                 s.Role.Objs("generals").Single(g => g.I("uid") == 8)["pos"] = 4;
                 s.Role.Objs("generals").Single(g => g.I("uid") == 41)["pos"] = 1;
                 OpenElite(s);
@@ -420,6 +421,36 @@ namespace Tests
                 Assert.Contains("LabelGold label=\"3000\"", shown);
                 Assert.Equal(35000, s.Role.I("silver"));
                 Assert.Equal(1, s.Role["activityTimes"].I("89001"));
+            }
+        }
+
+        // The panda activity (89002, three waves): the baby fallen in its first wave starts the second down ("h" 2 in
+        // the wave's cards); with the auto fight off, before the third its card offers the revive for 200 gold.
+        [Fact]
+        public void AGeneralFallenInAPandaActivityIsRevivedBeforeItsThirdWave()
+        {
+            using (GameSession s = new GameSession())
+            {
+                s.Role.Objs("generals").Single(g => g.I("uid") == 8)["pos"] = 4;
+                s.Role.Objs("generals").Single(g => g.I("uid") == 41)["pos"] = 1;
+                OpenActivities(s, 35);
+                s.Run("click " + Activities + "89002");
+                Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                for (int i = 0; i < 120 && s.Role["activityWave"].I("89002") != 2; i++) s.Game.Wait(0.5f);
+                s.Run("click " + UI + "BtnTrust");
+                UnityEngine.BoxCollider revive = Player.GamePlayer.FindPath(Baby + "BackShow").GetComponent<UnityEngine.BoxCollider>();
+                SelfCombatPlayer baby = Player.GamePlayer.FindPath(Baby + "0").GetComponent<SelfCombatPlayer>();
+                for (int i = 0; i < 120 && !(revive.enabled && baby.mCombatCard.IsLive == 2); i++) s.Game.Wait(0.5f);
+
+                s.Run("click " + Baby + "BackShow");
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
+                Assert.Contains("花费200元宝复活", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Equal(300, s.Role.I("gold"));
+                Assert.Empty(s.Role.Arr("fallen"));
+                Assert.Equal(1, baby.mCombatCard.IsLive);
             }
         }
 

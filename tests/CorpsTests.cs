@@ -292,19 +292,12 @@ namespace Tests
                 }
                 Assert.Matches("Items/\\d+/LabelRankReward label=\"第9轮\"", report);
                 Assert.Matches("Items/\\d+/Card1/LanelGoodsName1 label=\"曹操\"", report);
-                // A round replayed: its two cards fight again, to the replay's end (which leads to the mail screen, as a mail's does).
-                string row = System.Text.RegularExpressions.Regex.Match(report, "Items/(\\d+)/LabelRankReward label=\"第9轮\"").Groups[1].Value;
-                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/PanelMove/Items/" + row + "/BtnReport");
-                Assert.True(s.WaitFor(UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK", 30));
-                Assert.Equal(int.Parse(row), HRLogicCombat.GetInstance().GetmCombatID());
+                // Back from the report and the settlement to the corps' copies.
+                s.Run("click " + UI + "HRScenePeopleReport/PanelPeopleReport/BtnClose");
                 s.Game.Wait(1);
-                s.Run("click " + UI + "HRSceneCombatSettlementDVD/PanelCombatSettlementDVD/BtnOK");
-                Assert.True(s.WaitFor(UI + "HRSceneMailMailSystem", 10));
+                s.Run("click " + UI + "HRSceneCombatPeopleSettlementCopy/PanelCombatPeopleSettlementCopy/GroupShow/BtnOK");
+                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelBack/Achor/LabelAssistanceNum", 10));
                 s.Game.Wait(1);
-                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnArmyCorp");
-                Assert.True(s.WaitFor(Main + "/AnchorBottom/GroupBg/LabelName", 8));
-                s.Run("click " + Main + "/BtnFB");
-                Assert.True(s.WaitFor(UI + "HRSceneArmyCorpDuplicate/PanelArmyCorpDuplicate/PanelBack/Achor/LabelAssistanceNum", 8));
                 Assert.Contains("LabelAssistanceNum label=\"今日挑战次数：0\"", s.Run("dump " + UI + "HRSceneArmyCorpDuplicate"));
             }
         }

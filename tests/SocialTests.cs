@@ -104,10 +104,7 @@ namespace Tests
                     s.Game.Wait(0.5f);
                     s.Run("click " + Chat + "/AnchorTop0/" + tab);
                     s.Game.Wait(0.5f);
-                    GameObject speak = GamePlayer.FindPath(Speak);
-                    UIEventListener.Get(speak).onPress(speak, true);
-                    s.Game.Wait(3.5f);
-                    UIEventListener.Get(speak).onPress(speak, false);
+                    s.Run("hold " + Speak + " 3.5");
                     s.Game.Wait(1);
                 }
                 Assert.Empty(s.Server.State.Root.Objs("legionChat"));

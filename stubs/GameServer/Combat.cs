@@ -57,6 +57,8 @@ namespace GameServer
         {
             public int Pos, Camp, Show, Hp, Full, Atk, Def, Skill, Quality;
             public long Id;
+            /// <summary>Down from the wave's start (fallen in an earlier wave of the run): "h" 2 in the reply's cards.</summary>
+            public bool Down;
             public bool Alive => Hp > 0;
         }
 
@@ -235,7 +237,7 @@ namespace GameServer
 
         static JsonObject Reply(ServerState st, JsonObject role, List<Card> cards, int id, bool won, int exp, int silver, int soul, JsonArray goods) =>
             J.O("a", J.A(cards.Select(c => (JsonNode)J.O("a", c.Pos, "b", c.Camp, "c", c.Full, "d", 0, "e", c.Show,
-                    "g", c.Id, "h", 1, "i", c.Quality, "j", role.I("sex"), "k", 0))),
+                    "g", c.Id, "h", c.Down ? 2 : 1, "i", c.Quality, "j", role.I("sex"), "k", 0))),
                 "b", Fights[id].Count, "c", PageSize, "d", id, "e", goods.Count, "f", soul, "g", exp, "i", 0,
                 "j", Game.Fight(st, role), "k", cards.Where(c => c.Camp == 2).Sum(c => c.Full), "l", silver,
                 "n", won ? 1 : 0, "o", 0, "h", goods);
@@ -429,7 +431,7 @@ namespace GameServer
         static void Carry(JsonObject role, List<Card> cards, bool first)
         {
             if (first) Fell(role, cards, false);
-            foreach (Card c in cards.Where(c => c.Camp == 1 && role.Has("fallen", c.Show))) c.Hp = 0;
+            foreach (Card c in cards.Where(c => c.Camp == 1 && role.Has("fallen", c.Show))) { c.Hp = 0; c.Down = true; }
         }
 
         /// <summary>After a wave: the run's fallen line-up cards (by general id), while the run goes on; else

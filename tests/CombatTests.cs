@@ -435,10 +435,11 @@ namespace Tests
             }
         }
 
-        // The panda activity (89002, three waves): the baby fallen in its first wave starts the second down ("h" 2 in
-        // the wave's cards); with the auto fight off, before the third its card offers the revive for 200 gold.
+        // The panda activity (89002, three waves, the client's list ids 5-7): the baby fallen in its first wave (played
+        // from the server's rounds) starts the second down ("h" 2 in the wave's cards); with the auto fight off, before
+        // the second its card offers the revive for 200 gold.
         [Fact]
-        public void AGeneralFallenInAPandaActivityIsRevivedBeforeItsThirdWave()
+        public void AGeneralFallenInAPandaActivityIsRevivedBeforeItsSecondWave()
         {
             using (GameSession s = new GameSession())
             {
@@ -448,7 +449,7 @@ namespace Tests
                 s.Run("click " + Activities + "89002");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
-                for (int i = 0; i < 120 && s.Role["activityWave"].I("89002") != 2; i++) s.Game.Wait(0.5f);
+                for (int i = 0; i < 120 && s.Role["activityWave"]?.I("89002") != 1; i++) s.Game.Wait(0.5f);
                 s.Run("click " + UI + "BtnTrust");
                 UnityEngine.BoxCollider revive = Player.GamePlayer.FindPath(Baby + "BackShow").GetComponent<UnityEngine.BoxCollider>();
                 SelfCombatPlayer baby = Player.GamePlayer.FindPath(Baby + "0").GetComponent<SelfCombatPlayer>();

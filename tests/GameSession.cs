@@ -52,6 +52,8 @@ namespace Tests
             {
                 return false;
             }
+            // The screen takes no click until it has loaded, which may come after its panel shows.
+            Game.Wait(1);
             Run("type " + SetAccount + "/InputAccount " + account);
             Run("type " + SetAccount + "/InputPassword " + password);
             Run("click " + SetAccount + "/BtnLogin");

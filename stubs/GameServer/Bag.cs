@@ -149,7 +149,7 @@ namespace GameServer
 
         /// <summary>Counts gold spent into the role's "spent" and today's "spentToday" (on the date "today"; a new day
         /// starts its daily totals at 0).</summary>
-        internal static void Spend(JsonObject role, int gold)
+        static void Spend(JsonObject role, int gold)
         {
             string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             if (role.S("today") != today)

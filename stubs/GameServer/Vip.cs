@@ -413,16 +413,9 @@ namespace GameServer
             List<(SERVERMESSAGE, JsonNode)> items = new List<(SERVERMESSAGE, JsonNode)>();
             foreach ((int id, int num) in goods)
             {
-                (string key, int type) = id switch
+                if (Bag.Currencies.TryGetValue(id, out string key))
                 {
-                    24001 => ("silver", 5), 24002 => ("gold", 4), 24003 => ("generSoul", 6),
-                    24004 => ("phy", 2), 24005 => ("exp", 1), 24006 => ("popular", 8), _ => (null, -1),
-                };
-                if (key != null)
-                {
-                    if (id == 24002 && num < 0) Bag.Spend(role, -num);
-                    role[key] = role.I(key) + num;
-                    values.Add(J.O("a", type, "b", role.I(key), "c", num));
+                    values.Add(Bag.AddRole(role, key, num));
                     continue;
                 }
                 JsonNode equip = r.State.Catalog("equipment", id);

@@ -156,23 +156,23 @@ namespace Tests
                 s.Role.Objs("duplicates").First(d => d.I("pass") == 80001)["times"] = 0;
                 s.Role.Objs("duplicates").First(d => d.I("pass") == 80002)["times"] = 0;
                 s.Role.Arr("props").Add(J.O("uid", 90, "id", 20007, "num", 1));
+                // Resets the pass out of times through its prompt, which names the 体力丹 held.
+                void Reset(int pass, int pills)
+                {
+                    s.Run("click " + Pass + "/PanelList/Items/" + pass);
+                    Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
+                    Assert.Contains("label=\"是否花费10元宝重置挑战次数？（拥有体力丹" + pills + "个）\"", s.Run("dump " + Prompt));
+                    s.Run("click " + Prompt + "/BtnEnter");
+                    s.Game.Wait(3);
+                    Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/" + pass));
+                }
                 OpenChapter(s);
                 // The 体力丹 held pays the first reset instead of gold.
-                s.Run("click " + Pass + "/PanelList/Items/80002");
-                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
-                Assert.Contains("label=\"是否花费10元宝重置挑战次数？（拥有体力丹1个）\"", s.Run("dump " + Prompt));
-                s.Run("click " + Prompt + "/BtnEnter");
-                s.Game.Wait(3);
-                Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80002"));
+                Reset(80002, 1);
                 Assert.Equal(0, Bag.PropNum(s.Role, 20007));
                 Assert.Equal(500, s.Role.I("gold"));
                 Assert.Contains("LabelNum label=\"剩余次数：0\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
-                s.Run("click " + Pass + "/PanelList/Items/80001");
-                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 10));
-                Assert.Contains("label=\"是否花费10元宝重置挑战次数？（拥有体力丹0个）\"", s.Run("dump " + Prompt));
-                s.Run("click " + Prompt + "/BtnEnter");
-                s.Game.Wait(3);
-                Assert.Contains("LabelNum label=\"剩余次数：10\"", s.Run("dump " + Pass + "/PanelList/Items/80001"));
+                Reset(80001, 0);
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/UIParent/HRSceneEmbattle"));
 
                 JsonObject role = s.Role;

@@ -89,15 +89,18 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                OpenHelmetStrengthen(s);
+                // The helmet starts at level 20 (row 3 then): the role's level 12 lets it go on to 24.
+                Helmet(s)["lv"] = 20;
+                Assert.True(s.OpenBag());
+                OpenStrengthen(s, 3, "铁盔", 2000);
                 s.Run("click " + Strengthen + "/BtnStrengthen");
                 s.Game.Wait(2);
 
                 string screen = s.Run("dump " + Strengthen);
-                Assert.Contains("LabelLvUp label=\"Lv.2\"", screen);
-                Assert.Contains("LabelCose label=\"200\"", screen);
-                Assert.Contains("label=\"31900\"", s.Run("dump " + Silver));
-                Assert.Equal(2, Helmet(s).I("lv"));
+                Assert.Contains("LabelLvUp label=\"Lv.21\"", screen);
+                Assert.Contains("LabelCose label=\"2100\"", screen);
+                Assert.Contains("label=\"30000\"", s.Run("dump " + Silver));
+                Assert.Equal(21, Helmet(s).I("lv"));
 
                 // The green steel sword (row 2, 3 stars) is at level 0, as every piece is made: 150 to level 1.
                 s.Run("click " + Strengthen + "/BtnClose");
@@ -108,7 +111,7 @@ namespace Tests
                 s.Run("click " + Strengthen + "/BtnStrengthen");
                 s.Game.Wait(2);
                 Assert.Contains("LabelLvUp label=\"Lv.1\"", s.Run("dump " + Strengthen));
-                Assert.Contains("label=\"31750\"", s.Run("dump " + Silver));
+                Assert.Contains("label=\"29850\"", s.Run("dump " + Silver));
                 Assert.Equal(1, s.Role.Objs("equipment").Single(e => e.I("uid") == 16).I("lv"));
             }
         }

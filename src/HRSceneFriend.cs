@@ -878,7 +878,7 @@ public class HRSceneFriend : GTScene
 
 			SetMenuTypeStytle(1, click);
 			mLastMailAmount = 0;
-			HRLogicMail.GetInstance().SendGetMailInitData("AddItemReturn", 2, 0);
+			HRLogicMail.GetInstance().SendGetMailInitData("AddItemReturn", 13, 0);
 		}
         // 我的好友
         else if (click.name.Equals("BtnFriend3"))

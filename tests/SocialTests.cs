@@ -269,6 +269,7 @@ namespace Tests
                 Assert.True(s.WaitFor(Friends + "/PanelMove/Items/0/BtnMessage", 5));
                 string rows = s.Run("dump " + Friends + "/PanelMove");
                 Assert.Contains("0/RoldInfo/Name label=\"貂蝉\"", rows);
+                Assert.Contains("LabelBottomText label=\"好友数量:1/100\"", s.Run("dump " + Public));
                 Assert.DoesNotContain("Item(Clone)", rows);
                 s.Run("click " + Friends + "/PanelMove/Items/0/BtnMessage");
                 const string Info = "GameRoot/UIParent/HRSceneChatInfo/PanelChatInfo";
@@ -281,6 +282,9 @@ namespace Tests
                 Assert.True(s.WaitFor(Friends + "/PanelMenu/AnchorTop/BtnFriend2", 5));
                 s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend2");
                 s.Game.Wait(1);
+                // Nothing typed: the field shows its hint and the search is refused on the spot.
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/Search/BtnSearch");
+                Assert.Contains("PanelWarming(Clone) label=\"请输入玩家昵称\"", s.Run("dump GameRoot/UIParent"));
                 s.Run("type " + Friends + "/PanelMenu/AnchorTop/Search/InputMessage 貂");
                 s.Run("click " + Friends + "/PanelMenu/AnchorTop/Search/BtnSearch");
                 s.Game.Wait(1);
@@ -335,7 +339,13 @@ namespace Tests
                 s.Game.Wait(1);
                 ClickTab(s, "好友");
                 Assert.True(s.WaitFor(Friends + "/PanelMove/Items/0/BtnSmall1", 10), s.Run("dump " + Friends));
+                // The request is still there after 我的好友 and back.
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend3");
+                s.Game.Wait(1);
+                s.Run("click " + Friends + "/PanelMenu/AnchorTop/BtnFriend1");
+                s.Game.Wait(1);
                 Assert.Contains("0/RoldInfo/Name label=\"[b]赵子龙\"", s.Run("dump " + Friends + "/PanelMove/Items"));
+                Assert.Contains("LabelBottomText label=\"好友邮件:1/100\"", s.Run("dump " + Public));
                 s.Run("click " + Friends + "/PanelMove/Items/0/BtnSmall1");
                 s.Game.Wait(1);
                 Assert.Equal(100001, s.Server.State.RoleById(100002).Arr("friends").Single().GetValue<long>());

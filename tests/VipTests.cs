@@ -381,7 +381,9 @@ namespace Tests
                 s.Run("click " + Hub + "/13/BtnSpritePanel");
                 string repeat = "GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorCenter";
                 Assert.True(s.WaitFor(repeat + "/LabelNum", 5));
-                Assert.Contains("LabelNum label=\"可领取次数：2\"", s.Run("dump " + repeat));
+                shown = s.Run("dump " + repeat);
+                Assert.Contains("LabelNum label=\"可领取次数：2\"", shown);
+                Assert.Contains("LabelNowGold label=\"累计充值：[0ff00f]100[-]\"", shown);
                 s.Run("click GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorBottom/BtnEnter");
                 s.Game.Wait(1);
                 s.Run("click GameRoot/UIParent/HRSceneReRecharge/PanelReRecharge/Panel/AnchorBottom/BtnEnter");

@@ -107,6 +107,7 @@ namespace Tests
             {
                 const string List = "GameRoot/UIParent/HRSceneMilitaryGeneral/PanelMilitaryGeneral";
                 const string Sell = "GameRoot/UIParent/HRSceneMilitaryGeneralSell/PanelMilitaryGeneralSell/PanelMove/Items";
+                General(s, 9)["adv"] = 1;
                 OpenTeam(s);
                 s.Run("click " + Team + "/GroupButton/BtnDaimon");
                 Assert.True(s.WaitFor(List + "/PanelMove/Items/5/BtnMilitaryData/LabelName", 10));
@@ -116,6 +117,8 @@ namespace Tests
                 Assert.True(list.Contains("label=\"Lv.10\""), list);
                 // The row's text is the aptitude (b_military_general_info_tb Aptitude).
                 Assert.Contains("Items/1/BtnMilitaryData/GoodData/LabelText label=\"资质：18\"", list);
+                // The login's list counts 关羽's +1 (b_military_advanced_tb HPAdd 150), as the advance's push does.
+                Assert.Contains("Items/1/BtnMilitaryData/BagData/GroupData/SpriteData2/LabelData2 label=\"1785\"", list);
 
                 // A row opens the general's tips: 关羽's skills, talents and bonds from the tables.
                 const string Tips = "GameRoot/UIParent/HRSceneMilitaryGeneraTips/PanelMilitaryGeneralTips";
@@ -368,6 +371,8 @@ namespace Tests
                 // 张飞 is the role's partner (one seat open at level 25).
                 s.Role["level"] = 25;
                 General(s, 11)["pos"] = -1;
+                // The second of the two 经验宝宝 in seat 5.
+                General(s, 42)["pos"] = 5;
                 Assert.True(s.EnterHome("tester01", "123456"));
                 s.Game.Wait(3);
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
@@ -382,6 +387,15 @@ namespace Tests
                 // The line-up's start takes the Rigidbody off the camera rig (the camera's grandparent).
                 Assert.Null(Player.GamePlayer.FindPath("GameRoot/CameraRig").GetComponent<UnityEngine.Rigidbody>());
                 s.Game.Wait(1);
+
+                // The role dragged off seat 1 onto the empty seat 4: a line-up with seat 1 empty is refused and the
+                // saved one stays; the role is dragged back.
+                s.Run("drag " + Front + "/BtnLocation1 " + Front + "/BtnLocation4");
+                s.Run("click " + Public + "/BottomBtnLeft");
+                s.Game.Wait(1);
+                Assert.Contains("PanelWarming(Clone) label=\"第一个阵位不能为空\"", s.Run("dump GameRoot/UIParent"));
+                Assert.Equal(1, General(s, 8).I("pos"));
+                s.Run("drag " + Front + "/BtnLocation4 " + Front + "/BtnLocation1");
 
                 // 赵云 (seat 3) dropped on the role's seat 1: the two cards change places.
                 Assert.StartsWith("dragged", s.Run("drag " + Front + "/BtnLocation3 " + Front + "/BtnLocation1"));
@@ -401,6 +415,7 @@ namespace Tests
                 Assert.Equal(3, General(s, 8).I("pos"));
                 Assert.Equal(4, General(s, 9).I("pos"));
                 Assert.Equal(-1, General(s, 11).I("pos"));
+                Assert.Equal(5, General(s, 42).I("pos"));
                 // The team screen has the new seats at once; the partner keeps his seat and bond.
                 s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnLineUp");
                 Assert.True(s.WaitFor(Team + "/GroupCard/BtnSpriteCard4/LabelLvevl", 10));

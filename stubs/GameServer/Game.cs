@@ -36,7 +36,7 @@ namespace GameServer
                 "c", r.State.Catalog("equipment", x.I("id")).I("place"), "d", x.I("lv", 1), "e", x.I("on"), "f", 0, "g", x.I("exp"), "h", x.I("refine"))));
             // Generals (pages from "a", 0-based) and soul fragments
             t[SERVERMESSAGE.G_MILITARY_GENERAL_NUM] = R((r, role) => J.O("a", role.I("generalSize", 50), "b", PageSize, "c", role.Objs("generals").Count()));
-            t[SERVERMESSAGE.G_MILITARY_GENERAL_INIT] = R((r, role) => Paged(r, role.Objs("generals"), 0, g => General(r.State, role, g)));
+            t[SERVERMESSAGE.G_MILITARY_GENERAL_INIT] = R((r, role) => Paged(r, role.Objs("generals"), 0, g => Generals.Entry(r.State, role, g)));
             t[SERVERMESSAGE.G_WUSOUL_NUM] = R((r, role) => J.O("a", role.Objs("wuhun").Count(), "b", PageSize));
             t[SERVERMESSAGE.G_WUSOUL_INIT] = Page("wuhun", 0, w => J.O("a", w.I("uid"), "b", w.I("id"), "c", w.I("progress"), "d", w.I("general")));
             // Equipment (slots 1-4 only) and equipment fragments
@@ -129,17 +129,6 @@ namespace GameServer
             return sum;
         }
 
-        static JsonObject General(ServerState st, JsonObject role, JsonObject g)
-        {
-            int id = g.I("id"), lv = g.I("lv", 1);
-            JsonNode c = st.Catalog("generals", id) ?? new JsonObject();
-            Func<string, int> stat = k => (int)(c.D(k) + c.D("g" + k) * (lv - 1));
-            return J.O("b", id, "c", id >= 99990 ? role.S("name") : c.S("name"), "d", g.I("uid"), "e", g.I("pos"),
-                "f", g.I("star", c.I("star", 1)), "g", c.I("camp"), "h", lv, "i", g.I("adv"), "j", Generals.Aptitude(id),
-                "k", c.I("cmd"), "l", c.I("str"), "m", c.I("int"), "n", stat("hp"), "r", stat("atk"), "s", stat("def"),
-                "t", stat("mdef"), "u", c.I("classes"), "v", g.I("exp"), "w", c.S("fetters"));
-        }
-
         static IEnumerable<JsonObject> Equipment(Req r, JsonObject role) =>
             role.Objs("equipment").Where(e => r.State.Catalog("equipment", e.I("id")).I("place") is >= 1 and <= 4);
 
@@ -155,9 +144,10 @@ namespace GameServer
             return o;
         }
 
-        /// <summary>"p1".."pN" are general ids for slots 1..N (0 empty); all must be the role's generals. Partners
-        /// (seats below 0) not among them keep their seats. The generals whose seat changed are pushed
-        /// (G_MILITARY_CHANG_SEND_TO_CLIENT).</summary>
+        /// <summary>"p1".."pN" are general ids for slots 1..N (0 empty, but not slot 1, which the client reads at every
+        /// login); all must be the role's generals: a seat's own general first, then one seated elsewhere, so that a
+        /// copy of it is not swapped in. Partners (seats below 0) not among them keep their seats. The generals whose
+        /// seat changed are pushed (G_MILITARY_CHANG_SEND_TO_CLIENT).</summary>
         static JsonNode LineupReplace(Req r)
         {
             JsonObject role = r.Role;
@@ -168,11 +158,11 @@ namespace GameServer
             {
                 int id = r.N("p" + slot);
                 if (id == 0) continue;
-                JsonObject g = generals.FirstOrDefault(x => x.I("id") == id && !slots.ContainsKey(x));
+                JsonObject g = generals.Where(x => x.I("id") == id && !slots.ContainsKey(x)).OrderBy(x => x.I("pos") == slot ? 0 : x.I("pos") > 0 ? 1 : 2).FirstOrDefault();
                 if (g == null) return r.Fail(1, "武将不存在");
                 slots[g] = slot;
             }
-            if (slots.Count == 0) return r.Fail(1, "阵容不能为空");
+            if (!slots.ContainsValue(1)) return r.Fail(1, "第一个阵位不能为空");
             List<JsonObject> moved = generals.Where(g => g.I("pos") != (slots.TryGetValue(g, out int s) ? s : Math.Min(g.I("pos"), 0))).ToList();
             foreach (JsonObject g in moved) g["pos"] = slots.TryGetValue(g, out int s) ? s : 0;
             if (moved.Count > 0) Bag.Push(r, new JsonArray(), new JsonArray(), (SERVERMESSAGE.G_MILITARY_CHANG_SEND_TO_CLIENT, J.A(moved.Select(g => (JsonNode)Generals.Entry(r.State, role, g)))));

@@ -336,7 +336,7 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>A general as G_MILITARY_GENERAL_INIT lists it (see Game.General).</summary>
+        /// <summary>A general as G_MILITARY_GENERAL_INIT lists it and the pushes send it.</summary>
         internal static JsonObject Entry(ServerState st, JsonObject role, JsonObject g)
         {
             int id = g.I("id"), lv = g.I("lv", 1);

@@ -88,11 +88,13 @@ class ABResource
     }
 
     /// <summary>
-    /// The path is joined straight onto the root, so it must begin with a separator. The external
+    /// A separator is put before the path when it does not begin with one. The external
     /// copy wins when the file exists there; otherwise the bundled copy is used.
     /// </summary>
     public static string GetWWWLoadPathByRelativePath(string path)
     {
+        if (!path.StartsWith("/") && !path.StartsWith("\\"))
+            path = "/" + path;
         string str = path;
         str = string.Format("{0}{1}", GetExternalAssetPath(), path);
 
@@ -167,14 +169,14 @@ class ABResource
                     try
                     {
                         AssetBundle bundle = www.assetBundle;
-                        // IsLoadDone is set before LoadAll, so if a later step throws, the
-                        // resource stays marked as done and is not retried.
-                        resource.IsLoadDone = true;
+                        // IsLoadDone is set only after every step succeeds, so a failed load
+                        // leaves the resource to be retried.
                         
                         bundle.LoadAll();
                         resource.www = www;
                         resource.Bundle = www.assetBundle;
                         resource.MainObj = bundle.mainAsset;
+                        resource.IsLoadDone = true;
 
                         Debug.Log("Load Over=" + resource.MainObj.name + "/T=" + Time.time);
                     }

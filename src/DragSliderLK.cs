@@ -113,9 +113,7 @@ public class DragSliderLK : MonoBehaviour
     /// </summary>
     void Start()
     {
-        if (!IsLinkage) return;
-
-        if (LinkageDrag != null)
+        if (IsLinkage && LinkageDrag != null)
         {
             for (int index = 0; index < LinkageDrag.childCount; ++index)
             {
@@ -151,7 +149,7 @@ public class DragSliderLK : MonoBehaviour
 
         // The linked carousel stays disabled so that it does not recenter itself; DragLinkage
         // turns it back on only when it needs to scroll.
-        if (LinkageDrag != null)
+        if (IsLinkage && LinkageDrag != null)
             LinkageDrag.GetComponent<DragSliderLK>().enabled = false;
 
 
@@ -212,7 +210,7 @@ public class DragSliderLK : MonoBehaviour
         int closestIndex = 0;
 
         // The search runs over every child transform, not just mItemList, so closestIndex is a raw
-        // child index. With no children, closest stays null and line 245 throws.
+        // child index. With no children, closest stays null and nothing is centred.
         for (int i = 0, imax = mTransform.childCount; i < imax; ++i)
         {
             Transform t = mTransform.GetChild(i);
@@ -225,6 +223,8 @@ public class DragSliderLK : MonoBehaviour
                 closestIndex = i;
             }
         }
+
+        if (closest == null) return;
 
         // If a threshold was specified, see if it was reached
         if (nextPageThreshold > 0f &&
@@ -401,7 +401,7 @@ public class DragSliderLK : MonoBehaviour
     void Update()
     {
         // This runs only after Start has set up a linked carousel (mUpdateKey) and found a first
-        // item. mLastItem is not checked for null and may be unset.
+        // item. mLastItem may be unset, in which case only the first item is checked.
         if (mUpdateKey)
 		if (mFirstItem != null)
         {
@@ -413,7 +413,7 @@ public class DragSliderLK : MonoBehaviour
                 // Once the first item has reached min, or the last item has reached max, the
                 // linked carousel is switched off every frame, which stops it from scrolling past
                 // its ends.
-                if (mFirstItem.position.x >= min.x || mLastItem.position.x <= max.x)
+                if (mFirstItem.position.x >= min.x || (mLastItem != null && mLastItem.position.x <= max.x))
                 {
                     if (LinkageDrag != null)
 					LinkageDrag.GetComponent<DragSliderLK>().enabled = false;
@@ -421,7 +421,7 @@ public class DragSliderLK : MonoBehaviour
             }
             else if (movement == Movement.Vertical)
             {
-                if (mFirstItem.position.y >= min.y || mLastItem.position.y <= max.y)
+                if (mFirstItem.position.y >= min.y || (mLastItem != null && mLastItem.position.y <= max.y))
                 {
                     if (LinkageDrag != null)
 					LinkageDrag.GetComponent<DragSliderLK>().enabled = false;

@@ -216,6 +216,11 @@ public class GTPanel : MonoBehaviour {
 		// The haveStartEnd argument is overridden here, so the start and end marker sprites are
 		// never created on this path.
 		haveStartEnd = false;
+		foreach (GameObject oldGo in mDicItems.Values) {
+			if (oldGo != null) {
+				GameObject.Destroy (oldGo);
+			}
+		}
 		mDicItems.Clear ();
 
 		mGTScene		= scene;
@@ -586,9 +591,9 @@ public class GTPanel : MonoBehaviour {
 		}
 		
 		mDicItems.Clear ();
-		// The count is left at 0, which is the same as a single entry. The end marker or the
-		// button is put back at slot 0.
-		mMaxIndex = 0;
+		// The last index is set to -1, the same as an init with no entries. The end marker or the
+		// button is put back before slot 0.
+		mMaxIndex = -1;
 		mStartIndex = -1;
 		mEndIndex = -1;
 		
@@ -895,7 +900,7 @@ public class GTPanel : MonoBehaviour {
 			// 0-(1-6)-7
 			// 0-(3-8)-9
 			if (mStartIndex < newStartIndex) {
-				if (mEndIndex > newStartIndex) {
+				if (mEndIndex >= newStartIndex) {
 					for (int ii=mStartIndex; ii<newStartIndex; ii++) {
 						DealModifyItemByData(ii, ii+mAllowMaxNum);
 					}

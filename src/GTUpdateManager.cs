@@ -477,7 +477,7 @@ public class GTUpdateManager : MonoBehaviour
             yield return www;
             mExist = GTGamePackage.ReadXml(www.bytes);
         }
-        else
+        else if (mExist != null)
         {
             mExist.program.channel = mProgram.channel;
             mExist.program.version = mProgram.version;
@@ -658,6 +658,7 @@ public class GTUpdateManager : MonoBehaviour
             Debug.Log(string.Format("OnDownloadZipComplete/Url={0}/Size={1}/Md5={2}", state.url, size, md5));
         if (size == -1 || string.IsNullOrEmpty(md5))
         {
+            ResetSpriteText(TEXTTYPE.RequestFileServerError);
             return;
         }
         string tempPath = GetTempFilePath(state.url, state.version, mGame);
@@ -736,7 +737,11 @@ public class GTUpdateManager : MonoBehaviour
                         continue;
                     }
                     string fileName = string.Format("{0}/{1}", new FileInfo(path).DirectoryName, entry.FileName);
-                    fileName = fileName.Replace(ResDirRoot, string.Format("{0}.tmp", ResDirRoot));
+                    string rootPrefix = string.Format("{0}/{1}", new FileInfo(path).DirectoryName, ResDirRoot);
+                    if (fileName.StartsWith(rootPrefix, StringComparison.Ordinal))
+                    {
+                        fileName = string.Format("{0}.tmp{1}", rootPrefix, fileName.Substring(rootPrefix.Length));
+                    }
                     if (entry.IsDirectory)
                     {
                         if (!Directory.Exists(fileName))

@@ -307,6 +307,8 @@ public class HRLogicArmyCorp : GTLogic
         NotificationCenter.DefaultCenter().AddObserver(this, "ReturnArmyCorpLoadingMessage2Back");
         NotificationCenter.DefaultCenter().AddObserver(this, "ReturnArmyCorpLoadingMessage3Back");
         NotificationCenter.DefaultCenter().AddObserver(this, "ProcessInvitedPlayersList");
+        NotificationCenter.DefaultCenter().AddObserver(this, "ProcessArmyCorpDisbandUpatae");
+        NotificationCenter.DefaultCenter().AddObserver(this, "ReturnShowScenePromptText1");
 
         // These server pushes are routed to local handlers, so apply-count and disband updates
         // arrive without being requested.
@@ -2035,12 +2037,12 @@ public class HRLogicArmyCorp : GTLogic
             // stored on the corps data.
             mSelfArmyCorpData.HeadId = mTransferRoleId;
             mArmycorpMenberType = PublicClass.ARMYCORPMEMBERTYPE.MEMBER;
-            if (mDicArmyCorpApplyList.ContainsKey(mTransferRoleId))
+            if (mDicArmyCorpMemberData.ContainsKey(mTransferRoleId))
             {
-                mDicArmyCorpApplyList[mTransferRoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.HEAD;
+                mDicArmyCorpMemberData[mTransferRoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.HEAD;
             }
 
-            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpApplyMemberData)
+            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpMemberData)
             {
                 if (data.Id == mTransferRoleId)
                 {
@@ -2048,12 +2050,12 @@ public class HRLogicArmyCorp : GTLogic
                 }
             }
 
-            if (mDicArmyCorpApplyList.ContainsKey(HRLogicRole.GetInstance().GetMainRoleData().RoleId))
+            if (mDicArmyCorpMemberData.ContainsKey(HRLogicRole.GetInstance().GetMainRoleData().RoleId))
             {
-                mDicArmyCorpApplyList[HRLogicRole.GetInstance().GetMainRoleData().RoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.MEMBER;
+                mDicArmyCorpMemberData[HRLogicRole.GetInstance().GetMainRoleData().RoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.MEMBER;
             }
 
-            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpApplyMemberData)
+            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpMemberData)
             {
                 if (data.Id == HRLogicRole.GetInstance().GetMainRoleData().RoleId)
                 {

@@ -17,6 +17,8 @@ public class HRLogicBag : GTLogic
 
     private int mBagPropsListRequestNum = 0;                              //每次加载数量
 
+    private int mBagPropsListSkipNum = 0;                                 //跳过数量
+
     private string mReturnGetBagPropsListDataFunction = null;             //返回方法
 
 
@@ -28,6 +30,8 @@ public class HRLogicBag : GTLogic
     private int mBagTreasureListAllNum = 0;                               //总数量
 
     private int mBagTreasureListRequestNum = 0;                           //每次加载数量
+
+    private int mBagTreasureListSkipNum = 0;                              //跳过数量
 
     private string mReturnGetBagTreasureListDataFunction = null;          //返回方法
 
@@ -181,6 +185,7 @@ public class HRLogicBag : GTLogic
         if (resultData.Result == 0)
         {
             mListBagData.Clear();
+            mBagPropsListSkipNum = 0;
 
             // The list was just cleared, so the first page always starts at index 1 (1-based).
             // indexEnd is the page size clipped to the total. Example: total 73, page size 30
@@ -211,14 +216,15 @@ public class HRLogicBag : GTLogic
         }
         if (resultData.Result == 0)
         {
-            // More pages are requested until the loaded count reaches the total reported by the
-            // count request. Each request starts at count + 1. Example: total 73, page size 30
+            // More pages are requested until the loaded count, including entries skipped for
+            // missing config, reaches the total reported by the count request. Each request starts
+            // at count + 1. Example: total 73, page size 30
             // gives starts at 1, 31 and 61. The caller's function is posted once, either when all
             // pages are in or on the first failure.
-            if (mListBagData.Count < mBagPropsListAllNum)
+            if (mListBagData.Count + mBagPropsListSkipNum < mBagPropsListAllNum)
             {
-                int indexStart = mListBagData.Count + 1;
-                int indexEnd = mListBagData.Count + mBagPropsListRequestNum;
+                int indexStart = mListBagData.Count + mBagPropsListSkipNum + 1;
+                int indexEnd = mListBagData.Count + mBagPropsListSkipNum + mBagPropsListRequestNum;
 
                 if (indexEnd > mBagPropsListAllNum)
                 {
@@ -303,6 +309,8 @@ public class HRLogicBag : GTLogic
                 if (t_data == null)
                 {
                     Debug.LogError("GoodsId = " + temp.GoodsId);
+                    mBagPropsListSkipNum++;
+                    continue;
                 }
                 //物品品类
                 temp.GoodsType = t_data.Type;
@@ -355,6 +363,7 @@ public class HRLogicBag : GTLogic
         if (resultData.Result == 0)
         {
             mListBag2Data.Clear();
+            mBagTreasureListSkipNum = 0;
 
             // The treasure paging mirrors the consumable paging: it clears first, so the first
             // page starts at 1 and the page end is clipped to the total.
@@ -385,12 +394,12 @@ public class HRLogicBag : GTLogic
         if (resultData.Result == 0)
         {
             // Treasure pages continue from count + 1 until the loaded count reaches the reported
-            // total. Entries skipped in the data reply for unknown config ids do not raise the
-            // count.
-            if (mListBag2Data.Count < mBagTreasureListAllNum)
+            // total. Entries skipped in the data reply for unknown config ids are counted
+            // separately and included in the count.
+            if (mListBag2Data.Count + mBagTreasureListSkipNum < mBagTreasureListAllNum)
             {
-                int indexStart = mListBag2Data.Count + 1;
-                int indexEnd = mListBag2Data.Count + mBagTreasureListRequestNum;
+                int indexStart = mListBag2Data.Count + mBagTreasureListSkipNum + 1;
+                int indexEnd = mListBag2Data.Count + mBagTreasureListSkipNum + mBagTreasureListRequestNum;
 
                 if (indexEnd > mBagTreasureListAllNum)
                 {
@@ -482,6 +491,7 @@ public class HRLogicBag : GTLogic
                     Debug.LogError("物品异常id = " + temp.GoodsId);
                     // Treasures whose id has no equipment config entry are skipped and never added
                     // to the list.
+                    mBagTreasureListSkipNum++;
                     continue;
                 }
                 // NowExp is stored as the server's experience plus the config base Exp for that
@@ -1213,7 +1223,7 @@ public class HRLogicBag : GTLogic
     {
         HRSceneManager.GetInstance().ShowWaitingScene(true);
         mReturnBagSellGoodsList.Clear();
-        mReturnBagSellGoodsList = selllist;
+        mReturnBagSellGoodsList = new List<PublicClass.MainSellData>(selllist);
         mReturnBagSellGoodsFunction = returnFunction;
         Dictionary<string, string> dic = new Dictionary<string, string>();
         string uiconfim = string.Empty;
@@ -1243,15 +1253,17 @@ public class HRLogicBag : GTLogic
     private void ProcessBagSellGoods(Notification ev)
     {
         // Sold entries are matched by unique Id against the list kept from SendBagSellGoods. That
-        // list is the caller's own list object, so the caller must not change it before the reply
-        // arrives.
-        for (int i = 0; i < mReturnBagSellGoodsList.Count; i++)
+        // list is a copy of the caller's list, and entries are removed only on success.
+        if (((ResultData)ev.data).Result == 0)
         {
-            for (int j = 0; j < mListBagData.Count; j++)
+            for (int i = 0; i < mReturnBagSellGoodsList.Count; i++)
             {
-                if (mListBagData[j].Id == mReturnBagSellGoodsList[i].Id)
+                for (int j = 0; j < mListBagData.Count; j++)
                 {
-                    mListBagData.Remove(mListBagData[j]);
+                    if (mListBagData[j].Id == mReturnBagSellGoodsList[i].Id)
+                    {
+                        mListBagData.Remove(mListBagData[j]);
+                    }
                 }
             }
         }
@@ -1294,14 +1306,17 @@ public class HRLogicBag : GTLogic
     private void ProcessBag2SellGoods(Notification ev)
     {
         // Matches by unique Id against the treasure list passed to SendBag2SellGoods, which is
-        // likewise the caller's own list.
-        for (int i = 0; i < mReturnBag2SellGoodsList.Count; i++)
+        // the caller's own list. Entries are removed only on success.
+        if (((ResultData)ev.data).Result == 0)
         {
-            for (int j = 0; j < mListBag2Data.Count; j++)
+            for (int i = 0; i < mReturnBag2SellGoodsList.Count; i++)
             {
-                if (mListBag2Data[j].Id == mReturnBag2SellGoodsList[i].Id)
+                for (int j = 0; j < mListBag2Data.Count; j++)
                 {
-                    mListBag2Data.Remove(mListBag2Data[j]);
+                    if (mListBag2Data[j].Id == mReturnBag2SellGoodsList[i].Id)
+                    {
+                        mListBag2Data.Remove(mListBag2Data[j]);
+                    }
                 }
             }
         }
@@ -1637,6 +1652,11 @@ public class HRLogicBag : GTLogic
                 //累计花费 没用
                 temp.AllGoldNum = 0;
                 PublicClass.EquipmentData equipData1 = HRXmlEquipment.GetInstance().GetEquipmentDataforID(temp.GoodsId);
+                if (equipData1 == null)
+                {
+                    Debug.LogError("物品异常id = " + temp.GoodsId);
+                    continue;
+                }
                 // Adds the config base Exp to the pushed experience, the same as the paged load,
                 // so NowExp means the same thing on both paths.
                 temp.NowExp += equipData1.Exp;
@@ -1785,6 +1805,7 @@ public class HRLogicBag : GTLogic
                 if (t_data == null)
                 {
                     Debug.LogError("GoodsId = " + temp.GoodsId);
+                    continue;
                 }
                 //物品品类
                 temp.GoodsType = t_data.Type;

@@ -250,6 +250,7 @@ public class HRLogicChat : GTLogic {
                 mWlrldChatDataListNow.Clear();
             }
 
+            if (TempRoleInfoList != null)
             foreach (Dictionary<string, string> TempTokenData in TempRoleInfoList.Values)
             {
                 PublicClass.ChatData ChatData = new PublicClass.ChatData();
@@ -311,11 +312,9 @@ public class HRLogicChat : GTLogic {
                 // world message.
                 if (mWlrldChatDataList.Count > 30)
                 {
-                    // The upper bound is re-read after every RemoveAt and t also advances, so each
-                    // pass removes only some of the excess. Entries that remain are cut on later
-                    // calls.
-                    for (int t = 0; t < mWlrldChatDataList.Count - 30; ++t) {
-                        mWlrldChatDataList.RemoveAt(t);
+                    // The oldest entries are removed until 30 remain.
+                    while (mWlrldChatDataList.Count > 30) {
+                        mWlrldChatDataList.RemoveAt(0);
                     }
                 }
             }
@@ -396,7 +395,7 @@ public class HRLogicChat : GTLogic {
 
             //第二层要分的数据
             Dictionary<string, Dictionary<string, string>> TempRoleInfoList = PublicFunction.GetDicFromDic(TempPostResult, "a");
-            // A missing "a" is tolerated here. The world handler has no such check.
+            // A missing "a" is tolerated here. The world handler has the same check.
             if (TempRoleInfoList != null) {
                 foreach (Dictionary<string, string> TempTokenData in TempRoleInfoList.Values) {
                     PublicClass.ChatData ChatData = new PublicClass.ChatData();
@@ -431,9 +430,9 @@ public class HRLogicChat : GTLogic {
                     // This trim runs before the new message is appended, so the list can end one
                     // entry over 30 until the next message arrives.
                     if (mPrivateChatDataList.Count > 30) {
-                        for (int t = 0; t < mPrivateChatDataList.Count - 30; ++t)
+                        while (mPrivateChatDataList.Count > 30)
                         {
-                            mPrivateChatDataList.RemoveAt(t);
+                            mPrivateChatDataList.RemoveAt(0);
                         }
                     }
 
@@ -636,9 +635,9 @@ public class HRLogicChat : GTLogic {
 
                      if (mLegionChatDataList.Count > 30)
                      {
-                        for (int t = 0; t < mLegionChatDataList.Count - 30;++t )
+                        while (mLegionChatDataList.Count > 30)
                         {
-                            mLegionChatDataList.RemoveAt(t);
+                            mLegionChatDataList.RemoveAt(0);
                         }
                     }
 
@@ -1237,8 +1236,9 @@ public class HRLogicChat : GTLogic {
 
             Dictionary<string, Dictionary<string, string>> TempRoleInfoList = PublicFunction.GetDicFromDic(TempPostResult, "f");
             mChatPlayInfo.mNowFriendMilitaryArrayList.Clear();
-            // A missing "f" would throw here. There is no null check as there is in the private
-            // and legion handlers.
+            // A missing "f" leaves the general list empty, as in the private and legion
+            // handlers.
+            if (TempRoleInfoList != null)
             foreach (Dictionary<string, string> TempTokenData in TempRoleInfoList.Values)
             {
                 PublicClass.MilitaryGeneralData data = new PublicClass.MilitaryGeneralData();
@@ -1281,10 +1281,14 @@ public class HRLogicChat : GTLogic {
             string faceTemp = string.Empty;
             foreach (char c in text)
             {
-                // A '/' always starts a new face code. An unfinished code in progress is dropped
-                // without being added back to the text, so "/12/0012" loses "/12".
+                // A '/' always starts a new face code. An unfinished code in progress is put back
+                // into the text first, so "/12/0012" keeps "/12".
                 if (c == '/')
                 {
+                    if (bFace)
+                    {
+                        strText = strText + '/' + faceTemp;
+                    }
                     bFace = true;
                     faceTemp = string.Empty;
                 }

@@ -691,6 +691,8 @@ public class HRLogicCombat : GTLogic
             else
             {
                 Debug.LogError("警告！你传过来的战斗中没有ID需要打");
+                mIsCombatIng = false;
+                HRSceneManager.GetInstance().ShowWaitingScene(false);
             }
         }
         else

@@ -146,7 +146,7 @@ public class HRLogicDailyTasks : GTLogic
 			string Task = PublicFunction.GetStringFromDic(jieson,"a");
 			// Entries are separated by '_', each as "id-target-progress", e.g. "5-3-1" gives task
 			// 5 target 3 progress 1. An entry with fewer than three parts, including an empty
-			// string, throws IndexOutOfRangeException.
+			// string, is skipped.
 			string[] TaskList = Task.Split('_');
 			// Cleared before rebuilding, because Add throws on an id already present. A duplicate
 			// id within the XML also throws.
@@ -164,6 +164,7 @@ public class HRLogicDailyTasks : GTLogic
 			//初始化已完成的任务
 			foreach(string one in TaskList)
 			{
+				if(one.Split('-').Length < 3) continue;
 				int taskid = 0;
 				int.TryParse(one.Split('-')[0],out taskid);
 				int number = 0;

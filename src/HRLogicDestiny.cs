@@ -28,7 +28,7 @@ public class HRLogicDestiny : GTLogic
     protected override void OnClearData ()
     {
         base.OnClearData ();
-		mLogicDestinyData = null;
+		mLogicDestinyData = new PublicClass.LogicDestinyData();
     }
     
     protected override void OnRegesterNotification ()

@@ -327,7 +327,7 @@ public class HRLogicDuplicate : GTLogic
 				DuplicateEliteUnlockInfo unlockinfo = HRXmlDuplicate.GetInstance().GetDuplicateEliteUnlockInfoById(maxelitsId);
 				if(unlockinfo != null)
 				{
-					if( unlockinfo.UnlockDuplicateId == mCombatDuplicateId && mDicElitesUnlockInfo.ContainsKey(unlockinfo.UnlockDuplicateId) && !mDicElitesUnlockInfo.ContainsKey(maxelitsId) )
+					if( unlockinfo.UnlockDuplicateId == mCombatDuplicateId && mDicElitesUnlockInfo.ContainsKey(unlockinfo.UnlockDuplicateEliteId) && mDicElitesUnlockInfo[unlockinfo.UnlockDuplicateEliteId] == ELITESUNLOCKTYPE.CUSTOMS && mDicDuplicateCommonServer[mCombatDuplicateId].UnLockFlag == 2 && !mDicElitesUnlockInfo.ContainsKey(maxelitsId) )
 					{
 						mDicElitesUnlockInfo.Add(maxelitsId,ELITESUNLOCKTYPE.UNLOCKED);
 					}

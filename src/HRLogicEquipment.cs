@@ -23,6 +23,7 @@ public class HRLogicEquipment : GTLogic
 
     private int mEquipmentListAllNum;
     private int mEquipmentListRequestNum;
+    private int mEquipmentListSkipNum;
 
     private string mReturnGetEquipmentListDataFunction;
 
@@ -120,7 +121,7 @@ public class HRLogicEquipment : GTLogic
         base.OnClearData();
 
         mEquipmentListAllNum = 0;
-        mListEquipmentData = null;
+        mListEquipmentData.Clear();
 
         mEquipmentTreasureCapacityMaxNum = 0;
 
@@ -230,6 +231,7 @@ public class HRLogicEquipment : GTLogic
             // The list is emptied only here, at the start of a full load. Page replies append to
             // it, so a second full load without this clear would duplicate every item.
             mListEquipmentData.Clear();
+            mEquipmentListSkipNum = 0;
             // The first page starts at index 1. The server receives only the start index plus the
             // page size from the count reply.
             int IndexEnd = mListEquipmentData.Count + 1;
@@ -263,10 +265,10 @@ public class HRLogicEquipment : GTLogic
         {
             // mAllEquipmentListAllNum holds the equipment count at this point. The fragment count
             // is added to it only later, when the fragment count reply arrives.
-            if (mListEquipmentData.Count < mAllEquipmentListAllNum)
+            if (mListEquipmentData.Count + mEquipmentListSkipNum < mAllEquipmentListAllNum)
             {
-                int IndexEnd = mListEquipmentData.Count + 1;
-                int IndexStart = mListEquipmentData.Count + mEquipmentListRequestNum;
+                int IndexEnd = mListEquipmentData.Count + mEquipmentListSkipNum + 1;
+                int IndexStart = mListEquipmentData.Count + mEquipmentListSkipNum + mEquipmentListRequestNum;
                 if (IndexStart > mEquipmentListAllNum)
                 {
                     IndexStart = mEquipmentListAllNum;
@@ -487,11 +489,13 @@ public class HRLogicEquipment : GTLogic
                     {
                         datas.Depict = null;
                         Debug.LogError("装备类型错误 ，id=" + datas.EquipID);
+                        mEquipmentListSkipNum++;
                     }
                 }
                 else
                 {
                     Debug.LogWarning(" datas is null, can not found id :" + datas.EquipMainId);
+                    mEquipmentListSkipNum++;
                     continue;
                 }
 
@@ -514,10 +518,9 @@ public class HRLogicEquipment : GTLogic
         ResultData resultData = (ResultData)ev.data;
         if (resultData.Result == 0)
         {
-            // The fragment start index is offset by the equipment count already in the shared
-            // list. With 40 equipment items loaded and a count of 40, the first fragment request
-            // starts at 1.
-            int IndexEnd = mListEquipmentData.Count + 1 - mEquipmentListAllNum;
+            // The fragment start index is offset by the equipment rows already received. With 40
+            // equipment rows received and a count of 40, the first fragment request starts at 1.
+            int IndexEnd = mListEquipmentData.Count + mEquipmentListSkipNum + 1 - mEquipmentListAllNum;
             int IndexStart = mListEquipmentData.Count + mEquipmentChipListRequestNum;
             if (IndexStart > mEquipmentChipListAllNum)
             {
@@ -546,9 +549,9 @@ public class HRLogicEquipment : GTLogic
         {
             // The combined total decides when to stop paging, because fragments and equipment
             // share one list.
-            if (mListEquipmentData.Count < mAllEquipmentListAllNum)
+            if (mListEquipmentData.Count + mEquipmentListSkipNum < mAllEquipmentListAllNum)
             {
-                int IndexEnd = mListEquipmentData.Count + 1 - mEquipmentListAllNum;
+                int IndexEnd = mListEquipmentData.Count + mEquipmentListSkipNum + 1 - mEquipmentListAllNum;
                 int IndexStart = mListEquipmentData.Count + mEquipmentChipListRequestNum;
                 if (IndexStart > mEquipmentChipListAllNum)
                 {
@@ -739,18 +742,20 @@ public class HRLogicEquipment : GTLogic
     }
 
     /// <summary>
-    /// Removes every sold id from the local list. The server result code is not checked before
-    /// this.
+    /// Removes every sold id from the local list, only when the server reports success.
     /// </summary>
     private void ProcessEquipmentSellBagGoods(Notification ev)
     {
-        for (int i = 0; i < mReturnEquipmentSellBagGoodsList.Count; i++)
+        if (((ResultData)ev.data).Result == 0)
         {
-            for (int j = 0; j < mListEquipmentData.Count; j++)
+            for (int i = 0; i < mReturnEquipmentSellBagGoodsList.Count; i++)
             {
-                if (mListEquipmentData[j].EquipID == mReturnEquipmentSellBagGoodsList[i].Id)
+                for (int j = 0; j < mListEquipmentData.Count; j++)
                 {
-                    mListEquipmentData.Remove(mListEquipmentData[j]);
+                    if (mListEquipmentData[j].EquipID == mReturnEquipmentSellBagGoodsList[i].Id)
+                    {
+                        mListEquipmentData.Remove(mListEquipmentData[j]);
+                    }
                 }
             }
         }
@@ -791,8 +796,8 @@ public class HRLogicEquipment : GTLogic
 
     private void ProcessEquipmentSellBagFragmentGoods(Notification ev)
     {
-        // Count is never negative, so this branch always runs.
-        if (mReturnEquipmentSellBagFragmentGoodsList.Count >= 0)
+        // Count is never negative, so this branch runs whenever the server reports success.
+        if (((ResultData)ev.data).Result == 0 && mReturnEquipmentSellBagFragmentGoodsList.Count >= 0)
         {
             for (int i = 0; i < mReturnEquipmentSellBagFragmentGoodsList.Count; i++)
             {

@@ -14,7 +14,7 @@ public class HRLogicFamousGeneral : GTLogic
     private List<FamousGeneralXmlInfo> FamousGeneralXmlInfoList = new List<FamousGeneralXmlInfo>();
     /// <summary>
     /// Read by GetAddNumByCamp and GetAddFamousGeneralInfoByID. Generals received by push go into
-    /// FamousGeneralXmlInfoList and the camp counters, not into this list.
+    /// FamousGeneralXmlInfoList, the camp counters and this list.
     /// </summary>
     private List<FamousGeneralXmlInfo> mAddFamousGenerals = new List<FamousGeneralXmlInfo>();
     private int mAllNum;
@@ -311,6 +311,7 @@ public class HRLogicFamousGeneral : GTLogic
             data.Crit = PublicFunction.GetFloatFromDic(redic, "e");
             ComplementFamousGeneralInfoByID(data);
             FamousGeneralXmlInfoList.Add(data);
+            mAddFamousGenerals.Add(data);
 
             switch (data.Camp)
             {

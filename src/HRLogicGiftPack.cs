@@ -895,6 +895,10 @@ public class HRLogicGiftPack : GTLogic
 
             foreach (string str in mListGift)
             {
+                if (str.Split('_').Length < 2)
+                {
+                    continue;
+                }
                 int LevelArray = 0;
                 int.TryParse(str.Split('_')[0], out LevelArray);
                 int GetArray = 0;
@@ -1096,6 +1100,10 @@ public class HRLogicGiftPack : GTLogic
 
             foreach (string str in mListGift)
             {
+                if (str.Split('_').Length < 2)
+                {
+                    continue;
+                }
                 int DayArray = 0;
                 int.TryParse(str.Split('_')[0], out DayArray);
                 int GetArray = 0;
@@ -1130,13 +1138,13 @@ public class HRLogicGiftPack : GTLogic
                     HRLogicRole.GetInstance().SetRoleIconStateByType(PublicClass.ROLEICONTYPE.ServerReward, true);//个人信息按钮上的特效
                 }
             }
-            for (int i = 0; i < mDicOpenGift.Count; i++)
+            foreach (int day in new List<int>(mDicOpenGift.Keys))
             {
-                if (mDicOpenGift.ContainsKey(i))
+                if (mDicOpenGift.ContainsKey(day))
                 {
-                    if (mDicOpenGift[i].GetGift == 1)
+                    if (mDicOpenGift[day].GetGift == 1)
                     {
-                        mDicOpenGift.Remove(i);
+                        mDicOpenGift.Remove(day);
                     }
                 }
             }
@@ -2057,6 +2065,10 @@ public class HRLogicGiftPack : GTLogic
             
             mDicArmyRankDat.Clear();
 
+            if (dicArmyRnaks.Count > 0)
+            {
+                mTrooRank = 0;
+            }
             foreach (Dictionary<string, string> rank in dicArmyRnaks.Values)
             {
                 PublicClass.ArmyCorpDuplicateData ItemArmyCorpDuplicateDataArray = new PublicClass.ArmyCorpDuplicateData();
@@ -2096,10 +2108,6 @@ public class HRLogicGiftPack : GTLogic
                     {
                         mTrooRank = 2;
                     }
-                }
-                else
-                {
-                    mTrooRank = 0;
                 }
                 if (ItemArmyCorpDuplicateDataArray.Isleader == 1)
                 {

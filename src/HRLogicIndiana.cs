@@ -63,7 +63,7 @@ public class HRLogicIndiana : GTLogic
 		
 		mDicIndianaData.Clear();
 		mDicIndianaChipData.Clear();
-		mDicIndianaData = null;
+		mDicIndianaData = new Dictionary<long, PublicClass.IndianaData>();
 		mIndianaLessTime = 0;
 
         mMainIndianaId1 = 14000;

@@ -286,10 +286,13 @@ public class HRLogicMail : GTLogic
             foreach (string tpeLength in strGood)
             {
                 GoodsMailData tempGoodsData = new GoodsMailData();
-                // Each "_"-separated item is expected as "id-num"; an item without '-' makes index
-                // 1 throw, and an empty reply string yields one item.
-                int.TryParse(tpeLength.Split('-')[0], out tempGoodsData.GoodsID);
-                int.TryParse(tpeLength.Split('-')[1], out tempGoodsData.GoodsNum);
+                // Each "_"-separated item is expected as "id-num"; an item without '-' (including
+                // the single item an empty reply string yields) is skipped.
+                string[] tempParts = tpeLength.Split('-');
+                if (tempParts.Length < 2)
+                    continue;
+                int.TryParse(tempParts[0], out tempGoodsData.GoodsID);
+                int.TryParse(tempParts[1], out tempGoodsData.GoodsNum);
                 mMailGoodList.Add(tempGoodsData);
             }
         }

@@ -65,9 +65,9 @@ public class HRLogicMilitaryGeneral : GTLogic
     {
         base.OnClearData();
 
-        mListWuhunData = null;
-        mListMilitaryGeneralData = null;
-        mListMilitaryGeneralStrengthenData = null;
+        mListWuhunData.Clear();
+        mListMilitaryGeneralData.Clear();
+        mListMilitaryGeneralStrengthenData.Clear();
 
         mMilitaryGeneralTreasureCapacityMaxNum = 0;
     }
@@ -566,7 +566,9 @@ public class HRLogicMilitaryGeneral : GTLogic
     }
     private void ProcessMilitaryGeneralSellBagFragmentGoods(Notification ev)
     {
-        if (mReturnMilitaryGeneralSellBagFragmentGoodsList.Count >= 0)
+        ResultData resultData = (ResultData)ev.data;
+
+        if (resultData.Result == 0 && mReturnMilitaryGeneralSellBagFragmentGoodsList.Count >= 0)
         {
             for (int Temp = 0; Temp < mReturnMilitaryGeneralSellBagFragmentGoodsList.Count; Temp++)
             {
@@ -1095,6 +1097,13 @@ public class HRLogicMilitaryGeneral : GTLogic
                 if (mData != null)
                 {
                     militaryGeneralData.Vaule = mData.Vaule;
+                    militaryGeneralData.COR1ID = mData.COR1ID;
+                    militaryGeneralData.COR2ID = mData.COR2ID;
+                    militaryGeneralData.COR3ID = mData.COR3ID;
+                    militaryGeneralData.COR4ID = mData.COR4ID;
+                    militaryGeneralData.COR5ID = mData.COR5ID;
+                    militaryGeneralData.COR6ID = mData.COR6ID;
+                    militaryGeneralData.CORIDList = mData.CORIDList;
                     militaryGeneralData.Quality = mData.Quality;
                     militaryGeneralData.CardImageID = mData.CardImageID;
                     militaryGeneralData.Moster = mData.Moster;

@@ -477,7 +477,7 @@ public class HRLogicRefinFurnace : GTLogic
 			}
 			else if (mDownTypeSwitch == 4)
 			{
-				tag = mBagData[mDownIdSwitch].GoodsId;
+				tag = GetFashionData()[mDownIdSwitch].FashionID;
 			}else if (mDownTypeSwitch == 5)
 			{
 				tag = mRebirthData[mDownIdSwitch].GeneralId;

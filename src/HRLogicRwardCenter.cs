@@ -133,12 +133,16 @@ public class HRLogicRwardCenter : GTLogic
         {
             Dictionary<string, string> resultDic = PublicFunction.DecodeJson(resultData.JsonData);
             string datas = PublicFunction.GetStringFromDic(resultDic, "a");
-            // Data "a" has the form "day-flag_day-flag", e.g. "1-1_2-1_3-0". Each entry needs a
-            // '-' or index 1 is out of range. An unparsable number becomes 0.
+            // Data "a" has the form "day-flag_day-flag", e.g. "1-1_2-1_3-0". An entry without a
+            // '-' is skipped. An unparsable number becomes 0.
             string[] rewarfdata1 = datas.Split('_');
             mDicRegistration.Clear();
             for (int i = 0; i < rewarfdata1.Length;i++ )
             {
+                if (rewarfdata1[i].Split('-').Length < 2)
+                {
+                    continue;
+                }
                 int a=0;
                 int.TryParse(rewarfdata1[i].Split('-')[0], out a);
                 int b = 0;

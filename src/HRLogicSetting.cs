@@ -181,12 +181,11 @@ public class HRLogicSetting : GTLogic
                 {
                     string[] tempData1 = itemparameter[index].Split('-');
                     PublicClass.PublicRewardData temp = new PublicClass.PublicRewardData();
-                    if (int.TryParse(tempData1[0], out temp.Id) == false)
+                    if (tempData1.Length < 2 || int.TryParse(tempData1[0], out temp.Id) == false)
                     {
-                        // A non-numeric id stops parsing. Rewards already added stay, later ones
-                        // are lost, and no notification is posted, so the waiting caller gets no
-                        // reply.
-                        return;
+                        // A pair without '-', a non-numeric id, or an empty field, is skipped. Later
+                        // rewards are still parsed and the reply notification is still posted.
+                        continue;
                     }
                     PublicClass.PropsData tempPropsData = HRXmlProps.GetInstance().GetPropsDataForID(temp.Id);
                     PublicClass.EquipmentData tempEquipData = HRXmlEquipment.GetInstance().GetEquipmentDataforID(temp.Id);
@@ -220,8 +219,7 @@ public class HRLogicSetting : GTLogic
                         temp.ImageId = tempFashonData.IconID;
                         temp.Name = tempFashonData.Fashion;
                     }
-                    // A pair without '-' has no second part, so indexing it throws. An unparsable
-                    // count leaves Num at 0.
+                    // An unparsable count leaves Num at 0.
                     int.TryParse(tempData1[1], out temp.Num);
                     mListGiftExchangeRewardData.Add(temp);
                 }

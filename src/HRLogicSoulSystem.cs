@@ -14,6 +14,7 @@ public class HRLogicSoulSystem : GTLogic
 
     private string mReturnGetSoulSystemListDataFunction;//数据请求
     private int mLastSoulDataId;
+    private int mSoulSystemListRequestStart;//法则列表，本次请求起始
 
     private int mUnloadId;//卸下的法则Id
 
@@ -196,6 +197,7 @@ public class HRLogicSoulSystem : GTLogic
             // The cache is emptied before paging, so every full load starts over from index 0 and
             // the dictionary's count works as the next start index.
             mDicSoulSystemData.Clear();
+            mInitSoulDataList.Clear();
             int mDicCount = mDicSoulSystemData.Count;
             // The first page ends at the smaller of the page size and the total. For example, with
             // a page size of 20 and a total of 45 the pages start at 0, 20 and 40.
@@ -234,9 +236,9 @@ public class HRLogicSoulSystem : GTLogic
         }
         if (resultData.Result == 0)
         {
-            // Paging continues only while the cache holds fewer rules than the server's total. The
-            // next start is the cache size, capped at the total.
-            if (mDicSoulSystemData.Count < mSoulSystemListAllNum)
+            // Paging continues only while the cache holds fewer rules than the server's total and
+            // the last page added new rules. The next start is the cache size, capped at the total.
+            if (mDicSoulSystemData.Count < mSoulSystemListAllNum && mDicSoulSystemData.Count > mSoulSystemListRequestStart)
             {
                 // The start index comes from the number of distinct rules cached, not from how
                 // many pages were sent. Entries that are skipped or duplicated therefore do not
@@ -299,6 +301,7 @@ public class HRLogicSoulSystem : GTLogic
     void SendGetSoulSystemListData(int indexStart, int indexEnd, string returnFunction)//请求数据
     {
         mReturnGetSoulSystemListDataFunction = returnFunction;
+        mSoulSystemListRequestStart = indexStart;
         Dictionary<String, String> _sendJsonData = new Dictionary<string, string>();
 
         // The request carries the start index and the page size. The page's end index is not sent.
@@ -601,8 +604,8 @@ public class HRLogicSoulSystem : GTLogic
                     mListGetSoulSystemData.Add(data);
 
                     // A new id is added to the dictionary and to the owned list. For a known id
-                    // only the dictionary entry is replaced with the new object, and the owned
-                    // list keeps the object it already had.
+                    // the entry is replaced with the new object in both the dictionary and the
+                    // owned list.
                     if (!mDicSoulSystemData.ContainsKey(data.Id))
                     {
                         mDicSoulSystemData.Add(data.Id, data);
@@ -613,6 +616,11 @@ public class HRLogicSoulSystem : GTLogic
                     else
                     {
                         mDicSoulSystemData[data.Id] = data;
+                        int index = mInitSoulDataList.FindIndex(d => d.Id == data.Id);
+                        if (index >= 0)
+                        {
+                            mInitSoulDataList[index] = data;
+                        }
                     }
 
 

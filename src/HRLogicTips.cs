@@ -9,6 +9,7 @@ public class HRLogicTips : GTLogic
     private const string MESSAGE_DISPOSE = "MESSAGE_DISPOSE";
     protected int mPropsNum;
     private bool OnlyMessage;
+    private bool mInstanceOpening;
     protected PropsData mPropsData = new PropsData();
     protected PublicClass.MilitaryGeneralData mOnlyMilitaryGeneralData = new PublicClass.MilitaryGeneralData();
     protected PublicClass.MilitaryGeneralData mMilitaryGeneralData = new PublicClass.MilitaryGeneralData();
@@ -210,11 +211,13 @@ public class HRLogicTips : GTLogic
     /// </summary>
     public void OpenTips(MAINUITYPE scene, int id, int num)
     {
+        if (!mInstanceOpening) OnlyMessage = false;
         if (id == 24001 || id == 24002 || id == 24003 || id == 24004 || id == 24005 || id == 24006 || id == 98000) return;
         TIPSTYPE tipsType = GetTipsTypeforID(id);
         if (tipsType == TIPSTYPE.Treasure)
         {
             mShowTreasuredate = HRXmlEquipment.GetInstance().GetEquipmentDataforID(id);
+            if (mShowTreasuredate == null) return;
             // In the advancement screen, the treasure popup uses a fixed button table instead of
             // the one looked up by scene.
             if (scene == MAINUITYPE.MilitaryGeneralAdvanced)
@@ -434,8 +437,8 @@ public class HRLogicTips : GTLogic
 
     /// <summary>
     /// Adds the table value of every advancement step above 1, so lv 1 or less gives all zeros.
-    /// Each pass looks up level lv, not i, so the result is (lv - 1) times the lv entry. For
-    /// example, lv 3 with HPAdd 20 gives 40.
+    /// Each pass looks up level i, so the result is the sum of the entries for levels 2 to lv. For
+    /// example, lv 3 adds the level 3 and level 2 entries.
     /// </summary>
     MilitaryGeneralUpLvData GetAdvancedataabyLevel(int lv, int id)
     {
@@ -444,10 +447,10 @@ public class HRLogicTips : GTLogic
         {
             for (int i = lv; i > 1; i--)
             {
-                addMilitaryGeneralUpLvData.HPAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, lv).HPAdd;
-                addMilitaryGeneralUpLvData.AtkAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, lv).AtkAdd;
-                addMilitaryGeneralUpLvData.DefAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, lv).DefAdd;
-                addMilitaryGeneralUpLvData.MagDefAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, lv).MagDefAdd;
+                addMilitaryGeneralUpLvData.HPAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, i).HPAdd;
+                addMilitaryGeneralUpLvData.AtkAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, i).AtkAdd;
+                addMilitaryGeneralUpLvData.DefAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, i).DefAdd;
+                addMilitaryGeneralUpLvData.MagDefAdd += HRXmlMilitaryGeneral.GetInstance().GetCorrelationDataForID(id, i).MagDefAdd;
             }
         }
         return addMilitaryGeneralUpLvData;
@@ -461,6 +464,7 @@ public class HRLogicTips : GTLogic
     public void OpenTips(MAINUITYPE scene, int id, TIPSTYPE tips)
     {
         OnlyMessage = true;
+        mInstanceOpening = true;
         if (tips == TIPSTYPE.Generals)
         {
             // The general path assumes the instance lookup returns a value. A null result would
@@ -487,6 +491,7 @@ public class HRLogicTips : GTLogic
             mFashionID = id;
             GTSceneManager.GetInstance().ShowScene(typeof(HRSceneFashionTips), PANELTYPE.PanelBoxNoEffect);
         }
+        mInstanceOpening = false;
     }
     #endregion
     #region tool method

@@ -204,8 +204,8 @@ public class HRMusicManager : MonoBehaviour
 		if (!mDicTempClip.ContainsKey(name))
 		{
 			// A null entry is stored first so concurrent requests see the key and wait in
-			// DelayPlayVoice rather than loading a second time. If the load fails, the entry stays
-			// null.
+			// DelayPlayVoice rather than loading a second time. If the load fails, the entry is
+			// removed.
 			mDicTempClip.Add(name, null);
 			
 			GTResourceManager.ObjectHolder holder = new GTResourceManager.ObjectHolder();
@@ -218,6 +218,10 @@ public class HRMusicManager : MonoBehaviour
 			else
 			{
 				mDicTempClip.Add(name, (holder.obj as AudioClip));
+			}
+			if (mDicTempClip.ContainsKey(name) && mDicTempClip[name] == null)
+			{
+				mDicTempClip.Remove(name);
 			}
 			holder.obj = null;
 			GTResourceManager.UnloadAssetBundle(holder.Name, false);
@@ -333,6 +337,10 @@ public class HRMusicManager : MonoBehaviour
 					{
 						mDicTempClip.Add(name, (holder.obj as AudioClip));
 					}
+					if (mDicTempClip.ContainsKey(name) && mDicTempClip[name] == null)
+					{
+						mDicTempClip.Remove(name);
+					}
 					holder.obj = null;
 					GTResourceManager.UnloadAssetBundle(holder.Name, false);
 				}
@@ -346,7 +354,7 @@ public class HRMusicManager : MonoBehaviour
 		if (mDicTempClip.ContainsKey(voiceName))
 		{
 			// Waits for a load that another coroutine has already started. If that load returned
-			// null, this loop never ends unless the cache is cleared.
+			// null, its entry is removed and this loop stops.
 			while (mDicTempClip[voiceName] == null)
 			{
 				yield return 1;
@@ -385,13 +393,13 @@ public class HRMusicManager : MonoBehaviour
 			length = Mathf.Abs(length);
 			if (start > 0.01f)
 			{
-				float[] oldData = new float[clip.samples]; 
+				float[] oldData = new float[clip.samples * clip.channels]; 
 				clip.GetData(oldData, 0);
 				// Seconds are converted to sample indices in proportion. With 44100 samples over 1
-				// s, start 0.5 gives index 22050. GetData fills per-channel frames, so
-				// multi-channel clips do not map exactly.
-				int startIndex = (int)(clip.samples * start / clip.length);
-				int endIndex = (int)(clip.samples * (start + length) / clip.length);
+				// s, start 0.5 gives index 22050. GetData fills interleaved frames, so indices are
+				// scaled by the channel count.
+				int startIndex = (int)(clip.samples * start / clip.length) * clip.channels;
+				int endIndex = (int)(clip.samples * (start + length) / clip.length) * clip.channels;
 				if (startIndex < 0)
 				{
 					startIndex = 0;
@@ -419,7 +427,7 @@ public class HRMusicManager : MonoBehaviour
 				{
 					newData = oldData;
 				}
-				playClip = AudioClip.Create(string.Format("{0}_Copy", voiceName), newData.Length,
+				playClip = AudioClip.Create(string.Format("{0}_Copy", voiceName), newData.Length / clip.channels,
 					clip.channels, clip.frequency, false, false); 
 				playClip.SetData(newData, 0);
 			}

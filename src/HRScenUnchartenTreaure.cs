@@ -181,9 +181,9 @@ public class HRScenUnchartenTreaure : GTScene
 		}
         if (click.name.Equals("BtnDigOnce"))
         {
-            // The gold check is 20 for one dig and 100 for five, 20 per dig; it is made even when
-            // free tries remain.
-            if (HRLogicRole.GetInstance().JudgeRoleGoldIfEnough(20))
+            // The gold check is 20 for one dig and 100 for five, 20 per dig; a single dig skips it
+            // while free tries remain.
+            if (HRLogicMysteryShop.GetInstance().GetFreeTime() != 0 || HRLogicRole.GetInstance().JudgeRoleGoldIfEnough(20))
             {
                 // Both a short balance and a full bag skip the request with no feedback here.
                 if (!HRSceneManager.GetInstance().JudgeBagIfFullByData())

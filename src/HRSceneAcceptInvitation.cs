@@ -193,9 +193,8 @@ public class HRSceneAcceptInvitation : GTScene
             HRLogicGiftPack.GetInstance().SetArmyDupli(2); //本次参加是 1:排行  2:列表  3:邀请函  4:邀请码
             HRLogicArmyCorp.GetInstance().SetArmyCorpDuplicateShow(true);
             int CopyId = mList[index].CopyId;
-            // TeamId is read from mAcceptInvitationList while CopyId comes from mList. The two
-            // lists can differ once duplicates are removed.
-            HRLogicGiftPack.GetInstance().OpenRankScene(mAcceptInvitationList[mIndex].TeamId, null, CopyId);
+            // TeamId and CopyId are both read from mList, the list the rows are built from.
+            HRLogicGiftPack.GetInstance().OpenRankScene(mList[mIndex].TeamId, null, CopyId);
         }
     }
 

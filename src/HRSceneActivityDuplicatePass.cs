@@ -253,8 +253,7 @@ public class HRSceneActivityDuplicatePass : GTScene
             ActivitesDuplicateData data = HRLogicDuplicate.GetInstance().GetActivitesDuplicateDataById(id);
             ActivitesDuplicateData dataA = HRXmlDuplicate.GetInstance().GetActivitesDuplicateDataByID(id);
             // The 89001 checks run only when logic data exists, and a null result ignores the
-            // click. For 89001 the closed flag comes from the XML record, while for 89002 it comes
-            // from the logic record.
+            // click. For both 89001 and 89002 the closed flag comes from the logic record.
             if (data != null)
             {
                 if (HRLogicRole.GetInstance().GetMainRoleData().Level < 30)
@@ -262,7 +261,7 @@ public class HRSceneActivityDuplicatePass : GTScene
                     HRSceneManager.GetInstance().AddDisplayWarmingText(PLocalization.Localize("UIHRPanelOrdinaryDuplicate5"));
                     return;
                 }
-                if (dataA.flag == 1)
+                if (data.flag == 1)
                 {
                     HRSceneManager.GetInstance().AddDisplayWarmingText(PLocalization.Localize("UIPanelDuplicatePass9"));
                     return;

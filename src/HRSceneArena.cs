@@ -267,14 +267,14 @@ public class HRSceneArena : GTScene
         // The init flag is set even on failure, so the waiting overlay is always dropped once any
         // reply arrives.
         ArenaInitOver = true;
-        // Result and Detail are read from the payload; when the payload is null the else branch
-        // still reads Detail from it.
+        // Result and Detail are read from the payload; when the payload is null no text is
+        // shown.
         ResultData mResultData = (ResultData)ev.data;
         if (mResultData != null && mResultData.Result == 0)
         {
             SetMsgOverFlag(true);
         }
-        else
+        else if (mResultData != null)
         {
             HRSceneManager.GetInstance().AddDisplayWarmingText(mResultData.Detail);
         }
@@ -314,7 +314,7 @@ public class HRSceneArena : GTScene
             mJALTENORWrapContent.updateItemCallback = UpdateItem;
             mJALTENORWrapContent.Reset(true, true);
         }
-        else
+        else if (mResultData != null)
         {
             HRSceneManager.GetInstance().AddDisplayWarmingText(mResultData.Detail);
         }
@@ -582,6 +582,7 @@ public class HRSceneArena : GTScene
     {
         // Only records the request; the tab is chosen when the start-up coroutine calls
         // OpenFromOther.
+        mIsRanking = isRank;
         mIsFromOther = isRank;
     }
 
@@ -825,6 +826,7 @@ public class HRSceneArena : GTScene
         mLabelED.enabled = true;
         NGUITools.SetActive(mBtnArraySelf, true);
         mLabelTime.enabled = true;
+        mIsArena = true;
         mArenaInfoList = mArenaPlayerInfoList;
         // The scroll position is reset before the rebuild so the view starts at the player's own
         // row.
@@ -1007,12 +1009,12 @@ public class HRSceneArena : GTScene
         int silver = arenaPlayerInfo.Silver * HRLogicRole.GetInstance().GetMainRoleData().Level;
         labelMoney.text = silver.ToString();
 
-        // mPlayID is overwritten for every drawn row; the challenge handler sets it again from the
+        // The drawn row's id is kept locally; the challenge handler sets mPlayID from the
         // clicked row before it is used for combat.
-        mPlayID = arenaPlayerInfo.ID;
+        long playID = arenaPlayerInfo.ID;
         // The row is renamed to the player id so the challenge and lineup buttons can parse the id
         // back from their parent's name.
-        item.name = mPlayID.ToString();
+        item.name = playID.ToString();
         labelCountdown.enabled = true;
         if (mIsArena)
         {
@@ -1020,7 +1022,7 @@ public class HRSceneArena : GTScene
             spriteBG.color = Color.white;
             labelName.text = arenaPlayerInfo.Name;
             btnArray.SetActive(false);
-            if (mPlayID == mRoleID)
+            if (playID == mRoleID)
             {
                 string strCountDown = string.Empty;
                 int downTime = HRLogicArena.GetInstance().GetLastTime();
@@ -1063,7 +1065,7 @@ public class HRSceneArena : GTScene
             }
             btnArray.SetActive(true);
             btnChallenge.SetActive(false);
-            if (mPlayID == mRoleID)
+            if (playID == mRoleID)
             {
                 string strCountDown = string.Empty;
 

@@ -186,6 +186,7 @@ public class HRSceneArmyCorpDuplicate : GTScene
 			if (duplicateData != null && duplicateData.State != 135 && duplicateData.State != 136)
 			{
 				firstIndex = i;
+				allFinished = false;
 				break;
 			}
 			// Any row reached here that is not 136 (that is, 135) clears allFinished. A list of

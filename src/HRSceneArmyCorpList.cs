@@ -74,10 +74,10 @@ public class HRSceneArmyCorpList : GTScene
 			}
 			mLabelCDTime.text = HRLogicArmyCorp.GetInstance().GetArmyCorpCDTime();
 		}
-		else
+		else if(mLabelCDTime != null)
 		{
-			// This branch dereferences both labels, so OnSecondUpdate relies on OnInitSceneData
-			// having assigned them.
+			// This branch dereferences both labels, so it runs only once OnInitSceneData has
+			// assigned them.
 			if(mLabelCDTime.gameObject.activeSelf)
 			{
 				mLabelCDTime.gameObject.SetActive(false);
@@ -207,6 +207,7 @@ public class HRSceneArmyCorpList : GTScene
 			if(GetMsgOverFlag() && !mInitFlag)
 			{
 				GTSceneManager.GetInstance().DestoryScene(this);
+				return;
 			}
 			mWrap = PublicFunction.GetComponentByLocalPath<JALTENORWrapContent>(mUI, "PanelMove/Items");
 			mUIScrollView = mUI.GetComponentInChildren<UIScrollView>();

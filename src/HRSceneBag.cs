@@ -642,6 +642,7 @@ public class HRSceneBag : GTScene
                     {
                         Debug.Log("mListBagData[i].Id= " + mListBagData[i].Id);
                     }
+                    InitItemData0(mListBagData[i].Id);
                     break;
                 }
             }

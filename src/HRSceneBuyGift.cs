@@ -227,8 +227,8 @@ public class HRSceneBuyGift : GTScene {
             HRLogicMainUI.GetInstance().MainShowScene(typeof(HRSceneShop), global::ZalveFen.PANELTYPE.PanelBoxNoEffect, false, null, true);
             NotificationCenter.DefaultCenter().PostNotification(this, "RefreshList");
         }
-        // rd is dereferenced here even when it is null, despite the check above.
-        HRSceneManager.GetInstance().AddDisplayWarmingText(rd.Detail);
+        // The warning text is shown only when reply data arrived.
+        if (rd != null) HRSceneManager.GetInstance().AddDisplayWarmingText(rd.Detail);
         ZalveFen.GTSceneManager.GetInstance().DestoryScene(this);
 	}
     #endregion  ///信息展示///////////////////////////////

@@ -1257,6 +1257,7 @@ public class HRSceneChat : GTScene
             mConsultingList.SetActive(true);
             mPanelProblemMove.SetActive(false);
             mPanelProblemMoveBk.SetActive(false);
+            mGMYes.gameObject.SetActive(true);
             mGMYes.label.text = PLocalization.Localize("UIChatSend");
             HRLogicChat.GetInstance().mChatType = CHATTYPE.GM;
         }

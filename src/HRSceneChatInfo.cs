@@ -148,8 +148,8 @@ public class HRSceneChatInfo : GTScene
 
 	private void InitXmlData(GameObject ui)
 	{
-		// This is the viewer's own role id, compared below against slot unlock levels.
-		long roleId = HRLogicRole.GetInstance().GetMainRoleData().RoleId;
+		// This is the viewed player's level, compared below against slot unlock levels.
+		long roleId = mChatPlayInfo.Level;
 		mWindowsType = HRLogicChat.GetInstance().mChatInfoType;
 		// Taken by reference from mChatPlayInfo, so this is empty if the init reply failed or has
 		// not yet arrived.

@@ -229,8 +229,8 @@ public class HRSceneChoseSoul : GTScene
 
     private void InitChoseSoulWindowInfo()
     {
-        // This is the same list object held by HRLogicSoulSystem, so edits here change the shared
-        // selection even before BtnSure is pressed.
+        // This is a copy of the list held by HRLogicSoulSystem, so edits here change the shared
+        // selection only when BtnSure is pressed.
         mListRuleStars = HRLogicSoulSystem.GetInstance().GetListHitRuleStars();
         
         SetToggleActive();

@@ -81,7 +81,7 @@ public class HRSceneClimbTowerReward1 : GTScene
 		// Rows are reused while scrolling. Any child beyond the template's GroupIcon, Sprite and
 		// LabelLayers is a reward icon from an earlier floor and is destroyed before new ones are
 		// added.
-		if(item.transform.childCount>4)
+		if(item.transform.childCount>3)
 		{
 			for(int i=0;i<item.transform.childCount;i++)
 			{

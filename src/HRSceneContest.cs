@@ -798,6 +798,7 @@ public class HRSceneContest : GTScene
 			}
 			if(Enemies [index].Enemieslist.Count >= 1)
 			{
+				mMilitaryGeneral1.SetActive(true);
 				HRSceneManager.GetInstance().SetPublicIconImage(Enemies [index].Enemieslist[0].id,mSpripeIcon1,HRLogicRole.GetInstance().GetRoleIconImageId(Enemies[index].RoleSex,Enemies[index].Enemieslist[0].star),mSpripeIconbox1,Enemies[index].Enemieslist[0].star,true);
 			}
 			else
@@ -806,15 +807,17 @@ public class HRSceneContest : GTScene
 			}
 			if(Enemies [index].Enemieslist.Count >= 2)
 			{
-				HRSceneManager.GetInstance().SetPublicIconImage(Enemies [index].Enemieslist[0].id,mSpripeIcon2,HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(Enemies[index].Enemieslist[1].id).IconImageID,mSpripeIconbox2,Enemies[index].Enemieslist[1].star,true);
+				mMilitaryGeneral2.SetActive(true);
+				HRSceneManager.GetInstance().SetPublicIconImage(Enemies [index].Enemieslist[1].id,mSpripeIcon2,HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(Enemies[index].Enemieslist[1].id).IconImageID,mSpripeIconbox2,Enemies[index].Enemieslist[1].star,true);
 			}
 			else
 			{
-				mMilitaryGeneral3.SetActive(false);
+				mMilitaryGeneral2.SetActive(false);
 			}
 			if(Enemies [index].Enemieslist.Count >= 3)
 			{
-				HRSceneManager.GetInstance().SetPublicIconImage(Enemies [index].Enemieslist[0].id,mSpripeIcon3,HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(Enemies[index].Enemieslist[2].id).IconImageID,mSpripeIconbox3,Enemies[index].Enemieslist[2].star,true);
+				mMilitaryGeneral3.SetActive(true);
+				HRSceneManager.GetInstance().SetPublicIconImage(Enemies [index].Enemieslist[2].id,mSpripeIcon3,HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(Enemies[index].Enemieslist[2].id).IconImageID,mSpripeIconbox3,Enemies[index].Enemieslist[2].star,true);
 			}
 			else
 			{

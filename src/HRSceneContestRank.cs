@@ -383,10 +383,14 @@ public class HRSceneContestRank : GTScene {
         mLabelLevel.text = mContestRankDic[index].RoleLevel.ToString();
         mLabelScore.text = string.Format("{0}\n[00ff00]{1}", PLocalization.Localize("UIContestLabelIntegration"), mContestRankDic[index].Score.ToString());
         mLanelName.text = mContestRankDic[index].RoleName;
-        // The guild label is only written when the player has a guild name.
+        // The guild label shows the guild name, or is cleared when the player has none.
         if (mContestRankDic[index].RoleArmyCorp != string.Empty)
         {
             mLanelUnion.text = string.Format("【{0}】",mContestRankDic[index].RoleArmyCorp);
+        }
+        else
+        {
+            mLanelUnion.text = string.Empty;
         }
 
         #region 更新排行榜

@@ -221,8 +221,11 @@ public class HRSceneContestReward : GTScene {
 		{
 			// The button name carries an ItemID suffix that InitFun appends. For example,
 			// "BtnTips1002" gives 1002.
-			int tempValue = int.Parse(clickBtn.name.Replace("BtnTips",string.Empty));
-			HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.General, tempValue, 1);
+			int tempValue;
+			if (int.TryParse(clickBtn.name.Replace("BtnTips",string.Empty), out tempValue))
+			{
+				HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.General, tempValue, 1);
+			}
 		}
 	}
 	#region private function
@@ -380,7 +383,16 @@ public class HRSceneContestReward : GTScene {
 			mSpritebox3.transform.localScale = new Vector3(0.8f,0.8f,1f);
 
 			// Only the third slot's tips button is renamed.
-			GameObject btnlayout = PublicFunction.FindChildByNameInTager(mReward3,"BtnTips");
+			GameObject btnlayout = null;
+			Transform[] btnTrans = mReward3.GetComponentsInChildren<Transform>(true);
+			for (int i = 0; i < btnTrans.Length; ++i)
+			{
+				if (btnTrans[i].gameObject.name.StartsWith("BtnTips"))
+				{
+					btnlayout = btnTrans[i].gameObject;
+					break;
+				}
+			}
 			if(btnlayout !=null)
 			{
 				// The ItemID is appended so DealClickUIButton can parse it back out of the name.

@@ -18,7 +18,7 @@ public class HRSceneContinuousCombatReward : GTScene
 
     /// <summary>
     /// officeAll.y is the fixed height of a panel. iconOffice is the spacing of reward icons and
-    /// adds height for each full row of six rewards.
+    /// adds height for each row of rewards beyond the first in the 5-column grid.
     /// </summary>
     Vector2 officeAll = new Vector2(0.0f, 400.0f);
     Vector2 iconOffice = new Vector2(111.0f, 111.0f);
@@ -121,15 +121,15 @@ public class HRSceneContinuousCombatReward : GTScene
             objClone.SetActive(true);
             objClone.transform.name = i.ToString();
             objClone.transform.parent = item.transform.parent;
-            // Each panel sits below the previous one by 400 plus 111 for each whole group of 6
-            // rewards in the previous run. For example, 13 rewards give 400 + 2*111 = 622.
+            // Each panel sits below the previous one by 400 plus 111 for each reward row beyond the
+            // first in the previous run. For example, 13 rewards give 400 + 2*111 = 622.
             if (i > 0)
             {
                 DuplicateLienSettledAward perty = HRLogicDuplicate.GetInstance().GetDuplicateLienSettledAward(i - 1);
-                if (perty.DicCards.Count + perty.DicGoods.Count > 0)
+                if (perty != null && perty.DicCards.Count + perty.DicGoods.Count > 0)
                 {
                     mOffset -= officeAll.y;
-                    mOffset -= ((perty.DicCards.Count + perty.DicGoods.Count) / 6 * iconOffice.y);
+                    mOffset -= ((perty.DicCards.Count + perty.DicGoods.Count - 1) / 5 * iconOffice.y);
                 }
                 else
                 {
@@ -202,9 +202,9 @@ public class HRSceneContinuousCombatReward : GTScene
         mRewardModle.SetActive(false);
 
         UISprite bg = PublicFunction.GetComponentByLocalPath<UISprite>(objClone, "SpriteBg");
-        // The background grows by 111 for each whole group of 6 rewards, matching the offset used
+        // The background grows by 111 for each reward row beyond the first, matching the offset used
         // in CloneItems.
-        bg.height += (int)((data.DicCards.Count + data.DicGoods.Count) / 6 * iconOffice.y);
+        bg.height += (int)((data.DicCards.Count + data.DicGoods.Count - 1) / 5 * iconOffice.y);
 
         if (data != null)
         {

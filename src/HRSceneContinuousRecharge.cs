@@ -184,10 +184,11 @@ public class HRSceneContinuousRecharge : GTScene
             // and it shows the current day rather than the count that UpdateInit works out.
             mLabelNum.text = string.Format(PLocalization.Localize("UIOperatingActivityText1"), HRLogicOperatingActivity.GetInstance().GetNowPlace);
             
-            // Remove followed by Add marks the current day as claimed (2). Add alone would throw
+            // Remove followed by Add marks the clicked day as claimed (2). Add alone would throw
             // if the day was already a key; Remove does nothing when the key is missing.
-            mStateListRecharge.Remove(HRLogicOperatingActivity.GetInstance().GetNowPlace);
-            mStateListRecharge.Add(HRLogicOperatingActivity.GetInstance().GetNowPlace, 2);
+            int clickDay = mActivityGoodsDataList[int.Parse(mClick.transform.parent.name)].Day;
+            mStateListRecharge.Remove(clickDay);
+            mStateListRecharge.Add(clickDay, 2);
 
             // mClick stays null until a BtnEnter press has gone through DealClickUIButton, so this
             // line depends on the claim having started from this screen.
@@ -328,9 +329,8 @@ public class HRSceneContinuousRecharge : GTScene
         int chargeDay = info.Day;
         int limitGold = info.LimitGold;
         List<string> prizeList = info.ActivityGoodsList;
-        // The log line reads prizeList[1], so any day with fewer than two prize entries throws
-        // here.
-        LogManager.Log(this, "goods ====" + prizeList[0] + "/" + prizeList[1]);
+        // The log line lists every prize entry of the day.
+        LogManager.Log(this, "goods ====" + string.Join("/", prizeList.ToArray()));
 
         int haveNum = 0;  //已经消费或者充值
 

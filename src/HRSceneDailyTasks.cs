@@ -491,6 +491,11 @@ public class HRSceneDailyTasks : GTScene {
 				BtnGet.GetComponent<JALTENORImageButton>().currentType = JALTENORImageButton.BTNTYPE.Disabled;
 				mLabelBtnTextGet.text=PLocalization.Localize("UIDailyTasksLable8");
 			}
+			else
+			{
+				BtnGet.GetComponent<JALTENORImageButton>().currentType = JALTENORImageButton.BTNTYPE.Normal;
+				mLabelBtnTextGet.text = PLocalization.Localize("UIDailyTasksBtn");
+			}
 		}
 		else if(mList[index].DailyTasksId == 11)
 		{

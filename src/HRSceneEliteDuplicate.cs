@@ -348,8 +348,12 @@ public class  HRSceneEliteDuplicate : GTScene
         }
         item.name = dunId.ToString();
 
-        // A new PAutoUITexture is added each time this page is refilled.
-        PAutoUITexture pAutoUITexture = item.AddComponent<PAutoUITexture>();
+        // The page's PAutoUITexture is reused when this page is refilled.
+        PAutoUITexture pAutoUITexture = item.GetComponent<PAutoUITexture>();
+        if (pAutoUITexture == null)
+        {
+            pAutoUITexture = item.AddComponent<PAutoUITexture>();
+        }
         StartCoroutine(pAutoUITexture.InitData(string.Format("Texture/Map/Duplicate/Map/{0}.jpg", dunId), true));
 
         // 该副本下解锁精英副本

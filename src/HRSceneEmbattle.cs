@@ -343,11 +343,11 @@ public class HRSceneEmbattle : GTScene
     private void ReturnEmbattleRevise(Notification ev)
     {
         ResultData resultData = (ResultData)ev.data;
-        // On a null result the else branch reads resultData.Detail.
+        // On a null result no warning text is shown.
         if (resultData != null && resultData.Result == 0)
         {
         }
-        else
+        else if (resultData != null)
         {
             HRSceneManager.GetInstance().AddDisplayWarmingText(resultData.Detail);   
         }
@@ -367,7 +367,10 @@ public class HRSceneEmbattle : GTScene
         else
         {
             HRSceneManager.GetInstance().ShowWaitingScene(false);
-            HRSceneManager.GetInstance().AddDisplayWarmingText(resultData.Detail);
+            if (resultData != null)
+            {
+                HRSceneManager.GetInstance().AddDisplayWarmingText(resultData.Detail);
+            }
             GTSceneManager.GetInstance().DestoryScene(this);
         }
     }
@@ -774,7 +777,7 @@ public class HRSceneEmbattle : GTScene
     
     /// <summary>
     /// For each filled card it waits until the texture is assigned. With an empty lineup the loop
-    /// would never end and the waiting screen would stay up.
+    /// ends after one frame.
     /// </summary>
     IEnumerator WaitLoadingEnd()
     {
@@ -792,6 +795,10 @@ public class HRSceneEmbattle : GTScene
                 mLoadingEnd = true;
             }
             yield return 1;
+            if (mTextureList.Count == 0)
+            {
+                mLoadingEnd = true;
+            }
         }
         HRSceneManager.GetInstance().ShowWaitingScene(false);
 		SetAllowOverFlag(true);

@@ -526,7 +526,7 @@ public class HRSceneEquipment : GTScene
         PublicClass.BagData listBagData = null;
         if (DebugLogSwitch)
         {
-            Debug.Log("mLoginEquipment == " + listEquipmentData.EquipID);
+            Debug.Log("mLoginEquipment == " + index);
         }
         Transform itemTranWay1 = PublicFunction.GetComponentByLocalPath<Transform>(mPanelMove.gameObject, "GoodData");
         Transform itemTranWay2 = PublicFunction.GetComponentByLocalPath<Transform>(mPanelMove.gameObject, "TreasureData");
@@ -898,7 +898,7 @@ public class HRSceneEquipment : GTScene
             int.TryParse(clickBtn.transform.parent.parent.name, out equipmentId);
             if (DebugLogSwitch)
             {
-                Debug.Log("使用的物体ID = " + mListBagData[equipmentId].Id + "物体名字叫" + equipmentId);
+                Debug.Log("使用的物体ID = " + mListEquipmentData[equipmentId].EquipID + "物体名字叫" + equipmentId);
             }
             HRLogicEquipment.GetHRLogicEquipment().setMoveViewFirst(mWrap.GetCurrentFirst());
             HRLogicEquipment.GetHRLogicEquipment().SetMainEquipmentId(mListEquipmentData[equipmentId].EquipID);

@@ -474,7 +474,7 @@ public class HRSceneEquipmentStrengthen : GTScene
         }
         // Only star levels 2 to 5 set the cost; any other star level keeps the previous
         // mCoseGoldNum on the label.
-        if (this.mLabelCose != null)
+        if (this.mLabelCose != null && EquipmentStrengthenDatas != null)
         {
             if (mainEquipmentData.EquipSTARlEVEL == 2)
             {

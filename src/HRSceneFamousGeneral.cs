@@ -344,7 +344,7 @@ public class HRSceneFamousGeneral : GTScene {
 		mPropertyWrapContent.clickCallback = DealClickUIButton;
 		mPropertyWrapContent.updateItemCallback = InitProperty;
 		mPropertyWrapContent.Reset(false, true);
-		if (mFamousGeneralList != null) {
+		if (mFamousGeneralList != null && mFamousGeneralList.Count > 0) {
 			mLabelCrit.text = string.Format(PLocalization.Localize("UIFamousGeneralCondition2"), mFamousGeneralList[mLastLocation].Crit);
 			mLabelExp.text = string.Format("{0}/{1}", mFamousGeneralList[mLastLocation].NowExp, mFamousGeneralList[mLastLocation].Exp);
 			mLabelAdd.text = PLocalization.Localize("UIFamousGeneralShow2");
@@ -564,10 +564,12 @@ public class HRSceneFamousGeneral : GTScene {
 		UISprite camp = PublicFunction.GetComponentByLocalPath<UISprite>(item, "SpriteCamp");
 		UILabel generalName = PublicFunction.GetComponentByLocalPath<UILabel>(item, "LabelName");
 		UILabel generalLevel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "LabelLv");
-		// The card image is loaded only for generals of star 4 or above. Lower ones keep the
-		// texture the pooled item already shows.
+		// The card image is loaded only for generals of star 4 or above. Lower ones show no
+		// texture.
 		if (military.Star >= 4){
 			HRSceneManager.GetInstance().SetPublicCardImage(generalTexture, mFamousGeneralList[index].CardImageID, 1.0f);
+		} else {
+			generalTexture.mainTexture = null;
 		}
 		sourceQuality.enabled = true;
 		generalName.text = military.Name;

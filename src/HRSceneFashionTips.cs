@@ -257,6 +257,7 @@ public class HRSceneFashionTips : GTScene
     {
         // mFashionID is set elsewhere before this scene opens. It is used first as a bag key.
         PublicClass.FashionBag fashionBag = HRLogicFashion.GetInstance().GetFashionBagByID(HRLogicTips.GetInstance().mFashionID);
+        mEquipmentData = null;
         if (fashionBag != null)
         {
             mEquipmentData = HRXmlEquipment.GetInstance().GetFashionDataforID(fashionBag.FashionID);
@@ -281,19 +282,20 @@ public class HRSceneFashionTips : GTScene
         HRSceneManager.GetInstance().SetPublicIconType(mSpriteIdentity, mLabelIdentity, 18);
 
         mLabelGradeNum.text = mEquipmentData.EquipQualevel.ToString();
-        mLabelLevel1.text = fashionBag.Level.ToString();
-        mLabelLevel.text = "Lv." + fashionBag.Level.ToString();
+        var level = fashionBag != null ? fashionBag.Level : 0;
+        mLabelLevel1.text = level.ToString();
+        mLabelLevel.text = "Lv." + level.ToString();
 
         // Each stat is its base value plus level times its per-level gain. For example, Atk 100
         // with AtkAdd 5 at level 3 gives 100 + 3*5 = 115, which CountNumType turns into display
         // text.
-        mLabelAtk.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Atk + (fashionBag.Level * mEquipmentData.AtkAdd));
-        mLabelHP.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.HP + (fashionBag.Level * mEquipmentData.HPAdd));
-        mLabelDef.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Def + (fashionBag.Level * mEquipmentData.DefAdd));
-        mLabelMagDef.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Magdef + (fashionBag.Level * mEquipmentData.MagDefAdd));
-        mLabelCommond.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Command + (fashionBag.Level * mEquipmentData.CommandAdd));
-        mLabelints.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Ints + (fashionBag.Level * mEquipmentData.IntsAdd));
-        mLabelStr.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Str + (fashionBag.Level * mEquipmentData.StrAdd));
+        mLabelAtk.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Atk + (level * mEquipmentData.AtkAdd));
+        mLabelHP.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.HP + (level * mEquipmentData.HPAdd));
+        mLabelDef.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Def + (level * mEquipmentData.DefAdd));
+        mLabelMagDef.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Magdef + (level * mEquipmentData.MagDefAdd));
+        mLabelCommond.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Command + (level * mEquipmentData.CommandAdd));
+        mLabelints.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Ints + (level * mEquipmentData.IntsAdd));
+        mLabelStr.text = HRLogicFashion.GetInstance().CountNumType(mEquipmentData.Str + (level * mEquipmentData.StrAdd));
 
         mLabelSynopsis.text = mEquipmentData.AttrDepict + "\n" + mEquipmentData.Attr;
         // Star sprites grow by a fixed step per star. Three stars make the width 3*36 = 108 and

@@ -461,6 +461,7 @@ public class HRSceneFriend : GTScene
 
 		HRLogicMainUI.GetInstance().SetBottomTextState(_st.ToString());
 
+		mType = mFriendType;
 		InitItem(mFriendType);
 	}
 
@@ -635,6 +636,8 @@ public class HRSceneFriend : GTScene
 		{
 			// 邮件类型
 			LogicMailData data = mListMailData[index];
+
+			item.name = index.ToString();
 
 			btnSmall1.gameObject.SetActive(false);
 			btnSmall2.gameObject.SetActive(false);

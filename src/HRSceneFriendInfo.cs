@@ -99,6 +99,7 @@ public class HRSceneFriendInfo : GTScene
 	{
 		NotificationCenter.DefaultCenter().AddObserver(this,"ReturnUILoadingBack");
 		NotificationCenter.DefaultCenter().AddObserver(this,"ReceiveDeleteReturn");
+		NotificationCenter.DefaultCenter().AddObserver(this,"ReceiveFriendDeleteReturn");
 	}
 	
     void ReturnUILoadingBack(Notification ev)

@@ -198,7 +198,7 @@ public class HRSceneGodWill : GTScene
     private void Returnfreash(Notification ev)
     {
         mGodWillTopDataList = HRLogicMysteryShop.GetInstance().mGodWillTopDataList;
-        // A forced refresh is the only path that clears the old ranking rows before rebuilding
+        // A forced refresh clears the old ranking rows before rebuilding
         // them.
         PublicFunction.DestoryTargeAllChildren(mS1);
         ColneRankingList();
@@ -416,9 +416,9 @@ public class HRSceneGodWill : GTScene
 
     private void ColneRankingList()
     {
-        // Adds one cloned label row under S1 for each ranking entry. Rows already under S1 are not
-        // removed here, so a repeated call adds a second set of rows. Only Returnfreash clears S1
-        // before rebuilding.
+        // Adds one cloned label row under S1 for each ranking entry. Rows already under S1 are
+        // removed first, so a repeated call does not add a second set of rows.
+        PublicFunction.DestoryTargeAllChildren(mS1);
         for (int i = 0,j = mGodWillTopDataList.Count; i < j;i++ )
         {
             cntentLabel = (GameObject)UnityEngine.Object.Instantiate(mContentLabel.gameObject);

@@ -91,10 +91,9 @@ public class HRSceneIllustrations : GTScene
 	protected override void OnRefreshData()
 	{
 		base.OnRefreshData();
-		// Lists are replaced rather than cleared before the data request is sent again; the reply
-		// fills the id list.
+		// The id list is replaced before the data request is sent again; the reply fills it. The
+		// rows stay in their list, so the next category rebuild destroys them.
 		this.mListIllustrationsId = new List<int>();
-		this.mListIllAllItems = new List<GameObject>();
 		this.mCurrentFirstLevelMenuType = 0;
 		HRSceneManager.GetInstance().ShowWaitingScene(true);
 		HRLogicIllustrations.GetInstance().SendGetInitIllustrationsData("ReturnSceneInitIllustrationsData");
@@ -701,32 +700,16 @@ public class HRSceneIllustrations : GTScene
 		this.mItemAllIconsCount = 0;
 		if (this.mCurrentFirstLevelMenuType == 1)
 		{
-			switch (number)
+			if (number == 0)
 			{
-			case 0:
 				// These two results are discarded.
 				HRXmlIllustrations.GetInstance().GetDicIllHeroByCampAmount(this.mCurrentSecoundLevelMenuType);
 				HRXmlIllustrations.GetInstance().GetActivatIllHeroByCampAmount(this.mCurrentSecoundLevelMenuType);
-				this.GetListIllHeroByStarsData(5);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivatIllHeroByStarsAmount(5);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllHeroByStarAmount(5);
-				break;
-			case 1:
-				this.GetListIllHeroByStarsData(4);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivatIllHeroByStarsAmount(4);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllHeroByStarAmount(4);
-				break;
-			case 2:
-				this.GetListIllHeroByStarsData(3);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivatIllHeroByStarsAmount(3);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllHeroByStarAmount(3);
-				break;
-			case 3:
-				this.GetListIllHeroByStarsData(2);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivatIllHeroByStarsAmount(2);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllHeroByStarAmount(2);
-				break;
 			}
+			int stars = this.GetStarsByIndex(this.mDicIllHeroData, number);
+			this.GetListIllHeroByStarsData(stars);
+			this.activeNum = HRXmlIllustrations.GetInstance().GetActivatIllHeroByStarsAmount(stars);
+			this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllHeroByStarAmount(stars);
 			if (this.mListIllHeroByStarsData != null)
 			{
 				this.mItemAllIconsCount = this.mListIllHeroByStarsData.Count;
@@ -734,29 +717,10 @@ public class HRSceneIllustrations : GTScene
 		}
 		else if (this.mCurrentFirstLevelMenuType == 2)
 		{
-			switch (number)
-			{
-			case 0:
-				this.GetListIllEquipmentByStarsData(5);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllEqByStarsAmount(5);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllEquipmentByStarAmount(5);
-				break;
-			case 1:
-				this.GetListIllEquipmentByStarsData(4);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllEqByStarsAmount(4);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllEquipmentByStarAmount(4);
-				break;
-			case 2:
-				this.GetListIllEquipmentByStarsData(3);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllEqByStarsAmount(3);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllEquipmentByStarAmount(3);
-				break;
-			case 3:
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllEqByStarsAmount(2);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllEquipmentByStarAmount(2);
-				this.GetListIllEquipmentByStarsData(2);
-				break;
-			}
+			int stars = this.GetStarsByIndex(this.mDicIllEquipmentData, number);
+			this.GetListIllEquipmentByStarsData(stars);
+			this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllEqByStarsAmount(stars);
+			this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllEquipmentByStarAmount(stars);
 			if (this.mListIllEquipmentByStarsData != null)
 			{
 				this.mItemAllIconsCount = this.mListIllEquipmentByStarsData.Count;
@@ -764,29 +728,27 @@ public class HRSceneIllustrations : GTScene
 		}
 		else if (this.mCurrentFirstLevelMenuType == 3)
 		{
-			switch (number)
-			{
-			case 0:
-				this.GetListIllTreasureByStarsData(5);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllTreasureByStarsAmount(5);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllTreasureByStarAmount(5);
-				break;
-			case 1:
-				this.GetListIllTreasureByStarsData(4);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllTreasureByStarsAmount(4);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllTreasureByStarAmount(4);
-				break;
-			case 2:
-				this.GetListIllTreasureByStarsData(3);
-				this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllTreasureByStarsAmount(3);
-				this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllTreasureByStarAmount(3);
-				break;
-			}
+			int stars = this.GetStarsByIndex(this.mDicIllTreasureData, number);
+			this.GetListIllTreasureByStarsData(stars);
+			this.activeNum = HRXmlIllustrations.GetInstance().GetActivateIllTreasureByStarsAmount(stars);
+			this.totalNum = HRXmlIllustrations.GetInstance().GetDicIllTreasureByStarAmount(stars);
 			if (this.mListIllTreasureByStarsData != null)
 			{
 				this.mItemAllIconsCount = this.mListIllTreasureByStarsData.Count;
 			}
 		}
+	}
+
+	private int GetStarsByIndex<T>(Dictionary<int, T> dic, int number)
+	{
+		List<int> keys = new List<int>(dic.Keys);
+		keys.Sort();
+		keys.Reverse();
+		if (number < 0 || number >= keys.Count)
+		{
+			return 0;
+		}
+		return keys[number];
 	}
 
 	private void GetListIllHeroByStarsData(int stars)
@@ -825,8 +787,7 @@ public class HRSceneIllustrations : GTScene
 			Debug.LogError("Item is null");
 			return;
 		}
-		// Item index selects the star group: 0 is 5 stars, 1 is 4, 2 is 3, 3 is 2 (treasures stop
-		// at 3 stars).
+		// Item index selects the star group, counted down from the highest star value present.
 		this.GetItemAllIconsData(index);
 		// A star group with no entries hides its whole item, which also leaves the previous item
 		// position untouched for the next one.

@@ -77,7 +77,7 @@ public class HRSceneImperialTomb : GTScene
 		
 		if (this.mUI != null) {
 			// Without the true flag, colliders under inactive objects get no click handler.
-			BoxCollider[] boxList = mUI.GetComponentsInChildren<BoxCollider> ();
+			BoxCollider[] boxList = mUI.GetComponentsInChildren<BoxCollider> (true);
 			
 			foreach(BoxCollider box in boxList)
 			{

@@ -465,7 +465,11 @@ public class HRSceneLoginBg : GTScene
         else
         {
             // 版本控制返回错误
+            HRSceneManager.GetInstance().ShowWaitingScene(false);
+
             HRSceneManager.GetInstance().AddDisplayWarmingText(resultData.Detail);
+
+            HRSceneManager.GetInstance().ShowSceneLimitLoginPromptText(resultData.Detail, "ReturnSceneLoginBgNetworkPromptBack");
         }
     }
 

@@ -62,9 +62,14 @@ public class HRSceneManager : MonoBehaviour
         {
             lock (typeof(HRSceneManager))
             {
-                // If no instance exists yet, a new GameObject is created that carries only this
-                // component. Its Start then looks through transform.parent.
-                mInstance = new GameObject(typeof(HRSceneManager).Name).AddComponent<HRSceneManager>();
+                // An instance already placed in the scene is used first. If none is found, a new
+                // GameObject is created that carries only this component. Its Start then looks
+                // through transform.parent.
+                mInstance = FindObjectOfType<HRSceneManager>();
+                if (mInstance == null)
+                {
+                    mInstance = new GameObject(typeof(HRSceneManager).Name).AddComponent<HRSceneManager>();
+                }
             }
         }
         return mInstance;
@@ -1891,7 +1896,7 @@ public class HRSceneManager : MonoBehaviour
         {
             return 1;
         }
-        else if (propId == 99998 && propId == 99999)
+        else if (propId == 99998 || propId == 99999)
         {
             return 1;
         }

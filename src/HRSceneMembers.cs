@@ -602,7 +602,7 @@ public class HRSceneMembers : GTScene
         {
             // Matches on the Id prefix of the row name. A row whose own Id is selected stays
             // checked.
-            if (item.name.StartsWith(mSelectedList[i].Id.ToString()))
+            if (item.name.StartsWith(mSelectedList[i].Id.ToString() + "_"))
             {
                 tempUIToggle.value = true;
                 break;
@@ -756,12 +756,12 @@ public class HRSceneMembers : GTScene
             //已选
             for (int t = 0; t < mSelectedList.Count; t++)
             {
-                if (_item.name.StartsWith(mSelectedList[t].Id.ToString()))
+                if (_item.name.StartsWith(mSelectedList[t].Id.ToString() + "_"))
                 {
                     tempUIToggle.value = true;
                     break;
                 }
-                else if (_item.name.EndsWith(mSelectedList[t].GeneralId.ToString()))
+                else if (_item.name.EndsWith("_" + mSelectedList[t].GeneralId.ToString()))
                 {
                     tempUIToggle.GetComponent<BoxCollider>().enabled = false;
                     tempUIToggle.enabled = false;
@@ -786,7 +786,7 @@ public class HRSceneMembers : GTScene
             for (int k = 0; k < sendGeneralDatas.Count; k++)
             {
                 PublicClass.MilitaryGeneralData tempInfo = sendGeneralDatas[k];
-                if (_item.name.EndsWith(tempInfo.GeneralId.ToString()) && tempInfo.GeneralBattle > 0)
+                if (_item.name.EndsWith("_" + tempInfo.GeneralId.ToString()) && tempInfo.GeneralBattle > 0)
                 {
                     tempUIToggle.GetComponent<BoxCollider>().enabled = false;
                     tempUIToggle.enabled = false;

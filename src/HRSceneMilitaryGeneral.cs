@@ -578,7 +578,7 @@ public class HRSceneMilitaryGeneral : GTScene
 
 			// The progress target is 30 for 5 stars and up, and 15 below that. The use button is
 			// shown only when Star is exactly 5 or 4 and that target is reached. For other star
-			// counts, the button keeps whatever scale it had before.
+			// counts, the button is hidden.
 			if (tData.Star >= 5)
 			{
 				labelText.text = PLocalization.Localize("UIMilitaryGeneralTextSchedule").Replace("{0}", string.Format("{0}/30",tData.Schedule));
@@ -612,6 +612,10 @@ public class HRSceneMilitaryGeneral : GTScene
 				{
 					btnUseing.transform.localScale = new Vector3(0.001f, 0.001f, 1);
 				}
+			}
+			else
+			{
+				btnUseing.transform.localScale = new Vector3(0.001f, 0.001f, 1);
 			}
 			
 			// This tab builds its icon from WuhunId, not GeneralId, which matches the tips and

@@ -215,6 +215,7 @@ public class HRSceneMilitaryGeneralChoose1 : GTScene
 			if(mListMilitaryGeneralData[i].GeneralId >= 99990)
 			{
 				mListMilitaryGeneralData.Remove(mListMilitaryGeneralData[i]);
+				i--;
 			}
 		}
 	}

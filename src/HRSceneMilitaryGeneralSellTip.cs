@@ -129,6 +129,12 @@ public class HRSceneMilitaryGeneralSellTip  : GTScene {
 		// replaces any removals made locally.
 		mSellSign = HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().GetSellSign();
 		mSellDataList = HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().GetSellDataList();
+		for (int i = mItem.transform.childCount - 1; i >= 0; i--)
+		{
+			UnityEngine.GameObject oldItem = mItem.transform.GetChild(i).gameObject;
+			oldItem.transform.parent = null;
+			UnityEngine.Object.Destroy(oldItem);
+		}
 		CloneGameObject();
 		CalculateTheGrossSale();
 	}

@@ -454,9 +454,13 @@ public class HRSceneNormalDuplicate : GTScene
             UISprite spriteAnim = PublicFunction.GetComponentByLocalPath<UISprite>(srpiteNewFlag.gameObject, "SpriteAnim");
             if (spriteAnim != null)
             {
-                // This adds a new JALTENORSpriteAnimation every time the slot is refreshed, and it
-                // never checks for one that is already there.
-                JALTENORSpriteAnimation jalteNorSpriteAnimation = spriteAnim.gameObject.AddComponent<JALTENORSpriteAnimation>();
+                // Reuses the JALTENORSpriteAnimation already on the slot, and adds one only when
+                // none is there yet.
+                JALTENORSpriteAnimation jalteNorSpriteAnimation = spriteAnim.gameObject.GetComponent<JALTENORSpriteAnimation>();
+                if (jalteNorSpriteAnimation == null)
+                {
+                    jalteNorSpriteAnimation = spriteAnim.gameObject.AddComponent<JALTENORSpriteAnimation>();
+                }
                 jalteNorSpriteAnimation.FPS = 5;
                 jalteNorSpriteAnimation.Prefix = "label_125_2_effect_";
                 jalteNorSpriteAnimation.LoopType = JALTENORSpriteAnimation.LOOPTYPE.Loop;

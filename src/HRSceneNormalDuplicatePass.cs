@@ -235,7 +235,7 @@ public class HRSceneNormalDuplicatePass : GTScene
         // or below.
         mMoveFinishNum++;
         // An index outside the pass list removes the recycled item instead of filling it.
-        if (index > mListPass.Count)
+        if (index >= mListPass.Count)
         {
             if (item)
             {

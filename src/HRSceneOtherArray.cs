@@ -84,6 +84,15 @@ public class HRSceneOtherArray : GTScene {
         // Star of the slot-1 hero. It stays 0 if no slot-1 hero is seen, and then the name colour
         // is computed from -1.
         int tempStarLv = 0;
+        foreach (PublicClass.MilitaryGeneralData slotOneData in mMilitaryGeneralDataList) {
+            if (slotOneData.GeneralBattle == 1) {
+                mGeneralData = slotOneData;
+                mRoleLevel = slotOneData.Lv;
+                mRoleName = slotOneData.Name;
+                tempStarLv = slotOneData.Star;
+                break;
+            }
+        }
         foreach (UISprite item in GetListSprite()) {
             if (item.name.StartsWith("BtnSpriteCard")) {
                 SelfMembers mSelfMember = item.gameObject.AddComponent<SelfMembers>();

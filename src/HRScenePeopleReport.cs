@@ -290,7 +290,7 @@ public class HRScenePeopleReport : GTScene
         else
         {
             GameObject LookbtnObj = PublicFunction.GetComponentByLocalPath<Transform>(item, "BtnReport").gameObject;
-            NGUITools.SetActive(LookbtnObj, false);
+            NGUITools.SetActive(LookbtnObj, true);
         }
 
 

@@ -93,7 +93,16 @@ public class HRScenePrevie : GTScene
     protected GameObject mItem;
     protected GameObject mItems;
     protected int mType = 1;
+    protected Coroutine mCreateItemsRoutine;
     #endregion
+    private void StartCreateItems(List<MilitaryGeneralData> list)
+    {
+        if (mCreateItemsRoutine != null)
+        {
+            StopCoroutine(mCreateItemsRoutine);
+        }
+        mCreateItemsRoutine = StartCoroutine(CreateItems(list));
+    }
     private void FindChildrens()
     {
         mPanelMove = PublicFunction.GetComponentByLocalPath<UIScrollView>(mUI, "PanelMove");
@@ -115,7 +124,7 @@ public class HRScenePrevie : GTScene
         mItem.SetActive(false);
         // The Warrior list is shown first, so mType and the tab highlight defaults are not updated
         // here.
-        StartCoroutine(CreateItems(mWarriorGeneralDataList));
+        StartCreateItems(mWarriorGeneralDataList);
     }
 
     private void ButtonEvent(GameObject button)
@@ -131,8 +140,8 @@ public class HRScenePrevie : GTScene
         }
         else if (button.name.Equals("BtnGod"))
         {
-            // Highlights only the clicked tab. Each tab click starts a new CreateItems coroutine
-            // without stopping any earlier one that is still running.
+            // Highlights only the clicked tab. Each tab click stops any CreateItems coroutine that
+            // is still running before starting a new one.
             JALTENORImageButton[] allBtns = mUI.GetComponentsInChildren<JALTENORImageButton>(true);
             foreach (JALTENORImageButton btn in allBtns)
             {
@@ -145,7 +154,7 @@ public class HRScenePrevie : GTScene
                     btn.currentType = JALTENORImageButton.BTNTYPE.Downed;
                 }
             }
-            StartCoroutine(CreateItems(mGodGeneralDataList));
+            StartCreateItems(mGodGeneralDataList);
         }
         else if (button.name.Equals("BtnGenerals"))
         {
@@ -161,7 +170,7 @@ public class HRScenePrevie : GTScene
                     btn.currentType = JALTENORImageButton.BTNTYPE.Downed;
                 }
             }
-            StartCoroutine(CreateItems(mGeneralDataList));
+            StartCreateItems(mGeneralDataList);
         }
         else if (button.name.Equals("BtnWarrior"))
         {
@@ -177,7 +186,7 @@ public class HRScenePrevie : GTScene
                     btn.currentType = JALTENORImageButton.BTNTYPE.Downed;
                 }
             }
-            StartCoroutine(CreateItems(mWarriorGeneralDataList));
+            StartCreateItems(mWarriorGeneralDataList);
         }
         else if (button.name.Equals("BtnClose"))
         {
@@ -198,9 +207,9 @@ public class HRScenePrevie : GTScene
             {
                 GameObject obj = null;
                 mItem.SetActive(false);
-                // Entries with GeneralId of 70000 or more never get a cell; their index is
+                // Entries with GeneralId of 70000 or more get a hidden cell; their index is
                 // skipped, which leaves a gap in the grid at that position.
-                if (i >= mItems.transform.childCount && list[i].GeneralId < 70000)
+                if (i >= mItems.transform.childCount)
                 {
                     obj = Instantiate(mItem) as GameObject;
                     // Cells are named and placed by list index, so a cell made for index 7 always
@@ -211,14 +220,15 @@ public class HRScenePrevie : GTScene
                     obj.transform.localPosition = CalculateItemPosition(i);
                     mItem.SetActive(false);
                 }
-                else if (i < mItems.transform.childCount && list[i].GeneralId < 70000)
+                else
                 {
                     obj = mItems.transform.GetChild(i).gameObject;
                 }
 
                 // Reached only for entries filtered out by the GeneralId check.
-                if (obj == null)
+                if (list[i].GeneralId >= 70000)
                 {
+                    obj.SetActive(false);
                     continue;
                 }
 

@@ -312,11 +312,11 @@ public class HRSceneRecharge : GTScene
         List<string> vipReward = new List<string>();
 
         // Each level's reward list fills the description labels in order. At most 12 labels exist,
-        // and labels beyond the list keep their previous text.
+        // and labels beyond the list are cleared.
         vipReward = dic[index].Vipdic;
-        for (int i = 0; i < vipReward.Count; i++)
+        for (int i = 0; i < VipLable.Count; i++)
         {
-            VipLable[i].text = vipReward[i];
+            VipLable[i].text = i < vipReward.Count ? vipReward[i] : "";
         }
 
     }

@@ -213,6 +213,16 @@ public class HRSceneRecruit : GTScene {
 				mBtnContinue = t.GetComponent<BoxCollider>();
 			}
 
+			if(t.name == "BtnShare")
+			{
+				mBtnShare = t.GetComponent<BoxCollider>();
+			}
+
+			if(t.name == "LabelPrompt")
+			{
+				mLabelPrompt = t.GetComponent<UILabel>();
+			}
+
 			if(t.name == "GroupBg")
 			{
 				mGroupBg = t.gameObject;
@@ -385,8 +395,8 @@ public class HRSceneRecruit : GTScene {
 			{
 				HRLogicShop.GetInstance().ShopRecruit(3, "ReturnRecruitOnce");
 				// IsOnce is set at once, before the reply arrives. ReturnRecruitOnce then calls
-				// FindChildrens, which builds the single-draw layout. If the draw fails, IsOnce
-				// stays true even though the ten-draw panel is still on screen.
+				// FindChildrens, which builds the single-draw layout. If the draw fails,
+				// ReturnRecruitOnce sets IsOnce back to match the panel still on screen.
 				IsOnce = true;
 			}
 		}
@@ -421,7 +431,7 @@ public class HRSceneRecruit : GTScene {
 	void ReturnRecruitOnce(Notification ev)
 	{
 		ResultData Rd = (ResultData)ev.data;
-		// Result 0 means success. In the failure branch Rd is read even when it is null.
+		// Result 0 means success. In the failure branch Rd is read only when it is not null.
 		if(Rd != null && Rd.Result == 0)
 		{
 			if(RecruitType == 1)// 1为代币抽
@@ -437,7 +447,11 @@ public class HRSceneRecruit : GTScene {
 		}
 		else
 		{
-			HRSceneManager.GetInstance().AddDisplayWarmingText(Rd.Detail);
+			IsOnce = mPanelOnce.activeSelf;
+			if(Rd != null)
+			{
+				HRSceneManager.GetInstance().AddDisplayWarmingText(Rd.Detail);
+			}
 		}
 	}
 	/// <summary>
@@ -451,7 +465,7 @@ public class HRSceneRecruit : GTScene {
 		{
 			FindChildrens();
 		}
-		else
+		else if(Rd != null)
 		{
 			HRSceneManager.GetInstance().AddDisplayWarmingText(Rd.Detail);
 		}

@@ -338,7 +338,10 @@ public class HRSceneRefinFurnace : GTScene
         else
         {
             // Nothing selected, so the rebirth slot is emptied. This also resets the gold label to
-            // "0" through SetIconBox.
+            // "0" through SetIconBox. The refining cursors restart from the first position.
+            mAddMilitaryGeneralButtonNum = 0;
+            mAddEquipmentButtonNum = 0;
+            mAddTreasureButtonNum = 0;
             SetIconBox(mIcoButton, false, 0, 5);
         }
     }

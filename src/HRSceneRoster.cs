@@ -749,9 +749,9 @@ public class HRSceneRoster : GTScene
         {
             count = (listcount / 5) + 1;
         }
-        // With one row, only the template's own slot is used and nothing is cloned. With more
-        // rows, clones are named by index and placed 200 units apart.
-        if (count > 1)
+        // Every row, including a single one, is a clone named by index and placed 200 units
+        // apart.
+        if (count > 0)
         {
             for (int i = 0; i < count; i++)
             {

@@ -292,7 +292,7 @@ public class HRSceneSelectFashion : GTScene
                 BtnToggle.optionCanBeNone = true ;
                 BtnToggle.enabled = true;
                 BtnToggle.value = false;
-                if (BagList[index].Where == 1)
+                if (mPrivateID != 0 ? BagList[index].id == mPrivateID : BagList[index].Where == 1)
                 {
                     BtnToggle.value = true ;                    
                 }
@@ -310,10 +310,12 @@ public class HRSceneSelectFashion : GTScene
                 LabelUse.enabled = false;               
                 if (BagList[index].Where == 1)
                 {
-                    // Drawing a worn row (Where == 1) also sets the selection to it, so a row
-                    // scrolled into view can replace a pick the player made earlier with the
-                    // toggle.
-                    mPrivateID = BagList[index].id;
+                    // Drawing a worn row (Where == 1) sets the selection to it only while nothing
+                    // is selected yet, so a pick made earlier with the toggle is kept.
+                    if (mPrivateID == 0)
+                    {
+                        mPrivateID = BagList[index].id;
+                    }
                     LabelUse.enabled = true;
                     LabelUse.enabled = true;
                     LabelUse.text = PLocalization.Localize("UIArrayLabelUseIn").Replace("{0}", string.Empty);

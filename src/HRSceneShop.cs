@@ -541,11 +541,12 @@ public class HRSceneShop : GTScene
 
         // OpenShopProps may arrive from another screen before setup finishes. It only records
         // mIsFromOther, and the request is replayed here once.
-        if (mIsFromOther && !mIsInitOver)
+        bool replayProps = mIsFromOther && !mIsInitOver;
+        mIsInitOver = true;
+        if (replayProps)
         {
             OpenShopProps();
         }
-        mIsInitOver = true;
 	}
 	/// <summary>
 	/// Shared by screen buttons and list rows. Button names decide the action, and for row buttons
@@ -636,7 +637,7 @@ public class HRSceneShop : GTScene
             {
                 return;
             }
-            HRLogicMainUI.GetInstance().MainShowScene(typeof(HRSceneBuyGift), PANELTYPE.PanelBoxNoEffect, true);
+            shopScene = HRLogicMainUI.GetInstance().MainShowScene(typeof(HRSceneBuyGift), PANELTYPE.PanelBoxNoEffect, true);
             //购买礼包
             if (shopScene != null)
             {
@@ -731,6 +732,8 @@ public class HRSceneShop : GTScene
             }
         }
 
+        HRLogicShop.GetInstance().SetShopShowScenc(2);
+        mListNum = 2;
         mPanelTavern.transform.localPosition = new Vector3(2000, 2000, 0);
         mPanelMove.SetActive(true);
 
@@ -739,7 +742,7 @@ public class HRSceneShop : GTScene
         panelScrollView.transform.localPosition = new Vector3(0f, -35f, 0);
         int PropNum = mShopPropList.Count;
 
-        m_Panel.maxNum = PropNum;
+        m_Panel.maxNum = PropNum + 1;
         m_Panel.first = 0;
         m_Panel.updateItemCallback = InitShopData;
         m_Panel.clickCallback = ButtonEvent;
@@ -764,7 +767,7 @@ public class HRSceneShop : GTScene
             panelScrollView.transform.localPosition = new Vector3(0f, -35f, 0);
             int PropNum = mShopPropList.Count;
 
-            m_Panel.maxNum = PropNum;
+            m_Panel.maxNum = PropNum + 1;
             m_Panel.first = 0;
             m_Panel.updateItemCallback = InitShopData;
             m_Panel.Reset(false, true);
@@ -998,6 +1001,7 @@ public class HRSceneShop : GTScene
         if (index == 0)
         {
 			mSpriteGOd.enabled = false;
+			item.name = "0";
 			// Row 0 moves and resizes the price and limit labels. The else branch must undo each
 			// change because row objects are reused.
 			mLabelPrice.transform.localPosition = new Vector3(218f, 42f, 0f);

@@ -130,7 +130,7 @@ public class HRSceneSoulReplace : GTScene
 		}
 		else
 		{
-            HRSceneManager.GetInstance().AddDisplayWarmingText(data.Detail);
+            if (data != null) HRSceneManager.GetInstance().AddDisplayWarmingText(data.Detail);
 		}
 		// Always hide the wait overlay that the centre button showed, whether the swap succeeded
 		// or not.

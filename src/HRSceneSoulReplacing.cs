@@ -209,11 +209,12 @@ public class HRSceneSoulReplacing : GTScene
                 generalData.Add(data.GeneralBattle, data);
             }
         }
-        // Positions are read as 1..Count with no gaps. Positions {1,2,4} give Count 3, and then
-        // generalData[3] throws a KeyNotFoundException.
-        for (int i = 1; i < generalData.Count + 1; i++)
+        // Positions are read in ascending order, so gaps such as {1,2,4} are allowed.
+        List<int> positions = new List<int>(generalData.Keys);
+        positions.Sort();
+        foreach (int position in positions)
         {
-            mGeneralDataList.Add(generalData[i]);
+            mGeneralDataList.Add(generalData[position]);
         }
         // The position remembered from an earlier visit is restored, so the screen reopens on the
         // same hero.

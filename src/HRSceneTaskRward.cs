@@ -460,8 +460,9 @@ public class HRSceneTaskRward : GTScene
             }
         }
 
-        // The row count is the gift count of the table for the current integration. Reset rebuilds
+        // The row count is the gift count of the tier table that InitItemDatas reads. Reset rebuilds
         // the rows through InitItemDatas.
+        dailyTasks = HRXmlDailyTasks.GetInstance().GetDicDaliyTaskDataforIntegration(integration <= 30 ? 30 : (integration <= 60 ? 60 : 100));
         JALTENORWrapContent mMissionListWrapContent = mItems.GetComponent<JALTENORWrapContent>();
         mMissionListWrapContent.first = 0;
 

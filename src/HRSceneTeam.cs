@@ -384,8 +384,12 @@ public class HRSceneTeam : GTScene
 			}
 		}
 		// Loop exits once the first texture is loaded, or at once if no card is unlocked and
-		// filled, because the flag is set before the next texture is checked. An empty list leaves
-		// the flag false, so the loop then never ends.
+		// filled, because the flag is set before the next texture is checked. An empty list sets
+		// the flag before the loop starts.
+		if(textureList.Count == 0)
+		{
+			mLoadingEnd = true;
+		}
 		while(!mLoadingEnd)
 		{
 			foreach(UITexture Texture in textureList)

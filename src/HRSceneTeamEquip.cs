@@ -149,7 +149,10 @@ public class HRSceneTeamEquip : GTScene
             RefreshData(mLocation);
             mIsReturnTreasureChange = true;
         }
-        HRSceneManager.GetInstance().AddDisplayWarmingText(rd.Detail);
+        if (rd != null)
+        {
+            HRSceneManager.GetInstance().AddDisplayWarmingText(rd.Detail);
+        }
     }
     /// <summary>
     /// Hides the waiting overlay only once both the one-tap equip path and the treasure change path
@@ -221,7 +224,10 @@ public class HRSceneTeamEquip : GTScene
             // entry in SelectCardIndex, which CreatingAvatar fills from the deployed generals.
             mWrap.SpringList(SelectCardIndex[mLocation], 10f);
         }
-        HRSceneManager.GetInstance().AddDisplayWarmingText(rd.Detail);
+        if (rd != null)
+        {
+            HRSceneManager.GetInstance().AddDisplayWarmingText(rd.Detail);
+        }
     }
     /// <summary>
     /// 初始化布局数据
@@ -410,6 +416,15 @@ public class HRSceneTeamEquip : GTScene
     void RefreshData()
     {
         HRLogicRole.GetInstance().RefreshMainRoleFight();
+        mGeneralDataList.Clear();
+        mHelmetList.Clear();
+        mJewelryList.Clear();
+        mWeaponList.Clear();
+        mArmorList.Clear();
+        mBookList.Clear();
+        mHorseList.Clear();
+        mUsedEquipmentDataList.Clear();
+        mUsedTreasureDataList.Clear();
         Dictionary<int, MilitaryGeneralData> battleDictionary = new Dictionary<int, MilitaryGeneralData>();
         List<MilitaryGeneralData> generalList = HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().GetGeneralsAreBattle(true);
         foreach (MilitaryGeneralData data in generalList)
@@ -420,9 +435,11 @@ public class HRSceneTeamEquip : GTScene
             }
         }
         //得到排序且加了主角的武将列表
-        for (int i = 1; i < (battleDictionary.Count + 1); i++)
+        List<int> positions = new List<int>(battleDictionary.Keys);
+        positions.Sort();
+        foreach (int position in positions)
         {
-            mGeneralDataList.Add(battleDictionary[i]);
+            mGeneralDataList.Add(battleDictionary[position]);
         }
         mBagList = HRLogicBag.GetHRLogicBag().GetListBagData(2, 1);
         mEquipmentDataList = HRLogicEquipment.GetHRLogicEquipment().GetListEquipmentData(1, 1);
@@ -621,7 +638,7 @@ public class HRSceneTeamEquip : GTScene
         }
 
         // This reads itemData, which the block above only handles when it is non-null.
-        for (int i = 0; i < data.FettersList.Count; i++)
+        for (int i = 0; itemData != null && i < data.FettersList.Count; i++)
         {
             if (data.FettersList[i] == itemData.COR1ID)
             {
@@ -994,6 +1011,7 @@ public class HRSceneTeamEquip : GTScene
         List<int> equipmentIDs = new List<int>();
         bool isFindBetter = false;
         bool isAllEquiped = false;
+        bool isSendTreasure = false;
         SelfEquipment[] list = mUI.GetComponentsInChildren<SelfEquipment>(true);
         foreach (SelfEquipment self in list)
         {
@@ -1130,6 +1148,7 @@ public class HRSceneTeamEquip : GTScene
                         // it as taken.
                         if (bigInfo.GoodsType == 3 && self.EquipType == EQUIPTYPE.Book)
                         {
+                            isSendTreasure = true;
                             self.EquipmentID = bigInfo.GoodsId;
                             self.PrivateID = bigInfo.Id;
                             //设置武将宝物装备
@@ -1139,6 +1158,7 @@ public class HRSceneTeamEquip : GTScene
                         }
                         else if (bigInfo.GoodsType == 4 && self.EquipType == EQUIPTYPE.Horse)
                         {
+                            isSendTreasure = true;
                             self.EquipmentID = bigInfo.GoodsId;
                             self.PrivateID = bigInfo.Id;
                             //设置武将宝物装备
@@ -1340,6 +1360,12 @@ public class HRSceneTeamEquip : GTScene
 
                 }
             }
+        }
+
+        if (isSendTreasure)
+        {
+            mIsReturnTreasureChange = false;
+            mCloseReturnTreasureChange = false;
         }
 
         // The "nothing to equip" warning shows only when no treasure slot and no equipment slot

@@ -306,7 +306,7 @@ public class HRSceneWelfareActivities : GTScene
 	private void NetworkErrorConnect()
 	{
 		HRSceneManager.GetInstance().ShowWaitingScene(true);
-		HRLogicMysteryShop.GetInstance().SendWelfareActivities("ReturnWelfareActivitiesInit");
+		HRLogicMysteryShop.GetInstance().SendWelfareActivities("ReturnWelfareActivitiesNetworkInit");
 	}
 	
 	private void ClickBtnLeftState(GameObject click)

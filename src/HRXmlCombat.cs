@@ -1409,7 +1409,7 @@ public class HRXmlCombat
         foreach (int temp in dic.Keys)
         {
 
-            if (temp != 0)
+            if (temp != 0 && dic[temp].CardShowID != 0)
             {
                 data.listCard.Add(dic[temp]);
             }

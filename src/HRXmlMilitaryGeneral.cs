@@ -309,15 +309,15 @@ public class HRXmlMilitaryGeneral
             {
                 float.TryParse(reader.Value, out data.TheraVa);
             }
-            else if (reader.Name == "IsTheraVa\t")
+            else if (reader.Name == "IsTheraVa")
             {
                 float.TryParse(reader.Value, out data.IsTheraVa);
             }
-            else if (reader.Name == "FinHarm\t")
+            else if (reader.Name == "FinHarm")
             {
                 int.TryParse(reader.Value, out data.FinHarm);
             }
-            else if (reader.Name == "FinFreHarm\t")
+            else if (reader.Name == "FinFreHarm")
             {
                 int.TryParse(reader.Value, out data.FinFreHarm);
             }

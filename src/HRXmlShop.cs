@@ -695,8 +695,8 @@ public class HRXmlShop
 	}
 
 	/// <summary>
-	/// Parses one preview RECORD. Unlike the SQL path, star is never read from XML and quality is
-	/// not copied, so those come only from a known general.
+	/// Parses one preview RECORD. Unlike the SQL path, star is never read from XML, so star and
+	/// quality come only from a known general.
 	/// </summary>
 	void ReadShopPreviewXml( XmlReader reader )
 	{
@@ -732,6 +732,7 @@ public class HRXmlShop
 				results.Star = data.Star;
 				results.IconImageID = data.IconImageID;
 				results.Name = data.Name;
+				results.Quality = data.Quality;
 			}
 			mDicShopPreviewXmlInfo.Add(results.GeneralId + "_" + results.GeneralType, results);
 		}

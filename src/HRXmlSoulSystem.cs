@@ -1874,10 +1874,15 @@ public class HRXmlSoulSystem
             {
                 return i-1;//内部循环0-49
             }
+            // A level with no row in the table cannot be reached, so the level before it is the top.
+            if (GetCurrentLevelExp(type, i - 1, stars) == 0)
+            {
+                return i - 1;
+            }
            
         }
-        // Experience beyond the total of all 50 levels falls through to 0, not the top level.
-        return 0;
+        // Experience beyond the total of all 50 levels returns the top level, 50.
+        return 50;
     }
 
     void AddSqlDicXmlUpLevelExpData()

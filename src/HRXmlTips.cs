@@ -38,6 +38,10 @@ public class HRXmlTips
     /// 玩家升级表
     /// </summary>
     protected Dictionary<int, RoleUplevelReward> mRoleUpLevelExpDic = new Dictionary<int, RoleUplevelReward>();
+    /// <summary>
+    /// 每级原始NeedExp
+    /// </summary>
+    private Dictionary<int, int> mRoleNeedExpDic = new Dictionary<int, int>();
     public static HRXmlTips GetInstance()
     {
         // Created on first call and kept for the life of the process, so loaded tables persist
@@ -260,6 +264,7 @@ public class HRXmlTips
                 if (!mRoleUpLevelExpDic.ContainsKey(aod.Level))
                 {
                     mRoleUpLevelExpDic.Add(aod.Level, aod);
+                    mRoleNeedExpDic[aod.Level] = aod.Exp;
                 }
             }
         }
@@ -298,6 +303,7 @@ public class HRXmlTips
         if (!mRoleUpLevelExpDic.ContainsKey(aod.Level))
         {
             mRoleUpLevelExpDic.Add(aod.Level, aod);
+            mRoleNeedExpDic[aod.Level] = aod.Exp;
         }
     }
 
@@ -777,7 +783,7 @@ public class HRXmlTips
                 // leaves level 5 holding level 6's NeedExp. Levels below 80 require a level+1 row,
                 // or the indexer throws KeyNotFoundException; level 80 and above keep their own
                 // value.
-                mRoleUpLevelExpDic[level].Exp = mRoleUpLevelExpDic[level + 1].Exp;
+                mRoleUpLevelExpDic[level].Exp = mRoleNeedExpDic[level + 1];
             }
             return mRoleUpLevelExpDic[level];
 

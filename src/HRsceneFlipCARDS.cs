@@ -565,6 +565,6 @@ public class HRsceneFlipCARDS : GTScene
     {
         HRSceneManager.GetInstance().ShowWaitingScene(true);
 
-        HRLogicMysteryShop.GetInstance().SendFlipCARDSInit("ReturnCARDSaActivities");
+        HRLogicMysteryShop.GetInstance().SendFlipCARDSInit("ReturnFlipCARDS");
     }
 }

@@ -19,7 +19,7 @@ public class NetworkError:MonoBehaviour
 	{
 		if(mInstance == null)
 		{
-			mInstance = new NetworkError();
+			mInstance = new GameObject("NetworkError").AddComponent<NetworkError>();
 		}
 		return mInstance;
 	}

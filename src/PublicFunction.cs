@@ -219,8 +219,8 @@ public static class PublicFunction
     /// <returns></returns>
     public static List<T> GetComponentsAll<T>(GameObject go) where T : Component
     {
-        // GetComponentsInChildren already includes go's own component. The separate GetComponent
-        // call therefore adds go's component a second time, and callers may see it twice.
+        // GetComponentsInChildren already includes go's own component when go is active, so the
+        // loop below skips that entry after the separate GetComponent call has added it.
         List<T> list = new List<T>();
         if (go != null)
         {
@@ -236,6 +236,7 @@ public static class PublicFunction
                 for (int i = 0, imax = children.Length; i < imax; i++)
                 {
                     T temp = children[i];
+                    if (temp != component)
                     list.Add(temp);
                 }
             }
@@ -267,6 +268,7 @@ public static class PublicFunction
                 for (int i = 0, imax = children.Length; i < imax; i++)
                 {
                     T temp = children[i];
+                    if (temp != component)
                     list.Add(temp);
                 }
             }
@@ -583,20 +585,30 @@ public static class PublicFunction
                 return string.Empty;
             }
             StringBuilder sb = new StringBuilder();
+            List<byte> bytes = new List<byte>();
             int len = str.Length;
             int i = 0;
             while (i != len)
             {
-                // This decodes %XX sequences one byte at a time into chars. It does not combine
-                // multi-byte UTF-8 sequences. HexUnescape moves i past the escape it reads.
+                // This collects %XX sequences as bytes and decodes each run as UTF-8.
+                // HexUnescape moves i past the escape it reads.
                 if (Uri.IsHexEncoding(str, i))
                 {
-                    sb.Append(Uri.HexUnescape(str, ref i));
+                    bytes.Add((byte)Uri.HexUnescape(str, ref i));
                 }
                 else
                 {
+                    if (bytes.Count > 0)
+                    {
+                        sb.Append(Encoding.UTF8.GetString(bytes.ToArray()));
+                        bytes.Clear();
+                    }
                     sb.Append(str[i++]);
                 }
+            }
+            if (bytes.Count > 0)
+            {
+                sb.Append(Encoding.UTF8.GetString(bytes.ToArray()));
             }
             // '+' becomes a space, as in form encoding. Any exception returns null, while a null
             // input returns empty.
@@ -905,6 +917,10 @@ public static class PublicFunction
                     {
                         //字符串
                         string value = dicTemp[item];
+                        if (value == null)
+                        {
+                            continue;
+                        }
                         //将值转为字典
                         Dictionary<string, Dictionary<string, string>> dicChildTemp = new Dictionary<string, Dictionary<string, string>>();
                         // A scalar value that happens to begin with "Array." or "Object." would be
@@ -953,7 +969,7 @@ public static class PublicFunction
                         }
                         else
                         {
-                            // The scalar is stored as a key. A null scalar makes Add throw,
+                            // The scalar is stored as a key. Null scalars are skipped above,
                             // because dictionary keys cannot be null.
                             dicChildTemp.Add(value, null);
                         }

@@ -915,12 +915,6 @@ public class SelfCombatPlayer : GTScene
 		}
 		
 		//播放buff状态显示
-		news.buffNew.Add(39001);
-		news.buffNew.Add(39002);
-		news.buffNew.Add(39005);
-		news.buffNew.Add(39007);
-		news.buffNew.Add(39009);
-		news.buffNew.Add(39020);
 		for (int i = 0,max = news.buffNew.Count; i < max; i++) 
 		{
 			GameObject _obj = PublicFunction.FindChildByNameInTager(mBuff,news.buffNew[i].ToString());

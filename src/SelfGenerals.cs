@@ -67,6 +67,10 @@ public class SelfGenerals : MonoBehaviour
         {
             mSpriteStar.enabled = false;
         }
+        else
+        {
+            mSpriteStar.enabled = true;
+        }
 		CardID = GeneralData.CardImageID;
         HRSceneManager.GetInstance().SetEquipCardPanel(mSprite, GeneralData.Quality);
 

@@ -173,6 +173,7 @@ public class SelfLabelPlayer : MonoBehaviour {
         if (mUILabelPublic2 == null)
         {
             mUILabelPublic2 = GetComponentInChildren<UILabel>();
+            mUILabelPublic = mUILabelPublic2;
         }
         if (mUILabelPublic2 != null)
         {

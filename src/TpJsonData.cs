@@ -30,7 +30,7 @@ public class TpJsonData
                 return string.Empty;
             }
             System.Collections.IDictionary dict = m_jsonData as System.Collections.IDictionary;
-            if (dict == null)
+            if (dict == null || !m_jsonData.IsObject)
             {
                 return string.Empty;
             }

@@ -274,6 +274,10 @@ public class Tpsqlitedemo : MonoBehaviour
 					for(int i = 0, count = listBtns.Count - mListTopButton.Count; i < count; i++)
 					{
 						GameObject go = GameObject.Instantiate(mTopButton.gameObject) as GameObject;
+						go.transform.parent = mTopButton.transform.parent;
+						go.transform.localPosition = mTopButton.transform.localPosition;
+						go.transform.localRotation = mTopButton.transform.localRotation;
+						go.transform.localScale = mTopButton.transform.localScale;
 						JALTENORImageButton btn = go.GetComponent<JALTENORImageButton>();
 						mListTopButton.Add(btn);
 					}
@@ -300,6 +304,14 @@ public class Tpsqlitedemo : MonoBehaviour
 							btn.gameObject.SetActive(true);
 							btn.currentType = labData.BtnType;
 							UIEventListener.Get(btn.gameObject).onClick = labData.ClickCallback;
+						}
+					}
+					for(int i = listBtns.Count, count = mListTopButton.Count; i < count; i++)
+					{
+						JALTENORImageButton btn = mListTopButton[i];
+						if(btn != null)
+						{
+							btn.gameObject.SetActive(false);
 						}
 					}
 				}

@@ -301,7 +301,7 @@ public class WGTPanel : MonoBehaviour
     {
         //克隆一个item
         if (null == itemModel || amount <= 0 || lineCount <= 0)
-            yield return 0;
+            yield break;
 
         // When shrinking or regrowing, existing clones are shown or hidden instead of being
         // destroyed. Only indices from Count up to amount are cloned.
@@ -367,6 +367,7 @@ public class WGTPanel : MonoBehaviour
             if (!mDicItems.ContainsKey(i))
             {
                 mDicItems.Add(i, obj);
+                mListItems.Add(obj);
             }
             if (mInitItemsAmountFlag.Equals(false))
             {
@@ -449,6 +450,7 @@ public class WGTPanel : MonoBehaviour
             DestroyImmediate(item);
         }
         mDicItems.Clear();
+        mListItems.Clear();
     }
     #endregion
 

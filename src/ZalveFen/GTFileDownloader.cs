@@ -106,10 +106,6 @@ namespace ZalveFen {
 
             try
             {
-                HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
-                request.AddRange(begin, end);
-
-                state.request = request;
                 state.url = url;
                 state.rangeBegin = begin;
                 state.rangeEnd = end;
@@ -118,6 +114,11 @@ namespace ZalveFen {
                 state.version = version;
                 state.info = info;
                 state.md5 = md5;
+
+                HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
+                request.AddRange(begin, end);
+
+                state.request = request;
 
                 // Start the asynchronous request.
                 IAsyncResult result = (IAsyncResult)request.BeginGetResponse(new AsyncCallback(RespCallback), state);
@@ -138,6 +139,7 @@ namespace ZalveFen {
         {
             // State of request is asynchronous.
             RequestState myRequestState = (RequestState)asynchronousResult.AsyncState;
+            bool requested = false;
 
             try
             {
@@ -171,6 +173,7 @@ namespace ZalveFen {
                             int len = all;
                             // The whole file, 0 to all, is asked for again as a new request with
                             // its own state. This response is closed after the block.
+                            requested = true;
                             Request(myRequestState.url, 0, len, myRequestState.readCallback, myRequestState.completeCallback, myRequestState.version, myRequestState.info, myRequestState.md5);
                         }
                         else
@@ -187,11 +190,12 @@ namespace ZalveFen {
             }
             catch (WebException ex)
             {
+                if (ex.Response != null) { ex.Response.Close(); }
                 if (myRequestState.response != null)
                 {
                     myRequestState.response.Close();
-                    RemoveRequest(myRequestState);
                 }
+                RemoveRequest(myRequestState);
                 Debug.LogError(string.Format("GTFileDownloader/RespCallback Exception raised={0}", ex.Message));
                 if (myRequestState.completeCallback != null) { myRequestState.completeCallback(myRequestState, -1, string.Empty); }
                 return;
@@ -202,6 +206,7 @@ namespace ZalveFen {
                 myRequestState.response.Close();
                 RemoveRequest(myRequestState);
             }
+            if (!requested && myRequestState.completeCallback != null) { myRequestState.completeCallback(myRequestState, -1, string.Empty); }
         }
 
         /// <summary>

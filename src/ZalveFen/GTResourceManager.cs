@@ -675,10 +675,9 @@ namespace ZalveFen
                         UnityEngine.Object assetObject = assetBundle.mainAsset;
                         if (assetObject != null)
                         {
-                            // This point is reached only when the name was not in the cache, so
-                            // Add cannot throw here within a single frame. The lock above keeps
-                            // two loads of the same name from overlapping.
-                            mCachedObject.Add(name, assetObject);
+                            // The lock wait can time out, so another load of the same name may
+                            // have cached it meanwhile; the entry is assigned rather than added.
+                            mCachedObject[name] = assetObject;
                             holder.obj = assetObject;
                         }
                         else

@@ -282,13 +282,20 @@ namespace ZalveFen
                     {
                         scene = GetGTSceneByType(sceneType);
                         // An already open scene is reused instead of loaded again. It is taken out
-                        // of the destroy list so that this request does not close it.
+                        // of this and every queued destroy list so that no pending request closes it.
                         if (scene != null)
                         {
                             ret.Add(scene);
                             if (destoryListScene != null && destoryListScene.Contains(scene))
                             {
                                 destoryListScene.Remove(scene);
+                            }
+                            for (int k = 0; k < mListShowScene.Count; k++)
+                            {
+                                if (mListShowScene[k] != null && mListShowScene[k].DestoryListScene != null)
+                                {
+                                    mListShowScene[k].DestoryListScene.Remove(scene);
+                                }
                             }
                             continue;
                         }
@@ -341,7 +348,7 @@ namespace ZalveFen
                 int sceneListCount = mListShowScene.Count;
                 if (sceneListCount > 0)
                 {
-                    // 取出最后一个，因为反复打开的场景，只加载最后一个，中间的场景全部剔除
+                    // Take the newest request. Earlier queued requests are folded into it, so all their scenes load in one batch.
                     SceneData data = mListShowScene[sceneListCount - 1];
                     if (data == null)
                     {
@@ -349,8 +356,12 @@ namespace ZalveFen
                     }
                     else
                     {
-                        // Every queued request is dropped, but its destroy list is merged into the
-                        // newest request. This way scenes that earlier requests meant to close are
+                        if (data.DestoryListScene == null)
+                        {
+                            data.DestoryListScene = new List<GTScene>();
+                        }
+                        // Every queued request is dropped, but its destroy list and the scenes it
+                        // created are merged into the newest request. This way scenes that earlier requests meant to close are
                         // still destroyed. A scene the newest request shows is never added, so it
                         // is not destroyed right after loading.
                         for (int i = sceneListCount - 1; i >= 0; i--)
@@ -367,6 +378,17 @@ namespace ZalveFen
                                     if (oldScene != null && !data.DestoryListScene.Contains(oldScene) && !data.ListScene.Contains(oldScene))
                                     {
                                         data.DestoryListScene.Add(oldScene);
+                                    }
+                                }
+                            }
+                            if (i < sceneListCount - 1 && oldData != null && oldData.ListScene != null)
+                            {
+                                for (int j = oldData.ListScene.Count - 1; j >= 0; j--)
+                                {
+                                    GTScene newScene = oldData.ListScene[j];
+                                    if (newScene != null && !data.ListScene.Contains(newScene) && !data.DestoryListScene.Contains(newScene))
+                                    {
+                                        data.ListScene.Insert(0, newScene);
                                     }
                                 }
                             }
@@ -500,6 +522,13 @@ namespace ZalveFen
                 ret = GetGTSceneByType(sceneType);
                 if (ret != null)
                 {
+                    for (int k = 0; k < mListShowScene.Count; k++)
+                    {
+                        if (mListShowScene[k] != null && mListShowScene[k].DestoryListScene != null)
+                        {
+                            mListShowScene[k].DestoryListScene.Remove(ret);
+                        }
+                    }
                     return ret;
                 }
             }

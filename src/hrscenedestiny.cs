@@ -739,9 +739,9 @@ public class HRSceneDestiny : GTScene
         }
         else if (dicAttValue.Count == 0)
         {
-            // This branch looks up the current level rather than the passed level, so
-            // mXmlDestinyData ends up as the current entry before its cost is shown.
-            if (JudgeDicValueIsNull(mDestinyLevel).Equals(false))
+            // This branch looks up the passed level, so mXmlDestinyData ends up as the next
+            // entry before its cost is shown.
+            if (JudgeDicValueIsNull(level).Equals(false))
             {
                 return;
             }
@@ -1008,7 +1008,7 @@ public class HRSceneDestiny : GTScene
                     MilitaryGeneralData generalData = HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().GetMilitaryGeneralFormWhereIds(1);
                     // Promotion past level 76 is refused while the first general has fewer than 4
                     // stars. This mirrors the star > 3 check in the promote result handler.
-                    if (mDestinyLevel == 76 && generalData.Star < 4)
+                    if (mDestinyLevel == 76 && (generalData == null || generalData.Star < 4))
                     {
                         HRSceneManager.GetInstance().AddDisplayWarmingText(PLocalization.Localize("UIDestinyUpRoleError"));
                         return;

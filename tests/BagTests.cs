@@ -229,6 +229,8 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
+                // A prop the tables don't know is left out of the bag, the others still load.
+                s.Role.Arr("props").Add(J.O("uid", 90, "id", 29999, "num", 1));
                 Assert.True(s.OpenBag());
                 s.Run("click " + Bag + "/PanelView/Items/4/GoodDatas/BtnSpriteGoods");
                 Assert.True(s.WaitFor("GameRoot/UIParent/HRScenePropsTips/PanelPropsTips/PanelBg/LabelPropsName", 5));

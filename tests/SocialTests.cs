@@ -151,6 +151,8 @@ namespace Tests
                 Assert.Null(GamePlayer.FindPath(Buy));
                 Assert.Contains("label=\"400\"", s.Run("dump " + Gold));
                 Assert.Contains("LabelProp label=\"今日可购买：3\"", s.Run("dump " + ShopList + "/20002"));
+                // The list rebuilt after the purchase still ends with the copper box's row.
+                Assert.True(s.WaitFor(ShopList + "/21001", 1));
                 // The bag the dialog reads now holds the two bought.
                 s.Run("click " + ShopList + "/20002/BtnBuy");
                 Assert.True(s.WaitFor(Buy + "/LabelHave", 10));

@@ -446,6 +446,14 @@ namespace Tests
                 Assert.Contains("LabelCollect label=\"3/3\"", shown);
                 Assert.Contains("Items/0/GroupIcons/60001/LabelIconName label=\"关羽\"", shown);
                 Assert.Contains("Items/1/LabelItemCollect label=\"2/2\"", shown);
+
+                // The equipment tab, then the treasure tab: each lists its highest star group first.
+                s.Run("click " + Public + "/TopButton(Clone)");
+                Assert.True(s.WaitFor(Ill + "/PanelMove/Items/0/GroupIcons/12001/LabelIconName", 10));
+                Assert.Contains("12001/LabelIconName label=\"铁盔\"", s.Run("dump " + Ill));
+                s.Run("click " + Public + "/TopButton(Clone)[1]");
+                Assert.True(s.WaitFor(Ill + "/PanelMove/Items/0/GroupIcons/14001/LabelIconName", 10));
+                Assert.Contains("14001/LabelIconName label=\"孙子兵法\"", s.Run("dump " + Ill));
             }
         }
     }

@@ -118,6 +118,29 @@ namespace Tests
             }
         }
 
+        // A role without gold digs once on its free dig: the dig is made, and the gift screen lists the pool's first.
+        [Fact]
+        public void TheFreeDigIsMadeWithoutGold()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Dig = UI + "HRScenUnchartenTreaure/PanelUnchartedTreasure/PanelBg";
+                s.Role["level"] = 30;
+                s.Role["gold"] = 0;
+                Assert.True(s.EnterHome("tester01", "123456"));
+                Assert.True(s.WaitFor(UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
+                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
+                Assert.True(s.WaitFor(UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel", 5));
+                s.Run("click " + UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel");
+                Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
+                s.Game.Wait(0.5f);
+                s.Run("click " + Dig + "/BtnDigOnce");
+                Assert.True(s.WaitFor(UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items/0", 5));
+                s.Game.Wait(0.5f);
+                Assert.Contains("Items/0/LabelName label=\"青钢剑\"", s.Run("dump " + UI + "HRSceneIndiandTenGift"));
+            }
+        }
+
         // The role (rank 20, three generals) beats the robot of rank 19 (two): the fight runs to the
         // PVP settlement, a box is picked, and back in the arena the role holds rank 19.
         [Fact]

@@ -270,6 +270,45 @@ namespace Tests
             }
         }
 
+        // With the elite 88000 cleared, winning 汜水关's stage 80005 leaves the elite 88001 shut; winning its
+        // last stage, 80006, opens it.
+        [Fact]
+        public void WinningADuplicatesLastStageOpensTheEliteItUnlocks()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Tab = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton";
+                s.Role["level"] = 15;
+                s.Role.Arr("elites").Add(88000);
+                s.Role.Arr("duplicates").Add(J.O("dup", 87000, "pass", 80003, "stars", 1, "times", 5));
+                s.Role.Arr("duplicates").Add(J.O("dup", 87001, "pass", 80004, "stars", 1, "times", 10));
+                s.Role.Arr("duplicates").Add(J.O("dup", 87001, "pass", 80005, "stars", 0, "times", 10));
+                Assert.True(s.EnterHome("tester01", "123456"));
+                s.Game.Wait(3);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
+                foreach (int pass in new[] { 80005, 80006 })
+                {
+                    Assert.True(s.WaitFor(Chapters + "/87001", 10));
+                    s.Run("click " + Chapters + "/87001");
+                    Assert.True(s.WaitFor(Pass + "/PanelList/Items/" + pass, 10));
+                    s.Game.Wait(1);
+                    s.Run("click " + Pass + "/PanelList/Items/" + pass);
+                    Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                    s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                    Assert.True(s.WaitFor(Settlement + "/GroupShow/BtnOK", 120));
+                    s.Game.Wait(3);
+                    s.Run("click " + Settlement + "/GroupShow/BtnOK");
+                    Assert.True(s.WaitFor(Pass + "/PanelList/Items/" + pass + "/BtnCheck", 15));
+                    s.Run("click " + Tab + "(Clone)");
+                    Assert.True(s.WaitFor(Elites + "/88000", 10));
+                    s.Game.Wait(1);
+                    Assert.Equal(pass == 80006, Player.GamePlayer.FindPath(Elites + "/88001") != null);
+                    s.Run("click " + Tab);
+                }
+                Assert.True(s.WaitFor(Chapters + "/87001", 10));
+            }
+        }
+
         const string UI = "GameRoot/UIParent/HRSceneCombatUI/PanelCombatUI/PanelUI/";
         const string Baby = "GameRoot/SceneParent/HRSceneCombat/PanelCombat/PanelPlay/Button/ButtonGroup/1/";
 

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 12: start, account and role creation: register, the server list, role creation,
+    // Start, account and role creation: register, the server list, role creation,
     // password change, the saved account, logout and a lost connection.
     public class AccountTests
     {

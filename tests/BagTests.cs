@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Tests
 {
-    // Issues 14 and 15: the bag (use, sell, tips), equipment (strengthen, sell) and fashion (wear, strengthen);
-    // issue 29: a full bag grown for gold.
+    // The bag (use, sell, tips), equipment (strengthen, sell) and fashion (wear, strengthen);
+    // a full bag grown for gold.
     public class BagTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";

@@ -5,11 +5,11 @@ using Xunit;
 
 namespace Tests
 {
-    // The campaign and its fights (issue 17): the main UI's campaign button opens the chapters, a
+    // The campaign and its fights: the main UI's campaign button opens the chapters, a
     // chapter its stages with their stars and star boxes; a stage is fought from the line-up to its
     // settlement (the server stand-in computes the fight, the client plays it), a passed stage is
     // swept, a stage out of times is reset for a 体力丹 or gold, and an open elite passes the server's check; a general
-    // fallen in an elite's wave is revived for gold (issue 29), as is one fallen in a panda activity's (issue 38).
+    // fallen in an elite's wave is revived for gold, as is one fallen in a panda activity's.
     public class CombatTests
     {
         const string Chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Arena fights and shop, tournament, trial tower and treasure hunt beyond their first screens (issue 18).
+    // Arena fights and shop, tournament, trial tower and treasure hunt beyond their first screens.
     public class ContestTests
     {
         const string UI = "GameRoot/UIParent/";

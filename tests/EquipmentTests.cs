@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 15: treasures (strengthen, advance) and equipment on a general; issue 29: fragments combined, the
+    // Treasures (strengthen, advance) and equipment on a general; fragments combined, the
     // furnace's rebirth of a general and a fashion, a fashion refined.
     public class EquipmentTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 16: the generals (list, tips, strengthen, advance, sell, souls), the line-up and partners (from the
+    // The generals (list, tips, strengthen, advance, sell, souls), the line-up and partners (from the
     // main UI's line-up button), the famous generals (home) and the illustrations (settings).
     public class GeneralsTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 24: the test-server screen (HRSceneTestData).
+    // The test-server screen (HRSceneTestData).
     // The novice guide and the story dialogue run in AccountTests' new-role test.
     public class GuideTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 13: the home screen, settings and notices, the prompts.
+    // The home screen, settings and notices, the prompts.
     public class HomeTests
     {
         const string Top = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorTop/MoveTopGroup";

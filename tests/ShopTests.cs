@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 21: the mystery shop and its kin.
+    // The mystery shop and its kin.
     public class ShopTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome";

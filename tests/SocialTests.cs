@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 20: chat, friends and mail.
+    // Chat, friends and mail.
     public class SocialTests
     {
         const string MainUI = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI";

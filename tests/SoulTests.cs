@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 23: the astrology forum (home, from level 35) with its rewards and explanation, and the soul screens.
+    // The astrology forum (home, from level 35) with its rewards and explanation, and the soul screens.
     public class SoulTests
     {
         const string Home = "GameRoot/SceneParent/HRSceneHome/PanelHome/PanelButtonGroup/DragBGGroup/GroupBuild";

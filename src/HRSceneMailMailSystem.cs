@@ -504,7 +504,7 @@ public class HRSceneMailMailSystem : GTScene
                 {
                     // For 17017, Level comes from Stars - 1 with a floor of 1, so 1 or 2 stars
                     // give 1 and 5 stars give 4. Name stays unset.
-                    PublicClass.XmlRuleAttributeData data1 = HRXmlSoulSystem.GetInstance().GetRuleAttributeValueByRuleId((int)17017);
+                    PublicClass.XmlRuleAttributeData data1 = HRXmlSoulSystem.GetInstance().GetRuleAttributeValueByRuleId(17017);
 
                     publicRewardData.ImageId = data1.ImageId;
 

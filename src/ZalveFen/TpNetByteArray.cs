@@ -16,7 +16,7 @@ namespace ZalveFen
         {
             this.mData = new byte[size];
             this.mSize = size;
-            this.mPos = (int)0;
+            this.mPos = 0;
         }
 
         public void PushData(byte[] data, int offset, int size)
@@ -41,7 +41,7 @@ namespace ZalveFen
 
         public void ResetPos()
         {
-            this.mPos = (int)0;
+            this.mPos = 0;
         }
 
         public byte[] GetBuffer()

@@ -51,7 +51,7 @@ public class AndroidSdkInformation : GTSdkInformation
 
 	public override int Login(int flag, string tokenUrl)
 	{
-		return (int)m_AndroidUnityActivity.Call<int>("Login",flag,tokenUrl);
+		return m_AndroidUnityActivity.Call<int>("Login",flag,tokenUrl);
 	}
 
 	public override int logout(int flag)

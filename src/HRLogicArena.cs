@@ -210,7 +210,7 @@ public class HRLogicArena : GTLogic
 					insideArenaPropsInfo.AllLimit = xmlArenaPropsInfo.AllLimit;
 					insideArenaPropsInfo.DayLimit = xmlArenaPropsInfo.DayLimit;
 					insideArenaPropsInfo.Prestige = xmlArenaPropsInfo.Prestige;
-					ArenaPropsInfoList.Add((PublicClass.ArenaPropsInfo)insideArenaPropsInfo);
+					ArenaPropsInfoList.Add(insideArenaPropsInfo);
 				}
 				            
 			}
@@ -222,7 +222,7 @@ public class HRLogicArena : GTLogic
 					insideArenaPropsInfo.AllLimit = xmlArenaPropsInfo.AllLimit;
 					insideArenaPropsInfo.DayLimit = xmlArenaPropsInfo.DayLimit;
 					insideArenaPropsInfo.Prestige = xmlArenaPropsInfo.Prestige;
-					ArenaPropsInfoList.Add((PublicClass.ArenaPropsInfo)insideArenaPropsInfo);
+					ArenaPropsInfoList.Add(insideArenaPropsInfo);
 				}
 		    }
 		    return ArenaPropsInfoList;

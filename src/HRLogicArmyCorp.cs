@@ -1509,9 +1509,9 @@ public class HRLogicArmyCorp : GTLogic
                 // Splits the offline seconds into days, leftover hours and leftover minutes. For
                 // example, 7320 gives Day 0, Hour 2, minute 2, and the text reads as two hours
                 // ago.
-                long Day = (long)(onlineTime / 86400);
-                long Hour = (long)((onlineTime - Day * 3600 * 24) / 3600);
-                long minute = (long)((onlineTime - Day * 3600 * 24 - Hour * 3600) / 60);
+                long Day = onlineTime / 86400;
+                long Hour = (onlineTime - Day * 3600 * 24) / 3600;
+                long minute = (onlineTime - Day * 3600 * 24 - Hour * 3600) / 60;
                 // Minutes are floored at 1, so a member who was offline for under a minute still
                 // shows as one minute ago and never as zero.
                 if (minute < 1)

@@ -526,7 +526,7 @@ public class HRLogicChat : GTLogic {
         {
             for (int temp = 0; temp < 10; ++temp)
             {
-                int TempID = (int)ChatWorldList[temp];
+                int TempID = ChatWorldList[temp];
                 ChatWorldDic.Remove(TempID);
 
             }

@@ -342,7 +342,7 @@ public class HRLogicGiftPack : GTLogic
                     {
                         mLevelGiftBol = -1;
                     }
-                    PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.LEVELREWARD;
+                    PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.LEVELREWARD;
                     NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
                 }
                 if (mGiftPackType == 2)
@@ -356,7 +356,7 @@ public class HRLogicGiftPack : GTLogic
                     {
                         mOpenGiftBol = 0;
                     }
-                    PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.SERVERREWARD;
+                    PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.SERVERREWARD;
                     NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
                 }
         }
@@ -946,7 +946,7 @@ public class HRLogicGiftPack : GTLogic
             {
                 mLevelGiftBol = -1;
             }
-            PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.LEVELREWARD;
+            PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.LEVELREWARD;
             NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
         }
         NotificationCenter.DefaultCenter().PostNotification(this, mInitLevelGiftFunction, result);
@@ -1022,7 +1022,7 @@ public class HRLogicGiftPack : GTLogic
 
 
 
-            PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.REWARD;
+            PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.REWARD;
             NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
             
         }
@@ -1158,7 +1158,7 @@ public class HRLogicGiftPack : GTLogic
             {
                 mOpenGiftBol = 0;
             }
-            PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.SERVERREWARD;
+            PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.SERVERREWARD;
             NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
         }
         NotificationCenter.DefaultCenter().PostNotification(this, mReturnInitServerOpenFunctions, result);
@@ -1225,7 +1225,7 @@ public class HRLogicGiftPack : GTLogic
 
             mDicOpenGift.Remove(mDayss);//领取后移除
 
-            PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.REWARD;
+            PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.REWARD;
             NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
 
         }
@@ -1299,7 +1299,7 @@ public class HRLogicGiftPack : GTLogic
             {
                 mRewardGiftBol = 0;
 
-                PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.REWARD;
+                PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.REWARD;
                 NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
                 NotificationCenter.DefaultCenter().PostNotification(this, "ReturnUIHomeButtonShow");
             }
@@ -1356,7 +1356,7 @@ public class HRLogicGiftPack : GTLogic
             {
                 mLessTime = 0;
             }
-            PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.REWARD;
+            PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.REWARD;
             NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
 
             NotificationCenter.DefaultCenter().PostNotification(this, "ReturnUIHomeButtonShow");
@@ -2261,7 +2261,7 @@ public class HRLogicGiftPack : GTLogic
             {
                 mRewardGiftBol = 0;
 
-                PublicClass.MAINUISUPERSCRIPT mType = (PublicClass.MAINUISUPERSCRIPT)PublicClass.MAINUISUPERSCRIPT.REWARD;
+                PublicClass.MAINUISUPERSCRIPT mType = PublicClass.MAINUISUPERSCRIPT.REWARD;
                 NotificationCenter.DefaultCenter().PostNotification(this, "ReturnAutoMainuiSuperscript", mType);
             }
         }

@@ -364,7 +364,7 @@ public class HRSceneBagSell : GTScene
 	{
 		// Remove any running SpringPanel first; otherwise it keeps animating toward its old target
 		// and overrides the clip offset restored below.
-		SpringPanel helpMoveScript = (SpringPanel)mGameObjectViews.GetComponent<SpringPanel>();
+		SpringPanel helpMoveScript = mGameObjectViews.GetComponent<SpringPanel>();
 		if (helpMoveScript != null)
 		{
 			Destroy(helpMoveScript);
@@ -414,7 +414,7 @@ public class HRSceneBagSell : GTScene
 
 		InitData();
 
-		JALTENORWrapContent mJALTENORWrapContent = (JALTENORWrapContent)mGameObjectItems.GetComponent<JALTENORWrapContent>();
+		JALTENORWrapContent mJALTENORWrapContent = mGameObjectItems.GetComponent<JALTENORWrapContent>();
 		// The wrap content only creates visible rows and binds each one lazily through
 		// InitItemData, using maxNum as the row count.
 		mJALTENORWrapContent.maxNum = mWearNum;
@@ -474,7 +474,7 @@ public class HRSceneBagSell : GTScene
 		// Indexes past the list leave the pooled row as it was.
 		if (mListBagData.Count > index)
 		{
-			itemData = (PublicClass.BagData)mListBagData[index];
+			itemData = mListBagData[index];
 		}
 		else
 		{

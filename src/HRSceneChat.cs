@@ -1453,7 +1453,7 @@ public class HRSceneChat : GTScene
         }
         // Grid layout of nine icons per row, 63.5 apart horizontally and 60 apart vertically,
         // starting at (-255, 105). Index 10 is row 1, column 1, so it sits at (-191.5, 45).
-        obj.transform.localPosition = new Vector3(-255 + index % 9 * 63.5f, 105 - 60 * (int)(index / 9), 0);
+        obj.transform.localPosition = new Vector3(-255 + index % 9 * 63.5f, 105 - 60 * (index / 9), 0);
         LoadingList.Add(obj);
         mLoadingNums++;
     }

@@ -641,7 +641,7 @@ public class HRSceneEmbattle : GTScene
         // release with no card in hand also returns here.
         if (mTweenPos == null && mTextureLocation != null)
         {
-            mTweenPos = mTextureLocation.gameObject.AddComponent<TweenPosition>() as TweenPosition;
+            mTweenPos = mTextureLocation.gameObject.AddComponent<TweenPosition>();
         }
         else
         {

@@ -530,7 +530,7 @@ public class HRSceneEquipmentSell : GTScene
 		// If the index is beyond the list, the row is left as it was and nothing is drawn.
 		if (mListEquipmentData.Count > index)
 		{
-			mEquipmentData = mListEquipmentData[index] as PublicClass.EquipmentData;
+			mEquipmentData = mListEquipmentData[index];
 		}
 		else
 		{//修正服务器越界BUG

@@ -97,7 +97,7 @@ public class HRSceneFamousAchievement : GTScene
         UIScrollView mUIScrollView = PublicFunction.GetComponentByLocalPath<UIScrollView>(mUI, "PanelMove");
         mJALTENORWrapContent = PublicFunction.GetComponentByLocalPath<JALTENORWrapContent>(mUIScrollView.gameObject, "Items");
         // One wrap item per milestone. UpdateItem gets indexes from 0 to Count - 1.
-        mJALTENORWrapContent.maxNum = (int)mAchievementXmlInfoList.Count;
+        mJALTENORWrapContent.maxNum = mAchievementXmlInfoList.Count;
         mJALTENORWrapContent.clickCallback = new UIEventListener.VoidDelegate(DealClickUIButton);
         mJALTENORWrapContent.updateItemCallback = new JALTENORWrapContent.Callback(UpdateItem);
         mJALTENORWrapContent.Reset(true, true);
@@ -137,7 +137,7 @@ public class HRSceneFamousAchievement : GTScene
 
         if (mAchievementXmlInfoList != null)
         {
-            AchievementXmlInfo AchievementInfo = mAchievementXmlInfoList[(int)index];
+            AchievementXmlInfo AchievementInfo = mAchievementXmlInfoList[index];
             LabelName.text = AchievementInfo.Name;
             LabelExpValue.text = string.Format("{0}/{1}", mSun, AchievementInfo.Condition);
             LabelNum.text = AchievementInfo.Condition.ToString();

@@ -80,7 +80,7 @@ public class HRSceneIndianaTen : GTScene {
 			BoxColliders = mUI.GetComponentsInChildren<BoxCollider>(true);
 			for (i = 0; i < BoxColliders.Length; i++)
 			{
-				BoxCollider Collider = (BoxCollider)BoxColliders[i];
+				BoxCollider Collider = BoxColliders[i];
 				UIEventListener.Get(Collider.gameObject).onClick = ClickUIButton;
 			}
 		}

@@ -176,7 +176,7 @@ public class HRSceneLoginServerList : GTScene
             // The item name becomes ServerIndexName, which the click handler passes on to select
             // the server, so the name must keep its "S" prefix.
             item.name = serverData.ServerIndexName;
-            UILabel label = item.GetComponent<UILabel>() as UILabel;
+            UILabel label = item.GetComponent<UILabel>();
             int sateNum = (int)serverData.ServerState;
             string stateString = PLocalization.Localize(string.Format("UILoginServerStateText{0}", sateNum.ToString()));
             label.text = string.Format(stateString, serverData.ServerIndex.ToString(), serverData.ServerName);

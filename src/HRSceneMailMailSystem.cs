@@ -255,11 +255,11 @@ public class HRSceneMailMailSystem : GTScene
         UILabel info = PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Info");
         GameObject HeroRuleListBtn = PublicFunction.GetComponentByLocalPath<Transform>(item, "BtnAll").gameObject;
         UILabel BtnAllLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "BtnAll/Label");
-        UISprite read = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "Read");
-        UILabel ReadLabel = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(item, "Read/Label");
-        UILabel ReadLabel2 = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Label");
-        UISprite uiPlayerInfoSprite = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "RoldInfo");
-        UISprite AttachmentSprite = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "SpriteIcon/Attachment");
+        UISprite read = PublicFunction.GetComponentByLocalPath<UISprite>(item, "Read");
+        UILabel ReadLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "Read/Label");
+        UILabel ReadLabel2 = PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Label");
+        UISprite uiPlayerInfoSprite = PublicFunction.GetComponentByLocalPath<UISprite>(item, "RoldInfo");
+        UISprite AttachmentSprite = PublicFunction.GetComponentByLocalPath<UISprite>(item, "SpriteIcon/Attachment");
         HeroRuleListBtn.SetActive(false);
         uiPlayerInfoSprite.enabled = false;
 
@@ -434,9 +434,9 @@ public class HRSceneMailMailSystem : GTScene
             // local IsRead flag is set without waiting for the server reply.
             if (mailData.IsRead == 0)
             {
-                UISprite read = (UISprite)click.GetComponent<UISprite>();
+                UISprite read = click.GetComponent<UISprite>();
                 read.color = new Color(0.58f, 0.0f, 0.0f);
-                UILabel ReadLabel = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(click, "Label");
+                UILabel ReadLabel = PublicFunction.GetComponentByLocalPath<UILabel>(click, "Label");
                 ReadLabel.text = PLocalization.Localize("UIMailRead1");
             }
             mailData.IsRead = 1;

@@ -180,8 +180,8 @@ public class HRSceneMailMessage : GTScene
         UILabel info = PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Info");
         GameObject HeroRuleListBtn = PublicFunction.GetComponentByLocalPath<Transform>(item, "BtnAll").gameObject;
         UILabel BtnAllLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "BtnAll/Label");
-        UISprite read = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "Read");
-        UILabel ReadLabel = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(item, "Read/Label");
+        UISprite read = PublicFunction.GetComponentByLocalPath<UISprite>(item, "Read");
+        UILabel ReadLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "Read/Label");
 
         HeroRuleListBtn.SetActive(false);
 
@@ -268,9 +268,9 @@ public class HRSceneMailMessage : GTScene
 
             if (mailData.IsRead == 0)
             {
-                UISprite read = (UISprite)click.GetComponent<UISprite>();
+                UISprite read = click.GetComponent<UISprite>();
                 read.color = new Color(0.58f, 0.0f, 0.0f);
-                UILabel ReadLabel = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(click, "Label");
+                UILabel ReadLabel = PublicFunction.GetComponentByLocalPath<UILabel>(click, "Label");
                 ReadLabel.text = PLocalization.Localize("UIMailRead1");
             }
             mailData.IsRead = 1;

@@ -435,7 +435,7 @@ public class HRSceneMilitaryGeneral : GTScene
 		
 		if (tResult == null)
 		{
-			tResult =(GameObject)Instantiate(tran.gameObject)as GameObject;
+			tResult =(GameObject)Instantiate(tran.gameObject);
 
 			tResult.transform.parent = obj.transform;
 			tResult.transform.localEulerAngles = obj.transform.localEulerAngles;

@@ -196,7 +196,7 @@ public class HRSceneOpenGift : GTScene
 		int firstNum = 0;
 		for (int i = 0; i < mlistinfo.Count; i++)
 		{
-			PublicClass.GiftRankData data = mlistinfo[i] as PublicClass.GiftRankData;
+			PublicClass.GiftRankData data = mlistinfo[i];
 			if (data == null)
 			{
 				continue;

@@ -49,7 +49,7 @@ public class HRXmlActivity
 			List<PublicClass.ActivityInfoXml> ActivityInfoXmlList = new List<PublicClass.ActivityInfoXml>();
 			foreach (PublicClass.ActivityInfoXml insideActivityInfoXml in mDicActivityInfoXml.Values)
 			{
-				ActivityInfoXmlList.Add((PublicClass.ActivityInfoXml)insideActivityInfoXml);
+				ActivityInfoXmlList.Add(insideActivityInfoXml);
 			}
 			// Returns a fresh list each call; adding to or removing from it leaves the cache
 			// unchanged, but the items are the cached objects themselves.

@@ -930,7 +930,7 @@ public class SelfCombatPlayer : GTScene
 	{
 		// A small floating icon, "1004" for a rage gain and "1005" for a loss. It moves 80 units
 		// up or down over 0.5 s and is destroyed at 0.5 s.
-		GameObject _label = (GameObject)GameObject.Instantiate (mPrefabSprite) as GameObject;
+		GameObject _label = (GameObject)GameObject.Instantiate (mPrefabSprite);
         //根据# 前面的数字 不同来实例化 不同的prefab
         _label.transform.parent = mBuff.transform;
 
@@ -1066,7 +1066,7 @@ public class SelfCombatPlayer : GTScene
 			float _timeReturn = 0;
 			for (int i = 0, max = news.Type.Count; i < max; i++)
 			{
-				GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood) as GameObject;
+				GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood);
 				_label.transform.parent = mPrefabLabelBlood.transform.parent;
 				_label.transform.position = transform.GetChild(0).position;
 				_label.transform.localScale = Vector3.one;
@@ -1179,7 +1179,7 @@ public class SelfCombatPlayer : GTScene
 		yield return new WaitForSeconds (time+ 0.3f);
 		NotificationCenter.DefaultCenter().PostNotification(this,"GetThings");
 		
-		GameObject _label = (GameObject)GameObject.Instantiate (mAngry8.gameObject) as GameObject;
+		GameObject _label = (GameObject)GameObject.Instantiate (mAngry8.gameObject);
 		
 		_label.transform.parent = mAngry8.transform.parent;
 		_label.transform.position = transform.GetChild(0).position;
@@ -1246,7 +1246,7 @@ public class SelfCombatPlayer : GTScene
    
         if (news.IsFree == 2)
         {
-            GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood) as GameObject;
+            GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood);
             _label.transform.parent = mPrefabLabelBlood.transform.parent;
 			_label.transform.position = transform.GetChild(0).position;
 			_label.transform.localScale = Vector3.one;
@@ -1443,7 +1443,7 @@ public class SelfCombatPlayer : GTScene
 
 	private float PlaySkillSpellByID(PublicClass.Spell spell0)
 	{
-		GameObject _label = (GameObject)GameObject.Instantiate (mPrefabSprite) as GameObject;
+		GameObject _label = (GameObject)GameObject.Instantiate (mPrefabSprite);
 		
 		_label.transform.parent = mPrefabSprite.transform.parent;
 		_label.transform.position = transform.GetChild(0).position;
@@ -2199,7 +2199,7 @@ public class SelfCombatPlayer : GTScene
 		//实例化数量--表示几段伤害--还需记录吸血伤害
 		for (int i = 0,max = _listInt0.Count; i < max; i++) 
 		{
-			GameObject _label = (GameObject)GameObject.Instantiate (mPrefabLabelBlood) as GameObject;
+			GameObject _label = (GameObject)GameObject.Instantiate (mPrefabLabelBlood);
 
 			_label.transform.parent = mPrefabLabelBlood.transform.parent;
 			_label.transform.position = transform.GetChild(0).position;
@@ -2231,7 +2231,7 @@ public class SelfCombatPlayer : GTScene
 
 			if(type == 2)//飘红，需要特效
 			{
-				GameObject _bufflabel = (GameObject)GameObject.Instantiate (mPrefabSprite) as GameObject;
+				GameObject _bufflabel = (GameObject)GameObject.Instantiate (mPrefabSprite);
 
                 //根据# 前面的数字 不同来实例化 不同的prefab
 
@@ -2271,7 +2271,7 @@ public class SelfCombatPlayer : GTScene
 
         if (news.Treat >= 0 && list0.Count > 0)
         {
-            GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood) as GameObject;
+            GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood);
             _label.transform.parent = mPrefabLabelBlood.transform.parent;
 			_label.transform.position = transform.GetChild(0).position;
 			_label.transform.localScale = Vector3.one;
@@ -2303,7 +2303,7 @@ public class SelfCombatPlayer : GTScene
 			{
 				continue;
 			}
-			GameObject _label0 = (GameObject)GameObject.Instantiate (mPrefabSprite) as GameObject;
+			GameObject _label0 = (GameObject)GameObject.Instantiate (mPrefabSprite);
 			
 			_label0.transform.parent = mPrefabLabelBlood.transform.parent;
 			_label0.transform.position = transform.GetChild(0).position;
@@ -2328,7 +2328,7 @@ public class SelfCombatPlayer : GTScene
         }
 		for (int i = 0,max = list0.Count; i < max; i++) 
 		{
-			GameObject _label = (GameObject)GameObject.Instantiate (mPrefabSprite) as GameObject;
+			GameObject _label = (GameObject)GameObject.Instantiate (mPrefabSprite);
 			
 			_label.transform.parent = mPrefabLabelBlood.transform.parent;
 			_label.transform.position = transform.GetChild(0).position;
@@ -3048,7 +3048,7 @@ public class SelfCombatPlayer : GTScene
             return 0;
         }
         IsDeathAtLast = false;
-        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood) as GameObject;
+        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabLabelBlood);
         _label.transform.parent = mPrefabLabelBlood.transform.parent;
         _label.transform.position = transform.GetChild(0).position;
         _label.transform.localScale = Vector3.one;
@@ -3328,7 +3328,7 @@ public class SelfCombatPlayer : GTScene
     /// <param name="skillid"></param>
     private float PlaySkillEffectByID(int skillid, GameObject tager)
     {
-        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite) as GameObject;
+        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite);
 
         //根据# 前面的数字 不同来实例化 不同的prefab
         _label.transform.parent = mPrefabSprite.transform.parent;
@@ -3413,7 +3413,7 @@ public class SelfCombatPlayer : GTScene
     //播放通用技能效果
     private float PlaySepcialSkillEffect()
     {
-        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite) as GameObject;
+        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite);
 
 		//根据# 前面的数字 不同来实例化 不同的prefab
 		_label.transform.parent = mPrefabSprite.transform.parent;
@@ -3466,7 +3466,7 @@ public class SelfCombatPlayer : GTScene
 
         PublicClass.CombatBuff _skillEffect0 = HRXmlCombat.GetInstance().GetCombatBuffForID(id);
 
-        GameObject _label0 = (GameObject)GameObject.Instantiate(mPrefabSprite) as GameObject;
+        GameObject _label0 = (GameObject)GameObject.Instantiate(mPrefabSprite);
 
         //根据# 前面的数字 不同来实例化 不同的prefab
 
@@ -3498,7 +3498,7 @@ public class SelfCombatPlayer : GTScene
         StartCoroutine(_self0.PlaySkillEffectType0 (this.gameObject, 0));
 
         //放大缩小---
-        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite) as GameObject;
+        GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite);
 
         //根据# 前面的数字 不同来实例化 不同的prefab
 
@@ -3581,7 +3581,7 @@ public class SelfCombatPlayer : GTScene
                 return null;
             }
 
-            GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite) as GameObject;
+            GameObject _label = (GameObject)GameObject.Instantiate(mPrefabSprite);
 
             //根据# 前面的数字 不同来实例化 不同的prefab
 
@@ -3979,7 +3979,7 @@ public class SelfCombatPlayer : GTScene
 		if (_objHolder.obj == null)
 			yield break;
 
-       GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj) as GameObject;
+       GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj);
         _label.transform.parent = mBuff.transform;
 		_label.transform.position = mBuff.transform.position;
 		_label.transform.localScale = Vector3.one;
@@ -4030,7 +4030,7 @@ public class SelfCombatPlayer : GTScene
 		if (_objHolder.obj == null)
 			yield break;
 
-		GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj) as GameObject;
+		GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj);
 
 		_label.transform.parent = pHRSceneCombatManager.mPanelBackEffect.transform.GetChild(0);
 		_label.transform.position = transform.parent.position;
@@ -4054,7 +4054,7 @@ public class SelfCombatPlayer : GTScene
 		if (_objHolder.obj == null)
 			yield break;
 
-		GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj) as GameObject;
+		GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj);
 		
 		_label.transform.parent = pHRSceneCombatManager.mPrefabSprite.transform.parent;
 		_label.transform.position = mBuff.transform.position;
@@ -4176,7 +4176,7 @@ public class SelfCombatPlayer : GTScene
 
 
 
-			GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj) as GameObject;
+			GameObject _label = (GameObject)GameObject.Instantiate(_objHolder.obj);
 
             _label.transform.parent = mFashion.transform;
 			_label.transform.position = mFashion.transform.position;

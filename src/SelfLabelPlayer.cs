@@ -189,7 +189,7 @@ public class SelfLabelPlayer : MonoBehaviour {
     /// name.
     /// </summary>
     private float AddSelfDestoryUp() {
-        TweenPosition mTweenPositionT = this.gameObject.GetComponent<TweenPosition>() as TweenPosition;
+        TweenPosition mTweenPositionT = this.gameObject.GetComponent<TweenPosition>();
         Vector3 V1 = this.transform.localPosition;
         mTweenPositionT.from = V1;
         mTweenPositionT.to = new Vector3(V1.x, V1.y + 40, V1.z);
@@ -203,7 +203,7 @@ public class SelfLabelPlayer : MonoBehaviour {
     }
 
     private float AddSelfDestoryDown() {
-        TweenPosition mTweenPositionT = this.gameObject.GetComponent<TweenPosition>() as TweenPosition;
+        TweenPosition mTweenPositionT = this.gameObject.GetComponent<TweenPosition>();
         Vector3 V1 = this.transform.localPosition;
         mTweenPositionT.from = V1;
         mTweenPositionT.to = new Vector3(V1.x, V1.y - 40, V1.z);
@@ -220,7 +220,7 @@ public class SelfLabelPlayer : MonoBehaviour {
     /// GetmFast() of 1 and mTime 0.5 it fires after 2.1 seconds.
     /// </summary>
     private float AddSelfBigShow() {
-        TweenScale mTweenScaleT = mUILabelPublic.gameObject.GetComponent<TweenScale>() as TweenScale;
+        TweenScale mTweenScaleT = mUILabelPublic.gameObject.GetComponent<TweenScale>();
         mTweenScaleT.from = new Vector3(1, 1, 1);
         mTweenScaleT.to = new Vector3(2,2, 1);
         mTweenScaleT.ResetToBeginning();
@@ -237,7 +237,7 @@ public class SelfLabelPlayer : MonoBehaviour {
     }
     private float AddSelfBigShow2()
     {
-        TweenScale mTweenScaleT = mUILabelPublic.gameObject.GetComponent<TweenScale>() as TweenScale;
+        TweenScale mTweenScaleT = mUILabelPublic.gameObject.GetComponent<TweenScale>();
         mTweenScaleT.from = new Vector3(1, 1, 1);
         mTweenScaleT.to = new Vector3(2, 2, 1);
         mTweenScaleT.ResetToBeginning();
@@ -279,7 +279,7 @@ public class SelfLabelPlayer : MonoBehaviour {
     IEnumerator SelfDestoryLabelWaitTime0(float time0)
     {
         yield return new WaitForSeconds(time0);
-        TweenScale script = mUILabelPublic.gameObject.GetComponent<TweenScale>() as TweenScale;
+        TweenScale script = mUILabelPublic.gameObject.GetComponent<TweenScale>();
         script.to = new Vector3(0.01f, 0.01f, 0.01f);
         script.from = new Vector3(1.0f, 1.0f, 1.0f);
         script.ResetToBeginning();
@@ -299,7 +299,7 @@ public class SelfLabelPlayer : MonoBehaviour {
     /// </summary>
     void SelfSmallLabelRigthNow()
     {
-        TweenScale mTweenScaleT = mUILabelPublic.gameObject.GetComponent<TweenScale>() as TweenScale;
+        TweenScale mTweenScaleT = mUILabelPublic.gameObject.GetComponent<TweenScale>();
         mTweenScaleT.to = new Vector3(1, 1, 1);
         mTweenScaleT.from = new Vector3(2, 2, 1);
         mTweenScaleT.ResetToBeginning();

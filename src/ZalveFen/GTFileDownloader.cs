@@ -121,7 +121,7 @@ namespace ZalveFen {
                 state.request = request;
 
                 // Start the asynchronous request.
-                IAsyncResult result = (IAsyncResult)request.BeginGetResponse(new AsyncCallback(RespCallback), state);
+                IAsyncResult result = request.BeginGetResponse(new AsyncCallback(RespCallback), state);
                 // executeOnlyOnce is true, so the timeout callback fires at most once per request.
                 ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), state, TIME_OUT, true);
             }

@@ -980,8 +980,7 @@ public class GTUpdateManager : MonoBehaviour
         string version = mProgram.version;
         string channel = mProgram.channel;
         string platform = mProgram.platform;
-        string packUrl = string.Format("{0}{1}/{2}/v{3}/XML.php", HRLogicLogin.GetInstance().GetDownloadResourceUrl(), platform, channel, version);
-        return packUrl;
+        return string.Format("{0}{1}/{2}/v{3}/XML.php", HRLogicLogin.GetInstance().GetDownloadResourceUrl(), platform, channel, version);
     }
     private static bool IsInsideFolder(string baseDir, string relativePath)
     {

@@ -155,8 +155,7 @@ public class HRLogicArena : GTLogic
     { 
         get 
         {
-            string myReturnString = mArenaRankChange;
-            return myReturnString;
+            return mArenaRankChange;
         }
     }
 
@@ -175,8 +174,7 @@ public class HRLogicArena : GTLogic
     {
         get
         {
-            List<PublicClass.ArenaLuckyInfo> myReturn = mArenaLuckyInfoList;
-            return myReturn;
+            return mArenaLuckyInfoList;
         }
     }
 
@@ -187,8 +185,7 @@ public class HRLogicArena : GTLogic
     {
         get
         {
-            List<PublicClass.ArenaLuckyInfo> myReturn = mArenaLuckyPlayerList;
-            return myReturn;
+            return mArenaLuckyPlayerList;
         }
     }
 	public List<PublicClass.ArenaPropsInfo> GetArenaPropsInfoList
@@ -275,8 +272,7 @@ public class HRLogicArena : GTLogic
     {
         get
         {
-            int myReturn = mSelfRank;
-            return myReturn;
+            return mSelfRank;
         }
     }
 

@@ -1454,8 +1454,7 @@ public class HRLogicArmyCorp : GTLogic
         // 50000000 ticks, which is 5 seconds. The input must be all digits, or long.Parse throws.
         long tricks_1970 = long.Parse(str + "0000000");//日记记录的上次的时间
         TimeSpan toNow = new TimeSpan(tricks_1970);
-        DateTime lastTimer = dt_1970.Add(toNow);
-        return lastTimer;
+        return dt_1970.Add(toNow);
     }
 
     private TimeSpan GetNowTimeDifference(string time)

@@ -488,16 +488,14 @@ public class HRLogicArray : GTLogic
         get {
             // Each getter returns a new list, so callers cannot add or remove cached items. The
             // items themselves are shared.
-            List<PublicClass.MilitaryGeneralData> list = new List<PublicClass.MilitaryGeneralData>(mOtherGeneralInfo);
-            return list;
+            return new List<PublicClass.MilitaryGeneralData>(mOtherGeneralInfo);
         }
     }
 
     public List<PublicClass.EquipmentData> GetOtherEquipmentList
     {
         get {
-            List<PublicClass.EquipmentData> list = new List<PublicClass.EquipmentData>(mOtherEquipmentData);
-            return list;
+            return new List<PublicClass.EquipmentData>(mOtherEquipmentData);
         }
     }
 
@@ -512,8 +510,7 @@ public class HRLogicArray : GTLogic
     {
         get
         {
-            List<PublicClass.BagData> list = new List<PublicClass.BagData>(mOtherTreasureList);
-            return list;
+            return new List<PublicClass.BagData>(mOtherTreasureList);
         }
     }
 
@@ -527,8 +524,7 @@ public class HRLogicArray : GTLogic
     {
         get
         {
-            List<PublicClass.SoulSystemData> list = new List<PublicClass.SoulSystemData>(mOtherSoulList);
-            return list;
+            return new List<PublicClass.SoulSystemData>(mOtherSoulList);
         }
     }
     public PublicClass.ROLESEXTYPE GetOtherRoleSex

@@ -728,8 +728,7 @@ public class HRLogicDuplicate : GTLogic
 			DuplicatePassData duppsssData = HRXmlDuplicate.GetInstance().GetDuplicatePassDataByPassId(id);
 			if (duppsssData.Location == 1)
 			{
-				DuplicateCommonServer.PassData serverData = new DuplicateCommonServer.PassData();
-				return serverData;
+				return new DuplicateCommonServer.PassData();
 			}
 		}
 		if (mDicDuplicateCommonServer.ContainsKey(duplicateId) && mDicDuplicateCommonServer[duplicateId].ListPassData.Find(x=>x.Id == id) !=null)

@@ -1843,8 +1843,7 @@ public class HRLogicEquipment : GTLogic
     /// </summary>
     public List<EquipmentData> GetAllListEquipmentData()
     {
-        List<EquipmentData> lists = new List<EquipmentData>(mListEquipmentData);
-        return lists;
+        return new List<EquipmentData>(mListEquipmentData);
     }
 
     public void DestroyListEquipmentData(EquipmentData data)

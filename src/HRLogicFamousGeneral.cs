@@ -344,8 +344,7 @@ public class HRLogicFamousGeneral : GTLogic
     {
         get
         {
-            int Sun = mSum;
-            return Sun;
+            return mSum;
         }
     }
     public int GetIsCrit

@@ -1168,8 +1168,7 @@ public class HRLogicRefinFurnace : GTLogic
 	
 	public int GetNewType()
 	{		
-		int ttype = NowType;
-		return ttype;
+		return NowType;
 	}
 	
 	/// <summary>

@@ -138,8 +138,7 @@ public class HRLogicSetting : GTLogic
         {
             sb.Append(arraryStr[i]);
         }
-        string value = sb.ToString();
-        return value;
+        return sb.ToString();
     }
     #endregion
 

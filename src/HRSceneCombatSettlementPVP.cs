@@ -441,8 +441,7 @@ public class HRSceneCombatSettlementPVP : GTScene
                 else
                 {
 					if(id == 98000){
-						string aStr = PLocalization.Localize("UICombatPlunder");
-						return aStr;
+						return PLocalization.Localize("UICombatPlunder");
 					}
 					return string.Empty;
 				}

@@ -555,7 +555,6 @@ public class HRSceneMailMailSystem : GTScene
     }
     private string GetContentSystem()
     {
-        string mContent = string.Empty;
-        return mContent;
+        return string.Empty;
     }
 }

@@ -759,8 +759,7 @@ public class HRXmlEquipment
         if (mEquipmentSuccinctDateDic.TryGetValue(index, out data))
         {
             // Returns a clone so callers can change the limits without altering the cached row.
-            EquipmentSuccinctData dat2 = (EquipmentSuccinctData)data.Clone();
-            return dat2;
+            return (EquipmentSuccinctData)data.Clone();
         }
         return null;
     }

@@ -483,8 +483,7 @@ public static class PublicFunction
         // the other text is un-escaped.
         string changestr = content.Trim().Replace("+", " ");
         Regex reg = new Regex(@"\d{4}[-](\d{2})[-]\d{2}\s*\d{2}[:]\d{2}[:]\d{2}", RegexOptions.IgnoreCase);
-        string rst_change2 = reg.Replace(changestr, new MatchEvaluator(OutPutMatch));
-        return rst_change2;
+        return reg.Replace(changestr, new MatchEvaluator(OutPutMatch));
     }
     /// <summary>
     /// Match的类型赋值
@@ -996,8 +995,7 @@ public static class PublicFunction
         {
             if (dic != null && dic.ContainsKey("cd"))
             {
-                int result = int.Parse(dic["cd"]);
-                return result;
+                return int.Parse(dic["cd"]);
             }
         }
         catch (System.Exception e)
@@ -1018,8 +1016,7 @@ public static class PublicFunction
             // This returns the "dt" detail text, or "" when the key is absent.
             if (dic != null && dic.ContainsKey("dt"))
             {
-                string result = dic["dt"];
-                return result;
+                return dic["dt"];
             }
         }
         catch (System.Exception e)
@@ -1519,8 +1516,7 @@ public static class PublicFunction
         string time = DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString() + "-" + DateTime.Now.Day.ToString();
         DateTime b;
         DateTime.TryParse(time, out b);
-        int days = (b - a).Days;
-        return days;
+        return (b - a).Days;
     }
     /// <summary>
     /// 复制组件

@@ -206,8 +206,7 @@ namespace ZalveFen
                 // The constructor pre-fills program, zip and the list, so elements missing from
                 // the data keep those defaults. Any parse failure returns null.
                 XmlSerializer serializer = new XmlSerializer(typeof(GTGamePackage));
-                GTGamePackage p = serializer.Deserialize(reader) as GTGamePackage;
-                return p;
+                return serializer.Deserialize(reader) as GTGamePackage;
             }
             catch (Exception exp)
             {

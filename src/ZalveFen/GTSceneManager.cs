@@ -212,22 +212,19 @@ namespace ZalveFen
 
         public GTScene ShowScene(System.Type sceneType, PANELTYPE type)
         {
-            GTScene scene = ShowScene(sceneType, type, null, false);
-            return scene;
+            return ShowScene(sceneType, type, null, false);
         }
 
         public GTScene ShowScene(System.Type sceneType, PANELTYPE type, bool allowRepeat)
         {
-            GTScene scene = ShowScene(sceneType, type, null, allowRepeat);
-            return scene;
+            return ShowScene(sceneType, type, null, allowRepeat);
         }
 
         public GTScene ShowScene(System.Type sceneType, GTScene destoryScene, PANELTYPE type)
         {
             List<GTScene> destoryListScene = new List<GTScene>();
             destoryListScene.Add(destoryScene);
-            GTScene scene = ShowScene(sceneType, type, destoryListScene, false);
-            return scene;
+            return ShowScene(sceneType, type, destoryListScene, false);
         }
 
         public GTScene ShowScene(System.Type sceneType, PANELTYPE type, List<GTScene> destoryListScene, bool allowRepeat)

@@ -1078,7 +1078,7 @@ public class HRLogicBag : GTLogic
                     temppublicreward.Id = mListBagDataAfterUse[j].GoodsId;
                     // Unlike ProcessBagUseGoods, the image id comes from the tips lookup.
                     // GetNameByID may then overwrite both Level and ImageId through ref.
-                    temppublicreward.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(mListBagDataAfterUse[j].GoodsId, 2);
+                    temppublicreward.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(mListBagDataAfterUse[j].GoodsId, MakeAssetType.PropIcon);
                     temppublicreward.Level = 0;
                     HRLogicDuplicate.GetInstance().GetNameByID(mListBagDataAfterUse[j].GoodsId, ref temppublicreward.Level, ref temppublicreward.ImageId);
                     temppublicreward.Num = mListBagDataAfterUse[j].GoodsNum;

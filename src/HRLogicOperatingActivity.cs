@@ -258,7 +258,7 @@ public class HRLogicOperatingActivity:GTLogic
                         RewardDataClass.Id = int.Parse(newBg[0]);
                         RewardDataClass.Num = int.Parse(newBg[1]);
                         //看看是道具还是装备或者武将
-                        int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, 2);
+                        int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, MakeAssetType.PropIcon);
                         RewardDataClass.ImageId = imageId;
                         PublicClass.TIPSTYPE tipstype = HRLogicTips.GetInstance().
                              GetTipsTypeforID(RewardDataClass.Id);
@@ -470,7 +470,7 @@ public class HRLogicOperatingActivity:GTLogic
                         RewardDataClass.Id = int.Parse(newBg[0]);
                         RewardDataClass.Num = int.Parse(newBg[1]);
                         //看看是道具还是装备或者武将
-                        int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, 2);
+                        int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, MakeAssetType.PropIcon);
                         RewardDataClass.ImageId = imageId;
                         PublicClass.TIPSTYPE tipstype = HRLogicTips.GetInstance().
                              GetTipsTypeforID(RewardDataClass.Id);
@@ -644,7 +644,7 @@ public class HRLogicOperatingActivity:GTLogic
                 RewardDataClass.Id = int.Parse(newBg[0]);
                 RewardDataClass.Num = int.Parse(newBg[1]);
                 //看看是道具还是装备或者武将
-                int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, 2);
+                int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, MakeAssetType.PropIcon);
                 RewardDataClass.ImageId = imageId;
                 PublicClass.TIPSTYPE tipstype = HRLogicTips.GetInstance().
                     GetTipsTypeforID(RewardDataClass.Id);
@@ -815,7 +815,7 @@ public class HRLogicOperatingActivity:GTLogic
                 RewardDataClass.Id = int.Parse(newBg[0]);
                 RewardDataClass.Num = int.Parse(newBg[1]);
                 //看看是道具还是装备或者武将
-                int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, 2);
+                int imageId = HRLogicTips.GetInstance().GetPropsImageIDForID(RewardDataClass.Id, MakeAssetType.PropIcon);
                 RewardDataClass.ImageId = imageId;
                 PublicClass.TIPSTYPE tipstype = HRLogicTips.GetInstance().
                     GetTipsTypeforID(RewardDataClass.Id);

@@ -757,7 +757,7 @@ public class HRLogicRefinFurnace : GTLogic
 			{
 				PublicRewardData reward = new PublicRewardData();
 				reward.Id = PublicFunction.GetIntFromDic(p, "a");
-				int image = HRLogicTips.GetInstance().GetPropsImageIDForID(reward.Id, 2);
+				int image = HRLogicTips.GetInstance().GetPropsImageIDForID(reward.Id, MakeAssetType.PropIcon);
 				reward.ImageId = image;
 				reward.Num = PublicFunction.GetIntFromDic(p, "b");
 				TIPSTYPE type = HRLogicTips.GetInstance().GetTipsTypeforID(reward.Id);
@@ -973,7 +973,7 @@ public class HRLogicRefinFurnace : GTLogic
 			{
 				PublicRewardData reward = new PublicRewardData();
 				reward.Id = PublicFunction.GetIntFromDic(p, "a");
-				int image = HRLogicTips.GetInstance().GetPropsImageIDForID(reward.Id, 2);
+				int image = HRLogicTips.GetInstance().GetPropsImageIDForID(reward.Id, MakeAssetType.PropIcon);
 				reward.ImageId = image;
 				reward.Num = PublicFunction.GetIntFromDic(p, "b");
 				TIPSTYPE type = HRLogicTips.GetInstance().GetTipsTypeforID(reward.Id);
@@ -1043,7 +1043,7 @@ public class HRLogicRefinFurnace : GTLogic
 			if(types == TIPSTYPE.Generals)
 			{
 				reward2.Id = mNowRebirtID;
-				int image = HRLogicTips.GetInstance().GetPropsImageIDForID(reward2.Id, 2);
+				int image = HRLogicTips.GetInstance().GetPropsImageIDForID(reward2.Id, MakeAssetType.PropIcon);
 				reward2.ImageId = image;
 				reward2.Num = 1;
 				MilitaryGeneralData generalData = HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(mNowRebirtID);

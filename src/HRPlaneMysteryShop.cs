@@ -214,7 +214,7 @@ public class HRPlaneMysteryShop : MonoBehaviour
                     {
                         quality = 4;
                     }
-                    imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(id, 2);
+                    imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(id, MakeAssetType.PropIcon);
                     HRSceneManager.GetInstance().SetPublicLabelColor(mNameLabel, quality);
                     HRSceneManager.GetInstance().SetPublicIconImage(id, mSpriteGoods, imageid, mSpriteGoodsCase, quality, true);
                     // Stops at the first matching config entry.

@@ -468,7 +468,7 @@ public class HRPlaneTopUpFeedback : MonoBehaviour
             }
         }
        
-        int imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(id, 2);
+        int imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(id, MakeAssetType.PropIcon);
         HRSceneManager.GetInstance().SetPublicIconImage(id, mSprite, imageid, mSpriteCase, quality, true);
     }
 }

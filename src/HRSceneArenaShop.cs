@@ -348,7 +348,7 @@ public class HRSceneArenaShop : GTScene
                 if (tData != null)
                 {
                     tLabelName.text = string.Format("[FF1493][u]{0}[/u][-]", tData.Name);
-                    int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.ItemID, 2);
+                    int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.ItemID, MakeAssetType.PropIcon);
                     HRSceneManager.GetInstance().SetPublicIconImage(tData.FinishedProductID, tSpriteGoods, tImageID, tSpriteGoodsCase, tData.Quality, true);
                 }
             }
@@ -358,7 +358,7 @@ public class HRSceneArenaShop : GTScene
                 if (tData != null)
                 {
                     tLabelName.text = string.Format("[FF1493][u]{0}[/u][-]", tData.EquipName);
-                    int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.EquipMainId, 2);
+                    int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.EquipMainId, MakeAssetType.PropIcon);
                     HRSceneManager.GetInstance().SetPublicIconImage(tData.EquipMainId, tSpriteGoods, tImageID, tSpriteGoodsCase, tData.Quality, true);
                 }
             }
@@ -368,7 +368,7 @@ public class HRSceneArenaShop : GTScene
                 if (tData != null)
                 {
                     tLabelName.text = string.Format("[FF1493][u]{0}[/u][-]", tData.Name);
-                    int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.GeneralId, 2);
+                    int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.GeneralId, MakeAssetType.PropIcon);
                     HRSceneManager.GetInstance().SetPublicIconImage(tData.GeneralId, tSpriteGoods, tImageID, tSpriteGoodsCase, tData.Quality, true);
                 }
             }

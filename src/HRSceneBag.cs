@@ -924,7 +924,7 @@ public class HRSceneBag : GTScene
         go = PublicFunction.GetComponentByLocalPath<UISprite>(item.gameObject, "GoodDatas/BtnSpriteGoods");
         GoodsCase = PublicFunction.GetComponentByLocalPath<UISprite>(item.gameObject, "GoodDatas/SpriteGoodsCase");
         //背景颜色以及物品星数
-        int _ImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(data.GoodsId, 2);
+        int _ImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(data.GoodsId, MakeAssetType.PropIcon);
         int _GoodsStar = data.GoodsStar;
         // A star value of 0 or 1 is clamped to 1 for the icon frame and the name colour.
         if (_GoodsStar <= 1)

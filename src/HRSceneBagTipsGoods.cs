@@ -183,7 +183,7 @@ public class HRSceneBagTipsGoods : GTScene
         {
             mQualityLevel = 1;
         }
-        var mPropsImageID=HRLogicTips.GetInstance().GetPropsImageIDForID(mGoodsId,2);
+        var mPropsImageID=HRLogicTips.GetInstance().GetPropsImageIDForID(mGoodsId,MakeAssetType.PropIcon);
         HRSceneManager.GetInstance().SetPublicIconImage(mGoodsId, mSpriteGoods,
             mPropsImageID,mSpriteGoodsCase,mQualityLevel, true);
        mSpriteGoods.transform.localScale=new Vector3(1.1f, 1.1f, 1);

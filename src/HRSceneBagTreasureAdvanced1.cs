@@ -298,7 +298,7 @@ public class HRSceneBagTreasureAdvanced1 : GTScene
 		// Kept so the BtnGoodsData tips show the same material and count.
 		mProNeedId = mBagShuxing2.NeedId;
 		mProNeedNum = mBagShuxing2.NeedNum;
-		int typeid = HRLogicTips.GetInstance().GetPropsImageIDForID(mProNeedId,2);
+		int typeid = HRLogicTips.GetInstance().GetPropsImageIDForID(mProNeedId,MakeAssetType.PropIcon);
 		#region 物品icon和icon框
 		// color now holds the material's star colour, and the treasure card frames set below use
 		// this value too.

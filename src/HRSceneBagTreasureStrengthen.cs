@@ -611,12 +611,12 @@ public class HRSceneBagTreasureStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase6.gameObject, true);
 
 
-            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, 2);
-            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, 2);
-            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, 2);
-            int imageID4 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[3].GoodsId, 2);
-            int imageID5 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[4].GoodsId, 2);
-            int imageID6 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[5].GoodsId, 2);
+            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, MakeAssetType.PropIcon);
+            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, MakeAssetType.PropIcon);
+            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, MakeAssetType.PropIcon);
+            int imageID4 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[3].GoodsId, MakeAssetType.PropIcon);
+            int imageID5 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[4].GoodsId, MakeAssetType.PropIcon);
+            int imageID6 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[5].GoodsId, MakeAssetType.PropIcon);
 
             // Quality minus one picks the frame, with values of one or less raised to 1. Qualities
             // 1 and 2 therefore share the same frame.
@@ -680,11 +680,11 @@ public class HRSceneBagTreasureStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
 
 
-            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, 2);
-            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, 2);
-            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, 2);
-            int imageID4 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[3].GoodsId, 2);
-            int imageID5 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[4].GoodsId, 2);
+            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, MakeAssetType.PropIcon);
+            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, MakeAssetType.PropIcon);
+            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, MakeAssetType.PropIcon);
+            int imageID4 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[3].GoodsId, MakeAssetType.PropIcon);
+            int imageID5 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[4].GoodsId, MakeAssetType.PropIcon);
 
             int con1 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[0].GoodsId) - 1;
             int con2 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[1].GoodsId) - 1;
@@ -740,10 +740,10 @@ public class HRSceneBagTreasureStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
 
 
-            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, 2);
-            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, 2);
-            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, 2);
-            int imageID4 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[3].GoodsId, 2);
+            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, MakeAssetType.PropIcon);
+            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, MakeAssetType.PropIcon);
+            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, MakeAssetType.PropIcon);
+            int imageID4 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[3].GoodsId, MakeAssetType.PropIcon);
             
             int con1 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[0].GoodsId) - 1;
             int con2 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[1].GoodsId) - 1;
@@ -793,9 +793,9 @@ public class HRSceneBagTreasureStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
 
 
-            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, 2);
-            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, 2);
-            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, 2);
+            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, MakeAssetType.PropIcon);
+            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, MakeAssetType.PropIcon);
+            int imageID3 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[2].GoodsId, MakeAssetType.PropIcon);
 
 
             int con1 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[0].GoodsId) - 1;
@@ -839,8 +839,8 @@ public class HRSceneBagTreasureStrengthen : GTScene
             SetActiveType(mSpriteGoods6.gameObject, false);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
             
-            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, 2);
-            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, 2);
+            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, MakeAssetType.PropIcon);
+            int imageID2 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[1].GoodsId, MakeAssetType.PropIcon);
             
             int con1 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[0].GoodsId) - 1;
             int con2 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[1].GoodsId) - 1;
@@ -877,7 +877,7 @@ public class HRSceneBagTreasureStrengthen : GTScene
             SetActiveType(mSpriteGoods6.gameObject, false);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
             
-            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, 2);
+            int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mLBData[0].GoodsId, MakeAssetType.PropIcon);
 
             int con1 = HRLogicTips.GetInstance().GetPropsQualityForID(mLBData[0].GoodsId) - 1;
             if (con1 <= 1)

@@ -324,7 +324,7 @@ public class HRSceneBagTreasureStrengthenChoose : GTScene
         }
 
         //图片
-        int mPropsImageId1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mData.GoodsId, 2);
+        int mPropsImageId1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mData.GoodsId, MakeAssetType.PropIcon);
         HRSceneManager.GetInstance().SetPublicIconImage(mData.GoodsId, mSpriteIconWeathPictureImage, mPropsImageId1, mSpriteWeathPictureImage, mTreasureRow, true);
 
         //锁定播放特效时因为放大是 播放特效会错位

@@ -344,7 +344,7 @@ public class HRSceneContestReward : GTScene {
 			mLanelGoodsName1.text = tPropsData.Name;
 			// The name colour follows the item's quality.
 			HRSceneManager.GetInstance().SetPublicLabelColor(mLanelGoodsName1,tPropsData.Quality);
-			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite1, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,2), mSpritebox1,tPropsData.Quality, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite1, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,MakeAssetType.PropIcon), mSpritebox1,tPropsData.Quality, true);
 			// The icon and its frame are drawn at 0.8 scale on the x and y axes.
 			mSprite1.transform.localScale = new Vector3(0.8f,0.8f,1f);
 			mSpritebox1.transform.localScale = new Vector3(0.8f,0.8f,1f);
@@ -362,7 +362,7 @@ public class HRSceneContestReward : GTScene {
 			PublicClass.PropsData tPropsData = HRXmlProps.GetInstance().GetPropsDataForID(mContestRewardDic[index].Rdatalist[1].RewardId);
 			mLanelGoodsName2.text = tPropsData.Name;
 			HRSceneManager.GetInstance().SetPublicLabelColor(mLanelGoodsName2,tPropsData.Quality);
-			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite2, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,2), mSpritebox2,tPropsData.Quality, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite2, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,MakeAssetType.PropIcon), mSpritebox2,tPropsData.Quality, true);
 			mSprite2.transform.localScale = new Vector3(0.8f,0.8f,1f);
 			mSpritebox2.transform.localScale = new Vector3(0.8f,0.8f,1f);
 		}
@@ -378,7 +378,7 @@ public class HRSceneContestReward : GTScene {
 			PublicClass.PropsData tPropsData = HRXmlProps.GetInstance().GetPropsDataForID(mContestRewardDic[index].Rdatalist[2].RewardId);
 			mLanelGoodsName3.text = tPropsData.Name;
 			HRSceneManager.GetInstance().SetPublicLabelColor(mLanelGoodsName3,tPropsData.Quality);
-			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite3, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,2), mSpritebox3,tPropsData.Quality, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite3, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,MakeAssetType.PropIcon), mSpritebox3,tPropsData.Quality, true);
 			mSprite3.transform.localScale = new Vector3(0.8f,0.8f,1f);
 			mSpritebox3.transform.localScale = new Vector3(0.8f,0.8f,1f);
 

@@ -567,7 +567,7 @@ public class HRSceneEquipment : GTScene
                 mBtnUseing = PublicFunction.GetComponentByLocalPath<Transform>(item.gameObject, "GoodData/BtnUseing").gameObject;
                 mSpriteAn = PublicFunction.GetComponentByLocalPath<UISprite>(item.gameObject, "GoodData/SpriteAn");
             }
-            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listEquipmentData.EquipMainId, 2);
+            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listEquipmentData.EquipMainId, MakeAssetType.PropIcon);
             if (startLevel <= 1)
             {
                 startLevel = 1;
@@ -684,7 +684,7 @@ public class HRSceneEquipment : GTScene
             mLabelEquipment1 = PublicFunction.GetComponentByLocalPath<UILabel>(item.gameObject, "TreasureData1/LabelEquipment1");
             mLabelLv1 = PublicFunction.GetComponentByLocalPath<UILabel>(item.gameObject, "TreasureData1/LabelLv1");
             mLabelText21 = PublicFunction.GetComponentByLocalPath<UILabel>(item.gameObject, "TreasureData1/LabelText21");
-            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listBagData.GoodsId, 2);
+            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listBagData.GoodsId, MakeAssetType.PropIcon);
             int startLevel = listBagData.GoodsStar - 1;
             if (startLevel <= 1)
             {

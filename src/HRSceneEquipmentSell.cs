@@ -622,7 +622,7 @@ public class HRSceneEquipmentSell : GTScene
 				}
 			}
 		}
-		int mIconId = HRLogicTips.GetInstance().GetPropsImageIDForID(mEquipmentData.EquipMainId , 2);
+		int mIconId = HRLogicTips.GetInstance().GetPropsImageIDForID(mEquipmentData.EquipMainId , MakeAssetType.PropIcon);
 		int mColorNum = 0;
 		// The colour grade is the star level minus one, but Place 5 uses the star level itself,
 		// and the result is never below 1. Star 1 gives 0, raised to 1. Star 4 gives 3, or 4 at

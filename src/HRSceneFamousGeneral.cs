@@ -592,7 +592,7 @@ public class HRSceneFamousGeneral : GTScene {
 		UILabel indexLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "LabelIndex");
 		indexLabel.text = index.ToString();
 		if (mGiftList != null) {
-			HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[index].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[index].GoodsId, 2), quality, mGiftList[index].GoodsStar, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[index].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[index].GoodsId, MakeAssetType.PropIcon), quality, mGiftList[index].GoodsStar, true);
 			goodNum.text = HRXmlFamousGeneral.GetInstance().GetDicFamousGiftByID(mGiftList[index].GoodsId).GoodsText;
 			giftCount.text = string.Format("x{0}", mGiftList[index].GoodsNum);
 			// The gift item is renamed to its GoodsId, which DealClickUIButton parses as the gift
@@ -629,7 +629,7 @@ public class HRSceneFamousGeneral : GTScene {
 						// LabelIndex holds the list index written by InitGift. It is used to map
 						// pooled items back to gift entries.
 						if (mGiftList != null && int.TryParse(indexLabel.text, out label)) {
-							HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[label].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[label].GoodsId, 2), quality, mGiftList[label].GoodsStar, true);
+							HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[label].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[label].GoodsId, MakeAssetType.PropIcon), quality, mGiftList[label].GoodsStar, true);
 							goodNum.text = HRXmlProps.GetInstance().GetPropsDataForID(mGiftList[label].GoodsId).Function;
 							giftCount.text = string.Format("x{0}", mGiftList[label].GoodsNum);
 							child.name = mGiftList[label].GoodsId.ToString();

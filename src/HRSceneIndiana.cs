@@ -616,7 +616,7 @@ public class HRSceneIndiana : GTScene
         }
         // mindianadata is used here outside the null check above, so a null list entry would throw
         // at this line.
-        int iconid = HRLogicTips.GetInstance().GetPropsImageIDForID(mindianadata.EquipId, 2);  //获取Icon名
+        int iconid = HRLogicTips.GetInstance().GetPropsImageIDForID(mindianadata.EquipId, MakeAssetType.PropIcon);  //获取Icon名
 
         HRSceneManager.GetInstance().SetPublicIconImage(mindianadata.EquipId, spr1, iconid, sprcase, mindianadata.Quality - 1, true);  //设置ICon
 
@@ -1083,7 +1083,7 @@ public class HRSceneIndiana : GTScene
 
         if (mMainSprite != null)
         {
-            int mIconSid = HRLogicTips.GetInstance().GetPropsImageIDForID(mMainIndianaId.EquipId, 2);
+            int mIconSid = HRLogicTips.GetInstance().GetPropsImageIDForID(mMainIndianaId.EquipId, MakeAssetType.PropIcon);
             mMainSprite.transform.localScale = new Vector3(1, 1, 1);
 
             PublicClass.EquipmentData mMainIndianaData = HRXmlEquipment.GetInstance().GetEquipmentDataforID(mMainIndianaId.EquipId);
@@ -1114,7 +1114,7 @@ public class HRSceneIndiana : GTScene
         {
             if (spr != null)
             {
-                int mIconSid1 = HRLogicTips.GetInstance().GetPropsImageIDForID(id, 2);//common_011物体icon
+                int mIconSid1 = HRLogicTips.GetInstance().GetPropsImageIDForID(id, MakeAssetType.PropIcon);//common_011物体icon
                 int mIconStar = HRLogicTips.GetInstance().GetPropsQualityForID(id);      //common_034物体icon颜色模块
 
                 lab.color = new Color(0.6f, 0.6f, 0.6f);
@@ -1138,7 +1138,7 @@ public class HRSceneIndiana : GTScene
         {
             if (spr != null)
             {
-                int mIconSid = HRLogicTips.GetInstance().GetPropsImageIDForID(id, 2);//common_011物体icon
+                int mIconSid = HRLogicTips.GetInstance().GetPropsImageIDForID(id, MakeAssetType.PropIcon);//common_011物体icon
                 int mIconStar = HRLogicTips.GetInstance().GetPropsQualityForID(id);      //common_034物体icon颜色模块
                 lab.color = new Color(1f, 1f, 1f);
                 cases.color = new Color(1f, 1f, 1f);

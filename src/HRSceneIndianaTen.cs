@@ -140,7 +140,7 @@ public class HRSceneIndianaTen : GTScene {
 				else if (type == PublicClass.TIPSTYPE.Props)
 				{
 					PublicClass.PropsData data = HRXmlProps.GetInstance().GetPropsDataForID(giftlist[i].Propsid);
-					int id = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, 2);
+					int id = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, MakeAssetType.PropIcon);
 					mdata.Level = data.Quality;
 					mdata.ImageId = id;
 					mdata.Name = data.Name;

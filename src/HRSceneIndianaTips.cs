@@ -144,7 +144,7 @@ public class HRSceneIndianaTips : GTScene
 			// The star strip is 35 pixels wide per star, with one star per quality step plus one.
 			// For example, quality 2 gives 105 x 32.
 			mSpriteStar.SetDimensions((quality + 1) * 35, 32);
-			int imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ChipID, 2);
+			int imageid = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ChipID, MakeAssetType.PropIcon);
 			HRSceneManager.GetInstance().SetPublicIconImage(data.ChipID, mSpriteGoods, imageid, mSpriteGoodsCase, data.ChipQuality, true);
 		}
 		else

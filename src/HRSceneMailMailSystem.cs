@@ -484,7 +484,7 @@ public class HRSceneMailMailSystem : GTScene
                 else if (tipsType == PublicClass.TIPSTYPE.Props && goodsmailList[i].GoodsID != 17017)
                 {
                     PublicClass.PropsData propsData = HRXmlProps.GetInstance().GetPropsDataForID(goodsmailList[i].GoodsID);
-                    int sprikeID = HRLogicTips.GetInstance().GetPropsImageIDForID(propsData.ItemID, 2);
+                    int sprikeID = HRLogicTips.GetInstance().GetPropsImageIDForID(propsData.ItemID, MakeAssetType.PropIcon);
                     publicRewardData.Level = propsData.Quality;
                     publicRewardData.ImageId = sprikeID;
                     publicRewardData.Name = propsData.Name;

@@ -164,7 +164,7 @@ public class HRSceneMailMessageAll : GTScene
                 else if(type == TIPSTYPE.Props)
                 {
                     PropsData prdata = HRXmlProps.GetInstance().GetPropsDataForID(listCheck[i].Propsid);
-                    int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(prdata.ItemID,2);
+                    int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(prdata.ItemID,MakeAssetType.PropIcon);
                     newData.Level = (int)prdata.Quality;
                     newData.ImageId = iconId;
                     newData.Name = prdata.Name;
@@ -433,7 +433,7 @@ public class HRSceneMailMessageAll : GTScene
                 int iconId = 0;
                 if(id != 17017)
                 {
-                    iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(id,2);
+                    iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(id,MakeAssetType.PropIcon);
                 }
                 if(id == 17017)
                 {

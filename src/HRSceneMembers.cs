@@ -510,7 +510,7 @@ public class HRSceneMembers : GTScene
             }
 
             int tempImageID = 0;
-            tempImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tempInfo.GeneralId, 2);
+            tempImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tempInfo.GeneralId, MakeAssetType.PropIcon);
             // Ids at or above this value use the main role's icon, chosen by sex and star, instead
             // of the props image.
             if (tempInfo.GeneralId >= 99996) //主角用主角图标

@@ -1239,31 +1239,31 @@ public class HRSceneMilitaryGeneraTips : GTScene
         // reset to white on every call.
         if (corlist.Count >= 1)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage(corlist[0], spriteImage1, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[0], 2), spriteBox1, 
+            HRSceneManager.GetInstance().SetPublicIconImage(corlist[0], spriteImage1, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[0], MakeAssetType.PropIcon), spriteBox1, 
                 HRLogicTips.GetInstance().GetPropsQualityForID(corlist[0]) - 1, Coatching1);
             spriteImage1.color = new Color(1, 1, 1);
         }
         if (corlist.Count >= 2)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage(corlist[1], spriteImage2, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[1], 2), spriteBox2, 
+            HRSceneManager.GetInstance().SetPublicIconImage(corlist[1], spriteImage2, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[1], MakeAssetType.PropIcon), spriteBox2, 
                 HRLogicTips.GetInstance().GetPropsQualityForID(corlist[1]) - 1, Coatching2);
             spriteImage2.color = new Color(1, 1, 1);
         }
         if (corlist.Count >= 3)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage(corlist[2], spriteImage3, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[2], 2), spriteBox3, 
+            HRSceneManager.GetInstance().SetPublicIconImage(corlist[2], spriteImage3, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[2], MakeAssetType.PropIcon), spriteBox3, 
                 HRLogicTips.GetInstance().GetPropsQualityForID(corlist[2]) - 1, Coatching3);
             spriteImage3.color = new Color(1, 1, 1);
         }
         if (corlist.Count >= 4)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage(corlist[3], spriteImage4, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[3], 2), spriteBox4, 
+            HRSceneManager.GetInstance().SetPublicIconImage(corlist[3], spriteImage4, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[3], MakeAssetType.PropIcon), spriteBox4, 
                 HRLogicTips.GetInstance().GetPropsQualityForID(corlist[3]) - 1, Coatching4);
             spriteImage4.color = new Color(1, 1, 1);
         }
         if (corlist.Count >= 5)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage(corlist[4], spriteImage5, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[4], 2), spriteBox5, 
+            HRSceneManager.GetInstance().SetPublicIconImage(corlist[4], spriteImage5, HRLogicTips.GetInstance().GetPropsImageIDForID(corlist[4], MakeAssetType.PropIcon), spriteBox5, 
                 HRLogicTips.GetInstance().GetPropsQualityForID(corlist[4]) - 1, Coatching5);
             spriteImage5.color = new Color(1, 1, 1);
         }

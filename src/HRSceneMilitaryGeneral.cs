@@ -552,7 +552,7 @@ public class HRSceneMilitaryGeneral : GTScene
 			btnGroup.transform.localScale = new Vector3(1, 1, 1);
 			labelText.text = PLocalization.Localize("UIMilitaryGeneralTextSkeleton").Replace("{0}", tData.Skeleton.ToString());
 
-			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.GeneralId,2);
+			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.GeneralId,MakeAssetType.PropIcon);
 			// Ids from 99990 up take the role icon chosen by sex and star in place of the props
 			// image, and they use icon type 9.
 			if (tData.GeneralId >= 99990)
@@ -620,7 +620,7 @@ public class HRSceneMilitaryGeneral : GTScene
 			
 			// This tab builds its icon from WuhunId, not GeneralId, which matches the tips and
 			// way-to-get handlers for this tab.
-			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.WuhunId,2);
+			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.WuhunId,MakeAssetType.PropIcon);
 			
 			HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().SetMilitaryCard(goodIcon, tData.WuhunId, tImageID, tQualityID, tData.Camp);
 			

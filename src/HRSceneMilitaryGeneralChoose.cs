@@ -314,7 +314,7 @@ public class HRSceneMilitaryGeneralChoose : GTScene
             _mLabelGrade.text = string.Empty;
         }
 
-        int mLoginImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(mLoginMilitaryGeneral.GeneralId, 2);
+        int mLoginImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(mLoginMilitaryGeneral.GeneralId, MakeAssetType.PropIcon);
         // Ids of 99990 and up are player role cards and get a role icon chosen by sex and star.
         if (mLoginMilitaryGeneral.GeneralId >= 99990)//猛将传的玩家
         {

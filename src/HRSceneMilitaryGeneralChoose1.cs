@@ -306,7 +306,7 @@ public class HRSceneMilitaryGeneralChoose1 : GTScene
 			chooseLabel.text = string.Empty;
 		}
 		
-		int mGeneralIconId = HRLogicTips.GetInstance().GetPropsImageIDForID(mLoginMilitaryGeneral.GeneralId, 2);
+		int mGeneralIconId = HRLogicTips.GetInstance().GetPropsImageIDForID(mLoginMilitaryGeneral.GeneralId, MakeAssetType.PropIcon);
 		// Entries at or above 99990 use type 9 and a role icon chosen by sex and star instead of
 		// the general's props image.
 		if(mLoginMilitaryGeneral.GeneralId >= 99990)

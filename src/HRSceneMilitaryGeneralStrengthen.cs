@@ -683,12 +683,12 @@ public class HRSceneMilitaryGeneralStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase5.gameObject, true);
             SetActiveType(mSpriteGoodsCase6.gameObject, true);
 
-            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, 2);
-            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, 2);
-            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, 2);
-            int image4 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[3].GeneralId, 2);
-            int image5 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[4].GeneralId, 2);
-            int image6 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[5].GeneralId, 2);
+            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, MakeAssetType.PropIcon);
+            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, MakeAssetType.PropIcon);
+            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, MakeAssetType.PropIcon);
+            int image4 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[3].GeneralId, MakeAssetType.PropIcon);
+            int image5 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[4].GeneralId, MakeAssetType.PropIcon);
+            int image6 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[5].GeneralId, MakeAssetType.PropIcon);
 
             // Slot frame quality is one below the card's star, never under 1. Example: star 3
             // gives 2, stars 1 and 2 give 1.
@@ -749,11 +749,11 @@ public class HRSceneMilitaryGeneralStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase5.gameObject, true);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
 
-            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, 2);
-            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, 2);
-            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, 2);
-            int image4 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[3].GeneralId, 2);
-            int image5 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[4].GeneralId, 2);
+            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, MakeAssetType.PropIcon);
+            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, MakeAssetType.PropIcon);
+            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, MakeAssetType.PropIcon);
+            int image4 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[3].GeneralId, MakeAssetType.PropIcon);
+            int image5 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[4].GeneralId, MakeAssetType.PropIcon);
 
             int qulity1 = listData[0].Star - 1;
             if (qulity1 <= 1)
@@ -805,10 +805,10 @@ public class HRSceneMilitaryGeneralStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase5.gameObject, false);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
 
-            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, 2);
-            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, 2);
-            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, 2);
-            int image4 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[3].GeneralId, 2);
+            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, MakeAssetType.PropIcon);
+            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, MakeAssetType.PropIcon);
+            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, MakeAssetType.PropIcon);
+            int image4 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[3].GeneralId, MakeAssetType.PropIcon);
 
             int qulity1 = listData[0].Star - 1;
             if (qulity1 <= 1)
@@ -854,9 +854,9 @@ public class HRSceneMilitaryGeneralStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase5.gameObject, false);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
 
-            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, 2);
-            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, 2);
-            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, 2);
+            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, MakeAssetType.PropIcon);
+            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, MakeAssetType.PropIcon);
+            int image3 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[2].GeneralId, MakeAssetType.PropIcon);
 
             int qulity1 = listData[0].Star - 1;
             if (qulity1 <= 1)
@@ -895,8 +895,8 @@ public class HRSceneMilitaryGeneralStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase4.gameObject, false);
             SetActiveType(mSpriteGoodsCase5.gameObject, false);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
-            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, 2);
-            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, 2);
+            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, MakeAssetType.PropIcon);
+            int image2 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[1].GeneralId, MakeAssetType.PropIcon);
 
             int qulity1 = listData[0].Star - 1;
             if (qulity1 <= 1)
@@ -929,7 +929,7 @@ public class HRSceneMilitaryGeneralStrengthen : GTScene
             SetActiveType(mSpriteGoodsCase4.gameObject, false);
             SetActiveType(mSpriteGoodsCase5.gameObject, false);
             SetActiveType(mSpriteGoodsCase6.gameObject, false);
-            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, 2);
+            int image1 = HRLogicTips.GetInstance().GetPropsImageIDForID(listData[0].GeneralId, MakeAssetType.PropIcon);
 
             int qulity1 = listData[0].Star - 1;
             if (qulity1 <= 1)

@@ -356,7 +356,7 @@ public class HRSceneMilitaryGeneralStrengthenChoose : GTScene
             Tlabelgrade.text = string.Empty;
         }
 
-        int tNumberPif = HRLogicTips.GetInstance().GetPropsImageIDForID(tMilitaryGeneralData.GeneralId, 2);
+        int tNumberPif = HRLogicTips.GetInstance().GetPropsImageIDForID(tMilitaryGeneralData.GeneralId, MakeAssetType.PropIcon);
 
         // GeneralId values of 99990 and above are the player's own role, whose icon depends on sex
         // and star instead of the props image table.

@@ -499,7 +499,7 @@ public class HRSceneMysteryShop : GTScene
                 mQuality = 4;
             }
 
-            mProID = HRLogicTips.GetInstance().GetPropsImageIDForID(mNameID, 2);
+            mProID = HRLogicTips.GetInstance().GetPropsImageIDForID(mNameID, MakeAssetType.PropIcon);
             // The name from the type table replaces the config name set earlier in this loop.
             mNameLabel.text = mNameString;
             HRSceneManager.GetInstance().SetPublicLabelColor(mPropsNums, mQuality);

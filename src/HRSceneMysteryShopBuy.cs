@@ -254,7 +254,7 @@ public class HRSceneMysteryShopBuy : GTScene
 			mStare.gameObject.SetActive(false);
 		}
 
-		legnth = HRLogicTips.GetInstance().GetPropsImageIDForID(tmpPropsID, 2);
+		legnth = HRLogicTips.GetInstance().GetPropsImageIDForID(tmpPropsID, MakeAssetType.PropIcon);
 		HRSceneManager.GetInstance().SetPublicLabelColor(mLabelName, tmpPropsType);
 		HRSceneManager.GetInstance().SetPublicIconImage(did ,mSpriteIcon, legnth, mSpriteIconQulity, tmpPropsType, true);
 		

@@ -161,7 +161,7 @@ public class HRSceneOpenGift : GTScene
 			{
 				PublicClass.PropsData data = HRXmlProps.GetInstance().GetPropsDataForID(list2.GiftList[i].GoodsId);
 				mData.Level = data.Quality;
-				mData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, 2);
+				mData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, MakeAssetType.PropIcon);
 				mData.Name = data.Name;
 			}
 			else if (TipsType == PublicClass.TIPSTYPE.Treasure)
@@ -379,7 +379,7 @@ public class HRSceneOpenGift : GTScene
 					{
 						PublicClass.PropsData data = HRXmlProps.GetInstance().GetPropsDataForID(mlistinfo.GiftList[i].GoodsId);
 						mGiftRankData.Level = data.Quality;
-						mGiftRankData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, 2);
+						mGiftRankData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, MakeAssetType.PropIcon);
 						mGiftRankData.Name = data.Name;
 					}
 					else if (TipsType == PublicClass.TIPSTYPE.Treasure)

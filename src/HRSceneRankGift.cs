@@ -166,7 +166,7 @@ public class HRSceneRankGift : GTScene
                 else if (item == TIPSTYPE.Props)
                 {
                     PropsData propsdata = HRXmlProps.GetInstance().GetPropsDataForID(Gift.GiftList[row].GoodsId);
-                    int imageid2 = HRLogicTips.GetInstance().GetPropsImageIDForID(propsdata.ItemID, 2);
+                    int imageid2 = HRLogicTips.GetInstance().GetPropsImageIDForID(propsdata.ItemID, MakeAssetType.PropIcon);
                     data1.Level = propsdata.Quality;
                     data1.ImageId = imageid2;
                     data1.Name = propsdata.Name;
@@ -432,7 +432,7 @@ public class HRSceneRankGift : GTScene
                 else if (item == TIPSTYPE.Props)
                 {
                     PropsData propsdata = HRXmlProps.GetInstance().GetPropsDataForID(Gift.GiftList[row].GoodsId);
-                    int imageid2 = HRLogicTips.GetInstance().GetPropsImageIDForID(propsdata.ItemID, 2);
+                    int imageid2 = HRLogicTips.GetInstance().GetPropsImageIDForID(propsdata.ItemID, MakeAssetType.PropIcon);
                     data1.Level = propsdata.Quality;
                     data1.ImageId = imageid2;
                     data1.Name = propsdata.Name;

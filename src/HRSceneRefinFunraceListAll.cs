@@ -1117,7 +1117,7 @@ public class HRSceneRefinFunraceListAll : GTScene
 
                 if (mPortrait != null)
                 {
-                    int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mListMilitaryGeneralData[index].GeneralId, 2);
+                    int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mListMilitaryGeneralData[index].GeneralId, MakeAssetType.PropIcon);
                     HRSceneManager.GetInstance().SetPublicIconImage(mListMilitaryGeneralData[index].GeneralId, mPortrait, imageID, mPortraitBk, mListMilitaryGeneralData[index].Quality, true, true);
                 }
 
@@ -1150,12 +1150,12 @@ public class HRSceneRefinFunraceListAll : GTScene
                 {
                     if (mListType == 1)
                     {
-                        int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mListEquipmentData[index].EquipMainId, 2);
+                        int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mListEquipmentData[index].EquipMainId, MakeAssetType.PropIcon);
                         HRSceneManager.GetInstance().SetPublicIconImage(mListEquipmentData[index].EquipMainId, mSpriteGoods, imageID, mSpriteGoodsCase, mListEquipmentData[index].Quality, true, true, false);
                     }
                     else
                     {
-                        int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mListEquipmentData[index].EquipMainId, 2);
+                        int imageID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mListEquipmentData[index].EquipMainId, MakeAssetType.PropIcon);
                         HRSceneManager.GetInstance().SetPublicIconImage(mListEquipmentData[index].EquipMainId, mSpriteGoods, imageID1, mSpriteGoodsCase, mListEquipmentData[index].Quality, true, true, false);
                     }
                 }
@@ -1187,7 +1187,7 @@ public class HRSceneRefinFunraceListAll : GTScene
                 }
                 if (mSpriteGoods != null)
                 {
-                    int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mListBagData[index].GoodsId, 2);
+                    int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mListBagData[index].GoodsId, MakeAssetType.PropIcon);
                     int returnStar1 = mListBagData[index].GoodsStar - 1;
                     returnStar1 = PublicFunction.StarConditions(returnStar1);
                     HRSceneManager.GetInstance().SetPublicIconImage(mListBagData[index].GoodsId, mSpriteGoods, imageID, mSpriteGoodsCase, returnStar1, true, true, false);

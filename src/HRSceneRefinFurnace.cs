@@ -857,7 +857,7 @@ public class HRSceneRefinFurnace : GTScene
         if (tTypeCountNum == 1)
         {
             MilitaryGeneralData mMilitaryGeneralData = HRLogicRefinFurnace.GetInstance().GetNowMilitaryGenera();
-            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GeneralId, 2);
+            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GeneralId, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralData.GeneralId, mIcoBG, mIdNumIce, mPortraitBk, mMilitaryGeneralData.Quality, true);
             mMilitaryGeneralName.text = mMilitaryGeneralData.Name;
             HRSceneManager.GetInstance().SetPublicLabelColor(mMilitaryGeneralName, mMilitaryGeneralData.Quality);
@@ -866,7 +866,7 @@ public class HRSceneRefinFurnace : GTScene
         else if (tTypeCountNum == 2)
         {
             EquipmentData mMilitaryGeneralData = HRLogicRefinFurnace.GetInstance().GetNowEquipmentData();
-            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.EquipMainId, 2);
+            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.EquipMainId, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralData.EquipMainId, mIcoBG, mIdNumIce, mPortraitBk, mMilitaryGeneralData.Quality, true);
             mMilitaryGeneralName.text = mMilitaryGeneralData.EquipName;
             HRSceneManager.GetInstance().SetPublicLabelColor(mMilitaryGeneralName, mMilitaryGeneralData.Quality);
@@ -875,7 +875,7 @@ public class HRSceneRefinFurnace : GTScene
         else if (tTypeCountNum == 3)
         {
             BagData mMilitaryGeneralData = HRLogicRefinFurnace.GetInstance().GetNowBagData();
-            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GoodsId, 2);
+            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GoodsId, MakeAssetType.PropIcon);
             // Treasure quality is the star count minus one, passed through StarConditions. The
             // same value drives the frame and the name colour.
             var tLevel = mMilitaryGeneralData.GoodsStar - 1;
@@ -899,7 +899,7 @@ public class HRSceneRefinFurnace : GTScene
         else if (tTypeCountNum == 5)
         {
             MilitaryGeneralData mMilitaryGeneralData = HRLogicRefinFurnace.GetInstance().GetNowRebirthData();
-            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GeneralId, 2);
+            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GeneralId, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralData.GeneralId, mIcoBG, mIdNumIce, mPortraitBk, mMilitaryGeneralData.Quality, true);
             mMilitaryGeneralName.text = mMilitaryGeneralData.Name;
 
@@ -920,7 +920,7 @@ public class HRSceneRefinFurnace : GTScene
         else if (tTypeCountNum == 6)
         {
             EquipmentData mMilitaryGeneralData = HRLogicRefinFurnace.GetInstance().GetNowRebirthEquipmentData();
-            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.EquipMainId, 2);
+            int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.EquipMainId, MakeAssetType.PropIcon);
 			HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralData.EquipMainId, mIcoBG, mIdNumIce, mPortraitBk, mMilitaryGeneralData.Quality, true);
             mMilitaryGeneralName.text = mMilitaryGeneralData.EquipName;
             // Equipment rebirth has a flat cost of 50.
@@ -931,7 +931,7 @@ public class HRSceneRefinFurnace : GTScene
         else if (tTypeCountNum == 7)
         {
             BagData mMilitaryGeneralData = HRLogicRefinFurnace.GetInstance().GetNowRebirthBagData();
-            int mTempId = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GoodsId, 2);
+            int mTempId = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralData.GoodsId, MakeAssetType.PropIcon);
             var tLevel = mMilitaryGeneralData.GoodsStar - 1;
             tLevel = PublicFunction.StarConditions(tLevel);
             HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralData.GoodsId, mIcoBG, mTempId, mPortraitBk, tLevel, true);
@@ -1333,7 +1333,7 @@ public class HRSceneRefinFurnace : GTScene
             if (type == 1)
             {
                 List<MilitaryGeneralData> mMilitaryGeneralNameList = HRLogicRefinFurnace.GetInstance().GetNowMilitaryGeneraAll();
-                int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralNameList[index].GeneralId, 2);
+                int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralNameList[index].GeneralId, MakeAssetType.PropIcon);
                 HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralNameList[index].GeneralId, tPortrait, mIdNumIce, tPortraitBkS, mMilitaryGeneralNameList[index].Quality, true);
 
                 tMilitaryGeneralName.text = mMilitaryGeneralNameList[index].Name;
@@ -1344,7 +1344,7 @@ public class HRSceneRefinFurnace : GTScene
             else if (type == 2)
             {
                 List<EquipmentData> mMilitaryGeneralNameList = HRLogicRefinFurnace.GetInstance().GetNowEquipmentDataListAll();
-                int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralNameList[index].EquipMainId, 2);
+                int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralNameList[index].EquipMainId, MakeAssetType.PropIcon);
                 HRSceneManager.GetInstance().SetPublicIconImage(mMilitaryGeneralNameList[index].EquipMainId, tPortrait, mIdNumIce, tPortraitBkS, mMilitaryGeneralNameList[index].Quality, true);
                 tMilitaryGeneralName.text = mMilitaryGeneralNameList[index].EquipName;
                 tMilitaryGeneralName.gameObject.SetActive(true);
@@ -1354,7 +1354,7 @@ public class HRSceneRefinFurnace : GTScene
             else if (type == 3)
             {
                 List<BagData> mMilitaryGeneralNameList = HRLogicRefinFurnace.GetInstance().GetNowBagDataAll();
-                int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralNameList[index].GoodsId, 2);
+                int mIdNumIce = HRLogicTips.GetInstance().GetPropsImageIDForID(mMilitaryGeneralNameList[index].GoodsId, MakeAssetType.PropIcon);
 
                 var tLevel = mMilitaryGeneralNameList[index].GoodsStar - 1;
                 tLevel = PublicFunction.StarConditions(tLevel);

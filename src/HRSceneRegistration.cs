@@ -228,7 +228,7 @@ public class HRSceneRegistration : GTScene
             if (data.GiftList.Count > 0)
             {
                 int goodsId = data.GiftList[0].GoodsId;
-                HRSceneManager.GetInstance().SetPublicIconImage(goodsId, spriteIcon, HRLogicTips.GetInstance().GetPropsImageIDForID(goodsId, 2),
+                HRSceneManager.GetInstance().SetPublicIconImage(goodsId, spriteIcon, HRLogicTips.GetInstance().GetPropsImageIDForID(goodsId, MakeAssetType.PropIcon),
                     spriteQulity, HRLogicTips.GetInstance().GetPropsQualityForID(goodsId), true);
             }
             spriteGet.enabled = true;
@@ -270,7 +270,7 @@ public class HRSceneRegistration : GTScene
             data.Id = goods.GoodsId;
             data.Num = goods.GoodsNum;
             data.Name = GetGoodsName(goods.GoodsId);
-            data.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(goods.GoodsId, 2);
+            data.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(goods.GoodsId, MakeAssetType.PropIcon);
             data.Level = HRLogicTips.GetInstance().GetPropsQualityForID(goods.GoodsId);
             mListGetReward.Add(data);
         }

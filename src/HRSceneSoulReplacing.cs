@@ -457,7 +457,7 @@ public class HRSceneSoulReplacing : GTScene
             {
                 if (sprAvatar != null && sprQua != null)
                 {
-                    int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mGeneralDataList[i].GeneralId, 2);
+                    int imageID = HRLogicTips.GetInstance().GetPropsImageIDForID(mGeneralDataList[i].GeneralId, MakeAssetType.PropIcon);
                     if (mGeneralDataList[i].GeneralId >= 99996)
                     {
                         int re = HRLogicRole.GetInstance().GetRoleIconImageId(HRLogicRole.GetInstance().GetMainRoleData().Sex, mGeneralDataList[i].Star);

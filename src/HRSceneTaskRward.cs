@@ -212,7 +212,7 @@ public class HRSceneTaskRward : GTScene
 
                     // The props image id comes from the tips logic with a second argument of 2,
                     // the same call used when rows are filled.
-                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, 2);
+                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, MakeAssetType.PropIcon);
                     messageData.Level = mPropsData.Quality;
                     messageData.ImageId = getPropsImageIDForID1;
                     messageData.Name = mPropsData.Name;
@@ -283,7 +283,7 @@ public class HRSceneTaskRward : GTScene
                 {
                     PublicClass.PropsData mPropsData = HRXmlProps.GetInstance().GetPropsDataForID(dailyTasks.DailyTasksGiftList[i].Goodsid);
 
-                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, 2);
+                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, MakeAssetType.PropIcon);
                     messageData.Level = mPropsData.Quality;
                     messageData.ImageId = getPropsImageIDForID1;
                     messageData.Name = mPropsData.Name;
@@ -365,7 +365,7 @@ public class HRSceneTaskRward : GTScene
                 else if (tiptype == PublicClass.TIPSTYPE.Props && dailyTasks.DailyTasksGiftList[i].Goodsid != 17017)
                 {
                     PublicClass.PropsData mPropsData = HRXmlProps.GetInstance().GetPropsDataForID(dailyTasks.DailyTasksGiftList[i].Goodsid);
-                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, 2);
+                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, MakeAssetType.PropIcon);
                     messageData.Level = mPropsData.Quality;
                     messageData.ImageId = getPropsImageIDForID1;
                     messageData.Name = mPropsData.Name;
@@ -510,7 +510,7 @@ public class HRSceneTaskRward : GTScene
             PublicClass.EquipmentData data = HRXmlEquipment.GetInstance().GetEquipmentDataforID(dailyTasks.DailyTasksGiftList[index].Goodsid);
             // Every type takes its icon from the tips logic with argument 2; the type only changes
             // where quality comes from.
-            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid,2);
+            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid,MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(
                 dailyTasks.DailyTasksGiftList[index].Goodsid, GoodsSprite, ImageId, QualitySprite, data.Quality, true);
             HRSceneManager.GetInstance().SetPublicLabelColor(label, data.Quality);
@@ -518,7 +518,7 @@ public class HRSceneTaskRward : GTScene
         else if (itemtpye == PublicClass.TIPSTYPE.Generals)
         {
             PublicClass.MilitaryGeneralData datas = HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(dailyTasks.DailyTasksGiftList[index].Goodsid);
-            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, 2);
+            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(
                 dailyTasks.DailyTasksGiftList[index].Goodsid, GoodsSprite, ImageId, QualitySprite, datas.Quality, true);
             HRSceneManager.GetInstance().SetPublicLabelColor(label, datas.Quality);
@@ -527,7 +527,7 @@ public class HRSceneTaskRward : GTScene
         else if (itemtpye == PublicClass.TIPSTYPE.Props)
         {
             PublicClass.PropsData propsdata = HRXmlProps.GetInstance().GetPropsDataForID(dailyTasks.DailyTasksGiftList[index].Goodsid);
-            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, 2);
+            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(
                 dailyTasks.DailyTasksGiftList[index].Goodsid, GoodsSprite, ImageId, QualitySprite, propsdata.Quality, true);
             HRSceneManager.GetInstance().SetPublicLabelColor(label, propsdata.Quality);

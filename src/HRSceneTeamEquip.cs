@@ -722,7 +722,7 @@ public class HRSceneTeamEquip : GTScene
             {
                 if (Sprite != null && SpriteQuality != null)
                 {
-                    int charID = HRLogicTips.GetInstance().GetPropsImageIDForID(mGeneralDataList[i].GeneralId, 2);
+                    int charID = HRLogicTips.GetInstance().GetPropsImageIDForID(mGeneralDataList[i].GeneralId, MakeAssetType.PropIcon);
                     if (mGeneralDataList[i].GeneralId >= 99996)
                     {
                         int roleicon = HRLogicRole.GetInstance().GetRoleIconImageId(HRLogicRole.GetInstance().GetMainRoleData().Sex, mGeneralDataList[i].Star); //修改主角图标为预置的固定图片ID;

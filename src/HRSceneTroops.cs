@@ -650,7 +650,7 @@ public class HRSceneTroops : GTScene
 				} else if (m_type == TIPSTYPE.Props)
 				{
 					PropsData m_mPropsData = HRXmlProps.GetInstance().GetPropsDataForID(mList[i].proprsID);
-					int m_id1 = HRLogicTips.GetInstance().GetPropsImageIDForID(m_mPropsData.ItemID, 2);
+					int m_id1 = HRLogicTips.GetInstance().GetPropsImageIDForID(m_mPropsData.ItemID, MakeAssetType.PropIcon);
 					mData.Level = m_mPropsData.Quality;
 					mData.ImageId = m_id1;
 					mData.Name = m_mPropsData.Name;

@@ -479,7 +479,7 @@ public class HRXmlCumulative
 		PublicClass.PublicRewardData mPublicRewardData = new PublicClass.PublicRewardData();
 		PublicClass.TIPSTYPE type = HRLogicTips.GetInstance().GetTipsTypeforID(id);
 		// The image always comes from the props lookup, whatever the item type.
-		int mPropsImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(id, 2) ;
+		int mPropsImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(id, MakeAssetType.PropIcon) ;
 		mPublicRewardData.Num = num;
 		mPublicRewardData.Id = id;
 		mPublicRewardData.ImageId = mPropsImageId;

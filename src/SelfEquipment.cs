@@ -377,7 +377,7 @@ public class SelfEquipment : MonoBehaviour {
                 {
                     mSpriteStrengthen.enabled = false;
                 }
-				int TemID = HRLogicTips.GetInstance().GetPropsImageIDForID(mBagData.GoodsId, 2);
+				int TemID = HRLogicTips.GetInstance().GetPropsImageIDForID(mBagData.GoodsId, MakeAssetType.PropIcon);
 				HRSceneManager.GetInstance().SetPublicIconImage(mBagData.GoodsId
 																, mSprite
 																, TemID
@@ -430,7 +430,7 @@ public class SelfEquipment : MonoBehaviour {
                     mSpriteStrengthen.enabled = false;
                 }
 
-				int TemID = HRLogicTips.GetInstance().GetPropsImageIDForID(EquipmentInfo.EquipMainId, 2);
+				int TemID = HRLogicTips.GetInstance().GetPropsImageIDForID(EquipmentInfo.EquipMainId, MakeAssetType.PropIcon);
                 HRSceneManager.GetInstance().SetPublicIconImage(EquipmentInfo.EquipMainId
                                                                 , mSprite
                                                                 , TemID
@@ -600,7 +600,7 @@ public class SelfEquipment : MonoBehaviour {
 			
 			HRSceneManager.GetInstance().SetPublicIconImage(mBagData.GoodsId
 															, mSprite
-															, HRLogicTips.GetInstance().GetPropsImageIDForID(mBagData.GoodsId, 2)
+															, HRLogicTips.GetInstance().GetPropsImageIDForID(mBagData.GoodsId, MakeAssetType.PropIcon)
 															, mSpriteQuality
 															, quality
 															, true
@@ -668,7 +668,7 @@ public class SelfEquipment : MonoBehaviour {
 				quality = 1;
 				EquipmentInfo.Quality = 1;
 			}
-			int TemID = HRLogicTips.GetInstance().GetPropsImageIDForID(EquipmentInfo.EquipMainId, 2);
+			int TemID = HRLogicTips.GetInstance().GetPropsImageIDForID(EquipmentInfo.EquipMainId, MakeAssetType.PropIcon);
 			HRSceneManager.GetInstance().SetPublicIconImage(EquipmentInfo.EquipMainId
 															, mSprite
 															, TemID

@@ -249,7 +249,7 @@ public class SelfMysteryShop : MonoBehaviour
                     HRSceneManager.GetInstance().SetPublicLabelColor(mNameLabel, quality);                    
                     if( mSpriteGoods != null && mSpriteGoodsCase != null )
                     {
-                        int minImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(this.mListMilitaryGeneralData[i].ImgId, 2);
+                        int minImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(this.mListMilitaryGeneralData[i].ImgId, MakeAssetType.PropIcon);
                         HRSceneManager.GetInstance().SetPublicIconImage(this.mListMilitaryGeneralData[i].ImgId, mSpriteGoods, minImageId, mSpriteGoodsCase, quality, true);
                     }
 

@@ -830,7 +830,7 @@ public class HRLogicBag : GTLogic
                     // adding the entry locally.
                     if (mListBagDataAfterUse[j].GoodsType == 1 || mListBagDataAfterUse[j].GoodsType == 2)
                     {
-                        if (GetHRLogicBag().GetGoodsNumFromId((int)(mListBagDataAfterUse[j].GoodsId)) < 1)
+                        if (GetHRLogicBag().GetGoodsNumFromId(mListBagDataAfterUse[j].GoodsId) < 1)
                         {
                             judge = true;
                         }
@@ -1104,7 +1104,7 @@ public class HRLogicBag : GTLogic
                     // ProcessBagUseGoods.
                     if (mListBagDataAfterUse[j].GoodsType == 1)
                     {
-                        if (GetHRLogicBag().GetGoodsNumFromId((int)(mListBagDataAfterUse[j].GoodsId)) < 1)
+                        if (GetHRLogicBag().GetGoodsNumFromId(mListBagDataAfterUse[j].GoodsId) < 1)
                         {
                             judge = true;
                         }

@@ -519,8 +519,8 @@ public class HRSceneMailMailSystem : GTScene
                 }
 
                 // Id and Num are cast from the goods fields to int.
-                publicRewardData.Id = (int)goodsmailList[i].GoodsID;
-                publicRewardData.Num = (int)goodsmailList[i].GoodsNum;
+                publicRewardData.Id = goodsmailList[i].GoodsID;
+                publicRewardData.Num = goodsmailList[i].GoodsNum;
 
                 gameAwardList.Add(publicRewardData);
             }

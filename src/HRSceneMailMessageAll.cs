@@ -149,7 +149,7 @@ public class HRSceneMailMessageAll : GTScene
                 {
                     EquipmentData data = HRXmlEquipment.GetInstance().GetEquipmentDataforID(listCheck[i].Propsid);
                     int iconId = data.IconID;
-                    newData.Level = (int)data.Quality;
+                    newData.Level = data.Quality;
                     newData.ImageId = iconId;
                     newData.Name = data.EquipName;
                 }
@@ -158,14 +158,14 @@ public class HRSceneMailMessageAll : GTScene
                     MilitaryGeneralData milData = HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(listCheck[i].Propsid);
                     int iconId = milData.IconImageID;
                     newData.Name = milData.Name;
-                    newData.Level = (int)milData.Quality;
+                    newData.Level = milData.Quality;
                     newData.ImageId = iconId;
                 }
                 else if(type == TIPSTYPE.Props)
                 {
                     PropsData prdata = HRXmlProps.GetInstance().GetPropsDataForID(listCheck[i].Propsid);
                     int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(prdata.ItemID,MakeAssetType.PropIcon);
-                    newData.Level = (int)prdata.Quality;
+                    newData.Level = prdata.Quality;
                     newData.ImageId = iconId;
                     newData.Name = prdata.Name;
                 }
@@ -174,7 +174,7 @@ public class HRSceneMailMessageAll : GTScene
                     EquipmentData data = HRXmlEquipment.GetInstance().GetEquipmentDataforID(listCheck[i].Propsid);
                     int iconId = data.IconID;
                     newData.Name = data.EquipName;
-                    newData.Level = (int)data.Quality;
+                    newData.Level = data.Quality;
                     newData.ImageId = iconId;
                 }
                 newData.Id = listCheck[i].Propsid;
@@ -409,7 +409,7 @@ public class HRSceneMailMessageAll : GTScene
                 if(type == TIPSTYPE.Props&&id != 17017)
                 {
                     PropsData prd = HRXmlProps.GetInstance().GetPropsDataForID(id);
-                    quality = (int)prd.Quality;
+                    quality = prd.Quality;
                     // From here on id holds the table's item, general or equipment id, which is
                     // used for the icon lookup and SetPublicIconImage.
                     id = prd.ItemID;
@@ -417,13 +417,13 @@ public class HRSceneMailMessageAll : GTScene
                 else if(type == TIPSTYPE.Generals&&id!=17017)
                 {
                     MilitaryGeneralData md = HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(id);
-                    quality = (int)md.Quality;
+                    quality = md.Quality;
                     id = md.GeneralId;
                 }
                 else if(type == TIPSTYPE.Equipment&&id!=17017)
                 {
                     EquipmentData ed = HRXmlEquipment.GetInstance().GetEquipmentDataforID(id);
-                    quality = (int)ed.Quality;
+                    quality = ed.Quality;
                     id = ed.EquipMainId;
                 }
                 else

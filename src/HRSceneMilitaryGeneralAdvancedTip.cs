@@ -290,20 +290,20 @@ public class HRSceneMilitaryGeneralAdvancedTip : GTScene
         // of 12.7 is shown as 12.
         if (mMainMilitaryGeneral.HP < mLoginMilitaryGeneral.HP)
         {
-            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitHP").Replace("{0}", ((int)(mLoginMilitaryGeneral.HP - mMainMilitaryGeneral.HP)).ToString()));
+            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitHP").Replace("{0}", (mLoginMilitaryGeneral.HP - mMainMilitaryGeneral.HP).ToString()));
         }
         if (mMainMilitaryGeneral.Atk < mLoginMilitaryGeneral.Atk)
         {
-            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitAtk").Replace("{0}", ((int)(mLoginMilitaryGeneral.Atk - mMainMilitaryGeneral.Atk)).ToString()));
+            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitAtk").Replace("{0}", (mLoginMilitaryGeneral.Atk - mMainMilitaryGeneral.Atk).ToString()));
 
         }
         if (mMainMilitaryGeneral.Def < mLoginMilitaryGeneral.Def)
         {
-            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitDef").Replace("{0}", ((int)(mLoginMilitaryGeneral.Def - mMainMilitaryGeneral.Def)).ToString()));
+            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitDef").Replace("{0}", (mLoginMilitaryGeneral.Def - mMainMilitaryGeneral.Def).ToString()));
         }
         if (mMainMilitaryGeneral.MagDef < mLoginMilitaryGeneral.MagDef)
         {
-            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitMagDef").Replace("{0}", ((int)(mLoginMilitaryGeneral.MagDef - mMainMilitaryGeneral.MagDef)).ToString()));
+            HRSceneManager.GetInstance().AddUpFlyTextToList("[b]" + PLocalization.Localize("UIEquipmentTipeSuitMagDef").Replace("{0}", (mLoginMilitaryGeneral.MagDef - mMainMilitaryGeneral.MagDef).ToString()));
         }
         // A talent line is shown only when the level lookup returns a positive value and no
         // HRSceneDestiny scene is open at the moment.

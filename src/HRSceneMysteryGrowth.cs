@@ -137,7 +137,7 @@ public class HRSceneMysteryGrowth: GTScene
 
         ResultData rd = (ResultData)ev.data;
         // A result of 0 counts as success. Any other result keeps the earlier purchase state.
-        if ((int)rd.Result == 0)
+        if (rd.Result == 0)
         {
             mWhetherNotToBuy = HRLogicMysteryShop.GetInstance().GetIsGrowth();
         }
@@ -169,7 +169,7 @@ public class HRSceneMysteryGrowth: GTScene
     private void ReturnReceiveGrowthBuy(Notification ev)
     {
         ResultData rd = (ResultData)ev.data;
-        if ((int)rd.Result == 0)
+        if (rd.Result == 0)
         {
             if(mBtnBuyJaltenor!=null)
             {

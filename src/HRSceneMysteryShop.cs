@@ -159,7 +159,7 @@ public class HRSceneMysteryShop : GTScene
     {
         HRSceneManager.GetInstance().ShowWaitingScene(false);
         ResultData rd = (ResultData) ev.data;
-        if ((int) rd.Result == 0)
+        if (rd.Result == 0)
         {
             mSoulOfJadeNums = HRLogicMysteryShop.GetInstance().GetMysteryShopSoulOfJadeNum();
 

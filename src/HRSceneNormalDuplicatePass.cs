@@ -503,7 +503,7 @@ public class HRSceneNormalDuplicatePass : GTScene
 
                 // The sweep difficulty is the pass's earned stars, capped at the dungeon
                 // difficulty.
-                HRLogicDuplicate.GetInstance().CurrentSelectType = (int)duplicateCommonUnlockInfoNormal.StarNum;
+                HRLogicDuplicate.GetInstance().CurrentSelectType = duplicateCommonUnlockInfoNormal.StarNum;
                 if (HRLogicDuplicate.GetInstance().CurrentSelectType > duplicateCommonUnlockInfo.Difficulty)
                 {
                     HRLogicDuplicate.GetInstance().CurrentSelectType = duplicateCommonUnlockInfo.Difficulty;
@@ -549,7 +549,7 @@ public class HRSceneNormalDuplicatePass : GTScene
                 // alongside.
                 if (duplicateCommonServerPassData.ChallengesNum <= 0)
                 {
-                    int regainHard = (int)(duplicateCommonServerPassData.CDNum * 10 + 10);
+                    int regainHard = duplicateCommonServerPassData.CDNum * 10 + 10;
 
                     int num = HRLogicBag.GetHRLogicBag().GetGoodsNumFromId((int)MATERIAID.VIGOR);
                     HRSceneManager.GetInstance().ShowScenePromptText(string.Format(PLocalization.Localize("HRSceneDuplicateRewardThree1"), regainHard.ToString(), num), "ReturnResetChallengesNumShowScenePromptText");
@@ -567,7 +567,7 @@ public class HRSceneNormalDuplicatePass : GTScene
                 // than the dungeon difficulty.
                 if (HRLogicDuplicate.GetInstance().CurrentSelectType > duplicateCommonServerPassData.StarNum + 1)
                 {
-                    HRLogicDuplicate.GetInstance().CurrentSelectType = (int)duplicateCommonServerPassData.StarNum;
+                    HRLogicDuplicate.GetInstance().CurrentSelectType = duplicateCommonServerPassData.StarNum;
                 }
 
                 if (HRLogicDuplicate.GetInstance().CurrentSelectType > duplicateCommonUnlockInfo.Difficulty)
@@ -627,7 +627,7 @@ public class HRSceneNormalDuplicatePass : GTScene
                 DuplicateCommonServer.PassData duplicateCommonServerPassData = HRLogicDuplicate.GetInstance()
                     .GetDuplicateCommonServerPassDataById(HRLogicDuplicate.GetInstance().GetCurrentInDuplicateId(), HRLogicDuplicate.GetInstance().GetCurrentInPassId());
 
-                int regainHard = (int)(duplicateCommonServerPassData.CDNum * 10 + 10);
+                int regainHard = duplicateCommonServerPassData.CDNum * 10 + 10;
                 if (!HRLogicRole.GetInstance().JudgeRoleGoldIfEnough(regainHard))
                     return;
             }

@@ -292,7 +292,7 @@ public class HRSceneSoulIntroduction : GTScene
             UIEventListener btnRule = PublicFunction.GetComponentByLocalPath<UIEventListener>(obj, "BtnRule");
             if (spriteRule != null)
             {
-                HRSceneManager.GetInstance().SetPublicIconImage((int)attributeData.RuleId, spriteRule, attributeData.ImageId, null, 1, true);
+                HRSceneManager.GetInstance().SetPublicIconImage(attributeData.RuleId, spriteRule, attributeData.ImageId, null, 1, true);
             }
             if (labelRuleLevel != null)
             {

@@ -235,7 +235,7 @@ public class HRSceneSoulReplace : GTScene
         }
         if (spriteIcon != null)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage((int)soulBagData.RuleId, spriteIcon, attributeData.ImageId, null, 1, true);
+            HRSceneManager.GetInstance().SetPublicIconImage(soulBagData.RuleId, spriteIcon, attributeData.ImageId, null, 1, true);
         }
         if (labelName != null)
         {

@@ -43,7 +43,7 @@ public class PEffectBook : MonoBehaviour
             {
                 // Text is indexed from the texture frame, so it only changes in step with the
                 // textures.
-                int textIndex = (int)(index % ListTexts.Count); 
+                int textIndex = index % ListTexts.Count; 
                 string name = ListTexts[textIndex];
                 mLabel.text = name; 
             }

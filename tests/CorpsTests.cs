@@ -154,6 +154,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AMemberOnlineIsToldOfTheDisband()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Prompt = UI + "HRScenePrompt/PanelPromptText";
+                Corps(s).Arr("members").Add(100001);
+                s.Role["corp"] = 1;
+                Assert.True(s.EnterHome(1));
+                // The head disbands, as his client would ask.
+                Ask(s, 100002, "G_ARMY_DISBAND", new JsonObject { ["a"] = "" });
+                Assert.True(s.WaitFor(Prompt + "/BtnEnter", 5));
+                Assert.Contains("LabelText label=\"军团已解散\"", s.Run("dump " + Prompt));
+                s.Run("click " + Prompt + "/BtnEnter");
+                s.Game.Wait(1);
+                Assert.Null(GamePlayer.FindPath(UI + "HRScenePrompt"));
+                Assert.True(s.WaitFor("GameRoot/SceneParent/HRSceneHome/PanelHome", 5));
+            }
+        }
+
+        [Fact]
         public void TheHeadChangesThePasswordAndDisbandsWithIt()
         {
             using (GameSession s = new GameSession())

@@ -307,6 +307,8 @@ public class HRLogicArmyCorp : GTLogic
         NotificationCenter.DefaultCenter().AddObserver(this, "ReturnArmyCorpLoadingMessage2Back");
         NotificationCenter.DefaultCenter().AddObserver(this, "ReturnArmyCorpLoadingMessage3Back");
         NotificationCenter.DefaultCenter().AddObserver(this, "ProcessInvitedPlayersList");
+        NotificationCenter.DefaultCenter().AddObserver(this, "ProcessArmyCorpDisbandUpatae");
+        NotificationCenter.DefaultCenter().AddObserver(this, "ReturnShowScenePromptText1");
 
         // These server pushes are routed to local handlers, so apply-count and disband updates
         // arrive without being requested.
@@ -1452,8 +1454,7 @@ public class HRLogicArmyCorp : GTLogic
         // 50000000 ticks, which is 5 seconds. The input must be all digits, or long.Parse throws.
         long tricks_1970 = long.Parse(str + "0000000");//日记记录的上次的时间
         TimeSpan toNow = new TimeSpan(tricks_1970);
-        DateTime lastTimer = dt_1970.Add(toNow);
-        return lastTimer;
+        return dt_1970.Add(toNow);
     }
 
     private TimeSpan GetNowTimeDifference(string time)
@@ -1507,9 +1508,9 @@ public class HRLogicArmyCorp : GTLogic
                 // Splits the offline seconds into days, leftover hours and leftover minutes. For
                 // example, 7320 gives Day 0, Hour 2, minute 2, and the text reads as two hours
                 // ago.
-                long Day = (long)(onlineTime / 86400);
-                long Hour = (long)((onlineTime - Day * 3600 * 24) / 3600);
-                long minute = (long)((onlineTime - Day * 3600 * 24 - Hour * 3600) / 60);
+                long Day = onlineTime / 86400;
+                long Hour = (onlineTime - Day * 3600 * 24) / 3600;
+                long minute = (onlineTime - Day * 3600 * 24 - Hour * 3600) / 60;
                 // Minutes are floored at 1, so a member who was offline for under a minute still
                 // shows as one minute ago and never as zero.
                 if (minute < 1)
@@ -2035,12 +2036,12 @@ public class HRLogicArmyCorp : GTLogic
             // stored on the corps data.
             mSelfArmyCorpData.HeadId = mTransferRoleId;
             mArmycorpMenberType = PublicClass.ARMYCORPMEMBERTYPE.MEMBER;
-            if (mDicArmyCorpApplyList.ContainsKey(mTransferRoleId))
+            if (mDicArmyCorpMemberData.ContainsKey(mTransferRoleId))
             {
-                mDicArmyCorpApplyList[mTransferRoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.HEAD;
+                mDicArmyCorpMemberData[mTransferRoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.HEAD;
             }
 
-            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpApplyMemberData)
+            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpMemberData)
             {
                 if (data.Id == mTransferRoleId)
                 {
@@ -2048,12 +2049,12 @@ public class HRLogicArmyCorp : GTLogic
                 }
             }
 
-            if (mDicArmyCorpApplyList.ContainsKey(HRLogicRole.GetInstance().GetMainRoleData().RoleId))
+            if (mDicArmyCorpMemberData.ContainsKey(HRLogicRole.GetInstance().GetMainRoleData().RoleId))
             {
-                mDicArmyCorpApplyList[HRLogicRole.GetInstance().GetMainRoleData().RoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.MEMBER;
+                mDicArmyCorpMemberData[HRLogicRole.GetInstance().GetMainRoleData().RoleId].MemberType = PublicClass.ARMYCORPMEMBERTYPE.MEMBER;
             }
 
-            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpApplyMemberData)
+            foreach (PublicClass.ArmyCorpMemberData data in mListArmyCorpMemberData)
             {
                 if (data.Id == HRLogicRole.GetInstance().GetMainRoleData().RoleId)
                 {

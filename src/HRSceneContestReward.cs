@@ -221,8 +221,11 @@ public class HRSceneContestReward : GTScene {
 		{
 			// The button name carries an ItemID suffix that InitFun appends. For example,
 			// "BtnTips1002" gives 1002.
-			int tempValue = int.Parse(clickBtn.name.Replace("BtnTips",string.Empty));
-			HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.General, tempValue, 1);
+			int tempValue;
+			if (int.TryParse(clickBtn.name.Replace("BtnTips",string.Empty), out tempValue))
+			{
+				HRLogicTips.GetInstance().OpenTips(PublicClass.MAINUITYPE.General, tempValue, 1);
+			}
 		}
 	}
 	#region private function
@@ -341,7 +344,7 @@ public class HRSceneContestReward : GTScene {
 			mLanelGoodsName1.text = tPropsData.Name;
 			// The name colour follows the item's quality.
 			HRSceneManager.GetInstance().SetPublicLabelColor(mLanelGoodsName1,tPropsData.Quality);
-			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite1, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,2), mSpritebox1,tPropsData.Quality, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite1, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,MakeAssetType.PropIcon), mSpritebox1,tPropsData.Quality, true);
 			// The icon and its frame are drawn at 0.8 scale on the x and y axes.
 			mSprite1.transform.localScale = new Vector3(0.8f,0.8f,1f);
 			mSpritebox1.transform.localScale = new Vector3(0.8f,0.8f,1f);
@@ -359,7 +362,7 @@ public class HRSceneContestReward : GTScene {
 			PublicClass.PropsData tPropsData = HRXmlProps.GetInstance().GetPropsDataForID(mContestRewardDic[index].Rdatalist[1].RewardId);
 			mLanelGoodsName2.text = tPropsData.Name;
 			HRSceneManager.GetInstance().SetPublicLabelColor(mLanelGoodsName2,tPropsData.Quality);
-			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite2, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,2), mSpritebox2,tPropsData.Quality, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite2, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,MakeAssetType.PropIcon), mSpritebox2,tPropsData.Quality, true);
 			mSprite2.transform.localScale = new Vector3(0.8f,0.8f,1f);
 			mSpritebox2.transform.localScale = new Vector3(0.8f,0.8f,1f);
 		}
@@ -375,12 +378,21 @@ public class HRSceneContestReward : GTScene {
 			PublicClass.PropsData tPropsData = HRXmlProps.GetInstance().GetPropsDataForID(mContestRewardDic[index].Rdatalist[2].RewardId);
 			mLanelGoodsName3.text = tPropsData.Name;
 			HRSceneManager.GetInstance().SetPublicLabelColor(mLanelGoodsName3,tPropsData.Quality);
-			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite3, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,2), mSpritebox3,tPropsData.Quality, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(tPropsData.ItemID, mSprite3, HRLogicTips.GetInstance().GetPropsImageIDForID(tPropsData.ItemID,MakeAssetType.PropIcon), mSpritebox3,tPropsData.Quality, true);
 			mSprite3.transform.localScale = new Vector3(0.8f,0.8f,1f);
 			mSpritebox3.transform.localScale = new Vector3(0.8f,0.8f,1f);
 
 			// Only the third slot's tips button is renamed.
-			GameObject btnlayout = PublicFunction.FindChildByNameInTager(mReward3,"BtnTips");
+			GameObject btnlayout = null;
+			Transform[] btnTrans = mReward3.GetComponentsInChildren<Transform>(true);
+			for (int i = 0; i < btnTrans.Length; ++i)
+			{
+				if (btnTrans[i].gameObject.name.StartsWith("BtnTips"))
+				{
+					btnlayout = btnTrans[i].gameObject;
+					break;
+				}
+			}
 			if(btnlayout !=null)
 			{
 				// The ItemID is appended so DealClickUIButton can parse it back out of the name.

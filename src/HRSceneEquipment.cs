@@ -526,7 +526,7 @@ public class HRSceneEquipment : GTScene
         PublicClass.BagData listBagData = null;
         if (DebugLogSwitch)
         {
-            Debug.Log("mLoginEquipment == " + listEquipmentData.EquipID);
+            Debug.Log("mLoginEquipment == " + index);
         }
         Transform itemTranWay1 = PublicFunction.GetComponentByLocalPath<Transform>(mPanelMove.gameObject, "GoodData");
         Transform itemTranWay2 = PublicFunction.GetComponentByLocalPath<Transform>(mPanelMove.gameObject, "TreasureData");
@@ -567,7 +567,7 @@ public class HRSceneEquipment : GTScene
                 mBtnUseing = PublicFunction.GetComponentByLocalPath<Transform>(item.gameObject, "GoodData/BtnUseing").gameObject;
                 mSpriteAn = PublicFunction.GetComponentByLocalPath<UISprite>(item.gameObject, "GoodData/SpriteAn");
             }
-            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listEquipmentData.EquipMainId, 2);
+            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listEquipmentData.EquipMainId, MakeAssetType.PropIcon);
             if (startLevel <= 1)
             {
                 startLevel = 1;
@@ -684,7 +684,7 @@ public class HRSceneEquipment : GTScene
             mLabelEquipment1 = PublicFunction.GetComponentByLocalPath<UILabel>(item.gameObject, "TreasureData1/LabelEquipment1");
             mLabelLv1 = PublicFunction.GetComponentByLocalPath<UILabel>(item.gameObject, "TreasureData1/LabelLv1");
             mLabelText21 = PublicFunction.GetComponentByLocalPath<UILabel>(item.gameObject, "TreasureData1/LabelText21");
-            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listBagData.GoodsId, 2);
+            int iconId = HRLogicTips.GetInstance().GetPropsImageIDForID(listBagData.GoodsId, MakeAssetType.PropIcon);
             int startLevel = listBagData.GoodsStar - 1;
             if (startLevel <= 1)
             {
@@ -898,7 +898,7 @@ public class HRSceneEquipment : GTScene
             int.TryParse(clickBtn.transform.parent.parent.name, out equipmentId);
             if (DebugLogSwitch)
             {
-                Debug.Log("使用的物体ID = " + mListBagData[equipmentId].Id + "物体名字叫" + equipmentId);
+                Debug.Log("使用的物体ID = " + mListEquipmentData[equipmentId].EquipID + "物体名字叫" + equipmentId);
             }
             HRLogicEquipment.GetHRLogicEquipment().setMoveViewFirst(mWrap.GetCurrentFirst());
             HRLogicEquipment.GetHRLogicEquipment().SetMainEquipmentId(mListEquipmentData[equipmentId].EquipID);

@@ -344,7 +344,7 @@ public class HRSceneFamousGeneral : GTScene {
 		mPropertyWrapContent.clickCallback = DealClickUIButton;
 		mPropertyWrapContent.updateItemCallback = InitProperty;
 		mPropertyWrapContent.Reset(false, true);
-		if (mFamousGeneralList != null) {
+		if (mFamousGeneralList != null && mFamousGeneralList.Count > 0) {
 			mLabelCrit.text = string.Format(PLocalization.Localize("UIFamousGeneralCondition2"), mFamousGeneralList[mLastLocation].Crit);
 			mLabelExp.text = string.Format("{0}/{1}", mFamousGeneralList[mLastLocation].NowExp, mFamousGeneralList[mLastLocation].Exp);
 			mLabelAdd.text = PLocalization.Localize("UIFamousGeneralShow2");
@@ -564,10 +564,12 @@ public class HRSceneFamousGeneral : GTScene {
 		UISprite camp = PublicFunction.GetComponentByLocalPath<UISprite>(item, "SpriteCamp");
 		UILabel generalName = PublicFunction.GetComponentByLocalPath<UILabel>(item, "LabelName");
 		UILabel generalLevel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "LabelLv");
-		// The card image is loaded only for generals of star 4 or above. Lower ones keep the
-		// texture the pooled item already shows.
+		// The card image is loaded only for generals of star 4 or above. Lower ones show no
+		// texture.
 		if (military.Star >= 4){
 			HRSceneManager.GetInstance().SetPublicCardImage(generalTexture, mFamousGeneralList[index].CardImageID, 1.0f);
+		} else {
+			generalTexture.mainTexture = null;
 		}
 		sourceQuality.enabled = true;
 		generalName.text = military.Name;
@@ -590,7 +592,7 @@ public class HRSceneFamousGeneral : GTScene {
 		UILabel indexLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "LabelIndex");
 		indexLabel.text = index.ToString();
 		if (mGiftList != null) {
-			HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[index].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[index].GoodsId, 2), quality, mGiftList[index].GoodsStar, true);
+			HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[index].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[index].GoodsId, MakeAssetType.PropIcon), quality, mGiftList[index].GoodsStar, true);
 			goodNum.text = HRXmlFamousGeneral.GetInstance().GetDicFamousGiftByID(mGiftList[index].GoodsId).GoodsText;
 			giftCount.text = string.Format("x{0}", mGiftList[index].GoodsNum);
 			// The gift item is renamed to its GoodsId, which DealClickUIButton parses as the gift
@@ -627,7 +629,7 @@ public class HRSceneFamousGeneral : GTScene {
 						// LabelIndex holds the list index written by InitGift. It is used to map
 						// pooled items back to gift entries.
 						if (mGiftList != null && int.TryParse(indexLabel.text, out label)) {
-							HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[label].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[label].GoodsId, 2), quality, mGiftList[label].GoodsStar, true);
+							HRSceneManager.GetInstance().SetPublicIconImage(mGiftList[label].GoodsId, giftImage, HRLogicTips.GetInstance().GetPropsImageIDForID(mGiftList[label].GoodsId, MakeAssetType.PropIcon), quality, mGiftList[label].GoodsStar, true);
 							goodNum.text = HRXmlProps.GetInstance().GetPropsDataForID(mGiftList[label].GoodsId).Function;
 							giftCount.text = string.Format("x{0}", mGiftList[label].GoodsNum);
 							child.name = mGiftList[label].GoodsId.ToString();

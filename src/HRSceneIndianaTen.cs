@@ -80,7 +80,7 @@ public class HRSceneIndianaTen : GTScene {
 			BoxColliders = mUI.GetComponentsInChildren<BoxCollider>(true);
 			for (i = 0; i < BoxColliders.Length; i++)
 			{
-				BoxCollider Collider = (BoxCollider)BoxColliders[i];
+				BoxCollider Collider = BoxColliders[i];
 				UIEventListener.Get(Collider.gameObject).onClick = ClickUIButton;
 			}
 		}
@@ -140,7 +140,7 @@ public class HRSceneIndianaTen : GTScene {
 				else if (type == PublicClass.TIPSTYPE.Props)
 				{
 					PublicClass.PropsData data = HRXmlProps.GetInstance().GetPropsDataForID(giftlist[i].Propsid);
-					int id = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, 2);
+					int id = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, MakeAssetType.PropIcon);
 					mdata.Level = data.Quality;
 					mdata.ImageId = id;
 					mdata.Name = data.Name;

@@ -255,11 +255,11 @@ public class HRSceneMailMailSystem : GTScene
         UILabel info = PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Info");
         GameObject HeroRuleListBtn = PublicFunction.GetComponentByLocalPath<Transform>(item, "BtnAll").gameObject;
         UILabel BtnAllLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "BtnAll/Label");
-        UISprite read = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "Read");
-        UILabel ReadLabel = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(item, "Read/Label");
-        UILabel ReadLabel2 = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Label");
-        UISprite uiPlayerInfoSprite = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "RoldInfo");
-        UISprite AttachmentSprite = (UISprite)PublicFunction.GetComponentByLocalPath<UISprite>(item, "SpriteIcon/Attachment");
+        UISprite read = PublicFunction.GetComponentByLocalPath<UISprite>(item, "Read");
+        UILabel ReadLabel = PublicFunction.GetComponentByLocalPath<UILabel>(item, "Read/Label");
+        UILabel ReadLabel2 = PublicFunction.GetComponentByLocalPath<UILabel>(item, "RoldInfo/Label");
+        UISprite uiPlayerInfoSprite = PublicFunction.GetComponentByLocalPath<UISprite>(item, "RoldInfo");
+        UISprite AttachmentSprite = PublicFunction.GetComponentByLocalPath<UISprite>(item, "SpriteIcon/Attachment");
         HeroRuleListBtn.SetActive(false);
         uiPlayerInfoSprite.enabled = false;
 
@@ -434,9 +434,9 @@ public class HRSceneMailMailSystem : GTScene
             // local IsRead flag is set without waiting for the server reply.
             if (mailData.IsRead == 0)
             {
-                UISprite read = (UISprite)click.GetComponent<UISprite>();
+                UISprite read = click.GetComponent<UISprite>();
                 read.color = new Color(0.58f, 0.0f, 0.0f);
-                UILabel ReadLabel = (UILabel)PublicFunction.GetComponentByLocalPath<UILabel>(click, "Label");
+                UILabel ReadLabel = PublicFunction.GetComponentByLocalPath<UILabel>(click, "Label");
                 ReadLabel.text = PLocalization.Localize("UIMailRead1");
             }
             mailData.IsRead = 1;
@@ -484,7 +484,7 @@ public class HRSceneMailMailSystem : GTScene
                 else if (tipsType == PublicClass.TIPSTYPE.Props && goodsmailList[i].GoodsID != 17017)
                 {
                     PublicClass.PropsData propsData = HRXmlProps.GetInstance().GetPropsDataForID(goodsmailList[i].GoodsID);
-                    int sprikeID = HRLogicTips.GetInstance().GetPropsImageIDForID(propsData.ItemID, 2);
+                    int sprikeID = HRLogicTips.GetInstance().GetPropsImageIDForID(propsData.ItemID, MakeAssetType.PropIcon);
                     publicRewardData.Level = propsData.Quality;
                     publicRewardData.ImageId = sprikeID;
                     publicRewardData.Name = propsData.Name;
@@ -504,7 +504,7 @@ public class HRSceneMailMailSystem : GTScene
                 {
                     // For 17017, Level comes from Stars - 1 with a floor of 1, so 1 or 2 stars
                     // give 1 and 5 stars give 4. Name stays unset.
-                    PublicClass.XmlRuleAttributeData data1 = HRXmlSoulSystem.GetInstance().GetRuleAttributeValueByRuleId((int)17017);
+                    PublicClass.XmlRuleAttributeData data1 = HRXmlSoulSystem.GetInstance().GetRuleAttributeValueByRuleId(17017);
 
                     publicRewardData.ImageId = data1.ImageId;
 
@@ -519,8 +519,8 @@ public class HRSceneMailMailSystem : GTScene
                 }
 
                 // Id and Num are cast from the goods fields to int.
-                publicRewardData.Id = (int)goodsmailList[i].GoodsID;
-                publicRewardData.Num = (int)goodsmailList[i].GoodsNum;
+                publicRewardData.Id = goodsmailList[i].GoodsID;
+                publicRewardData.Num = goodsmailList[i].GoodsNum;
 
                 gameAwardList.Add(publicRewardData);
             }
@@ -555,7 +555,6 @@ public class HRSceneMailMailSystem : GTScene
     }
     private string GetContentSystem()
     {
-        string mContent = string.Empty;
-        return mContent;
+        return string.Empty;
     }
 }

@@ -435,7 +435,7 @@ public class HRSceneMilitaryGeneral : GTScene
 		
 		if (tResult == null)
 		{
-			tResult =(GameObject)Instantiate(tran.gameObject)as GameObject;
+			tResult =(GameObject)Instantiate(tran.gameObject);
 
 			tResult.transform.parent = obj.transform;
 			tResult.transform.localEulerAngles = obj.transform.localEulerAngles;
@@ -552,7 +552,7 @@ public class HRSceneMilitaryGeneral : GTScene
 			btnGroup.transform.localScale = new Vector3(1, 1, 1);
 			labelText.text = PLocalization.Localize("UIMilitaryGeneralTextSkeleton").Replace("{0}", tData.Skeleton.ToString());
 
-			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.GeneralId,2);
+			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.GeneralId,MakeAssetType.PropIcon);
 			// Ids from 99990 up take the role icon chosen by sex and star in place of the props
 			// image, and they use icon type 9.
 			if (tData.GeneralId >= 99990)
@@ -578,7 +578,7 @@ public class HRSceneMilitaryGeneral : GTScene
 
 			// The progress target is 30 for 5 stars and up, and 15 below that. The use button is
 			// shown only when Star is exactly 5 or 4 and that target is reached. For other star
-			// counts, the button keeps whatever scale it had before.
+			// counts, the button is hidden.
 			if (tData.Star >= 5)
 			{
 				labelText.text = PLocalization.Localize("UIMilitaryGeneralTextSchedule").Replace("{0}", string.Format("{0}/30",tData.Schedule));
@@ -613,10 +613,14 @@ public class HRSceneMilitaryGeneral : GTScene
 					btnUseing.transform.localScale = new Vector3(0.001f, 0.001f, 1);
 				}
 			}
+			else
+			{
+				btnUseing.transform.localScale = new Vector3(0.001f, 0.001f, 1);
+			}
 			
 			// This tab builds its icon from WuhunId, not GeneralId, which matches the tips and
 			// way-to-get handlers for this tab.
-			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.WuhunId,2);
+			int tImageID = HRLogicTips.GetInstance().GetPropsImageIDForID(tData.WuhunId,MakeAssetType.PropIcon);
 			
 			HRLogicMilitaryGeneral.GetHRLogicMilitaryGeneral().SetMilitaryCard(goodIcon, tData.WuhunId, tImageID, tQualityID, tData.Camp);
 			

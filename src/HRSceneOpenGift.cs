@@ -161,7 +161,7 @@ public class HRSceneOpenGift : GTScene
 			{
 				PublicClass.PropsData data = HRXmlProps.GetInstance().GetPropsDataForID(list2.GiftList[i].GoodsId);
 				mData.Level = data.Quality;
-				mData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, 2);
+				mData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, MakeAssetType.PropIcon);
 				mData.Name = data.Name;
 			}
 			else if (TipsType == PublicClass.TIPSTYPE.Treasure)
@@ -196,7 +196,7 @@ public class HRSceneOpenGift : GTScene
 		int firstNum = 0;
 		for (int i = 0; i < mlistinfo.Count; i++)
 		{
-			PublicClass.GiftRankData data = mlistinfo[i] as PublicClass.GiftRankData;
+			PublicClass.GiftRankData data = mlistinfo[i];
 			if (data == null)
 			{
 				continue;
@@ -379,7 +379,7 @@ public class HRSceneOpenGift : GTScene
 					{
 						PublicClass.PropsData data = HRXmlProps.GetInstance().GetPropsDataForID(mlistinfo.GiftList[i].GoodsId);
 						mGiftRankData.Level = data.Quality;
-						mGiftRankData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, 2);
+						mGiftRankData.ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(data.ItemID, MakeAssetType.PropIcon);
 						mGiftRankData.Name = data.Name;
 					}
 					else if (TipsType == PublicClass.TIPSTYPE.Treasure)

@@ -130,7 +130,7 @@ public class HRSceneSoulReplace : GTScene
 		}
 		else
 		{
-            HRSceneManager.GetInstance().AddDisplayWarmingText(data.Detail);
+            if (data != null) HRSceneManager.GetInstance().AddDisplayWarmingText(data.Detail);
 		}
 		// Always hide the wait overlay that the centre button showed, whether the swap succeeded
 		// or not.
@@ -235,7 +235,7 @@ public class HRSceneSoulReplace : GTScene
         }
         if (spriteIcon != null)
         {
-            HRSceneManager.GetInstance().SetPublicIconImage((int)soulBagData.RuleId, spriteIcon, attributeData.ImageId, null, 1, true);
+            HRSceneManager.GetInstance().SetPublicIconImage(soulBagData.RuleId, spriteIcon, attributeData.ImageId, null, 1, true);
         }
         if (labelName != null)
         {

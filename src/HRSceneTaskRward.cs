@@ -212,7 +212,7 @@ public class HRSceneTaskRward : GTScene
 
                     // The props image id comes from the tips logic with a second argument of 2,
                     // the same call used when rows are filled.
-                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, 2);
+                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, MakeAssetType.PropIcon);
                     messageData.Level = mPropsData.Quality;
                     messageData.ImageId = getPropsImageIDForID1;
                     messageData.Name = mPropsData.Name;
@@ -283,7 +283,7 @@ public class HRSceneTaskRward : GTScene
                 {
                     PublicClass.PropsData mPropsData = HRXmlProps.GetInstance().GetPropsDataForID(dailyTasks.DailyTasksGiftList[i].Goodsid);
 
-                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, 2);
+                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, MakeAssetType.PropIcon);
                     messageData.Level = mPropsData.Quality;
                     messageData.ImageId = getPropsImageIDForID1;
                     messageData.Name = mPropsData.Name;
@@ -365,7 +365,7 @@ public class HRSceneTaskRward : GTScene
                 else if (tiptype == PublicClass.TIPSTYPE.Props && dailyTasks.DailyTasksGiftList[i].Goodsid != 17017)
                 {
                     PublicClass.PropsData mPropsData = HRXmlProps.GetInstance().GetPropsDataForID(dailyTasks.DailyTasksGiftList[i].Goodsid);
-                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, 2);
+                    int getPropsImageIDForID1 = HRLogicTips.GetInstance().GetPropsImageIDForID(mPropsData.ItemID, MakeAssetType.PropIcon);
                     messageData.Level = mPropsData.Quality;
                     messageData.ImageId = getPropsImageIDForID1;
                     messageData.Name = mPropsData.Name;
@@ -460,8 +460,9 @@ public class HRSceneTaskRward : GTScene
             }
         }
 
-        // The row count is the gift count of the table for the current integration. Reset rebuilds
+        // The row count is the gift count of the tier table that InitItemDatas reads. Reset rebuilds
         // the rows through InitItemDatas.
+        dailyTasks = HRXmlDailyTasks.GetInstance().GetDicDaliyTaskDataforIntegration(integration <= 30 ? 30 : (integration <= 60 ? 60 : 100));
         JALTENORWrapContent mMissionListWrapContent = mItems.GetComponent<JALTENORWrapContent>();
         mMissionListWrapContent.first = 0;
 
@@ -509,7 +510,7 @@ public class HRSceneTaskRward : GTScene
             PublicClass.EquipmentData data = HRXmlEquipment.GetInstance().GetEquipmentDataforID(dailyTasks.DailyTasksGiftList[index].Goodsid);
             // Every type takes its icon from the tips logic with argument 2; the type only changes
             // where quality comes from.
-            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid,2);
+            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid,MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(
                 dailyTasks.DailyTasksGiftList[index].Goodsid, GoodsSprite, ImageId, QualitySprite, data.Quality, true);
             HRSceneManager.GetInstance().SetPublicLabelColor(label, data.Quality);
@@ -517,7 +518,7 @@ public class HRSceneTaskRward : GTScene
         else if (itemtpye == PublicClass.TIPSTYPE.Generals)
         {
             PublicClass.MilitaryGeneralData datas = HRXmlMilitaryGeneral.GetInstance().GetGeneralDataForID(dailyTasks.DailyTasksGiftList[index].Goodsid);
-            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, 2);
+            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(
                 dailyTasks.DailyTasksGiftList[index].Goodsid, GoodsSprite, ImageId, QualitySprite, datas.Quality, true);
             HRSceneManager.GetInstance().SetPublicLabelColor(label, datas.Quality);
@@ -526,7 +527,7 @@ public class HRSceneTaskRward : GTScene
         else if (itemtpye == PublicClass.TIPSTYPE.Props)
         {
             PublicClass.PropsData propsdata = HRXmlProps.GetInstance().GetPropsDataForID(dailyTasks.DailyTasksGiftList[index].Goodsid);
-            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, 2);
+            int ImageId = HRLogicTips.GetInstance().GetPropsImageIDForID(dailyTasks.DailyTasksGiftList[index].Goodsid, MakeAssetType.PropIcon);
             HRSceneManager.GetInstance().SetPublicIconImage(
                 dailyTasks.DailyTasksGiftList[index].Goodsid, GoodsSprite, ImageId, QualitySprite, propsdata.Quality, true);
             HRSceneManager.GetInstance().SetPublicLabelColor(label, propsdata.Quality);

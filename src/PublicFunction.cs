@@ -219,8 +219,8 @@ public static class PublicFunction
     /// <returns></returns>
     public static List<T> GetComponentsAll<T>(GameObject go) where T : Component
     {
-        // GetComponentsInChildren already includes go's own component. The separate GetComponent
-        // call therefore adds go's component a second time, and callers may see it twice.
+        // GetComponentsInChildren already includes go's own component when go is active, so the
+        // loop below skips that entry after the separate GetComponent call has added it.
         List<T> list = new List<T>();
         if (go != null)
         {
@@ -236,6 +236,7 @@ public static class PublicFunction
                 for (int i = 0, imax = children.Length; i < imax; i++)
                 {
                     T temp = children[i];
+                    if (temp != component)
                     list.Add(temp);
                 }
             }
@@ -267,6 +268,7 @@ public static class PublicFunction
                 for (int i = 0, imax = children.Length; i < imax; i++)
                 {
                     T temp = children[i];
+                    if (temp != component)
                     list.Add(temp);
                 }
             }
@@ -481,8 +483,7 @@ public static class PublicFunction
         // the other text is un-escaped.
         string changestr = content.Trim().Replace("+", " ");
         Regex reg = new Regex(@"\d{4}[-](\d{2})[-]\d{2}\s*\d{2}[:]\d{2}[:]\d{2}", RegexOptions.IgnoreCase);
-        string rst_change2 = reg.Replace(changestr, new MatchEvaluator(OutPutMatch));
-        return rst_change2;
+        return reg.Replace(changestr, new MatchEvaluator(OutPutMatch));
     }
     /// <summary>
     /// Match的类型赋值
@@ -583,20 +584,30 @@ public static class PublicFunction
                 return string.Empty;
             }
             StringBuilder sb = new StringBuilder();
+            List<byte> bytes = new List<byte>();
             int len = str.Length;
             int i = 0;
             while (i != len)
             {
-                // This decodes %XX sequences one byte at a time into chars. It does not combine
-                // multi-byte UTF-8 sequences. HexUnescape moves i past the escape it reads.
+                // This collects %XX sequences as bytes and decodes each run as UTF-8.
+                // HexUnescape moves i past the escape it reads.
                 if (Uri.IsHexEncoding(str, i))
                 {
-                    sb.Append(Uri.HexUnescape(str, ref i));
+                    bytes.Add((byte)Uri.HexUnescape(str, ref i));
                 }
                 else
                 {
+                    if (bytes.Count > 0)
+                    {
+                        sb.Append(Encoding.UTF8.GetString(bytes.ToArray()));
+                        bytes.Clear();
+                    }
                     sb.Append(str[i++]);
                 }
+            }
+            if (bytes.Count > 0)
+            {
+                sb.Append(Encoding.UTF8.GetString(bytes.ToArray()));
             }
             // '+' becomes a space, as in form encoding. Any exception returns null, while a null
             // input returns empty.
@@ -905,6 +916,10 @@ public static class PublicFunction
                     {
                         //字符串
                         string value = dicTemp[item];
+                        if (value == null)
+                        {
+                            continue;
+                        }
                         //将值转为字典
                         Dictionary<string, Dictionary<string, string>> dicChildTemp = new Dictionary<string, Dictionary<string, string>>();
                         // A scalar value that happens to begin with "Array." or "Object." would be
@@ -953,7 +968,7 @@ public static class PublicFunction
                         }
                         else
                         {
-                            // The scalar is stored as a key. A null scalar makes Add throw,
+                            // The scalar is stored as a key. Null scalars are skipped above,
                             // because dictionary keys cannot be null.
                             dicChildTemp.Add(value, null);
                         }
@@ -980,8 +995,7 @@ public static class PublicFunction
         {
             if (dic != null && dic.ContainsKey("cd"))
             {
-                int result = int.Parse(dic["cd"]);
-                return result;
+                return int.Parse(dic["cd"]);
             }
         }
         catch (System.Exception e)
@@ -1002,8 +1016,7 @@ public static class PublicFunction
             // This returns the "dt" detail text, or "" when the key is absent.
             if (dic != null && dic.ContainsKey("dt"))
             {
-                string result = dic["dt"];
-                return result;
+                return dic["dt"];
             }
         }
         catch (System.Exception e)
@@ -1503,8 +1516,7 @@ public static class PublicFunction
         string time = DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString() + "-" + DateTime.Now.Day.ToString();
         DateTime b;
         DateTime.TryParse(time, out b);
-        int days = (b - a).Days;
-        return days;
+        return (b - a).Days;
     }
     /// <summary>
     /// 复制组件

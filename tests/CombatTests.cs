@@ -5,11 +5,11 @@ using Xunit;
 
 namespace Tests
 {
-    // The campaign and its fights (issue 17): the main UI's campaign button opens the chapters, a
+    // The campaign and its fights: the main UI's campaign button opens the chapters, a
     // chapter its stages with their stars and star boxes; a stage is fought from the line-up to its
     // settlement (the server stand-in computes the fight, the client plays it), a passed stage is
     // swept, a stage out of times is reset for a 体力丹 or gold, and an open elite passes the server's check; a general
-    // fallen in an elite's wave is revived for gold (issue 29), as is one fallen in a panda activity's (issue 38).
+    // fallen in an elite's wave is revived for gold, as is one fallen in a panda activity's.
     public class CombatTests
     {
         const string Chapters = "GameRoot/UIParent/HRSceneNormalDuplicate/PanelOrdinaryDuplicate/PanelList/Items/111";
@@ -267,6 +267,45 @@ namespace Tests
                 JsonObject role = s.Role;
                 Assert.Equal(2, role.I("eliteTimes"));
                 Assert.Equal(35000, role.I("silver"));
+            }
+        }
+
+        // With the elite 88000 cleared, winning 汜水关's stage 80005 leaves the elite 88001 shut; winning its
+        // last stage, 80006, opens it.
+        [Fact]
+        public void WinningADuplicatesLastStageOpensTheEliteItUnlocks()
+        {
+            using (GameSession s = new GameSession())
+            {
+                const string Tab = "GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/TopButton";
+                s.Role["level"] = 15;
+                s.Role.Arr("elites").Add(88000);
+                s.Role.Arr("duplicates").Add(J.O("dup", 87000, "pass", 80003, "stars", 1, "times", 5));
+                s.Role.Arr("duplicates").Add(J.O("dup", 87001, "pass", 80004, "stars", 1, "times", 10));
+                s.Role.Arr("duplicates").Add(J.O("dup", 87001, "pass", 80005, "stars", 0, "times", 10));
+                Assert.True(s.EnterHome("tester01", "123456"));
+                s.Game.Wait(3);
+                s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnDuplicate");
+                foreach (int pass in new[] { 80005, 80006 })
+                {
+                    Assert.True(s.WaitFor(Chapters + "/87001", 10));
+                    s.Run("click " + Chapters + "/87001");
+                    Assert.True(s.WaitFor(Pass + "/PanelList/Items/" + pass, 10));
+                    s.Game.Wait(1);
+                    s.Run("click " + Pass + "/PanelList/Items/" + pass);
+                    Assert.True(s.WaitFor("GameRoot/UIParent/HRSceneEmbattle/PanelEmbattle/AnchorCenterTop/PanelFront/BtnLocation2/60001", 10));
+                    s.Run("click GameRoot/UIParent/HRSceneMainUI/PanelMainUIGroup/GroupPublicScene/BottomBtnCenter");
+                    Assert.True(s.WaitFor(Settlement + "/GroupShow/BtnOK", 120));
+                    s.Game.Wait(3);
+                    s.Run("click " + Settlement + "/GroupShow/BtnOK");
+                    Assert.True(s.WaitFor(Pass + "/PanelList/Items/" + pass + "/BtnCheck", 15));
+                    s.Run("click " + Tab + "(Clone)");
+                    Assert.True(s.WaitFor(Elites + "/88000", 10));
+                    s.Game.Wait(1);
+                    Assert.Equal(pass == 80006, Player.GamePlayer.FindPath(Elites + "/88001") != null);
+                    s.Run("click " + Tab);
+                }
+                Assert.True(s.WaitFor(Chapters + "/87001", 10));
             }
         }
 

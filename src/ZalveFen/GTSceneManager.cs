@@ -287,13 +287,7 @@ namespace ZalveFen
                             {
                                 destoryListScene.Remove(scene);
                             }
-                            for (int k = 0; k < mListShowScene.Count; k++)
-                            {
-                                if (mListShowScene[k] != null && mListShowScene[k].DestoryListScene != null)
-                                {
-                                    mListShowScene[k].DestoryListScene.Remove(scene);
-                                }
-                            }
+                            KeepFromQueuedDestroy(scene);
                             continue;
                         }
                     }
@@ -326,6 +320,18 @@ namespace ZalveFen
             }
 
             return ret;
+        }
+
+        /// <summary>Takes a reused scene out of every queued request's destroy list, so no pending request closes it.</summary>
+        private void KeepFromQueuedDestroy(GTScene scene)
+        {
+            for (int k = 0; k < mListShowScene.Count; k++)
+            {
+                if (mListShowScene[k] != null && mListShowScene[k].DestoryListScene != null)
+                {
+                    mListShowScene[k].DestoryListScene.Remove(scene);
+                }
+            }
         }
 
         public void AddSceneToListShowScene(List<GTScene> listScene, List<GTScene> destoryListScene, bool isGotoScene)
@@ -519,13 +525,7 @@ namespace ZalveFen
                 ret = GetGTSceneByType(sceneType);
                 if (ret != null)
                 {
-                    for (int k = 0; k < mListShowScene.Count; k++)
-                    {
-                        if (mListShowScene[k] != null && mListShowScene[k].DestoryListScene != null)
-                        {
-                            mListShowScene[k].DestoryListScene.Remove(ret);
-                        }
-                    }
+                    KeepFromQueuedDestroy(ret);
                     return ret;
                 }
             }

@@ -75,6 +75,20 @@ namespace Tests
             }
         }
 
+        const string Dig = UI + "HRScenUnchartenTreaure/PanelUnchartedTreasure/PanelBg";
+
+        /// <summary>Logs in and opens the dig screen from the rewards list.</summary>
+        static void OpenDig(GameSession s)
+        {
+            Assert.True(s.EnterHome("tester01", "123456"));
+            Assert.True(s.WaitFor(UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
+            s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
+            Assert.True(s.WaitFor(UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel", 5));
+            s.Run("click " + UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel");
+            Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
+            s.Game.Wait(0.5f);
+        }
+
         // The treasure dig from the rewards hub: five digs (one free, four for 20 gold each) bring the pool
         // in turn, listed on the gift screen; back on the dig screen the free dig is used, and the preview lists the pool.
         [Fact]
@@ -82,17 +96,10 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Dig = UI + "HRScenUnchartenTreaure/PanelUnchartedTreasure/PanelBg";
                 const string Gifts = UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items";
                 s.Role["level"] = 30;
                 int gold = s.Role.I("gold");
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
-                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
-                Assert.True(s.WaitFor(UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel", 5));
-                s.Run("click " + UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel");
-                Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
-                s.Game.Wait(0.5f);
+                OpenDig(s);
                 string dig = s.Run("dump " + Dig);
                 Assert.Contains("LabelNum label=\"剩余次数：49\"", dig);
                 Assert.Contains("LabelGold label=\"免费1次\"", dig);
@@ -124,16 +131,9 @@ namespace Tests
         {
             using (GameSession s = new GameSession())
             {
-                const string Dig = UI + "HRScenUnchartenTreaure/PanelUnchartedTreasure/PanelBg";
                 s.Role["level"] = 30;
                 s.Role["gold"] = 0;
-                Assert.True(s.EnterHome("tester01", "123456"));
-                Assert.True(s.WaitFor(UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward", 10));
-                s.Run("click " + UI + "HRSceneMainUI/PanelMainUIGroup/GroupMainUI/AnchorBottom/BottomBtnGroup/BtnReward");
-                Assert.True(s.WaitFor(UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel", 5));
-                s.Run("click " + UI + "HRSceneReward/PanelRward/PanelList/Items/10/BtnSpritePanel");
-                Assert.True(s.WaitFor(Dig + "/Centerdown/LabelNum", 5));
-                s.Game.Wait(0.5f);
+                OpenDig(s);
                 s.Run("click " + Dig + "/BtnDigOnce");
                 Assert.True(s.WaitFor(UI + "HRSceneIndiandTenGift/PanelIndianaTenGift/PanelMove/Items/0", 5));
                 s.Game.Wait(0.5f);

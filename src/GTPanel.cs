@@ -124,8 +124,12 @@ public class GTPanel : MonoBehaviour {
     /// </summary>
     public void ResetPanelData () {
 	    // The scroll view position and clip offset are recorded only on the first call. Later
-	    // calls restore them, so repeated inits start from the same scroll state.
-	    if (!mResetFlag) {
+	    // calls restore them, so repeated inits start from the same scroll state. A panel
+	    // initialised without a scroll view (InitPanelData(scene)) has none to record.
+	    if (mScrollView == null) {
+			StopAllCoroutines ();
+	    }
+	    else if (!mResetFlag) {
 			mResetFlag = true;
 			
 			mUIScrollViewPos = mScrollView.gameObject.transform.localPosition;
@@ -225,10 +229,12 @@ public class GTPanel : MonoBehaviour {
 
 		mGTScene		= scene;
 		mScrollView		= panelMove;
-		mScrollView.disableDragIfFits = false;
+		if (mScrollView != null) {
+			mScrollView.disableDragIfFits = false;
 
-		mOldScrollViewPos	= mScrollView.transform.localPosition;
-		mBaseScrollViewPos	= mOldScrollViewPos;
+			mOldScrollViewPos	= mScrollView.transform.localPosition;
+			mBaseScrollViewPos	= mOldScrollViewPos;
+		}
 
 		mBaseIndex 		= startIndex;
 		// This fallback is kept only when the movement is neither horizontal nor vertical.
